@@ -1,0 +1,261 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing.Design;
+using System.IO;
+using System.Windows.Forms;
+using GARRALIA.GeoDb;
+
+using GARRALIA.Util;
+
+namespace GARRALIA.Imagery.Application {
+    /// <summary>
+    /// Property grid editor that picks a source image, reads its world and projection files and
+    /// returns the image's directory.
+    /// </summary>
+    public class SourceDirectoryEditor : UITypeEditor
+    {
+        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            OpenFileDialog open = new OpenFileDialog();
+
+            // get the wrapper
+            MapsetConfigWrapper mw = null;
+            if (context.Instance is MapsetConfigWrapper)
+            {
+                mw = (MapsetConfigWrapper)context.Instance;
+            }
+
+            // The instance must be a GroupConfigWrapper or a MapsetGroupWrapper; any other type
+            // makes the cast throw.
+            MapsetGroupWrapper mgw;
+            if (context.Instance is GroupConfigWrapper)
+            {
+                mgw = ((GroupConfigWrapper)context.Instance).MapsetGroupWrapper;
+            }
+            else
+            {
+                mgw = (MapsetGroupWrapper)context.Instance;
+            }
+
+            open.Title = "Source Imagery";
+            // A directory already chosen takes precedence over the suggested one as the dialog's
+            // starting point.
+            if (mgw.SourceDirectory.Length == 0)
+            {
+                if (mgw.SuggestedSourceDirectory.Length > 0)
+                {
+                    open.InitialDirectory = mgw.SuggestedSourceDirectory;
+                }
+            }
+            else
+            {
+                open.FileName = mgw.SourceDirectory;
+            }
+
+            open.Filter = "imagery files (*.jpg,*.jp2,*.tif,*.sid)|*.jpg;*.jp2;*.tif;*.sid" +
+              "|jpeg files (*.jpg)|*.jpg" +
+              "|jpeg 2000 files (*.jp2)|*.jp2" +
+              "|tiff files (*.tif)|*.tif" +
+              "|MrSid files (*.sid)|*.sid" +
+              "|All files (*.*)|*.*";
+
+            if (open.ShowDialog() == DialogResult.OK)
+            {
+                string strDirectoryName = open.FileName;
+                string strFileName = open.FileName;
+
+                // Type comes from the last dot, so "a.b.tif" is TIFF; a name with no dot makes
+                // Substring throw.
+                string strExt = strFileName.Substring(strFileName.LastIndexOf("."));
+                strExt = strExt.ToUpper();
+
+                if (strExt == ".JPG")
+                {
+                    mgw.ImageType = ImageType.jpg;
+                }
+                else if (strExt == ".JP2")
+                {
+                    mgw.ImageType = ImageType.jp2;
+                }
+                else if (strExt == ".TIF")
+                {
+                    mgw.ImageType = ImageType.tif;
+                }
+                else if (strExt == ".SID")
+                {
+                    mgw.ImageType = ImageType.sid;
+                }
+                else
+                {
+                    mgw.ImageType = ImageType.Unknown;
+                    MessageBox.Show("An unsupported image type has been selected.\n\nSelection canceled.", "Invalid Image Type", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return null;
+                }
+
+                // derive the world file name
+                string strWorldFile = strFileName.Substring(0, strFileName.LastIndexOf("."));
+                switch (mgw.ImageType)
+                {
+                    case ImageType.jpg:
+                        // JPEG accepts either .jpw or .jgw, preferring .jpw; when neither exists
+                        // .jpw is used so the read below reports it missing.
+                        if (File.Exists(strWorldFile + ".jpw"))
+                        {
+                            strWorldFile += ".jpw";
+                        }
+                        else if (File.Exists(strWorldFile + ".jgw"))
+                        {
+                            strWorldFile += ".jgw";
+                        }
+                        else
+                        {
+                            strWorldFile += ".jpw";
+                        }
+                        break;
+                    case ImageType.jp2:
+                        strWorldFile += ".j2w";
+                        break;
+                    case ImageType.tif:
+                        strWorldFile += ".tfw";
+                        break;
+                    case ImageType.sid:
+                        strWorldFile += ".sdw";
+                        break;
+                    default:
+                        break;
+                }
+
+                if (mgw.ImageType == ImageType.tif)
+                {
+                    // check to see whether the world file exists
+                    if (!File.Exists(strWorldFile))
+                    {
+                        // it doesn't, try running listgeo.exe and then
+                        // checking again
+                        string strArguments = "-tfw \"" + strFileName + "\"";
+                        // For TIFF without a world file, listgeo is run with -tfw to write one
+                        // from the image's embedded georeferencing.
+                        Process processListGeo = Process.Start("listgeo.exe", strArguments);
+                        int iSeconds = 0;
+                        // Polls once a second and stops waiting after about a minute; the read
+                        // below then reports a missing world file.
+                        while (!processListGeo.HasExited)
+                        {
+                            // give the process a second to do its work
+                            System.Threading.Thread.Sleep(1000);
+
+                            // make sure listgeo doesn't take too long
+                            // - it should be in the range of .5 seconds or less
+                            if (iSeconds > 60)
+                            {
+                                break; // just give up and show the "world file not found" dialog in this case
+                            }
+                            iSeconds++;
+                        }
+                    }
+                }
+
+                // Get world file information
+
+                try
+                {
+                    // A missing or unreadable world file cancels the selection, leaving the
+                    // property unchanged.
+                    mgw.WorldFile().Read(strWorldFile);
+                }
+                catch (Exception x)
+                {
+                    MessageBox.Show(x.Message, "World File Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    return null;
+                }
+
+                mgw.PixelSizeX = mgw.WorldFile().PixelSizeX;
+                mgw.PixelSizeY = mgw.WorldFile().PixelSizeY;
+                // done getting world file information
+
+                // get datum & zone
+                string strProjectionFile = strFileName.Substring(0, strFileName.LastIndexOf("."));
+                strProjectionFile += ".prj";
+                string strParentDirectory;
+                // A .prj beside the image wins; otherwise a fallback file two directories up under
+                // metadata is tried. Datum and zone change only when the file is valid with a
+                // known datum.
+                if (File.Exists(strProjectionFile))
+                {
+                    try
+                    {
+                        mgw.ProjectionFile.Read(strProjectionFile);
+                        if (mgw.ProjectionFile.ValidData && mgw.ProjectionFile.Datum != SourceDatum.Unknown)
+                        {
+                            mgw.Datum = mgw.ProjectionFile.Datum;
+                            mgw.Zone = mgw.ProjectionFile.Zone;
+                        }
+                    }
+                    catch (Exception) { }
+                }
+                else
+                {
+                    // Parent directory is found by backslashes, so a path without one makes
+                    // Substring throw.
+                    strParentDirectory = strFileName.Substring(0, strFileName.LastIndexOf("\\"));
+                    if (strParentDirectory.Length > 0)
+                    {
+                        strParentDirectory = strParentDirectory.Substring(0, strParentDirectory.LastIndexOf("\\")); // get one directory higher
+                        if (strParentDirectory.Length > 0)
+                        {
+                            strParentDirectory += "\\metadata\\DataDoors_aoi.prj";
+                            if (File.Exists(strParentDirectory))
+                            {
+                                try
+                                {
+                                    mgw.ProjectionFile.Read(strParentDirectory);
+                                    if (mgw.ProjectionFile.ValidData && mgw.ProjectionFile.Datum != SourceDatum.Unknown)
+                                    {
+                                        mgw.Datum = mgw.ProjectionFile.Datum;
+                                        mgw.Zone = mgw.ProjectionFile.Zone;
+                                    }
+                                }
+                                catch (Exception) { }
+                            }
+                        }
+                    }
+                }
+                mgw.SystemID = Environment.UserDomainName;
+                // done with getting datum and zone
+
+                // strip file name to directory
+                if (strDirectoryName.LastIndexOf(".") > 0)
+                {
+                    strDirectoryName = strDirectoryName.Substring(0, strDirectoryName.LastIndexOf("\\"));
+                }
+                // Choosing a different folder resets the completion time to its default, and asks
+                // for a new map set name only when editing through a MapsetConfigWrapper.
+                if (strDirectoryName != mgw.SourceDirectory)
+                {
+                    // they're different - create a new mapset name
+
+                    mgw.CompletionDateTime = new DateTime(); // completion flag
+
+                    frmMapsetName fMapsetName = new frmMapsetName();
+                    if (mw != null)
+                    {
+                        fMapsetName.MapsetName = mw.Mapset;
+                        if (fMapsetName.ShowDialog() == DialogResult.OK)
+                        {
+                            mw.Mapset = fMapsetName.MapsetName;
+                        }
+                    }
+                }
+                return strDirectoryName;
+            }
+
+            return null;
+        }
+
+        public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+        {
+            return UITypeEditorEditStyle.Modal;
+        }
+    }
+}

@@ -1,0 +1,227 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+using System.Threading;
+
+namespace PFOCorrectControllerLib
+{
+    internal sealed partial class ICorrectControllerEvents_EventProvider : ICorrectControllerEvents_Event, IDisposable
+    {
+        private IConnectionPointContainer m_ConnectionPointContainer;
+
+        private ArrayList m_aEventSinkHelpers;
+
+        private IConnectionPoint m_ConnectionPoint;
+
+        /// <summary>
+        /// Looks up the connection point for the events interface on the container; called lazily
+        /// on the first subscription and again after the last one is removed.
+        /// </summary>
+        private void Init()
+        {
+            IConnectionPoint ppCP = null;
+            Guid riid = new Guid(new byte[]
+            {
+                157,
+                145,
+                158,
+                140,
+                45,
+                17,
+                203,
+                69,
+                168,
+                56,
+                39,
+                7,
+                243,
+                69,
+                158,
+                242
+            });
+            // Throws if the container does not support this events interface, leaving the
+            // connection point null so the next add retries.
+            m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
+            m_ConnectionPoint = ppCP;
+            m_aEventSinkHelpers = new ArrayList();
+        }
+
+        public void add_OnProgress(ICorrectControllerEvents_OnProgressEventHandler handler)
+        {
+            // Monitor.Enter with a ref flag so the finally releases the lock only if it was
+            // actually taken.
+            bool flag2 = false;
+            try
+            {
+                Monitor.Enter(this, ref flag2);
+                // The connection point is null both before the first subscription and after the
+                // last sink is removed, so Init restores it.
+                if (m_ConnectionPoint == null)
+                {
+                    Init();
+                }
+                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
+                int dwCookie = 0;
+                // Advise runs before the handler is stored; if it throws, no sink is added to the
+                // list.
+                m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
+                ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
+                ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate = handler;
+                m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
+            }
+            finally
+            {
+                if (flag2)
+                {
+                    Monitor.Exit(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Removes only the first sink whose progress delegate equals the handler, so a handler
+        /// added twice needs two removes.
+        /// </summary>
+        public void remove_OnProgress(ICorrectControllerEvents_OnProgressEventHandler handler)
+        {
+            bool flag = false;
+            try
+            {
+                Monitor.Enter(this, ref flag);
+                if (m_aEventSinkHelpers != null)
+                {
+                    int count = m_aEventSinkHelpers.Count;
+                    int i = 0;
+                    // The list is null after the last sink is removed; the outer check covers
+                    // that, and this one covers an empty list.
+                    if (0 < count)
+                    {
+                        while (i < count)
+                        {
+                            ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate.Equals(handler))
+                            {
+                                m_aEventSinkHelpers.RemoveAt(i);
+                                m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
+                                // count is taken before RemoveAt, so 1 means the removed sink was
+                                // the last one and the connection point is released.
+                                if (count <= 1)
+                                {
+                                    // Releasing and clearing here means the next add calls Init
+                                    // again and makes a new list.
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
+                            }
+                            i++;
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                if (flag)
+                {
+                    Monitor.Exit(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mirrors add_OnProgress; each sink carries only one kind of delegate, so log and progress
+        /// subscriptions are advised separately.
+        /// </summary>
+        public void add_OnLog(ICorrectControllerEvents_OnLogEventHandler handler)
+        {
+            bool flag2 = false;
+            try
+            {
+                Monitor.Enter(this, ref flag2);
+                if (m_ConnectionPoint == null)
+                {
+                    Init();
+                }
+                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
+                int dwCookie = 0;
+                m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
+                ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
+                ICorrectControllerEvents_SinkHelper.m_OnLogDelegate = handler;
+                m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
+            }
+            finally
+            {
+                if (flag2)
+                {
+                    Monitor.Exit(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mirrors remove_OnProgress, matching on the log delegate. Sinks holding only a progress
+        /// delegate are skipped.
+        /// </summary>
+        public void remove_OnLog(ICorrectControllerEvents_OnLogEventHandler handler)
+        {
+            bool flag = false;
+            try
+            {
+                Monitor.Enter(this, ref flag);
+                if (m_aEventSinkHelpers != null)
+                {
+                    int count = m_aEventSinkHelpers.Count;
+                    int i = 0;
+                    if (0 < count)
+                    {
+                        while (i < count)
+                        {
+                            ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (ICorrectControllerEvents_SinkHelper.m_OnLogDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnLogDelegate.Equals(handler))
+                            {
+                                m_aEventSinkHelpers.RemoveAt(i);
+                                m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
+                                if (count <= 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
+                            }
+                            i++;
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                if (flag)
+                {
+                    Monitor.Exit(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The container must implement IConnectionPointContainer; otherwise the cast throws here
+        /// rather than on the first add.
+        /// </summary>
+        public ICorrectControllerEvents_EventProvider(object container)
+        {
+            m_ConnectionPointContainer = (IConnectionPointContainer)container;
+        }
+
+        /// <summary>
+        /// Calls the class's own Finalize, then suppresses the GC finalizer so cleanup does not run
+        /// twice.
+        /// </summary>
+        public void Dispose()
+        {
+            Finalize();
+            GC.SuppressFinalize(this);
+        }
+    }
+}

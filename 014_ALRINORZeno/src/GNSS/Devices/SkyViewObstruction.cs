@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+
+namespace ALRINOR.Zeno.GNSS.Devices
+{
+	/// <summary>
+	/// Description of possible configurations to handle signal interruptions.
+	/// </summary>
+	internal enum SkyViewObstruction
+	{
+        Low         = 0,
+        Medium      = 1,
+        High        = 2
+	}
+}

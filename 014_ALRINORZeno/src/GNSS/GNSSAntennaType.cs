@@ -1,0 +1,19 @@
+using System;
+using System.Runtime.InteropServices;
+
+
+namespace ALRINOR.Zeno.GNSS
+{
+	/// <summary>
+	/// GNSS antenna frequency type
+	/// </summary>
+	[Guid("B51DAE04-1A18-468B-AF31-44884A3152F2")]
+	[ComVisible(true)]
+	public enum GNSSAntennaType
+	{
+		Unknown = 0,
+		L1 = 1,
+		L2 = 2,
+		L5 = 4
+	}
+}

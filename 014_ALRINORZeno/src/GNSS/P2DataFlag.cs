@@ -1,0 +1,10 @@
+namespace ALRINOR.Zeno.GNSS
+{
+    /// <summary>
+    /// Bit flag value.
+    /// </summary>
+    internal enum P2DataFlag
+    {
+        NavCommandOff       = 0x01
+    }
+}

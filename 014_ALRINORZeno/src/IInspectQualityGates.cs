@@ -1,0 +1,11 @@
+namespace ALRINOR.Zeno
+{
+    internal interface IInspectQualityGates
+    {
+        IQualityGatesInspector QualityGatesInspector
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace GARRALIA.DataInterchange.AdoNet
+{
+    /// <summary>
+    /// Specifies the tyoe of Ado.NET databse.
+    /// </summary>
+    public enum AdoNetDbType
+    {
+        /// <summary>
+        /// Microsoft SQL Server.
+        /// </summary>
+        SQLServer,
+        /// <summary>
+        /// Microsoft Access.
+        /// </summary>
+        Access,
+        /// <summary>
+        /// Oracle.
+        /// </summary>
+        Oracle,
+        /// <summary>
+        /// Database types other than specifically supported.
+        /// </summary>
+        Other,
+        /// <summary>
+        /// Unknown or unsupported.
+        /// </summary>
+        UnknownUnsupported
+    }
+}

@@ -1,0 +1,24 @@
+namespace GARRALIA.FieldCast
+{
+    public enum DeviceProjectListType
+    {
+        All,
+        Local,
+        Remote
+    }
+
+    public enum DeviceType
+    {
+        WindowsMobile5,
+        WindowsMobile6,
+        GetacPS236,
+        WindowsXP,
+        Unknown
+    }
+
+    /// <summary>
+    /// Internal: selects which file list to build for a device operation.
+    /// </summary>
+    internal enum FileListType { Install, Uninstall}
+    public enum DeviceLanguage { English, German}
+}

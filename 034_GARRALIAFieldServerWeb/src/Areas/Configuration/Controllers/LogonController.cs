@@ -1,0 +1,10 @@
+using System.Web.Mvc;
+using GARRALIA.FieldServer.Web.Controllers;
+
+namespace GARRALIA.FieldServer.Web.Areas.Configuration.Controllers
+{
+    [Authorize]
+    public class LogonController : BaseController
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Models.Project
+{
+    public class PrintViewModel
+    {
+        public PrintViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using GARRALIA.Project.UI.ViewModel;
+using GARRALIA.Wpf.View;
+
+namespace GARRALIA.Project.UI.Views
+{
+    /// <summary>
+    /// Interaction logic for DropDownFilterView.xaml
+    /// </summary>
+    public partial class DropDownFilterView : GARRALIA.Wpf.View.View, IView<DropDownFilterViewModel>
+    {
+        /// <summary>
+        /// The combo box has no item source set here, so its items must come from elsewhere.
+        /// </summary>
+        public DropDownFilterView()
+        {
+            InitializeComponent();
+        }
+
+        public new DropDownFilterViewModel ViewModel
+        {
+            get { return (DropDownFilterViewModel)base.ViewModel; }
+            set { base.ViewModel = value; }
+        }
+    }
+}
