@@ -17,6 +17,13 @@ namespace DiffCorr {
     [Guid("CD420476-DA95-4677-A09D-E8B46131F8F9")]
     public class BaseProviderManagerClass : IBaseProviderManager, BaseProviderManager, IBaseProviderManagerEvents_Event {
 
+        public virtual extern event IBaseProviderManagerEvents_OnProgressEventHandler OnProgress;
+
+        public virtual extern event IBaseProviderManagerEvents_OnLogEventHandler OnLog;
+
+        [DispId(0x60010000)]
+        public virtual extern BaseProviderSet BaseProviderSet { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Load();
 
@@ -39,6 +46,12 @@ namespace DiffCorr {
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class BaseProviderSetClass : IBaseProviderSet, BaseProviderSet, IEnumerable {
+
+        [DispId(1)]
+        public virtual extern int Count { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+        [DispId(0)]
+        public virtual extern BaseProvider this[[In()] int Index] { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 
         /// <summary>
         /// DispId -4 is DISPID_NEWENUM. With the marshaler below, the engine's IEnumVARIANT is
@@ -98,6 +111,10 @@ namespace DiffCorr {
     [Guid("A49FF558-93B6-4C0E-ABAB-74F387EA4E3B")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class CorrectProcessorClass : ICorrectProcessor, CorrectProcessor, ICorrectProcessorEvents_Event, ICorrectProcessor2 {
+
+        public virtual extern event ICorrectProcessorEvents_OnProgressEventHandler OnProgress;
+
+        public virtual extern event ICorrectProcessorEvents_OnLogEventHandler OnLog;
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern bool Correct([In()] [MarshalAs(UnmanagedType.Interface)] SessionSegmentSet SessionSegmentSet, [In()] [MarshalAs(UnmanagedType.Interface)] BaseDataSet BaseDataSet);
@@ -363,6 +380,37 @@ namespace DiffCorr {
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IBaseProvider {
 
+        [DispId(1610678272)]
+        string Name {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In()]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+
+        [DispId(1610678274)]
+        PFOCorrectCommonLib.PFOProperties Properties {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In()]
+            [param: MarshalAs(UnmanagedType.Interface)]
+            set;
+        }
+
+        [DispId(1610678276)]
+        bool CanEdit {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In()]
+            set;
+        }
+
         [MethodImpl(MethodImplOptions.InternalCall)]
         double Distance([In()] double WGS84Latitude, [In()] double WGS84Longitude);
 
@@ -455,6 +503,19 @@ namespace DiffCorr {
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     [Guid("C8B3B3D7-F16B-415C-B7CA-B6606CB7247A")]
     public interface IBaseProviderGroupArray : IEnumerable {
+
+        [DispId(1)]
+        int Count {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [DispId(0)]
+        BaseProviderGroup this[[In()] int Index] {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(-4)]

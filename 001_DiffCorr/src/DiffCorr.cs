@@ -56,115 +56,121 @@ namespace DiffCorr
     {
         // Event handler registration, implements the interface
         // IBaseDataManagerEvents_Event.
-        public void add_OnProgress(IBaseDataManagerEvents_OnProgressEventHandler handler)
+        public event IBaseDataManagerEvents_OnProgressEventHandler OnProgress
         {
-            // Locking on the provider serializes add and remove, so Init, the list and the
-            // connection point change together.
-            lock (this)
+            add
             {
-                // The connection point and the list are created lazily by the first subscription
-                // to either event.
-                if (m_ConnectionPoint == null) Init();
-                // Each handler gets its own helper and its own cookie. Subscriptions to both
-                // events share one connection point but are unadvised one at a time.
-                IBaseDataManagerEvents_SinkHelper sinkHlpr = new IBaseDataManagerEvents_SinkHelper();
-                int cookie = 0;
-                // Advise runs before the delegate is set. An event arriving in between reaches the
-                // helper's null check and is dropped. If Advise throws, nothing is added to the
-                // list.
-                m_ConnectionPoint.Advise(sinkHlpr, out cookie);
-                sinkHlpr.m_dwCookie = cookie;
-                sinkHlpr.m_OnProgressDelegate = handler;
-                m_aEventSinkHelpers.Add(sinkHlpr);
-            }
-        }
-        public void remove_OnProgress(IBaseDataManagerEvents_OnProgressEventHandler handler)
-        {
-            lock (this)
-            {
-                // The list is null before the first add and after the last remove. Removing at
-                // those times, or removing a handler never added, does nothing.
-                if (m_aEventSinkHelpers != null)
+                // Locking on the provider serializes add and remove, so Init, the list and the
+                // connection point change together.
+                lock (this)
                 {
-                    int index = 0;
-                    int count = m_aEventSinkHelpers.Count;
-                    IBaseDataManagerEvents_SinkHelper sinkHlpr;
-                    while (index < count)
+                    // The connection point and the list are created lazily by the first subscription
+                    // to either event.
+                    if (m_ConnectionPoint == null) Init();
+                    // Each handler gets its own helper and its own cookie. Subscriptions to both
+                    // events share one connection point but are unadvised one at a time.
+                    IBaseDataManagerEvents_SinkHelper sinkHlpr = new IBaseDataManagerEvents_SinkHelper();
+                    int cookie = 0;
+                    // Advise runs before the delegate is set. An event arriving in between reaches the
+                    // helper's null check and is dropped. If Advise throws, nothing is added to the
+                    // list.
+                    m_ConnectionPoint.Advise(sinkHlpr, out cookie);
+                    sinkHlpr.m_dwCookie = cookie;
+                    sinkHlpr.m_OnProgressDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHlpr);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    // The list is null before the first add and after the last remove. Removing at
+                    // those times, or removing a handler never added, does nothing.
+                    if (m_aEventSinkHelpers != null)
                     {
-                        sinkHlpr = (IBaseDataManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
-                        // Delegate equality compares target and method, so a newly built delegate
-                        // for the same method matches. Only the first match is removed, so a
-                        // handler added twice needs two removes.
-                        if (sinkHlpr.m_OnProgressDelegate != null && sinkHlpr.m_OnProgressDelegate.Equals(handler))
+                        int index = 0;
+                        int count = m_aEventSinkHelpers.Count;
+                        IBaseDataManagerEvents_SinkHelper sinkHlpr;
+                        while (index < count)
                         {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            // Uses the cookie saved by add. The helper is already out of the list
-                            // at this point, so if Unadvise throws, the helper stays removed but
-                            // the connection point is not released.
-                            m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
-                            // The count was read before RemoveAt, so 1 here means the list is now
-                            // empty. OnProgress and OnLog helpers share this list, so the
-                            // connection point is released only when the last helper of either
-                            // kind goes. The list is nulled so the next add runs Init again.
-                            if (count == 1)
+                            sinkHlpr = (IBaseDataManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Delegate equality compares target and method, so a newly built delegate
+                            // for the same method matches. Only the first match is removed, so a
+                            // handler added twice needs two removes.
+                            if (sinkHlpr.m_OnProgressDelegate != null && sinkHlpr.m_OnProgressDelegate.Equals(value))
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                // Uses the cookie saved by add. The helper is already out of the list
+                                // at this point, so if Unadvise throws, the helper stays removed but
+                                // the connection point is not released.
+                                m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
+                                // The count was read before RemoveAt, so 1 here means the list is now
+                                // empty. OnProgress and OnLog helpers share this list, so the
+                                // connection point is released only when the last helper of either
+                                // kind goes. The list is nulled so the next add runs Init again.
+                                if (count == 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                // The loop must stop here: count is stale after RemoveAt, and after
+                                // the last removal the list and connection point are null.
+                                break;
                             }
-                            // The loop must stop here: count is stale after RemoveAt, and after
-                            // the last removal the list and connection point are null.
-                            break;
+                            index++;
                         }
-                        index++;
                     }
                 }
             }
         }
         // Event handler registration, implements the interface
         // IBaseDataManagerEvents_Event.
-        public void add_OnLog(IBaseDataManagerEvents_OnLogEventHandler handler)
+        public event IBaseDataManagerEvents_OnLogEventHandler OnLog
         {
-            // Same lazy Init and one-helper-per-handler scheme as add_OnProgress.
-            lock (this)
+            add
             {
-                if (m_ConnectionPoint == null) Init();
-                IBaseDataManagerEvents_SinkHelper sinkHlpr = new IBaseDataManagerEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHlpr, out cookie);
-                sinkHlpr.m_dwCookie = cookie;
-                sinkHlpr.m_OnLogDelegate = handler;
-                m_aEventSinkHelpers.Add(sinkHlpr);
-            }
-        }
-        public void remove_OnLog(IBaseDataManagerEvents_OnLogEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
+                // Same lazy Init and one-helper-per-handler scheme as add_OnProgress.
+                lock (this)
                 {
-                    int index = 0;
-                    int count = m_aEventSinkHelpers.Count;
-                    IBaseDataManagerEvents_SinkHelper sinkHlpr;
-                    while (index < count)
+                    if (m_ConnectionPoint == null) Init();
+                    IBaseDataManagerEvents_SinkHelper sinkHlpr = new IBaseDataManagerEvents_SinkHelper();
+                    int cookie = 0;
+                    m_ConnectionPoint.Advise(sinkHlpr, out cookie);
+                    sinkHlpr.m_dwCookie = cookie;
+                    sinkHlpr.m_OnLogDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHlpr);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
                     {
-                        sinkHlpr = (IBaseDataManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
-                        // Same matching rules as remove_OnProgress: first equal log delegate only,
-                        // and the shared connection point is released with the last helper of
-                        // either kind.
-                        if (sinkHlpr.m_OnLogDelegate != null && sinkHlpr.m_OnLogDelegate.Equals(handler))
+                        int index = 0;
+                        int count = m_aEventSinkHelpers.Count;
+                        IBaseDataManagerEvents_SinkHelper sinkHlpr;
+                        while (index < count)
                         {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
-                            if (count == 1)
+                            sinkHlpr = (IBaseDataManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Same matching rules as remove_OnProgress: first equal log delegate only,
+                            // and the shared connection point is released with the last helper of
+                            // either kind.
+                            if (sinkHlpr.m_OnLogDelegate != null && sinkHlpr.m_OnLogDelegate.Equals(value))
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
+                                if (count == 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
                             }
-                            break;
+                            index++;
                         }
-                        index++;
                     }
                 }
             }
@@ -235,96 +241,102 @@ namespace DiffCorr
     {
         // Event handler registration, implements the interface
         // ICorrectProcessorEvents_Event.
-        public void add_OnProgress(ICorrectProcessorEvents_OnProgressEventHandler handler)
+        public event ICorrectProcessorEvents_OnProgressEventHandler OnProgress
         {
-            lock (this)
+            add
             {
-                // The connection point and list are created on the first subscription to either
-                // event.
-                if (m_ConnectionPoint == null) Init();
-                ICorrectProcessorEvents_SinkHelper sinkHlpr = new ICorrectProcessorEvents_SinkHelper();
-                int cookie = 0;
-                // Advise runs before the delegate is stored, so events in that gap are dropped by
-                // the helper's null check.
-                m_ConnectionPoint.Advise(sinkHlpr, out cookie);
-                sinkHlpr.m_dwCookie = cookie;
-                sinkHlpr.m_OnProgressDelegate = handler;
-                m_aEventSinkHelpers.Add(sinkHlpr);
-            }
-        }
-        public void remove_OnProgress(ICorrectProcessorEvents_OnProgressEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
+                lock (this)
                 {
-                    int index = 0;
-                    int count = m_aEventSinkHelpers.Count;
-                    ICorrectProcessorEvents_SinkHelper sinkHlpr;
-                    while (index < count)
+                    // The connection point and list are created on the first subscription to either
+                    // event.
+                    if (m_ConnectionPoint == null) Init();
+                    ICorrectProcessorEvents_SinkHelper sinkHlpr = new ICorrectProcessorEvents_SinkHelper();
+                    int cookie = 0;
+                    // Advise runs before the delegate is stored, so events in that gap are dropped by
+                    // the helper's null check.
+                    m_ConnectionPoint.Advise(sinkHlpr, out cookie);
+                    sinkHlpr.m_dwCookie = cookie;
+                    sinkHlpr.m_OnProgressDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHlpr);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
                     {
-                        sinkHlpr = (ICorrectProcessorEvents_SinkHelper)m_aEventSinkHelpers[index];
-                        // Only the first equal delegate is removed, so each duplicate add needs
-                        // its own remove.
-                        if (sinkHlpr.m_OnProgressDelegate != null && sinkHlpr.m_OnProgressDelegate.Equals(handler))
+                        int index = 0;
+                        int count = m_aEventSinkHelpers.Count;
+                        ICorrectProcessorEvents_SinkHelper sinkHlpr;
+                        while (index < count)
                         {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
-                            // A count of 1 was taken before RemoveAt, so the list is empty now and
-                            // the shared connection point is released.
-                            if (count == 1)
+                            sinkHlpr = (ICorrectProcessorEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only the first equal delegate is removed, so each duplicate add needs
+                            // its own remove.
+                            if (sinkHlpr.m_OnProgressDelegate != null && sinkHlpr.m_OnProgressDelegate.Equals(value))
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
+                                // A count of 1 was taken before RemoveAt, so the list is empty now and
+                                // the shared connection point is released.
+                                if (count == 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
                             }
-                            break;
+                            index++;
                         }
-                        index++;
                     }
                 }
             }
         }
         // Event handler registration, implements the interface
         // ICorrectProcessorEvents_Event.
-        public void add_OnLog(ICorrectProcessorEvents_OnLogEventHandler handler)
+        public event ICorrectProcessorEvents_OnLogEventHandler OnLog
         {
-            lock (this)
+            add
             {
-                if (m_ConnectionPoint == null) Init();
-                ICorrectProcessorEvents_SinkHelper sinkHlpr = new ICorrectProcessorEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHlpr, out cookie);
-                sinkHlpr.m_dwCookie = cookie;
-                sinkHlpr.m_OnLogDelegate = handler;
-                m_aEventSinkHelpers.Add(sinkHlpr);
-            }
-        }
-        public void remove_OnLog(ICorrectProcessorEvents_OnLogEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
+                lock (this)
                 {
-                    int index = 0;
-                    int count = m_aEventSinkHelpers.Count;
-                    ICorrectProcessorEvents_SinkHelper sinkHlpr;
-                    while (index < count)
+                    if (m_ConnectionPoint == null) Init();
+                    ICorrectProcessorEvents_SinkHelper sinkHlpr = new ICorrectProcessorEvents_SinkHelper();
+                    int cookie = 0;
+                    m_ConnectionPoint.Advise(sinkHlpr, out cookie);
+                    sinkHlpr.m_dwCookie = cookie;
+                    sinkHlpr.m_OnLogDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHlpr);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
                     {
-                        sinkHlpr = (ICorrectProcessorEvents_SinkHelper)m_aEventSinkHelpers[index];
-                        if (sinkHlpr.m_OnLogDelegate != null && sinkHlpr.m_OnLogDelegate.Equals(handler))
+                        int index = 0;
+                        int count = m_aEventSinkHelpers.Count;
+                        ICorrectProcessorEvents_SinkHelper sinkHlpr;
+                        while (index < count)
                         {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
-                            if (count == 1)
+                            sinkHlpr = (ICorrectProcessorEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            if (sinkHlpr.m_OnLogDelegate != null && sinkHlpr.m_OnLogDelegate.Equals(value))
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
+                                if (count == 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
                             }
-                            break;
+                            index++;
                         }
-                        index++;
                     }
                 }
             }
@@ -390,96 +402,102 @@ namespace DiffCorr
     {
         // Event handler registration, implements the interface
         // IBaseProviderManagerEvents_Event.
-        public void add_OnProgress(IBaseProviderManagerEvents_OnProgressEventHandler handler)
+        public event IBaseProviderManagerEvents_OnProgressEventHandler OnProgress
         {
-            lock (this)
+            add
             {
-                // The connection point and list are created on the first subscription to either
-                // event.
-                if (m_ConnectionPoint == null) Init();
-                IBaseProviderManagerEvents_SinkHelper sinkHlpr = new IBaseProviderManagerEvents_SinkHelper();
-                int cookie = 0;
-                // Advise runs before the delegate is stored, so events in that gap are dropped by
-                // the helper's null check.
-                m_ConnectionPoint.Advise(sinkHlpr, out cookie);
-                sinkHlpr.m_dwCookie = cookie;
-                sinkHlpr.m_OnProgressDelegate = handler;
-                m_aEventSinkHelpers.Add(sinkHlpr);
-            }
-        }
-        public void remove_OnProgress(IBaseProviderManagerEvents_OnProgressEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
+                lock (this)
                 {
-                    int index = 0;
-                    int count = m_aEventSinkHelpers.Count;
-                    IBaseProviderManagerEvents_SinkHelper sinkHlpr;
-                    while (index < count)
+                    // The connection point and list are created on the first subscription to either
+                    // event.
+                    if (m_ConnectionPoint == null) Init();
+                    IBaseProviderManagerEvents_SinkHelper sinkHlpr = new IBaseProviderManagerEvents_SinkHelper();
+                    int cookie = 0;
+                    // Advise runs before the delegate is stored, so events in that gap are dropped by
+                    // the helper's null check.
+                    m_ConnectionPoint.Advise(sinkHlpr, out cookie);
+                    sinkHlpr.m_dwCookie = cookie;
+                    sinkHlpr.m_OnProgressDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHlpr);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
                     {
-                        sinkHlpr = (IBaseProviderManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
-                        // Only the first equal delegate is removed, so each duplicate add needs
-                        // its own remove.
-                        if (sinkHlpr.m_OnProgressDelegate != null && sinkHlpr.m_OnProgressDelegate.Equals(handler))
+                        int index = 0;
+                        int count = m_aEventSinkHelpers.Count;
+                        IBaseProviderManagerEvents_SinkHelper sinkHlpr;
+                        while (index < count)
                         {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
-                            // A count of 1 was taken before RemoveAt, so the list is empty now and
-                            // the shared connection point is released.
-                            if (count == 1)
+                            sinkHlpr = (IBaseProviderManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            // Only the first equal delegate is removed, so each duplicate add needs
+                            // its own remove.
+                            if (sinkHlpr.m_OnProgressDelegate != null && sinkHlpr.m_OnProgressDelegate.Equals(value))
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
+                                // A count of 1 was taken before RemoveAt, so the list is empty now and
+                                // the shared connection point is released.
+                                if (count == 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
                             }
-                            break;
+                            index++;
                         }
-                        index++;
                     }
                 }
             }
         }
         // Event handler registration, implements the interface
         // IBaseProviderManagerEvents_Event.
-        public void add_OnLog(IBaseProviderManagerEvents_OnLogEventHandler handler)
+        public event IBaseProviderManagerEvents_OnLogEventHandler OnLog
         {
-            lock (this)
+            add
             {
-                if (m_ConnectionPoint == null) Init();
-                IBaseProviderManagerEvents_SinkHelper sinkHlpr = new IBaseProviderManagerEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(sinkHlpr, out cookie);
-                sinkHlpr.m_dwCookie = cookie;
-                sinkHlpr.m_OnLogDelegate = handler;
-                m_aEventSinkHelpers.Add(sinkHlpr);
-            }
-        }
-        public void remove_OnLog(IBaseProviderManagerEvents_OnLogEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
+                lock (this)
                 {
-                    int index = 0;
-                    int count = m_aEventSinkHelpers.Count;
-                    IBaseProviderManagerEvents_SinkHelper sinkHlpr;
-                    while (index < count)
+                    if (m_ConnectionPoint == null) Init();
+                    IBaseProviderManagerEvents_SinkHelper sinkHlpr = new IBaseProviderManagerEvents_SinkHelper();
+                    int cookie = 0;
+                    m_ConnectionPoint.Advise(sinkHlpr, out cookie);
+                    sinkHlpr.m_dwCookie = cookie;
+                    sinkHlpr.m_OnLogDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHlpr);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
                     {
-                        sinkHlpr = (IBaseProviderManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
-                        if (sinkHlpr.m_OnLogDelegate != null && sinkHlpr.m_OnLogDelegate.Equals(handler))
+                        int index = 0;
+                        int count = m_aEventSinkHelpers.Count;
+                        IBaseProviderManagerEvents_SinkHelper sinkHlpr;
+                        while (index < count)
                         {
-                            m_aEventSinkHelpers.RemoveAt(index);
-                            m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
-                            if (count == 1)
+                            sinkHlpr = (IBaseProviderManagerEvents_SinkHelper)m_aEventSinkHelpers[index];
+                            if (sinkHlpr.m_OnLogDelegate != null && sinkHlpr.m_OnLogDelegate.Equals(value))
                             {
-                                Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
+                                m_aEventSinkHelpers.RemoveAt(index);
+                                m_ConnectionPoint.Unadvise(sinkHlpr.m_dwCookie);
+                                if (count == 1)
+                                {
+                                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
+                                }
+                                break;
                             }
-                            break;
+                            index++;
                         }
-                        index++;
                     }
                 }
             }
@@ -603,6 +621,12 @@ namespace DiffCorr
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class BaseProviderClass : IBaseProvider, BaseProvider
     {
+        [DispId(1610678272)]
+        public virtual extern string Name { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(1610678274)]
+        public virtual extern PFOProperties Properties { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
+        [DispId(1610678276)]
+        public virtual extern bool CanEdit { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern double Distance([In] double WGS84Latitude, [In] double WGS84Longitude);
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -617,6 +641,10 @@ namespace DiffCorr
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public class BaseProviderGroupArrayClass : IBaseProviderGroupArray, BaseProviderGroupArray, IEnumerable
     {
+        [DispId(1)]
+        public virtual extern int Count { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(0)]
+        public virtual extern BaseProviderGroup this[[In] int Index] { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
         /// <summary>
         /// DispId -4 is the standard new-enum dispatch ID. The custom marshaler exposes the COM
         /// enumerator as an IEnumerator for foreach.

@@ -150,14 +150,14 @@ namespace DiffCorr
         /// found.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public extern virtual void BuildSet([In][MarshalAs(UnmanagedType.Interface)] SessionSegmentSet pSet, [ComAliasName("DiffCorr.tgaBaseCarrierType")] out tgaBaseCarrierType pCarrier, out bool pSetHasHStarData, out bool pTimePeriodsValid);
+        public extern virtual void BuildSet([In][MarshalAs(UnmanagedType.Interface)] SessionSegmentSet pSet, [ComAliasName("DiffCorr.tgaBaseCarrierType")] ref tgaBaseCarrierType pCarrier, ref bool pSetHasHStarData, ref bool pTimePeriodsValid);
 
         /// <summary>
         /// Reads one file's attributes without adding it to the queue; all values come back through
         /// out parameters, none by return.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public extern virtual void GetSSFFileAttributes([In][MarshalAs(UnmanagedType.BStr)] string SSFPathName, out double pStartGPSTime, out double pEndGPSTime, out double pLatitude, out double pLongitude, out int pPositionCount, out bool pHasHStarData, out int pReceiverID);
+        public extern virtual void GetSSFFileAttributes([In][MarshalAs(UnmanagedType.BStr)] string SSFPathName, ref double pStartGPSTime, ref double pEndGPSTime, ref double pLatitude, ref double pLongitude, ref int pPositionCount, ref bool pHasHStarData, ref int pReceiverID);
 
         /// <summary>
         /// Like GetSSFFileAttributes but also reports pHasCentimeterData, placed just before
@@ -165,6 +165,8 @@ namespace DiffCorr
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         public extern virtual void GetSSFFileAttributes1([In][MarshalAs(UnmanagedType.BStr)] string SSFPathName, out double pStartGPSTime, out double pEndGPSTime, out double pLatitude, out double pLongitude, out int pPositionCount, out bool pHasHStarData, out bool pHasCentimeterData, out int pReceiverID);
+
+        public extern virtual int MaximumGapTime { [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
     }
 
     /// <summary>
@@ -347,7 +349,9 @@ namespace DiffCorr
         tgaBaseCarrierType_CarrierUnknown,
         tgaBaseCarrierType_CarrierNone,
         tgaBaseCarrierType_CarrierSingle,
-        tgaBaseCarrierType_CarrierDual
+        tgaBaseCarrierType_CarrierDual,
+        // The names below are the ones 040 uses; no dump holds them.
+        tgaBaseCarrierTypeHStar
     }
 
     public enum tgaCorrectBaseProcessingTechnique
@@ -373,7 +377,11 @@ namespace DiffCorr
     {
         tgaCorrectLogDetailLevel_Summary,
         tgaCorrectLogDetailLevel_Detail,
-        tgaCorrectLogDetailLevel_Progress
+        tgaCorrectLogDetailLevel_Progress,
+        // The names below are the ones 040 uses; no dump holds them.
+        tgaCorrectLogInformational,
+        tgaCorrectLogProgress,
+        tgaCorrectLogErrors
     }
 
     public enum tgaCorrectOutputPositions
@@ -386,7 +394,9 @@ namespace DiffCorr
     {
         tgaCorrectProcessingMethod_Smart,
         tgaCorrectProcessingMethod_CodeOnly,
-        tgaCorrectProcessingMethod_CarrierOnly
+        tgaCorrectProcessingMethod_CarrierOnly,
+        // The name below is the one 040 uses; no dump holds it.
+        tgaCorrectSingleBaseStation
     }
 
     public enum tgaCorrectRoverProcessingTechnique

@@ -14,6 +14,12 @@ namespace DiffCorr
     [ComImport]
     public interface IBaseProviderManager
     {
+        /// <summary>
+        /// The providers the manager holds. Not in the dumps; it takes the first slots, as
+        /// BaseProviderGroups does on IBaseProviderGroupManager.
+        /// </summary>
+        [DispId(0x60010000)]
+        BaseProviderSet BaseProviderSet { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.Interface)] set; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         void Load();
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -15,6 +15,10 @@ namespace DiffCorr
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     public interface IBaseProviderSet : IEnumerable
     {
+        [DispId(1)]
+        int Count { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(0)]
+        BaseProvider this[[In] int Index] { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
         /// <summary>
         /// DispId -4 is the standard new-enum id. The custom marshaler wraps the native
         /// IEnumVARIANT as a .NET IEnumerator so foreach works.

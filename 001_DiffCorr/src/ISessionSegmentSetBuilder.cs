@@ -25,17 +25,22 @@ namespace DiffCorr
         /// flags are reported through out parameters.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void BuildSet([In, MarshalAs(UnmanagedType.Interface)] SessionSegmentSet pSet, [Out, ComAliasName("DiffCorr.tgaBaseCarrierType")] out tgaBaseCarrierType pCarrier, out bool pSetHasHStarData, out bool pTimePeriodsValid);
+        void BuildSet([In, MarshalAs(UnmanagedType.Interface)] SessionSegmentSet pSet, [ComAliasName("DiffCorr.tgaBaseCarrierType")] ref tgaBaseCarrierType pCarrier, ref bool pSetHasHStarData, ref bool pTimePeriodsValid);
         /// <summary>
         /// Reads a single file's summary without adding it to the builder.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void GetSSFFileAttributes([In, MarshalAs(UnmanagedType.BStr)] string SSFPathName, out double pStartGPSTime, out double pEndGPSTime, out double pLatitude, out double pLongitude, out int pPositionCount, out bool pHasHStarData, out int pReceiverID);
+        void GetSSFFileAttributes([In, MarshalAs(UnmanagedType.BStr)] string SSFPathName, ref double pStartGPSTime, ref double pEndGPSTime, ref double pLatitude, ref double pLongitude, ref int pPositionCount, ref bool pHasHStarData, ref int pReceiverID);
         /// <summary>
         /// Same as GetSSFFileAttributes but also reports whether centimeter data is present;
         /// parameter order differs before pReceiverID.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         void GetSSFFileAttributes1([In, MarshalAs(UnmanagedType.BStr)] string SSFPathName, out double pStartGPSTime, out double pEndGPSTime, out double pLatitude, out double pLongitude, out int pPositionCount, out bool pHasHStarData, out bool pHasCentimeterData, out int pReceiverID);
+        /// <summary>
+        /// Longest gap in seconds that BuildSet still counts as one session; its DispId is not in
+        /// the dumps.
+        /// </summary>
+        int MaximumGapTime { [MethodImpl(MethodImplOptions.InternalCall)] [param: In] set; }
     }
 }

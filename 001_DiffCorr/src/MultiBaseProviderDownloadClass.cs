@@ -12,6 +12,8 @@ namespace DiffCorr
     [ComImport, ComSourceInterfaces("DiffCorr.IBaseDataManagerEvents\0\0"), Guid("717D052C-F242-4756-8DB2-B7A1E3B99017"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
     public class MultiBaseProviderDownloadClass : IMultiBaseProviderDownload, MultiBaseProviderDownload, IBaseDataManagerEvents_Event
     {
+        public virtual extern event IBaseDataManagerEvents_OnProgressEventHandler OnProgress;
+        public virtual extern event IBaseDataManagerEvents_OnLogEventHandler OnLog;
         /// <summary>
         /// Member order here need not match the interface; binding goes through
         /// IMultiBaseProviderDownload.

@@ -102,175 +102,181 @@ namespace MelsaVex
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
-        public void add_Progress(IExportEvents_ProgressEventHandler handler)
+        public event IExportEvents_ProgressEventHandler Progress
         {
-            // The same lock covers every add and remove, so Init runs once per connection and the
-            // list and connection point change together.
-            lock (this)
+            add
             {
-                if (m_ConnectionPoint == null)
+                // The same lock covers every add and remove, so Init runs once per connection and the
+                // list and connection point change together.
+                lock (this)
                 {
-                    Init();
-                }
-                // Every handler gets its own sink and its own Advise call. The component therefore
-                // calls each sink for every event, and each sink forwards only the event it holds
-                // a delegate for.
-                IExportEvents_SinkHelper iExportEvents_SinkHelper = new IExportEvents_SinkHelper();
-                int dwCookie = 0;
-                m_ConnectionPoint.Advise(iExportEvents_SinkHelper, out dwCookie);
-                // The cookie has to be stored on the sink because Unadvise needs it to detach
-                // exactly this sink.
-                iExportEvents_SinkHelper.m_dwCookie = dwCookie;
-                iExportEvents_SinkHelper.m_ProgressDelegate = handler;
-                m_aEventSinkHelpers.Add(iExportEvents_SinkHelper);
-            }
-        }
-
-        public void remove_Progress(IExportEvents_ProgressEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
-                {
-                    int count = m_aEventSinkHelpers.Count;
-                    int num = 0;
-                    if (0 < count)
+                    if (m_ConnectionPoint == null)
                     {
-                        do
+                        Init();
+                    }
+                    // Every handler gets its own sink and its own Advise call. The component therefore
+                    // calls each sink for every event, and each sink forwards only the event it holds
+                    // a delegate for.
+                    IExportEvents_SinkHelper iExportEvents_SinkHelper = new IExportEvents_SinkHelper();
+                    int dwCookie = 0;
+                    m_ConnectionPoint.Advise(iExportEvents_SinkHelper, out dwCookie);
+                    // The cookie has to be stored on the sink because Unadvise needs it to detach
+                    // exactly this sink.
+                    iExportEvents_SinkHelper.m_dwCookie = dwCookie;
+                    iExportEvents_SinkHelper.m_ProgressDelegate = value;
+                    m_aEventSinkHelpers.Add(iExportEvents_SinkHelper);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
+                    {
+                        int count = m_aEventSinkHelpers.Count;
+                        int num = 0;
+                        if (0 < count)
                         {
-                            IExportEvents_SinkHelper iExportEvents_SinkHelper = (IExportEvents_SinkHelper)m_aEventSinkHelpers[num];
-                            // Only the first sink whose delegate equals the handler is removed. A
-                            // handler added twice must be removed twice. A handler that is not
-                            // found changes nothing.
-                            if (iExportEvents_SinkHelper.m_ProgressDelegate != null && iExportEvents_SinkHelper.m_ProgressDelegate.Equals(handler))
+                            do
                             {
-                                // The sink leaves the list before Unadvise runs. If Unadvise
-                                // throws, the sink is already untracked.
-                                m_aEventSinkHelpers.RemoveAt(num);
-                                m_ConnectionPoint.Unadvise(iExportEvents_SinkHelper.m_dwCookie);
-                                // count was read before RemoveAt. A count of 1 means the list is
-                                // now empty, so the connection point is released and both fields
-                                // are reset. The next add then calls Init again.
-                                if (count > 1)
+                                IExportEvents_SinkHelper iExportEvents_SinkHelper = (IExportEvents_SinkHelper)m_aEventSinkHelpers[num];
+                                // Only the first sink whose delegate equals the handler is removed. A
+                                // handler added twice must be removed twice. A handler that is not
+                                // found changes nothing.
+                                if (iExportEvents_SinkHelper.m_ProgressDelegate != null && iExportEvents_SinkHelper.m_ProgressDelegate.Equals(value))
                                 {
+                                    // The sink leaves the list before Unadvise runs. If Unadvise
+                                    // throws, the sink is already untracked.
+                                    m_aEventSinkHelpers.RemoveAt(num);
+                                    m_ConnectionPoint.Unadvise(iExportEvents_SinkHelper.m_dwCookie);
+                                    // count was read before RemoveAt. A count of 1 means the list is
+                                    // now empty, so the connection point is released and both fields
+                                    // are reset. The next add then calls Init again.
+                                    if (count > 1)
+                                    {
+                                        break;
+                                    }
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                     break;
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
-                                break;
+                                num++;
                             }
-                            num++;
+                            while (num < count);
                         }
-                        while (num < count);
                     }
                 }
             }
         }
 
-        public void add_Log(IExportEvents_LogEventHandler handler)
+        public event IExportEvents_LogEventHandler Log
         {
-            lock (this)
+            add
             {
-                if (m_ConnectionPoint == null)
+                lock (this)
                 {
-                    Init();
-                }
-                IExportEvents_SinkHelper iExportEvents_SinkHelper = new IExportEvents_SinkHelper();
-                int dwCookie = 0;
-                m_ConnectionPoint.Advise(iExportEvents_SinkHelper, out dwCookie);
-                iExportEvents_SinkHelper.m_dwCookie = dwCookie;
-                iExportEvents_SinkHelper.m_LogDelegate = handler;
-                m_aEventSinkHelpers.Add(iExportEvents_SinkHelper);
-            }
-        }
-
-        public void remove_Log(IExportEvents_LogEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
-                {
-                    int count = m_aEventSinkHelpers.Count;
-                    int num = 0;
-                    if (0 < count)
+                    if (m_ConnectionPoint == null)
                     {
-                        do
+                        Init();
+                    }
+                    IExportEvents_SinkHelper iExportEvents_SinkHelper = new IExportEvents_SinkHelper();
+                    int dwCookie = 0;
+                    m_ConnectionPoint.Advise(iExportEvents_SinkHelper, out dwCookie);
+                    iExportEvents_SinkHelper.m_dwCookie = dwCookie;
+                    iExportEvents_SinkHelper.m_LogDelegate = value;
+                    m_aEventSinkHelpers.Add(iExportEvents_SinkHelper);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
+                    {
+                        int count = m_aEventSinkHelpers.Count;
+                        int num = 0;
+                        if (0 < count)
                         {
-                            IExportEvents_SinkHelper iExportEvents_SinkHelper = (IExportEvents_SinkHelper)m_aEventSinkHelpers[num];
-                            // This works the same way as remove_Progress: the first matching sink
-                            // is unadvised, and the connection point is released when the last
-                            // sink goes.
-                            if (iExportEvents_SinkHelper.m_LogDelegate != null && iExportEvents_SinkHelper.m_LogDelegate.Equals(handler))
+                            do
                             {
-                                m_aEventSinkHelpers.RemoveAt(num);
-                                m_ConnectionPoint.Unadvise(iExportEvents_SinkHelper.m_dwCookie);
-                                if (count > 1)
+                                IExportEvents_SinkHelper iExportEvents_SinkHelper = (IExportEvents_SinkHelper)m_aEventSinkHelpers[num];
+                                // This works the same way as remove_Progress: the first matching sink
+                                // is unadvised, and the connection point is released when the last
+                                // sink goes.
+                                if (iExportEvents_SinkHelper.m_LogDelegate != null && iExportEvents_SinkHelper.m_LogDelegate.Equals(value))
                                 {
+                                    m_aEventSinkHelpers.RemoveAt(num);
+                                    m_ConnectionPoint.Unadvise(iExportEvents_SinkHelper.m_dwCookie);
+                                    if (count > 1)
+                                    {
+                                        break;
+                                    }
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                     break;
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
-                                break;
+                                num++;
                             }
-                            num++;
+                            while (num < count);
                         }
-                        while (num < count);
                     }
                 }
             }
         }
 
-        public void add_ProcessingComplete(IExportEvents_ProcessingCompleteEventHandler handler)
+        public event IExportEvents_ProcessingCompleteEventHandler ProcessingComplete
         {
-            lock (this)
+            add
             {
-                if (m_ConnectionPoint == null)
+                lock (this)
                 {
-                    Init();
-                }
-                IExportEvents_SinkHelper iExportEvents_SinkHelper = new IExportEvents_SinkHelper();
-                int dwCookie = 0;
-                m_ConnectionPoint.Advise(iExportEvents_SinkHelper, out dwCookie);
-                iExportEvents_SinkHelper.m_dwCookie = dwCookie;
-                iExportEvents_SinkHelper.m_ProcessingCompleteDelegate = handler;
-                m_aEventSinkHelpers.Add(iExportEvents_SinkHelper);
-            }
-        }
-
-        public void remove_ProcessingComplete(IExportEvents_ProcessingCompleteEventHandler handler)
-        {
-            lock (this)
-            {
-                if (m_aEventSinkHelpers != null)
-                {
-                    int count = m_aEventSinkHelpers.Count;
-                    int num = 0;
-                    if (0 < count)
+                    if (m_ConnectionPoint == null)
                     {
-                        do
+                        Init();
+                    }
+                    IExportEvents_SinkHelper iExportEvents_SinkHelper = new IExportEvents_SinkHelper();
+                    int dwCookie = 0;
+                    m_ConnectionPoint.Advise(iExportEvents_SinkHelper, out dwCookie);
+                    iExportEvents_SinkHelper.m_dwCookie = dwCookie;
+                    iExportEvents_SinkHelper.m_ProcessingCompleteDelegate = value;
+                    m_aEventSinkHelpers.Add(iExportEvents_SinkHelper);
+                }
+            }
+            remove
+            {
+                lock (this)
+                {
+                    if (m_aEventSinkHelpers != null)
+                    {
+                        int count = m_aEventSinkHelpers.Count;
+                        int num = 0;
+                        if (0 < count)
                         {
-                            IExportEvents_SinkHelper iExportEvents_SinkHelper = (IExportEvents_SinkHelper)m_aEventSinkHelpers[num];
-                            // This works the same way as remove_Progress: the first matching sink
-                            // is unadvised, and the connection point is released when the last
-                            // sink goes.
-                            if (iExportEvents_SinkHelper.m_ProcessingCompleteDelegate != null && iExportEvents_SinkHelper.m_ProcessingCompleteDelegate.Equals(handler))
+                            do
                             {
-                                m_aEventSinkHelpers.RemoveAt(num);
-                                m_ConnectionPoint.Unadvise(iExportEvents_SinkHelper.m_dwCookie);
-                                if (count > 1)
+                                IExportEvents_SinkHelper iExportEvents_SinkHelper = (IExportEvents_SinkHelper)m_aEventSinkHelpers[num];
+                                // This works the same way as remove_Progress: the first matching sink
+                                // is unadvised, and the connection point is released when the last
+                                // sink goes.
+                                if (iExportEvents_SinkHelper.m_ProcessingCompleteDelegate != null && iExportEvents_SinkHelper.m_ProcessingCompleteDelegate.Equals(value))
                                 {
+                                    m_aEventSinkHelpers.RemoveAt(num);
+                                    m_ConnectionPoint.Unadvise(iExportEvents_SinkHelper.m_dwCookie);
+                                    if (count > 1)
+                                    {
+                                        break;
+                                    }
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                                    m_ConnectionPoint = null;
+                                    m_aEventSinkHelpers = null;
                                     break;
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
-                                m_ConnectionPoint = null;
-                                m_aEventSinkHelpers = null;
-                                break;
+                                num++;
                             }
-                            num++;
+                            while (num < count);
                         }
-                        while (num < count);
                     }
                 }
             }
@@ -300,75 +306,6 @@ namespace MelsaVex
     }
 
     /// <summary>
-    /// The class is created through COM by its Guid. ComSourceInterfaces routes the Progress, Log
-    /// and ProcessingComplete events through the event provider above.
-    /// </summary>
-    [ComImport]
-    [Guid("3E9653F4-E784-11D1-884F-0020AF6D8CA9")]
-    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    [ClassInterface(ClassInterfaceType.None)]
-    [ComSourceInterfaces("MelsaVex.IExportEvents\0\0")]
-    public class ExportClass : IExport, Export, IExportEvents_Event
-    {
-        /// <summary>
-        /// Calls are dispatched by DispId, so each DispId must match the component's type library.
-        /// If ShowProgress is omitted, -1 is passed. If ParentWindow is omitted, 0 is passed.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(9)]
-        public virtual extern void PerformExport([In][Optional][DefaultParameterValue(-1), MarshalAs(UnmanagedType.Struct)] object ShowProgress, [In][Optional][DefaultParameterValue(0), MarshalAs(UnmanagedType.Struct)] object ParentWindow);
-
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(10)]
-        public virtual extern void Stop();
-
-        /// <summary>
-        /// ParentWindow defaults to 0 when omitted, and the same holds for NewSetup.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(11)]
-        public virtual extern bool ShowSettingsDialog([In][Optional][DefaultParameterValue(0), MarshalAs(UnmanagedType.Struct)] object ParentWindow);
-
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(12)]
-        public virtual extern bool AddInputFile([MarshalAs(UnmanagedType.BStr)] string File);
-
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(13)]
-        public virtual extern bool SetInputFolder([MarshalAs(UnmanagedType.BStr)] string Path);
-
-        /// <summary>
-        /// The index is a 16-bit short, so the range is limited to that of Int16.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(14)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string GetSetupName(short Index);
-
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(15)]
-        public virtual extern bool NewSetup([In][Optional][DefaultParameterValue(0), MarshalAs(UnmanagedType.Struct)] object ParentWindow);
-
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(16)]
-        public virtual extern bool DeleteSetup();
-
-        /// <summary>
-        /// This member is hidden in the type library. It stays callable from .NET through its
-        /// DispId.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(17)]
-        [TypeLibFunc(TypeLibFuncFlags.FHidden)]
-        public virtual extern void ChangeTimeZone(double NewTimeZoneOffset);
-
-        [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [DispId(18)]
-        [TypeLibFunc(TypeLibFuncFlags.FHidden)]
-        public virtual extern void SetExportUncorrected(int ExportUncorrected);
-    }
-
-    /// <summary>
     /// This object arrives as the Statistics argument of ProcessingComplete and exposes the names
     /// of the output files produced.
     /// </summary>
@@ -388,8 +325,7 @@ namespace MelsaVex
     }
 
     /// <summary>
-    /// This is a dispatch-only interface, so calls go through IDispatch by DispId. Its DispIds must
-    /// stay identical to the ones on ExportClass.
+    /// This is a dispatch-only interface, so calls go through IDispatch by DispId.
     /// </summary>
     [ComImport]
     [Guid("3E9653F6-E784-11D1-884F-0020AF6D8CA9")]
@@ -397,6 +333,18 @@ namespace MelsaVex
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IExport
     {
+        // The properties' DispIds (below 9) are not in the dump.
+        string Version { [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        short NumberOfSetupNames { get; }
+
+        string SetupName { [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        /// <summary>
+        /// The output files of the last export, separated by NUL characters.
+        /// </summary>
+        string OutputFiles { [return: MarshalAs(UnmanagedType.BStr)] get; }
+
         [DispId(9)]
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void PerformExport([In][Optional][DefaultParameterValue(-1), MarshalAs(UnmanagedType.Struct)] object ShowProgress, [In][Optional][DefaultParameterValue(0), MarshalAs(UnmanagedType.Struct)] object ParentWindow);

@@ -15,6 +15,10 @@ namespace PFOCorrectControllerLib
     [ComImport]
     public class CorrectControllerClass : ICorrectController, CorrectController, ICorrectControllerEvents_Event
     {
+        public virtual extern event ICorrectControllerEvents_OnProgressEventHandler OnProgress;
+
+        public virtual extern event ICorrectControllerEvents_OnLogEventHandler OnLog;
+
         /// <summary>
         /// Must be called first with configuration, working settings, base provider manager and the
         /// input segment set.

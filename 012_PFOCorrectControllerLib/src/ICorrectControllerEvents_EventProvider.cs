@@ -47,85 +47,85 @@ namespace PFOCorrectControllerLib
             m_aEventSinkHelpers = new ArrayList();
         }
 
-        public void add_OnProgress(ICorrectControllerEvents_OnProgressEventHandler handler)
+        public event ICorrectControllerEvents_OnProgressEventHandler OnProgress
         {
-            // Monitor.Enter with a ref flag so the finally releases the lock only if it was
-            // actually taken.
-            bool flag2 = false;
-            try
+            add
             {
-                Monitor.Enter(this, ref flag2);
-                // The connection point is null both before the first subscription and after the
-                // last sink is removed, so Init restores it.
-                if (m_ConnectionPoint == null)
+                // Monitor.Enter with a ref flag so the finally releases the lock only if it was
+                // actually taken.
+                bool flag2 = false;
+                try
                 {
-                    Init();
-                }
-                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
-                int dwCookie = 0;
-                // Advise runs before the handler is stored; if it throws, no sink is added to the
-                // list.
-                m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
-                ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
-                ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate = handler;
-                m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
-            }
-            finally
-            {
-                if (flag2)
-                {
-                    Monitor.Exit(this);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Removes only the first sink whose progress delegate equals the handler, so a handler
-        /// added twice needs two removes.
-        /// </summary>
-        public void remove_OnProgress(ICorrectControllerEvents_OnProgressEventHandler handler)
-        {
-            bool flag = false;
-            try
-            {
-                Monitor.Enter(this, ref flag);
-                if (m_aEventSinkHelpers != null)
-                {
-                    int count = m_aEventSinkHelpers.Count;
-                    int i = 0;
-                    // The list is null after the last sink is removed; the outer check covers
-                    // that, and this one covers an empty list.
-                    if (0 < count)
+                    Monitor.Enter(this, ref flag2);
+                    // The connection point is null both before the first subscription and after the
+                    // last sink is removed, so Init restores it.
+                    if (m_ConnectionPoint == null)
                     {
-                        while (i < count)
-                        {
-                            ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
-                            if (ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate.Equals(handler))
-                            {
-                                m_aEventSinkHelpers.RemoveAt(i);
-                                m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
-                                // count is taken before RemoveAt, so 1 means the removed sink was
-                                // the last one and the connection point is released.
-                                if (count <= 1)
-                                {
-                                    // Releasing and clearing here means the next add calls Init
-                                    // again and makes a new list.
-                                    Marshal.ReleaseComObject(m_ConnectionPoint);
-                                    m_ConnectionPoint = null;
-                                    m_aEventSinkHelpers = null;
-                                }
-                                break;
-                            }
-                            i++;
-                        }
+                        Init();
+                    }
+                    ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
+                    int dwCookie = 0;
+                    // Advise runs before the handler is stored; if it throws, no sink is added to the
+                    // list.
+                    m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
+                    ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
+                    ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate = value;
+                    m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
+                }
+                finally
+                {
+                    if (flag2)
+                    {
+                        Monitor.Exit(this);
                     }
                 }
             }
-            finally
+            // Removes only the first sink whose progress delegate equals the handler, so a handler
+            // added twice needs two removes.
+            remove
             {
-                if (flag)
+                bool flag = false;
+                try
                 {
-                    Monitor.Exit(this);
+                    Monitor.Enter(this, ref flag);
+                    if (m_aEventSinkHelpers != null)
+                    {
+                        int count = m_aEventSinkHelpers.Count;
+                        int i = 0;
+                        // The list is null after the last sink is removed; the outer check covers
+                        // that, and this one covers an empty list.
+                        if (0 < count)
+                        {
+                            while (i < count)
+                            {
+                                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
+                                if (ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate.Equals(value))
+                                {
+                                    m_aEventSinkHelpers.RemoveAt(i);
+                                    m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
+                                    // count is taken before RemoveAt, so 1 means the removed sink was
+                                    // the last one and the connection point is released.
+                                    if (count <= 1)
+                                    {
+                                        // Releasing and clearing here means the next add calls Init
+                                        // again and makes a new list.
+                                        Marshal.ReleaseComObject(m_ConnectionPoint);
+                                        m_ConnectionPoint = null;
+                                        m_aEventSinkHelpers = null;
+                                    }
+                                    break;
+                                }
+                                i++;
+                            }
+                        }
+                    }
+                }
+                finally
+                {
+                    if (flag)
+                    {
+                        Monitor.Exit(this);
+                    }
                 }
             }
         }
@@ -134,73 +134,73 @@ namespace PFOCorrectControllerLib
         /// Mirrors add_OnProgress; each sink carries only one kind of delegate, so log and progress
         /// subscriptions are advised separately.
         /// </summary>
-        public void add_OnLog(ICorrectControllerEvents_OnLogEventHandler handler)
+        public event ICorrectControllerEvents_OnLogEventHandler OnLog
         {
-            bool flag2 = false;
-            try
+            add
             {
-                Monitor.Enter(this, ref flag2);
-                if (m_ConnectionPoint == null)
+                bool flag2 = false;
+                try
                 {
-                    Init();
-                }
-                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
-                int dwCookie = 0;
-                m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
-                ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
-                ICorrectControllerEvents_SinkHelper.m_OnLogDelegate = handler;
-                m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
-            }
-            finally
-            {
-                if (flag2)
-                {
-                    Monitor.Exit(this);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Mirrors remove_OnProgress, matching on the log delegate. Sinks holding only a progress
-        /// delegate are skipped.
-        /// </summary>
-        public void remove_OnLog(ICorrectControllerEvents_OnLogEventHandler handler)
-        {
-            bool flag = false;
-            try
-            {
-                Monitor.Enter(this, ref flag);
-                if (m_aEventSinkHelpers != null)
-                {
-                    int count = m_aEventSinkHelpers.Count;
-                    int i = 0;
-                    if (0 < count)
+                    Monitor.Enter(this, ref flag2);
+                    if (m_ConnectionPoint == null)
                     {
-                        while (i < count)
-                        {
-                            ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
-                            if (ICorrectControllerEvents_SinkHelper.m_OnLogDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnLogDelegate.Equals(handler))
-                            {
-                                m_aEventSinkHelpers.RemoveAt(i);
-                                m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
-                                if (count <= 1)
-                                {
-                                    Marshal.ReleaseComObject(m_ConnectionPoint);
-                                    m_ConnectionPoint = null;
-                                    m_aEventSinkHelpers = null;
-                                }
-                                break;
-                            }
-                            i++;
-                        }
+                        Init();
+                    }
+                    ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
+                    int dwCookie = 0;
+                    m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
+                    ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
+                    ICorrectControllerEvents_SinkHelper.m_OnLogDelegate = value;
+                    m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
+                }
+                finally
+                {
+                    if (flag2)
+                    {
+                        Monitor.Exit(this);
                     }
                 }
             }
-            finally
+            // Mirrors remove_OnProgress, matching on the log delegate. Sinks holding only a progress
+            // delegate are skipped.
+            remove
             {
-                if (flag)
+                bool flag = false;
+                try
                 {
-                    Monitor.Exit(this);
+                    Monitor.Enter(this, ref flag);
+                    if (m_aEventSinkHelpers != null)
+                    {
+                        int count = m_aEventSinkHelpers.Count;
+                        int i = 0;
+                        if (0 < count)
+                        {
+                            while (i < count)
+                            {
+                                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
+                                if (ICorrectControllerEvents_SinkHelper.m_OnLogDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnLogDelegate.Equals(value))
+                                {
+                                    m_aEventSinkHelpers.RemoveAt(i);
+                                    m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
+                                    if (count <= 1)
+                                    {
+                                        Marshal.ReleaseComObject(m_ConnectionPoint);
+                                        m_ConnectionPoint = null;
+                                        m_aEventSinkHelpers = null;
+                                    }
+                                    break;
+                                }
+                                i++;
+                            }
+                        }
+                    }
+                }
+                finally
+                {
+                    if (flag)
+                    {
+                        Monitor.Exit(this);
+                    }
                 }
             }
         }
@@ -220,7 +220,7 @@ namespace PFOCorrectControllerLib
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            GetType().GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
             GC.SuppressFinalize(this);
         }
     }

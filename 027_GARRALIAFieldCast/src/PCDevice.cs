@@ -146,20 +146,20 @@ namespace GARRALIA.FieldCast
             ProjectController pEditor = new ProjectController(project);
 
             pEditor.CreateProjectDirectories();
-            FileSystem.CopyDirectory(source, pEditor.GetDirectory(GeoDbProjectDirectory.ProposedLaser));
+            FileSystem.CopyDirectory(source, pEditor.GetDirectory(GeoDbProjectDirectory.Retrieve));
 
             // A Project.xml copied back from the cache is read as the current model and then
             // deleted, so the retrieved folder does not keep the device copy of the definition.
-            if (File.Exists(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.ProposedLaser), "Project.xml")))
+            if (File.Exists(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.Retrieve), "Project.xml")))
             {
-                project = ProjectModel.Open(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.ProposedLaser), "Project.xml"));
-                File.Delete(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.ProposedLaser), "Project.xml"));
+                project = ProjectModel.Open(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.Retrieve), "Project.xml"));
+                File.Delete(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.Retrieve), "Project.xml"));
             }
 
             // Failure to delete $$$Pictures is only logged; the retrieve still completes.
-            if (Directory.Exists(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.ProposedLaser), "$$$Pictures")))
+            if (Directory.Exists(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.Retrieve), "$$$Pictures")))
             {
-                try { Directory.Delete(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.ProposedLaser), "$$$Pictures"), true); }
+                try { Directory.Delete(Path.Combine(pEditor.GetDirectory(GeoDbProjectDirectory.Retrieve), "$$$Pictures"), true); }
                 catch (Exception e) { Logger.LogError("Could not clean up $$$Pictures", e); }
             }
 
@@ -204,7 +204,7 @@ namespace GARRALIA.FieldCast
             string targetDir = Path.Combine(_projectFilesLocation, project.CPName);
 
             // which directory do we copy from? if it's not retrieved then we copy the ProjectPath.  if it is retrieved we copy that directory
-            string source = pEditor.GetDirectory(project.IsRetrieved ? (project.IsPostProcessed ? GeoDbProjectDirectory.PostProcessedLaser : GeoDbProjectDirectory.ProposedLaser) : GeoDbProjectDirectory.ToBeCollectedLaser);
+            string source = pEditor.GetDirectory(project.IsRetrieved ? (project.IsPostProcessed ? GeoDbProjectDirectory.PostProcess : GeoDbProjectDirectory.Retrieve) : GeoDbProjectDirectory.Export);
 
             if (!Directory.Exists(source))
             {

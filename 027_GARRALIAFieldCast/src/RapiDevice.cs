@@ -870,24 +870,24 @@ namespace GARRALIA.FieldCast
                 projectController.CreateProjectDirectories();
                 int filesToCopy = this.NumFilesInPath(Path.Combine(this._projectFilesLocation, localProject.CPName), true);
                 int filesCopied = 0;
-                this.CopyFolderFromDevice(progressDelegate, isCancelledDelegate, projectController.GetDirectory(GeoDbProjectDirectory.ActualRetrieved), Path.Combine(this._projectFilesLocation, localProject.CPName), filesToCopy, ref filesCopied);
+                this.CopyFolderFromDevice(progressDelegate, isCancelledDelegate, projectController.GetDirectory(GeoDbProjectDirectory.Retrieve), Path.Combine(this._projectFilesLocation, localProject.CPName), filesToCopy, ref filesCopied);
 
                 // The Project.xml copied from the device replaces the in-memory model, and it is
                 // removed from the retrieved folder.
-                if (File.Exists(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.ActualRetrieved), "Project.xml")))
+                if (File.Exists(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.Retrieve), "Project.xml")))
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.Load(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.ActualRetrieved), "Project.xml"));
+                    doc.Load(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.Retrieve), "Project.xml"));
                     localProject = ProjectModel.FromXml(doc);
                     projectController = new ProjectController(localProject);
-                    File.Delete(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.ActualRetrieved), "Project.xml"));
+                    File.Delete(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.Retrieve), "Project.xml"));
                 }
 
-                if (Directory.Exists(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.ActualRetrieved), "$$$Pictures")))
+                if (Directory.Exists(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.Retrieve), "$$$Pictures")))
                 {
                     try
                     {
-                        Directory.Delete(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.ActualRetrieved), "$$$Pictures"), true);
+                        Directory.Delete(Path.Combine(projectController.GetDirectory(GeoDbProjectDirectory.Retrieve), "$$$Pictures"), true);
                     }
                     catch (Exception e)
                     {
@@ -911,8 +911,8 @@ namespace GARRALIA.FieldCast
             {
                 ProjectController pc = new ProjectController(project);
                 // Retrieved and post-processed projects are sent from PostProcessed, retrieved
-                // ones from ActualRetrieved, and all others from ProjectionedImported.
-                string projectPath = pc.GetDirectory(project.IsRetrieved ? (project.IsPostProcessed ? GeoDbProjectDirectory.PostProcessed : GeoDbProjectDirectory.ActualRetrieved) : GeoDbProjectDirectory.ProjectionedImported);
+                // ones from Retrieve, and all others from Export.
+                string projectPath = pc.GetDirectory(project.IsRetrieved ? (project.IsPostProcessed ? GeoDbProjectDirectory.PostProcess : GeoDbProjectDirectory.Retrieve) : GeoDbProjectDirectory.Export);
                 h.FireUpdate("Copying project: " + project.CPName, 0);
 
                 if (!(AttachedDeviceID() == this.DeviceID))

@@ -170,8 +170,8 @@ namespace GARRALIA.FieldServer.PostProcess
 
                 string sPostProcessingSettingsFile;
                 // The result path is taken before PrepareForPostProcessing runs, from the
-                // project's base directory.
-                string sPostProcessingResultFile = System.IO.Path.Combine(controller.GetDirectory(GeoDbProjectDirectory.BaseDirectory), "PPResult.xml");
+                // project's post-processing directory.
+                string sPostProcessingResultFile = System.IO.Path.Combine(controller.GetDirectory(GeoDbProjectDirectory.PostProcess), "PPResult.xml");
                 controller.PrepareForPostProcessing();
 
                 sPostProcessingSettingsFile = Path.Combine(Configuration.Instance.AppSettings, "PostProcessingSettings.xml");

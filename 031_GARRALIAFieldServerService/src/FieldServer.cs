@@ -2497,7 +2497,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
 
                             PostProcessingResult result;
                             XmlSerializer resultSerializer = new XmlSerializer(typeof(PostProcessingResult));
-                            using (FileStream resultStream = File.OpenRead(Path.Combine(controller.GetDirectory(GeoDbProjectDirectory.ProcessedGis), "PPResult.xml")))
+                            using (FileStream resultStream = File.OpenRead(Path.Combine(controller.GetDirectory(GeoDbProjectDirectory.PostProcess), "PPResult.xml")))
                             {
                                 result = resultSerializer.Deserialize(resultStream) as PostProcessingResult;
                             }

@@ -69,8 +69,8 @@ namespace GARRALIA.Project
         {
             var pc = new ProjectController(project);
             // Chooses the source folder from the project state: post-processed if retrieved and
-            // post-processed, retrieved if only retrieved, and the data folder otherwise.
-            var projDir = pc.GetDirectory(project.IsRetrieved ? (project.IsPostProcessed ? GeoDbProjectDirectory.PostProcessed : GeoDbProjectDirectory.Retrieved) : GeoDbProjectDirectory.Data);
+            // post-processed, retrieved if only retrieved, and the export folder otherwise.
+            var projDir = pc.GetDirectory(project.IsRetrieved ? (project.IsPostProcessed ? GeoDbProjectDirectory.PostProcess : GeoDbProjectDirectory.Retrieve) : GeoDbProjectDirectory.Export);
 
             // do all project copies in _projectsPath
 

@@ -48,9 +48,9 @@ namespace GARRALIA.Project
         /// <returns>A directory that contains the project</returns>
         public static string ProjectRootPath(Guid projectID)
         {
-            // The trailing backslash lets callers append subfolder names by plain string
+            // The trailing separator lets callers append subfolder names by plain string
             // concatenation.
-            return Path.Combine(Configuration.Instance.ProjectCacheDirectory, projectID.ToString() + @"\");
+            return Path.Combine(Configuration.Instance.ProjectCacheDirectory, projectID.ToString() + Path.DirectorySeparatorChar);
         }
         /// <summary>
         /// The project cache root path. Use this to manually setup zip containers.
@@ -60,7 +60,7 @@ namespace GARRALIA.Project
         /// <returns></returns>
         public static string ProjectRootPath(Guid projectID, string cacheDirectory)
         {
-            return Path.Combine(cacheDirectory, projectID.ToString() + @"\");
+            return Path.Combine(cacheDirectory, projectID.ToString() + Path.DirectorySeparatorChar);
         }
         public string RootPath
         {
@@ -71,21 +71,21 @@ namespace GARRALIA.Project
 
         private string GeoDbExportRootPath
         {
-            get { return RootPath + @"Export\"; }
+            get { return RootPath + "Export" + Path.DirectorySeparatorChar; }
         }
 
         private string GeoDbRetrievalRootPath
         {
-            get { return RootPath + @"Return\"; }
+            get { return RootPath + "Return" + Path.DirectorySeparatorChar; }
         }
 
         private string GeoDbPostProcessRootPath
         {
-            get { return RootPath + @"PostProcessed\"; }
+            get { return RootPath + "PostProcessed" + Path.DirectorySeparatorChar; }
         }
 
-        public string FormsSubDirectory { get { return @"$$$Forms\"; } }
-        public string FontsSubDirectory { get { return @"$$$Fonts\"; } }
+        public string FormsSubDirectory { get { return "$$$Forms" + Path.DirectorySeparatorChar; } }
+        public string FontsSubDirectory { get { return "$$$Fonts" + Path.DirectorySeparatorChar; } }
         
 
         public long DownloadSize
@@ -129,7 +129,7 @@ namespace GARRALIA.Project
         }
 
 
-        private string SSFDirectory { get { return @"$$$PPData\"; } }
+        private string SSFDirectory { get { return "$$$PPData" + Path.DirectorySeparatorChar; } }
         private string MergeTable { get { return @"$$PPMerge.gdt"; } }
         /// <summary>
         /// The relative path of a .ssf in a .gdb folder structure, possibly with a .g00, .g01, etc. extension.
@@ -239,9 +239,9 @@ namespace GARRALIA.Project
             // outcome has somewhere to be stored.
             if (Model.PostProcessingResult == null)
             {
-                Model.PostProcessingResult = new PostProcessingResult(wasSuccessful: true, outputCount: 0, criticalErrors: 0, 
-                    errors: 0, warnings: 0, info: 0, message: "Manually Post-Processed", 
-                    detailedMessage: "Manually Post-Processed", postProcessingStatus: PostProcessingStatus.ManualComplete);
+                Model.PostProcessingResult = new PostProcessingResult(success: true, numVertexNotNeeded: 0, numVertexNotProcessed: 0, 
+                    numVertexOutOfTolerance: 0, numVertexProcessed: 0, numVertexDeleted: 0, message: "Manually Post-Processed", 
+                    log: "Manually Post-Processed", status: PostProcessingStatus.ManualComplete);
             }
 
             Model.PostProcessingResult.MergeResult = mergeResult;

@@ -199,7 +199,7 @@ namespace GARRALIA.Project {
 		public static ProjectModel Open(Guid projectId, string cachePath) {
 			// The project folder is named by the Guid's default hyphenated form and holds
 			// Project.xml.
-			var path = Path.Combine(cachePath, projectId.ToString() + "\\Project.xml");
+			var path = Path.Combine(cachePath, projectId.ToString(), "Project.xml");
 			return Open(path);
 		}
 

@@ -141,7 +141,7 @@ namespace GARRALIA.Util
         /// Gets the properties and members as strings.
         /// </summary>
         /// <param name="obj">The obj to analyze.</param>
-        public static string GetPropertiesAndMembersAsStrings(object obj)
+        public static string GetPropertiesAndMembersAsStrings(this object obj)
         {
             return GetPropertiesAndMembersAsStrings(obj, null);
         }

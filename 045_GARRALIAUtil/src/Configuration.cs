@@ -410,14 +410,14 @@ namespace GARRALIA.Util
                         return Path.Combine(baseDir, @"Bin\MidaLiaTouch.exe");
                     case KeyNames.CacheRoot:
                         if (rk == null || rk.GetValue("AppDataDirectory") == null)
-                            return Path.Combine(baseDir, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"GARRALIA\"));
+                            return Path.Combine(baseDir, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GARRALIA" + Path.DirectorySeparatorChar));
                         else
-                            return (string)rk.GetValue("AppDataDirectory", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"GARRALIA\"));
+                            return (string)rk.GetValue("AppDataDirectory", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GARRALIA" + Path.DirectorySeparatorChar));
                     case KeyNames.ProjectCache:
                         // Uses the singleton, so this key works only after Initialize has
                         // completed.
                         if (string.IsNullOrEmpty(_projectCache))
-                            return Path.Combine(Configuration.Instance.CacheRoot, @"CDI\Projects");
+                            return Path.Combine(Configuration.Instance.CacheRoot, "CDI", "Projects");
                         else
                             return _projectCache;
                     case KeyNames.NewsURL:
@@ -618,7 +618,7 @@ namespace GARRALIA.Util
                 _binSearchPath = value;
                 // The entries are joined as Bin, ArcGIS, ArcSDE, then the original PATH, so
                 // product folders win. A null part leaves an empty entry.
-                Environment.SetEnvironmentVariable("PATH", _binSearchPath + ";" + _arcGisPath + ";" + _arcSdePath + ";" + _originalEnvironmentPath);
+                Environment.SetEnvironmentVariable("PATH", _binSearchPath + Path.PathSeparator + _arcGisPath + Path.PathSeparator + _arcSdePath + Path.PathSeparator + _originalEnvironmentPath);
             }
         }
 
@@ -629,7 +629,7 @@ namespace GARRALIA.Util
             set
             {
                 _arcSdePath = value;
-                Environment.SetEnvironmentVariable("PATH", _binSearchPath + ";" + _arcGisPath + ";" + _arcSdePath + ";" + _originalEnvironmentPath);
+                Environment.SetEnvironmentVariable("PATH", _binSearchPath + Path.PathSeparator + _arcGisPath + Path.PathSeparator + _arcSdePath + Path.PathSeparator + _originalEnvironmentPath);
             }
         }
 
@@ -640,7 +640,7 @@ namespace GARRALIA.Util
             set
             {
                 _arcGisPath = value;
-                Environment.SetEnvironmentVariable("PATH", _binSearchPath + ";" + _arcGisPath + ";" + _arcSdePath + ";" + _originalEnvironmentPath);
+                Environment.SetEnvironmentVariable("PATH", _binSearchPath + Path.PathSeparator + _arcGisPath + Path.PathSeparator + _arcSdePath + Path.PathSeparator + _originalEnvironmentPath);
             }
         }
 
@@ -734,7 +734,7 @@ namespace GARRALIA.Util
             {
                 // Also creates the folder under CacheRoot. A null or empty CacheRoot makes
                 // Path.Combine produce a relative or failing path.
-                string logDir = Path.Combine(CacheRoot, @"LogFiles\");
+                string logDir = Path.Combine(CacheRoot, "LogFiles" + Path.DirectorySeparatorChar);
                 if (!Directory.Exists(logDir))
                     Directory.CreateDirectory(logDir);
                 return logDir;
@@ -750,7 +750,7 @@ namespace GARRALIA.Util
                 // cached.
                 if (null == _appSettings)
                 {
-                    string appSettings = Path.Combine(CacheRoot, @"AppSettings\");
+                    string appSettings = Path.Combine(CacheRoot, "AppSettings" + Path.DirectorySeparatorChar);
                     if (!Directory.Exists(appSettings))
                         Directory.CreateDirectory(appSettings);
                     return appSettings;
@@ -769,7 +769,7 @@ namespace GARRALIA.Util
             get 
             {
                 // Unlike the other folder properties, this one is not created here.
-                return Path.Combine(CacheRoot, @"CDI\Devices\");
+                return Path.Combine(CacheRoot, "CDI", "Devices") + Path.DirectorySeparatorChar;
             }
         }
 

@@ -10,7 +10,8 @@ namespace GARRALIA.Util
         /// order.
         /// </summary>
         Ascending = 1,
-        Descending = -1
+        Descending = -1,
+        Desc = Descending
     };
 
     /// <summary>
@@ -35,6 +36,12 @@ namespace GARRALIA.Util
         TPC,
         UnitTest,
         ScoringTool,
+        ArcGisExtension,
+        FieldCast,
+        FieldServer,
+        LanteLio,
+        MSFService,
+        PostProcessingAutomation,
     }
 
     /// <summary>
@@ -44,7 +51,41 @@ namespace GARRALIA.Util
     {
         MSSQL,
         ORACLE,
-        POSTGRES
+        POSTGRES,
+        ArcGIS,
+        // Other names the parts use for the same three databases.
+        SqlServer = MSSQL,
+        MSSql = MSSQL,
+        Mssql = MSSQL,
+        DbTypeSqlServer = MSSQL,
+        EsriSQLServer = MSSQL,
+        Oracle = ORACLE,
+        DbTypeOracle = ORACLE,
+        Postgres = POSTGRES,
+        PostgreSQL = POSTGRES,
+        Postgresql = POSTGRES,
+        Npgsql = POSTGRES,
+        DbTypePostgreSql = POSTGRES
+    }
+
+    public static class DatabaseTypeExtensions
+    {
+        /// <summary>
+        /// Gives an identifier in the case the database folds unquoted names to: PostgreSQL lower
+        /// case, Oracle upper case; SQL Server keeps it as written.
+        /// </summary>
+        public static string ApplyConvention(this DatabaseType type, string name)
+        {
+            switch (type)
+            {
+                case DatabaseType.POSTGRES:
+                    return name.ToLowerInvariant();
+                case DatabaseType.ORACLE:
+                    return name.ToUpperInvariant();
+                default:
+                    return name;
+            }
+        }
     }
 
     /// <summary>
@@ -53,7 +94,13 @@ namespace GARRALIA.Util
     public enum AuthenticationType
     {
         WINDOWS,
-        INTERNAL
+        INTERNAL,
+        WindowsClaim,
+        // Other names the parts use: Windows accounts, and accounts the server manages itself.
+        Windows = WINDOWS,
+        Internal = INTERNAL,
+        Managed = INTERNAL,
+        MidaLia = INTERNAL
     }
 
     /// <summary>
@@ -62,6 +109,14 @@ namespace GARRALIA.Util
     public enum OEMType
     {
         MidaLia,
-        Alrinor
+        Alrinor,
+        // Other names the parts use for the same two brands; Unknown when no brand is stored.
+        GARRALIA = MidaLia,
+        Standard = MidaLia,
+        None = MidaLia,
+        Bellavex = MidaLia,
+        AlrinorGeosystems = Alrinor,
+        Optims = Alrinor,
+        Unknown = -1
     }
 }

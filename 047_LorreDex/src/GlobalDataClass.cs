@@ -13,7 +13,7 @@ namespace LorreDex
 	[Guid("7F295480-36BF-4F45-A1B8-B75B4EDA2363")]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces("LorreDex._IGlobalDataEvents\0\0")]
-	public class GlobalDataClass : IGlobalData, GlobalData, _IGlobalDataEvents_Event
+	public partial class GlobalDataClass : IGlobalData, GlobalData, _IGlobalDataEvents_Event
 	{
 		/// <summary>
 		/// DispIds must match IGlobalData and the type library, since dispatch calls are routed by
@@ -29,10 +29,12 @@ namespace LorreDex
 
 		/// <summary>
 		/// oh_pdbtable is an OLE_HANDLE passed as int; the callback is marshalled as IUnknown.
+		/// Implemented explicitly, as is CancelAddNewFeature: the class's events of the same names
+		/// take the public names.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(17)]
-		public virtual extern void ShowEditDataDialog([In] [ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [In] bool bNewFeature, [In] int lSelectedrecord, [In] [MarshalAs(UnmanagedType.IUnknown)] object piunkCloseFormCallback);
+		extern void IGlobalData.ShowEditDataDialog([In] [ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [In] bool bNewFeature, [In] int lSelectedrecord, [In] [MarshalAs(UnmanagedType.IUnknown)] object piunkCloseFormCallback);
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(20)]
@@ -40,7 +42,7 @@ namespace LorreDex
 
 		[DispId(21)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
-		public virtual extern void CancelAddNewFeature([In] [ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [In] [MarshalAs(UnmanagedType.IUnknown)] object piunkCloseFormCallback);
+		extern void IGlobalData.CancelAddNewFeature([In] [ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [In] [MarshalAs(UnmanagedType.IUnknown)] object piunkCloseFormCallback);
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(26)]

@@ -87,7 +87,7 @@ namespace LorreDex
     [TypeLibType((short)2)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComImport]
-    public class ProgramStateClass : IProgramState, ProgramState
+    public partial class ProgramStateClass : IProgramState, ProgramState
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]

@@ -43,6 +43,9 @@ namespace LorreDex
 		[DispId(5)]
 		void AddNewImage([In][ComAliasName("stdole.OLE_HANDLE")] int ohTable);
 
+		[DispId(6)]
+		int ImageList { [DispId(6)] get; }
+
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[SpecialName]
 		[DispId(8)]
@@ -73,10 +76,19 @@ namespace LorreDex
 		[DispId(13)]
 		void WriteConfiguration();
 
+		/// <summary>
+		/// Takes only the first three BUTTON_SIZE values; NUM_ICON_SIZES is a count, not a size.
+		/// </summary>
+		[DispId(14)]
+		BUTTON_SIZE ButtonSize { [DispId(14)] get; [DispId(14)][param: In] set; }
+
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		
 		[DispId(18)]
 		void UpdateCustomIcon([In][ComAliasName("stdole.OLE_HANDLE")] int ohTable, [In] uint dwLineStyle, [In] uint dwWidth, [In] uint colorrefBorder);
+
+		[DispId(19)]
+		bool StandardMode { [DispId(19)] get; [DispId(19)][param: In] set; }
 	}
 	/// <summary>
 	/// Members are numbered from zero in declaration order. Add new members only directly before
@@ -195,6 +207,9 @@ namespace LorreDex
 		[DispId(11)]
 		void GetAppLocation([In] ref uint pdwLeft, [In] ref uint pdwTop, [In] ref uint pdwRight, [In] ref uint pdwBottom);
 
+		[DispId(12)]
+		USER_MODE UserMode { [DispId(12)] get; [DispId(12)][param: In] set; }
+
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		
 		[DispId(14)]
@@ -204,6 +219,12 @@ namespace LorreDex
 		
 		[DispId(15)]
 		void WriteConfiguration();
+
+		/// <summary>
+		/// TB_DS_DEFAULT (0) is a value of its own, apart from the four explicit sides.
+		/// </summary>
+		[DispId(19)]
+		TOOLBAR_DOCK_SIDE MainToolbarDockSide { [DispId(19)] get; [DispId(19)][param: In] set; }
 	}
 
 	[Guid("021BFED6-CEA2-4EB9-896B-7706D1D5235D")]
@@ -385,7 +406,7 @@ namespace LorreDex
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
 	
-	public class LayersImageListClass : ILayersImageList, LayersImageList
+	public partial class LayersImageListClass : ILayersImageList, LayersImageList
 	{
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		

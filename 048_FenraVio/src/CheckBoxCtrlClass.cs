@@ -15,7 +15,7 @@ namespace FenraVio
 	[ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class CheckBoxCtrlClass : ICheckBoxCtrl, CheckBoxCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+	public partial class CheckBoxCtrlClass : ICheckBoxCtrl, CheckBoxCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
 	{
 		/// <summary>
 		/// Members without DispId bind by vtable slot, so their declaration order must match the

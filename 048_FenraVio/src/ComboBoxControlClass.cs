@@ -14,7 +14,7 @@ namespace FenraVio
 	[ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class ComboBoxControlClass : IInputControl, ComboBoxControl, _IInputControlEvents_Event, IComboBoxControl, IRecordSource
+	public partial class ComboBoxControlClass : IInputControl, ComboBoxControl, _IInputControlEvents_Event, IComboBoxControl, IRecordSource
 	{
 		/// <summary>
 		/// sLevel is a 16-bit short on the COM side; widening it would break the signature.

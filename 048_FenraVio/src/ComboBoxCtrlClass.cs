@@ -14,7 +14,7 @@ namespace FenraVio
 	[ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class ComboBoxCtrlClass : IComboBoxCtrl, ComboBoxCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+	public partial class ComboBoxCtrlClass : IComboBoxCtrl, ComboBoxCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
 	{
 		/// <summary>
 		/// Both table handles are OLE_HANDLE values marshalled as 32-bit ints. The input control

@@ -14,7 +14,7 @@ namespace FenraVio
 	[ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class CoordinateControlClass : IInputControl, CoordinateControl, _IInputControlEvents_Event, ICoordinateControl, IRecordSource
+	public partial class CoordinateControlClass : IInputControl, CoordinateControl, _IInputControlEvents_Event, ICoordinateControl, IRecordSource
 	{
 		/// <summary>
 		/// sLevel stays a short to match the native signature.

@@ -14,7 +14,7 @@ namespace FenraVio
 	[ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class CoordinateCtrlClass : ICoordinateCtrl, CoordinateCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+	public partial class CoordinateCtrlClass : ICoordinateCtrl, CoordinateCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
 	{
 		/// <summary>
 		/// bCreatingNewRecord tells the control whether lRecord refers to an existing record or a

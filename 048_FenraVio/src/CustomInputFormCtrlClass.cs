@@ -16,7 +16,7 @@ namespace FenraVio
 	[ClassInterface(ClassInterfaceType.None)]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class CustomInputFormCtrlClass : ICustomInputFormCtrl, CustomInputFormCtrl, GalsaTor.IInputFormCtrl, GalsaTor.IInputFormCtrlEx
+	public partial class CustomInputFormCtrlClass : ICustomInputFormCtrl, CustomInputFormCtrl, GalsaTor.IInputFormCtrl, GalsaTor.IInputFormCtrlEx
 	{
 		/// <summary>
 		/// Returns bool, which COM carries as a VARIANT_BOOL. This overload binds to a parent table

@@ -16,7 +16,7 @@ namespace FenraVio
 	[ComSourceInterfaces("GalsaTor._IDataFormsEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ComImport]
-	public class CustomizableDataFormsClass : GalsaTor.IDataForms, CustomizableDataForms, _IDataFormsEvents_Event, ICustomDataForms
+	public partial class CustomizableDataFormsClass : GalsaTor.IDataForms, CustomizableDataForms, _IDataFormsEvents_Event, ICustomDataForms
 	{
 		/// <summary>
 		/// Init must run before the forms are used, because it supplies the map window, zoom and

@@ -4,89 +4,13 @@ namespace FenraVio {
     using System;
     
     
-    /// <summary>
-    ///The IInputFormDlg interface.
-    ///</summary>
-    [ComImport()]
-    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
-    [Guid("7DEE3F70-C571-4B17-82E3-CF00711BF1C1")]
-    public interface IInputFormDlg {
-        
-        /// <summary>
-        /// Dispatch IDs here must match the native type library. The gap between 3 and 8 is part of
-        /// that contract, so existing members must not be renumbered. The interface is dual by
-        /// default, so member order also fixes the vtable layout; do not reorder members.
-        /// </summary>
-        [DispId(1)]
-        void Init([In, MarshalAs(UnmanagedType.Interface)] DynamicInputForm pidynamicinputform, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_hwndMap, [In] bool bCreatingNewRecord, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_hwndlMap, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_pllpointTopLeft, [In] ref float pfltZoom, [In] int lRecord, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [In] bool bRepeatAttributes, [In] bool bAveragingInProgress, [In] CDF_FORM_CAPABILITIES form_capabilities, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_pvCustomInputFormParent, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.LayersImageList pilayersimagelist, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.GlobalData piglobaldata, [In, MarshalAs(UnmanagedType.Interface)] InputFormDlgEventsWrapper piinputformdlgeventswrapper, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtableParent, [In] bool bAllowNew, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_hiconGPS, [In] bool bBackgroundAveragingMode);
-        
-        /// <summary>
-        /// bShow chooses between showing and hiding the dialog window.
-        /// </summary>
-        [DispId(2)]
-        void Show([In] bool bShow);
-        
-        [DispId(3)]
-        void OnGPSSignalStatus([In] CDF_GPS_SIGNAL_STATUS gps_signal_status);
-        
-        [DispId(8)]
-        void DestroyWindow();
-        
-        [DispId(9)]
-        void OnGPSEnabled([In] bool bEnabled);
-        
-        [DispId(10)]
-        void OnUpdatePosition([In, MarshalAs(UnmanagedType.Interface)] DralaRix.GPSData pigpsdata);
-        
-        /// <summary>
-        /// lSample and lNumSamples report progress as a pair, for example sample 3 of 10.
-        /// bInProgress tells the form whether averaging is still running.
-        /// </summary>
-        [DispId(11)]
-        void OnAveragingProgress([In] bool bInProgress, [In] int lSample, [In] int lNumSamples);
-        
-        [DispId(12)]
-        void OnGPSIconChanged([In, ComAliasName("stdole.OLE_HANDLE")] int oh_icon);
-        
-        [DispId(13)]
-        void OnDGPSStatus([In] CDF_DGPS_STATUS dgps_status);
-        
-        [DispId(14)]
-        void OnDGPSSource([In] CDF_DGPS_SOURCE dgps_source);
-        
-        /// <summary>
-        /// bRevertCheckpoint is passed straight through; the native dialog decides what reverting
-        /// means.
-        /// </summary>
-        [DispId(15)]
-        void CloseForm([In] bool bRevertCheckpoint);
-        
-        /// <summary>
-        /// The flag is declared [In] only, so under interop marshaling a value the callee writes
-        /// back may not reach the caller.
-        /// </summary>
-        [DispId(16)]
-        void UpdateWindow([In] ref bool pbExitImmediately);
-        
-        [DispId(17)]
-        void EnableSetFocusHandler([In] bool bEnable);
-    }
-    /// <summary>
-    /// 4160 is FDispatchable (4096) plus FDual (64). This empty interface only names the outgoing
-    /// event interface that the coclass lists as its source.
-    /// </summary>
-    [ComImport()]
-    [TypeLibType((short)4160)]
-    [Guid("F9B3E4D4-C02B-4ACC-8A39-804419487657")]
-    public interface _IInputFormDlgEvents {
-    }
     
     /// <summary>
     ///The InputFormDlg class.
     ///</summary>
     [ComImport()]
     [CoClass(typeof(InputFormDlgClass))]
-    [Guid("7DEE3F70-C571-4B17-82E3-CF00711BF1C1")]
+    [Guid("4AB29F95-766B-4EF6-B57D-44FED50DBE6F")]
     public interface InputFormDlg : IInputFormDlg, _IInputFormDlgEvents_Event {
     }
     
@@ -99,7 +23,7 @@ namespace FenraVio {
     [ComSourceInterfaces("FenraVio._IInputFormDlgEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
-    public class InputFormDlgClass : IInputFormDlg, InputFormDlg, _IInputFormDlgEvents_Event {
+    public partial class InputFormDlgClass : IInputFormDlg, InputFormDlg, _IInputFormDlgEvents_Event {
         
         /// <summary>
         /// Every member is an extern InternalCall stub, so the runtime routes calls into the COM
@@ -159,45 +83,6 @@ namespace FenraVio {
         public virtual extern void EnableSetFocusHandler([In] bool bEnable);
     }
     
-    /// <summary>
-    ///The IInputFormDlgEventsWrapper interface.
-    ///</summary>
-    [ComImport()]
-    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
-    [Guid("DE210C69-211C-4551-BF02-BABBE53F8A8C")]
-    public interface IInputFormDlgEventsWrapper {
-        
-        /// <summary>
-        /// Events raised by the form dialog pass through this wrapper, which Init receives as
-        /// piinputformdlgeventswrapper.
-        /// </summary>
-        [DispId(1)]
-        void FireNullifySpatialQueriesMessage();
-        
-        /// <summary>
-        /// pbCancelClose is in/out, so a handler can set it to true to stop the modeless form from
-        /// closing. bOKExit tells the handler whether the close came from an OK exit.
-        /// </summary>
-        [DispId(2)]
-        void FireCloseModelessForm([In, Out] ref bool pbCancelClose, [In] bool bOKExit);
-        
-        /// <summary>
-        /// The return value reports the outcome of the new-record request to the caller. bOffsetNew
-        /// selects the offset variant.
-        /// </summary>
-        [DispId(3)]
-        bool FireNew([In] bool bOffsetNew);
-        
-        [DispId(4)]
-        void FireUpdateCurrentPositionMessageShown([In] bool bShown);
-        
-        /// <summary>
-        /// The parent form comes back through the ref parameter, and the returned reference may
-        /// replace the caller's variable.
-        /// </summary>
-        [DispId(5)]
-        void FireGetParentInputForm([In, Out, MarshalAs(UnmanagedType.Interface)] ref GalsaTor.InputForm ppinformform);
-    }
     [ComImport()]
     [TypeLibType((short)4160)]
     [Guid("FEAC8A2E-1051-4069-91F1-D7D1E8EF3351")]
@@ -209,7 +94,7 @@ namespace FenraVio {
     ///</summary>
     [ComImport()]
     [CoClass(typeof(InputFormDlgEventsWrapperClass))]
-    [Guid("DE210C69-211C-4551-BF02-BABBE53F8A8C")]
+    [Guid("69B3E08B-BD58-4BF1-8C40-47FBEB4ED4E3")]
     public interface InputFormDlgEventsWrapper : IInputFormDlgEventsWrapper, _IInputFormDlgEventsWrapper {
     }
     
@@ -222,7 +107,7 @@ namespace FenraVio {
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [Guid("D2D3E160-F79B-4A70-800B-5E6F1E51C2BB")]
     [ComSourceInterfaces("FenraVio._IInputFormDlgEvents\0\0")]
-    public class InputFormDlgEventsWrapperClass : IInputFormDlgEventsWrapper, InputFormDlgEventsWrapper, _IInputFormDlgEvents_Event {
+    public partial class InputFormDlgEventsWrapperClass : IInputFormDlgEventsWrapper, InputFormDlgEventsWrapper, _IInputFormDlgEvents_Event {
         
         /// <summary>
         /// Member signatures must stay the same as IInputFormDlgEventsWrapper, down to the [In,
@@ -311,7 +196,7 @@ namespace FenraVio {
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
-    public class NarrativeControlClass : IInputControl, NarrativeControl, _IInputControlEvents_Event, INarrativeControl, IRecordSource {
+    public partial class NarrativeControlClass : IInputControl, NarrativeControl, _IInputControlEvents_Event, INarrativeControl, IRecordSource {
         
         /// <summary>
         /// WriteFile and ReadFile take the same CSVFile and level, so reading back a file written
@@ -342,7 +227,7 @@ namespace FenraVio {
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
-    public class IndexingCtrlClass : IIndexingCtrl, IndexingCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
+    public partial class IndexingCtrlClass : IIndexingCtrl, IndexingCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
         
         /// <summary>
         /// Only this Init takes form capabilities as a raw uint bit mask (dwFormCapabilities), not
@@ -423,7 +308,7 @@ namespace FenraVio {
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
-    public class InputCtrlClass : IInputCtrl, InputCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl, GalsaTor.IInputFormCtrlEx {
+    public partial class InputCtrlClass : IInputCtrl, InputCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl, GalsaTor.IInputFormCtrlEx {
         
         /// <summary>
         /// This Init implements IInputCtrl and returns a bool. The overload with the longer
@@ -504,33 +389,6 @@ namespace FenraVio {
         public virtual extern bool UpdateBCRListening([In] bool bOKToListen);
     }
     
-    [ComImport()]
-    [Guid("01FF0193-0FEB-4F6E-8E58-F5481D0E5BAF")]
-    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
-    public interface IIndexingCtrl {
-        
-        /// <summary>
-        /// The signature must match IndexingCtrlClass.Init exactly, including the ref float and the
-        /// uint capability mask.
-        /// </summary>
-        [DispId(1)]
-        void Init([In, ComAliasName("stdole.OLE_HANDLE")] int pohCurrentTable, [In] int lRecord, [In, ComAliasName("stdole.OLE_HANDLE")] int pohScratchpadTable, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_hwndMap, [In] int l_phandleMap, [In] int l_pllpointTopLeft, [In] ref float pfltZoom, [In] bool bCreatingNewRecord, [In] bool bRepeatAttributes, [In] bool bAveragingInProgress, [In] uint dwFormCapabilities, [In, MarshalAs(UnmanagedType.Interface)] IInputControl piinputcontrol, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.LayersImageList pilayersimagelist, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.GlobalData piglobaldata);
-        
-        [DispId(6)]
-        void ReleaseInputForm();
-        
-        [DispId(8)]
-        bool UpdateRFIDListening([In] bool bOKToListen);
-        
-        [DispId(9)]
-        bool UpdateCableLocListening([In] bool bOKToListen);
-        
-        [DispId(10)]
-        bool UpdateOffsetListening([In] bool bOKToListen);
-        
-        [DispId(11)]
-        bool UpdateBCRListening([In] bool bOKToListen);
-    }
     
     /// <summary>
     /// InputControls is an ordered collection of input controls addressed by short index. It raises
@@ -541,7 +399,7 @@ namespace FenraVio {
     [ComSourceInterfaces("FenraVio._IInputControlsEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
-    public class InputControlsClass : IInputControls, InputControls, _IInputControlsEvents_Event {
+    public partial class InputControlsClass : IInputControls, InputControls, _IInputControlsEvents_Event {
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(2)]

@@ -260,7 +260,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
-    public class CalculatedAreaControlClass : IInputControl, CalculatedAreaControl, _IInputControlEvents_Event, ICalculatedAreaControl, IRecordSource {
+    public partial class CalculatedAreaControlClass : IInputControl, CalculatedAreaControl, _IInputControlEvents_Event, ICalculatedAreaControl, IRecordSource {
         
         /// <summary>
         /// picsvfile is marshalled as an interface pointer to the shared CSVFile object. sLevel is
@@ -294,7 +294,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=n" +
         "eutral, PublicKeyToken=null\0\0")]
-    public class CalculatedAreaCtrlClass : ICalculatedAreaCtrl, CalculatedAreaCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
+    public partial class CalculatedAreaCtrlClass : ICalculatedAreaCtrl, CalculatedAreaCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
         
         /// <summary>
         /// The two table arguments are OLE_HANDLE values passed as 32-bit ints. bCreatingNewRecord
@@ -402,7 +402,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
-    public class CalculatedLengthControlClass : IInputControl, CalculatedLengthControl, _IInputControlEvents_Event, ICalculatedLengthControl, IRecordSource {
+    public partial class CalculatedLengthControlClass : IInputControl, CalculatedLengthControl, _IInputControlEvents_Event, ICalculatedLengthControl, IRecordSource {
         
         /// <summary>
         /// Writes through the shared CSVFile interface at sLevel, a 16-bit short.
@@ -434,7 +434,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=n" +
         "eutral, PublicKeyToken=null\0\0")]
-    public class CalculatedLengthCtrlClass : ICalculatedLengthCtrl, CalculatedLengthCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
+    public partial class CalculatedLengthCtrlClass : ICalculatedLengthCtrl, CalculatedLengthCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
         
         /// <summary>
         /// The table handles are OLE_HANDLE values passed as 32-bit ints. bCreatingNewRecord and
@@ -501,7 +501,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
-    public class CalculationControlClass : IInputControl, CalculationControl, _IInputControlEvents_Event, ICalculationControl, IRecordSource {
+    public partial class CalculationControlClass : IInputControl, CalculationControl, _IInputControlEvents_Event, ICalculationControl, IRecordSource {
         
         /// <summary>
         /// Writes through the shared CSVFile interface. sLevel is a 16-bit short.
@@ -532,7 +532,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=n" +
         "eutral, PublicKeyToken=null\0\0")]
-    public class CalculationCtrlClass : ICalculationCtrl, CalculationCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
+    public partial class CalculationCtrlClass : ICalculationCtrl, CalculationCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl {
         
         /// <summary>
         /// The table handles are OLE_HANDLE values passed as 32-bit ints. The other arguments are
@@ -599,7 +599,7 @@ namespace FenraVio {
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComImport()]
     [System.Runtime.InteropServices.ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
-    public class CheckBoxControlClass : IInputControl, CheckBoxControl, _IInputControlEvents_Event, ICheckBoxControl, IRecordSource {
+    public partial class CheckBoxControlClass : IInputControl, CheckBoxControl, _IInputControlEvents_Event, ICheckBoxControl, IRecordSource {
         
         /// <summary>
         /// Writes through the shared CSVFile interface at sLevel, a 16-bit short.

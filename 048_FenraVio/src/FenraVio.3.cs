@@ -13,7 +13,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class EditCtrlClass : IEditCtrl, EditCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+    public partial class EditCtrlClass : IEditCtrl, EditCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
     {
         
         /// <summary>
@@ -94,7 +94,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class ExternalAppControlClass : IInputControl, ExternalAppControl, _IInputControlEvents_Event, IExternalAppControl, IRecordSource
+    public partial class ExternalAppControlClass : IInputControl, ExternalAppControl, _IInputControlEvents_Event, IExternalAppControl, IRecordSource
     {
         
         /// <summary>
@@ -126,7 +126,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class ExternalAppCtrlClass : IExternalAppCtrl, ExternalAppCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+    public partial class ExternalAppCtrlClass : IExternalAppCtrl, ExternalAppCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
     {
         
         /// <summary>
@@ -293,7 +293,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class FormTabCtrlClass : IFormTabCtrl, FormTabCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl, GalsaTor.IInputFormCtrlEx
+    public partial class FormTabCtrlClass : IFormTabCtrl, FormTabCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl, GalsaTor.IInputFormCtrlEx
     {
         
         /// <summary>
@@ -424,7 +424,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("FenraVio._IFormTabsEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class FormTabsClass : IFormTabs, FormTabs, _IFormTabsEvents_Event
+    public partial class FormTabsClass : IFormTabs, FormTabs, _IFormTabsEvents_Event
     {
         
         [DispId(2)]
@@ -482,7 +482,7 @@ namespace FenraVio
     [ComImport()]
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class FormatClass : IFormat, Format
+    public partial class FormatClass : IFormat, Format
     {
         
         /// <summary>
@@ -525,7 +525,7 @@ namespace FenraVio
     [ComImport()]
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class FormatsClass : IFormats, Formats
+    public partial class FormatsClass : IFormats, Formats
     {
         
         /// <summary>

@@ -16,7 +16,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=ne" +
         "utral, PublicKeyToken=null\0\0")]
-    public class NarrativeCtrlClass : FenraVio.INarrativeCtrl, FenraVio.NarrativeCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+    public partial class NarrativeCtrlClass : FenraVio.INarrativeCtrl, FenraVio.NarrativeCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
     {
         /// <summary>
         /// DispId 1 must match the type library entry, because late-bound callers find Init by this
@@ -82,7 +82,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-    public class OffsetMeasurementControlClass : FenraVio.IInputControl, FenraVio.OffsetMeasurementControl, FenraVio._IInputControlEvents_Event, FenraVio.IOffsetMeasurementControl, FenraVio.IRecordSource
+    public partial class OffsetMeasurementControlClass : FenraVio.IInputControl, FenraVio.OffsetMeasurementControl, FenraVio._IInputControlEvents_Event, FenraVio.IOffsetMeasurementControl, FenraVio.IRecordSource
     {
         /// <summary>
         /// DispIds 7, 8 and 9 for WriteFile, ReadFile and CopyTo are the same on every
@@ -115,7 +115,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=ne" +
         "utral, PublicKeyToken=null\0\0")]
-    public class OffsetMeasurementCtrlClass : FenraVio.IOffsetMeasurementCtrl, FenraVio.OffsetMeasurementCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+    public partial class OffsetMeasurementCtrlClass : FenraVio.IOffsetMeasurementCtrl, FenraVio.OffsetMeasurementCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
     {
         /// <summary>
         /// Unlike the other Init methods, this one carries dwFormCapabilities, placed between the
@@ -161,7 +161,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-    public class PictureControlClass : FenraVio.IInputControl, FenraVio.PictureControl, FenraVio._IInputControlEvents_Event, FenraVio.IPictureControl, FenraVio.IRecordSource
+    public partial class PictureControlClass : FenraVio.IInputControl, FenraVio.PictureControl, FenraVio._IInputControlEvents_Event, FenraVio.IPictureControl, FenraVio.IRecordSource
     {
         [System.Runtime.InteropServices.DispIdAttribute(7)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -182,7 +182,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=ne" +
         "utral, PublicKeyToken=null\0\0")]
-    public class PictureCtrlClass : FenraVio.IPictureCtrl, FenraVio.PictureCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+    public partial class PictureCtrlClass : FenraVio.IPictureCtrl, FenraVio.PictureCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
     {
         /// <summary>
         /// Here the global data object comes before the input control. RROffsetCtrlClass takes the
@@ -249,7 +249,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-    public class RROffsetControlClass : FenraVio.IInputControl, FenraVio.RROffsetControl, FenraVio._IInputControlEvents_Event, FenraVio.IRROffsetControl, FenraVio.IRecordSource
+    public partial class RROffsetControlClass : FenraVio.IInputControl, FenraVio.RROffsetControl, FenraVio._IInputControlEvents_Event, FenraVio.IRROffsetControl, FenraVio.IRecordSource
     {
         [System.Runtime.InteropServices.DispIdAttribute(7)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -270,7 +270,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=ne" +
         "utral, PublicKeyToken=null\0\0")]
-    public class RROffsetCtrlClass : FenraVio.IRROffsetCtrl, FenraVio.RROffsetCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+    public partial class RROffsetCtrlClass : FenraVio.IRROffsetCtrl, FenraVio.RROffsetCtrl, FenraVio._IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
     {
         /// <summary>
         /// The global data object is the last argument here, after the input control, which is the
@@ -312,7 +312,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-    public class RadioControlClass : FenraVio.IInputControl, FenraVio.RadioControl, FenraVio._IInputControlEvents_Event, FenraVio.IRadioControl, FenraVio.IRecordSource
+    public partial class RadioControlClass : FenraVio.IInputControl, FenraVio.RadioControl, FenraVio._IInputControlEvents_Event, FenraVio.IRadioControl, FenraVio.IRecordSource
     {
         [System.Runtime.InteropServices.DispIdAttribute(7)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -360,7 +360,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.GuidAttribute("4452F081-D7D4-43CE-9154-4100CE19020A")]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
-    public class SetValueClass : FenraVio.ISetValue, FenraVio.SetValue
+    public partial class SetValueClass : FenraVio.ISetValue, FenraVio.SetValue
     {
         /// <summary>
         /// This class uses a different DispId order from the controls: CopyTo is 3, ReadFile 4 and
@@ -387,7 +387,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.GuidAttribute("764C9FFC-9EE1-4312-BF51-D5DD3F40E6B9")]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
-    public class SetValuesClass : FenraVio.ISetValues, FenraVio.SetValues
+    public partial class SetValuesClass : FenraVio.ISetValues, FenraVio.SetValues
     {
         [System.Runtime.InteropServices.DispIdAttribute(2)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -434,7 +434,7 @@ namespace FenraVio
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-    public class SetValuesControlClass : FenraVio.IInputControl, FenraVio.SetValuesControl, FenraVio._IInputControlEvents_Event, FenraVio.ISetValuesControl, FenraVio.IRecordSource
+    public partial class SetValuesControlClass : FenraVio.IInputControl, FenraVio.SetValuesControl, FenraVio._IInputControlEvents_Event, FenraVio.ISetValuesControl, FenraVio.IRecordSource
     {
         [System.Runtime.InteropServices.DispIdAttribute(7)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]

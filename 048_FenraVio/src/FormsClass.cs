@@ -13,7 +13,7 @@ namespace FenraVio
     [Guid("82C50590-76C5-4D1A-931C-CFBA10C80676")]
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class FormsClass : Forms, IForms
+    public partial class FormsClass : Forms, IForms
     {
         
         /// <summary>

@@ -16,7 +16,7 @@ namespace FenraVio {
   [GuidAttribute("EAC4DB2A-5953-469B-9683-24E11AB76788")]
   [ClassInterfaceAttribute(ClassInterfaceType.None)]
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
-  public class TableAttributesClass : TableAttributes, ITableAttributes {
+  public partial class TableAttributesClass : TableAttributes, ITableAttributes {
     
     // 
     // Message for member: Void AddAttribute(, BSTR bstrAttributeName, BSTR bstrAttributeValue)'
@@ -44,13 +44,13 @@ namespace FenraVio {
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(7)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(8)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void DeleteAll(void)'
@@ -99,13 +99,13 @@ namespace FenraVio {
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(2)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(3)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
   }
   
   /// <summary>
@@ -119,19 +119,19 @@ namespace FenraVio {
   [GuidAttribute("798E9E9C-5353-4425-B0BF-3B7272F07B5A")]
   [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
   [TypeLibImportClassAttribute(typeof(TemplatesClass))]
-  public interface Templates {
+  public interface Templates : ITemplates {
     
     // 
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(4)]
-    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(5)]
-    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void Add(, BSTR bstrFileName)'
@@ -172,13 +172,13 @@ namespace FenraVio {
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(4)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(5)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void Add(, BSTR bstrFileName)'
@@ -214,19 +214,19 @@ namespace FenraVio {
   [GuidAttribute("C65E9D7E-6A5D-479D-8118-2139FF6F1C14")]
   [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
   [TypeLibImportClassAttribute(typeof(TabClass))]
-  public interface Tab {
+  public interface Tab : ITab, _ITabEvents_Event {
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(3)]
-    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(4)]
-    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void CopyTo(, Tab* pitabDestination)'
@@ -245,19 +245,19 @@ namespace FenraVio {
   [ComSourceInterfacesAttribute("FenraVio._ITabEvents\0\0")]
   [ClassInterfaceAttribute(ClassInterfaceType.None)]
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
-  public class TabClass : Tab, ITab, _ITabEvents_Event {
+  public partial class TabClass : Tab, ITab, _ITabEvents_Event {
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(3)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(4)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void CopyTo(, Tab* pitabDestination)'
@@ -274,7 +274,7 @@ namespace FenraVio {
   [GuidAttribute("68143B2F-F882-4503-8677-070216EEA967")]
   [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
   [TypeLibImportClassAttribute(typeof(UnboundClass))]
-  public interface Unbound {
+  public interface Unbound : IUnbound {
     
     // 
     // Message for member: Void CopyTo(, Unbound* piunboundDestination)'
@@ -286,13 +286,13 @@ namespace FenraVio {
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(5)]
-    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(6)]
-    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
   }
 
   /// <summary>
@@ -303,7 +303,7 @@ namespace FenraVio {
   [GuidAttribute("3550C7A8-92C7-452B-8B40-D86437D5262D")]
   [ClassInterfaceAttribute(ClassInterfaceType.None)]
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
-  public class UnboundClass : Unbound, IUnbound {
+  public partial class UnboundClass : Unbound, IUnbound {
     
     // 
     // Message for member: Void CopyTo(, Unbound* piunboundDestination)'
@@ -315,13 +315,13 @@ namespace FenraVio {
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(5)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(6)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
   }
   
   /// <summary>
@@ -335,7 +335,7 @@ namespace FenraVio {
   [GuidAttribute("B497B130-8195-4853-A35E-12ACC5A5CF5C")]
   [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
   [TypeLibImportClassAttribute(typeof(UnboundsClass))]
-  public interface Unbounds {
+  public interface Unbounds : IUnbounds {
     
     // 
     // Message for member: Unbound* Add(void)'
@@ -366,13 +366,13 @@ namespace FenraVio {
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(7)]
-    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(8)]
-    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
   }
 
   /// <summary>
@@ -384,7 +384,7 @@ namespace FenraVio {
   [GuidAttribute("BAEB8D8D-412C-4753-ABB6-776452743405")]
   [ClassInterfaceAttribute(ClassInterfaceType.None)]
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
-  public class UnboundsClass : Unbounds, IUnbounds {
+  public partial class UnboundsClass : Unbounds, IUnbounds {
     
     // 
     // Message for member: Void DeleteAll(void)'
@@ -415,13 +415,13 @@ namespace FenraVio {
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(7)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(8)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
   }
 
   /// <summary>
@@ -436,7 +436,7 @@ namespace FenraVio {
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
   [ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Cultur" +
       "e=neutral, PublicKeyToken=null\0\0")]
-  public class SetValuesCtrlClass : SetValuesCtrl, ISetValuesCtrl, GalsaTor.IInputFormCtrl, _IInputFormCtrlEvents_Event {
+  public partial class SetValuesCtrlClass : SetValuesCtrl, ISetValuesCtrl, GalsaTor.IInputFormCtrl, _IInputFormCtrlEvents_Event {
     
     // 
     // Message for member: Void Init(, long pohCurrentTable, long lRecord, long pohScratchpadTable, VARIANT_BOOL bCreatingNewRecord, IInputControl* piinputcontrol)'
@@ -497,19 +497,19 @@ namespace FenraVio {
   [ClassInterfaceAttribute(ClassInterfaceType.None)]
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
   [ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-  public class SummaryControlClass : SummaryControl, IInputControl, _IInputControlEvents_Event, ISummaryControl, IRecordSource {
+  public partial class SummaryControlClass : SummaryControl, IInputControl, _IInputControlEvents_Event, ISummaryControl, IRecordSource {
     
     // 
     // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(7)]
-    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void WriteFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
     //
     [DispId(8)]
-    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+    public virtual extern void ReadFile([In()][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
     
     // 
     // Message for member: Void CopyTo(, IInputControl* piinputcontrolDestination)'
@@ -531,7 +531,7 @@ namespace FenraVio {
   [TypeLibTypeAttribute(TypeLibTypeFlags.FCanCreate)]
   [ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Cultur" +
       "e=neutral, PublicKeyToken=null\0\0")]
-  public class SummaryCtrlClass : SummaryCtrl, ISummaryCtrl, GalsaTor.IInputFormCtrl, _IInputFormCtrlEvents_Event {
+  public partial class SummaryCtrlClass : SummaryCtrl, ISummaryCtrl, GalsaTor.IInputFormCtrl, _IInputFormCtrlEvents_Event {
     
     // 
     // Message for member: Void Init(, long pohCurrentTable, long lRecord, long pohScratchpadTable, long oh_hwndMap, long l_phandleMap, long l_pllpointTopLeft, float* pfltZoom, VARIANT_BOOL bCreatingNewRecord, VARIANT_BOOL bRepeatAttributes, VARIANT_BOOL bAveragingInProgress, DWORD dwFormCapabilities, IInputControl* piinputcontrol, LayersImageList* pilayersimagelist, GlobalData* piglobaldata)'
@@ -622,19 +622,19 @@ namespace FenraVio {
     [GuidAttribute("FC8D066D-BC37-4A18-9640-44F3C141C653")]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
     [TypeLibImportClassAttribute(typeof(TextControlClass))]
-    public interface TextControl {
+    public interface TextControl : IInputControl, _IInputControlEvents_Event {
         
         // 
         // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
         //
         [DispId(7)]
-        void WriteFile([In()] [MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+        void WriteFile([In()] [MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
         
         // 
         // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
         //
         [DispId(8)]
-        void ReadFile([In()] [MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+        void ReadFile([In()] [MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
         
         // 
         // Message for member: Void CopyTo(, IInputControl* piinputcontrolDestination)'
@@ -652,19 +652,19 @@ namespace FenraVio {
     [GuidAttribute("B03F9EE5-E1E7-4215-8D42-C64B089F06FC")]
     [ClassInterfaceAttribute(ClassInterfaceType.None)]
     [ComSourceInterfacesAttribute("FenraVio._IInputControlEvents\0\0")]
-    public class TextControlClass : TextControl, IInputControl, _IInputControlEvents_Event, ITextControl, IRecordSource {
+    public partial class TextControlClass : TextControl, IInputControl, _IInputControlEvents_Event, ITextControl, IRecordSource {
         
         // 
         // Message for member: Void WriteFile(, TCSVFile* picsvfile, short sLevel)'
         //
         [DispId(7)]
-        public virtual extern void WriteFile([In()] [MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+        public virtual extern void WriteFile([In()] [MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
         
         // 
         // Message for member: Void ReadFile(, TCSVFile* picsvfile, short sLevel)'
         //
         [DispId(8)]
-        public virtual extern void ReadFile([In()] [MarshalAs(UnmanagedType.Interface)] GalsaTor.CSVFile picsvfile, short sLevel);
+        public virtual extern void ReadFile([In()] [MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, short sLevel);
         
         // 
         // Message for member: Void CopyTo(, IInputControl* piinputcontrolDestination)'
@@ -684,7 +684,7 @@ namespace FenraVio {
     [GuidAttribute("5545D903-9801-40CC-BA40-FFAFE53665DB")]
     [ComSourceInterfacesAttribute("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Cultur" +
         "e=neutral, PublicKeyToken=null\0\0")]
-    public class TextCtrlClass : TextCtrl, ITextCtrl, GalsaTor.IInputFormCtrl, _IInputFormCtrlEvents_Event {
+    public partial class TextCtrlClass : TextCtrl, ITextCtrl, GalsaTor.IInputFormCtrl, _IInputFormCtrlEvents_Event {
         
         // 
         // Message for member: Void Init(, long pohCurrentTable, long lRecord, long pohScratchpadTable, VARIANT_BOOL bCreatingNewRecord, IInputControl* piinputcontrol)'

@@ -14,7 +14,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("85AF6077-D525-413A-89B2-49C3118D4A5C")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class GroupBoxControlClass : IInputControl, GroupBoxControl, _IInputControlEvents_Event, IGroupBoxControl
+    public partial class GroupBoxControlClass : IInputControl, GroupBoxControl, _IInputControlEvents_Event, IGroupBoxControl
     {
         
         /// <summary>

@@ -17,7 +17,7 @@ namespace FenraVio
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("56E7F6F9-211F-4482-B320-6AB8C756CE95")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class GroupBoxCtrlClass : IGroupBoxCtrl, GroupBoxCtrl, _IInputFormCtrlEvents_Event, IInputFormCtrl, IInputFormCtrlEx
+    public partial class GroupBoxCtrlClass : IGroupBoxCtrl, GroupBoxCtrl, _IInputFormCtrlEvents_Event, IInputFormCtrl, IInputFormCtrlEx
     {
         
         /// <summary>

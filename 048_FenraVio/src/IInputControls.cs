@@ -84,5 +84,11 @@ namespace FenraVio
 		//     Index number.
 		[DispId(11)]
 		void MoveBack([In] short sIndex);
+
+		[DispId(1)]
+		short Count { get; }
+
+		[DispId(4), System.Runtime.CompilerServices.IndexerName("InputControl")]
+		IInputControl this[[In] short sIndex] { [return: MarshalAs(UnmanagedType.Interface)] get; }
 	}
 }

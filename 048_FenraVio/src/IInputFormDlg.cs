@@ -185,5 +185,19 @@ namespace FenraVio
 		//     Enable the handler.
 		[DispId(17)]
 		void EnableSetFocusHandler([In] bool bEnable);
+
+
+		[DispId(4)]
+		int DBTable { get; }
+
+		[DispId(5)]
+		int Record { get; }
+
+		[DispId(6)]
+		bool RepeatAttributes { get; }
+
+		[DispId(7)]
+		bool IsWindow { get; }
+
 	}
 }

@@ -33,5 +33,8 @@ namespace FenraVio
 		//     Input control.
 		[DispId(1)]
 		void Init([In][ComAliasName("stdole.OLE_HANDLE")] int pohCurrentTable, [In] int lRecord, [In][ComAliasName("stdole.OLE_HANDLE")] int pohScratchpadTable, [In] bool bCreatingNewRecord, [In] uint dwFormCapabilities, [In][MarshalAs(UnmanagedType.Interface)] IInputControl piinputcontrol);
+
+		[DispId(2)]
+		IInputControl InputControl { [return: MarshalAs(UnmanagedType.Interface)] get; }
 	}
 }

@@ -42,5 +42,10 @@ namespace FenraVio
 		//     Level.
 		[DispId(5)]
 		void WriteFile([In][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+		// DispId not recorded in the repo; the member is used by 025's forms editor.
+		string Attribute { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		string Value { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+		SETVALUE_SOURCE Source { get; [param: In] set; }
 	}
 }

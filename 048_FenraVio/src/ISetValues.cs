@@ -62,5 +62,14 @@ namespace FenraVio
 		//     Level.
 		[DispId(8)]
 		void WriteFile([In][MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+		[DispId(1)]
+		int Count { get; }
+
+		[DispId(4), System.Runtime.CompilerServices.IndexerName("SetValue")]
+		SetValue this[[In] int lIndex] { [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+		// DispId not recorded in the repo; the member is used by 025's forms editor.
+		string SQLQuery { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
 	}
 }

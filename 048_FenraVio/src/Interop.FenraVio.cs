@@ -49,6 +49,21 @@ namespace FenraVio {
         ///</summary>
         [DispId(11)]
         bool UpdateBCRListening([In] bool bOKToListen);
+
+        [DispId(2)]
+        IInputControl InputControl { [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(3)]
+        int RecordIndex { get; }
+
+        [DispId(4)]
+        bool Enabled { get; [param: In] set; }
+
+        [DispId(5)]
+        int SummaryDBTable { [return: ComAliasName("stdole.OLE_HANDLE")] get; }
+
+        [DispId(7)]
+        bool AveragingInProgress { get; [param: In] set; }
     }
     
     /// <summary>
@@ -75,6 +90,15 @@ namespace FenraVio {
         /// </summary>
         [DispId(5)]
         void CopyTo([In, MarshalAs(UnmanagedType.Interface)] Tab pitabDestination);
+
+        // DispId not recorded in the repo; the member is used by 025's forms editor.
+        string Label { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        InputControls InputControls { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        short Index { get; }
+        LOGICAL_CONTROL_TYPE LogicalControlType { get; [param: In] set; }
+        string LogicalQuery { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        bool OptionalTab { get; [param: In] set; }
+        bool OptionalTabDisabled { get; }
     }
     
     /// <summary>
@@ -134,6 +158,24 @@ namespace FenraVio {
         
         [DispId(13)]
         void CopyTo([In, MarshalAs(UnmanagedType.Interface)] TableAttributes pitablesattributesDestination);
+
+        [DispId(1)]
+        string DBaseTableName { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(2)]
+        int Count { get; }
+        /// <summary>
+        /// IndexerName makes this indexer surface as AttributeValue to other .NET languages; DispId
+        /// 4 is what the COM object binds to.
+        /// </summary>
+        [DispId(4), IndexerName("AttributeValue")]
+        string this[[In] int lIndex]
+        {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
     }
     
     /// <summary>
@@ -204,6 +246,14 @@ namespace FenraVio {
         
         [DispId(6)]
         void WriteFile([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+        // DispId not recorded in the repo; the member is used by 025's forms editor.
+        string Name { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        short Type { get; [param: In] set; }
+        int FieldLength { get; [param: In] set; }
+        int DecimalPlaces { get; [param: In] set; }
+        bool EnableDefaultValue { get; [param: In] set; }
+        string DefaultValue { [return: MarshalAs(UnmanagedType.BStr)] get; [param: In, MarshalAs(UnmanagedType.BStr)] set; }
     }
     
     /// <summary>
@@ -236,6 +286,13 @@ namespace FenraVio {
         
         [DispId(8)]
         void WriteFile([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+        [DispId(1)]
+        int Count { get; }
+        [DispId(4), IndexerName("Unbound")]
+        Unbound this[[In] int lIndex] { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(10)]
+        DynamicInputForm DynamicInputForm { [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
     
     /// <summary>
@@ -285,6 +342,9 @@ namespace FenraVio {
         
         [DispId(8)]
         void WriteFile([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+        [DispId(1)]
+        int Count { get; }
     }
     
     /// <summary>
@@ -338,6 +398,22 @@ namespace FenraVio {
         /// </summary>
         [DispId(12)]
         void CopyTo([In, MarshalAs(UnmanagedType.Interface)] Values pivaluesDestination);
+
+        /// <summary>
+        /// Count and the indexes here are short, unlike the int used by the other collections, so a
+        /// list is capped at short.MaxValue (32767) entries and callers must cast loop counters.
+        /// </summary>
+        [DispId(1)]
+        short Count { get; }
+        [DispId(3), IndexerName("DisplayedValue")]
+        string this[[In] short sIndex]
+        {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [param: In]
+            [param: MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
     }
     
     /// <summary>
@@ -350,7 +426,7 @@ namespace FenraVio {
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [System.Runtime.InteropServices.ComImport()]
-    public class IndexingControlClass : IInputControl, IndexingControl, _IInputControlEvents_Event, IIndexingControl, IRecordSource {
+    public partial class IndexingControlClass : IInputControl, IndexingControl, _IInputControlEvents_Event, IIndexingControl, IRecordSource {
         
         /// <summary>
         /// The position of this method in this class does not decide which COM member is called.

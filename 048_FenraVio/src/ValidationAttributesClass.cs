@@ -9,7 +9,7 @@ namespace FenraVio
 	/// component must be registered on the machine for construction to succeed.
 	/// </summary>
 	[ComImport, TypeLibType(TypeLibTypeFlags.FCanCreate), Guid("7852D25C-65B0-4A0C-B915-476E0E479946"), ClassInterface(ClassInterfaceType.None)]
-	public class ValidationAttributesClass : IValidationAttributes, ValidationAttributes
+	public partial class ValidationAttributesClass : IValidationAttributes, ValidationAttributes
 	{
 		/// <summary>
 		/// Each DispId must match the native type library; renumbering breaks late-bound calls.

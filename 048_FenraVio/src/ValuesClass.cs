@@ -9,7 +9,7 @@ namespace FenraVio
 	/// ValidationAttributesClass.
 	/// </summary>
 	[ComImport, TypeLibType(TypeLibTypeFlags.FCanCreate), Guid("5276D1AF-21FB-4097-BC28-27CBD56E03C4"), ClassInterface(ClassInterfaceType.None)]
-	public class ValuesClass : IValues, Values
+	public partial class ValuesClass : IValues, Values
 	{
 		[DispId(4), MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern void ReadFile([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);

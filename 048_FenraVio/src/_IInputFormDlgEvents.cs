@@ -24,7 +24,7 @@ namespace FenraVio
 		/// pbSuccess is out-only and must be assigned by the handler.
 		/// </summary>
 		[DispId(3), MethodImpl(MethodImplOptions.InternalCall)]
-		void New([In] bool bOffsetNew, out bool pbSuccess);
+		void New([In] bool bOffsetNew, [In, Out] ref bool pbSuccess);
 	
 		[DispId(4), MethodImpl(MethodImplOptions.InternalCall)]
 		void UpdateCurrentPositionMessageShown([In] bool bShown);

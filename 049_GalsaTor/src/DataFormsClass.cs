@@ -10,7 +10,7 @@ namespace GalsaTor
     /// attach through the generated event provider.
     /// </summary>
     [ComImport, Guid("377B1038-1058-4272-B779-17184EA122B8"), ClassInterface(ClassInterfaceType.None), ComSourceInterfaces("GalsaTor._IDataFormsEvents\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class DataFormsClass : IDataForms, DataForms, _IDataFormsEvents_Event
+    public partial class DataFormsClass : IDataForms, DataForms, _IDataFormsEvents_Event
     {
         /// <summary>
         /// The map window, map handle and top-left point are passed as raw ints. The zoom is passed

@@ -36,7 +36,7 @@ namespace GalsaTor {
     [Guid("3323E58B-589E-410A-9C77-2C09E562FEF9")]
     [TypeLibType(((short)(2)))]
     [ClassInterface(((short)(0)))]
-    public class MultilayerSummaryFormClass : IMultilayerSummaryForm, MultilayerSummaryForm, _IDataFormsEvents_Event {
+    public partial class MultilayerSummaryFormClass : IMultilayerSummaryForm, MultilayerSummaryForm, _IDataFormsEvents_Event {
         
         // Dispatch ID: 1
         [DispId(1)]
@@ -106,7 +106,7 @@ namespace GalsaTor {
     [Guid("B922FCA2-2777-4647-8D05-9BD72489BEB9")]
     [TypeLibType(((short)(2)))]
     [ClassInterface(((short)(0)))]
-    public class SummaryFormClass : ISummaryForm, SummaryForm, _IDataFormsEvents_Event, IAOISelectionCallback {
+    public partial class SummaryFormClass : ISummaryForm, SummaryForm, _IDataFormsEvents_Event, IAOISelectionCallback {
         
         // Dispatch ID: 1
         [DispId(1)]

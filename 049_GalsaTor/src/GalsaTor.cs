@@ -105,6 +105,8 @@ namespace GalsaTor
 		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
 		void Init([In, ComAliasName("stdole.OLE_HANDLE")] int ohCurrentTable, [In] int lRecordIndex, [In, ComAliasName("stdole.OLE_HANDLE")] int ohScratchpadTable, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_hwndMap, [In] int l_phandleMap, [In] int l_pllpointTopLeft, [In] ref float pfltZoom, [In] bool bCreatingNewRecord, [In] bool bRepeatAttributes, [In] bool bAveragingInProgress, [In] DF_FORMAT_TYPE format_type, [In] FORM_CAPABILITIES FORM_CAPABILITIES, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.LayersImageList pilayersimagelist, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.GlobalData piglobaldata);
+		[DispId(2)]
+		bool AveragingInProgress { [DispId(2)] get; [DispId(2)][param: In] set; }
 		/// <summary>
 		/// Each Update...Listening call switches one field-device listener on or off and returns a
 		/// bool result from the native side.
@@ -176,7 +178,7 @@ namespace GalsaTor
 	/// calls go only through the listed interfaces.
 	/// </summary>
 	[ComImport, ClassInterface((short) 0), Guid("93E776CA-66FE-49CC-A3A3-7537AA6FFF6C"), ComSourceInterfaces("GalsaTor._IDataFormsEvents\0\0"), TypeLibType(2)]
-	public class InputFormClass : IInputForm, InputForm, _IDataFormsEvents_Event
+	public partial class InputFormClass : IInputForm, InputForm, _IDataFormsEvents_Event
 	{
 		[MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
 		public virtual extern void Init([In, ComAliasName("stdole.OLE_HANDLE")] int oh_hwndMap, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_phandleMap, [In, ComAliasName("stdole.OLE_HANDLE")] int oh_pllpointTopLeft, [In] ref float pfltZoom, [In] bool bRepeatAttributes, [In] FORM_CAPABILITIES FORM_CAPABILITIES, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.LayersImageList pilayersimagelist, [In, MarshalAs(UnmanagedType.Interface)] LorreDex.GlobalData piglobaldata);
@@ -197,7 +199,7 @@ namespace GalsaTor
 	/// if the native object answers QueryInterface for that Guid.
 	/// </summary>
 	[ComImport, ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents\0\0"), TypeLibType(2), ClassInterface((short) 0), Guid("E5D00184-22DE-4D20-A5F1-08D8F85851C5")]
-	public class InputFormCtrlClass : IInputFormCtrl, InputFormCtrl, _IInputFormCtrlEvents_Event, IInputFormCtrlEx
+	public partial class InputFormCtrlClass : IInputFormCtrl, InputFormCtrl, _IInputFormCtrlEvents_Event, IInputFormCtrlEx
 	{
 		[MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
 		public virtual extern void Cancel();

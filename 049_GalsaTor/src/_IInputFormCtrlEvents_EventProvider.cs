@@ -11,7 +11,7 @@ namespace GalsaTor
     /// handler gets its own sink helper and its own Advise cookie, so one native sink exists per
     /// subscription.
     /// </summary>
-    internal sealed class _IInputFormCtrlEvents_EventProvider : _IInputFormCtrlEvents_Event, IDisposable
+    internal sealed partial class _IInputFormCtrlEvents_EventProvider : _IInputFormCtrlEvents_Event, IDisposable
     {
         /// <summary>
         /// Kept so the connection point can be looked up again after the last handler is removed

@@ -247,7 +247,7 @@ namespace DralaRix
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ComSourceInterfaces("DralaRix._IPostProcessEvents\0\0")]
     [ClassInterface(ClassInterfaceType.None)]
-    public class PostProcessClass : IPostProcess, PostProcess, _IPostProcessEvents_Event
+    public partial class PostProcessClass : IPostProcess, PostProcess, _IPostProcessEvents_Event
     {
         /// <summary>
         /// InternalCall externs have no managed body, and every call is forwarded to the COM object

@@ -589,7 +589,7 @@ namespace DralaRix
 	[ComSourceInterfaces(typeof(DralaRix._IDGPSStatusEvents))]
 	[ClassInterface(ClassInterfaceType.None)]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class DGPSStatusClass : IDGPSStatus, DGPSStatus, _IDGPSStatusEvents_Event
+	public partial class DGPSStatusClass : IDGPSStatus, DGPSStatus, _IDGPSStatusEvents_Event
 	{
 		/// <summary>
 		/// Both sizes come back through out parameters, so the caller supplies two int variables.
@@ -632,7 +632,7 @@ namespace DralaRix
 	[ComSourceInterfaces(typeof(DralaRix._IGPSEvents))]
 	[ClassInterface(ClassInterfaceType.None)]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class GPSClass : DralaRix.IGPS, GPS, _IGPSEvents_Event, IReceiverIdentification, IGPSLockParams, IDGPSParams, ITrimbleDGPSParams, IGPSPostProcessing, ITrimblePostProcessing, IAlrinorPostProcessing, ILocationServicePostProcessing, ITrimbleCoordinateTransformer
+	public partial class GPSClass : DralaRix.IGPS, GPS, _IGPSEvents_Event, IReceiverIdentification, IGPSLockParams, IDGPSParams, ITrimbleDGPSParams, IGPSPostProcessing, ITrimblePostProcessing, IAlrinorPostProcessing, ILocationServicePostProcessing, ITrimbleCoordinateTransformer
 	{
 		/// <summary>
 		/// DispIds must match the COM type library, since late-bound callers invoke members by

@@ -32,6 +32,8 @@ namespace DralaRix
         void put_EnableOffsetGPSMove ([In]  double dblSlopeDistance, [In]  double dblBearing, [In]  GPS_BEARING_TYPE GPS_BEARING_TYPE, [In]  double dblInclination, [In]  bool newVal);
         [DispId(14)]
         void put_EnableOffsetGPSInsert ([In]  double dblSlopeDistance, [In]  double dblBearing, [In]  GPS_BEARING_TYPE GPS_BEARING_TYPE, [In]  double dblInclination, [In]  bool newVal);
+        [DispId(15)]
+        GPS GPS { [DispId(15)] [return: MarshalAs(UnmanagedType.Interface)] get; }
         [DispId(16)]
         void CancelInsertOrMove ();
         [DispId(19)]

@@ -37,5 +37,15 @@ namespace DralaRix
         ushort DBHash ([In, ComAliasName ("stdole.OLE_HANDLE")]  int oh_pdbtable);
         [DispId(9)]
         ushort RecordHash ([In, ComAliasName ("stdole.OLE_HANDLE")]  int oh_pdbtable, [In]  int lRecordIndex);
+
+        /// <summary>
+        /// Accuracy limits for accepting corrected positions, set before CorrectVertexes.
+        /// No copy of the type library holds their DispIds, so they are appended after the known
+        /// members.
+        /// </summary>
+        [DispId(10)]
+        double RequiredHorizontalEstimatedAccuracy { [DispId(10)] get; [DispId(10)] [param: In] set; }
+        [DispId(11)]
+        double RequiredVerticalEstimatedAccuracy { [DispId(11)] get; [DispId(11)] [param: In] set; }
 	}
 }

@@ -368,7 +368,7 @@ namespace DralaRix {
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("DralaRix._IGPSOptionsEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class GPSOptionsClass : IGPSOptions, GPSOptions, _IGPSOptionsEvents_Event {
+    public partial class GPSOptionsClass : IGPSOptions, GPSOptions, _IGPSOptionsEvents_Event {
         
         #region IGPSOptions Methods
         [DispId(1)]
@@ -393,7 +393,7 @@ namespace DralaRix {
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("DralaRix._IGPSStatusBarEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class GPSStatusBarClass : IGPSStatusBar, GPSStatusBar, _IGPSStatusBarEvents_Event {
+    public partial class GPSStatusBarClass : IGPSStatusBar, GPSStatusBar, _IGPSStatusBarEvents_Event {
         
         #region IGPSStatusBar Methods
         /// <summary>
@@ -445,7 +445,7 @@ namespace DralaRix {
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("DralaRix._IGPSToolbarEvents\0\0")]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
-    public class GPSToolbarClass : IGPSToolbar, GPSToolbar, _IGPSToolbarEvents_Event {
+    public partial class GPSToolbarClass : IGPSToolbar, GPSToolbar, _IGPSToolbarEvents_Event {
         
         #region IGPSToolbar Methods
         /// <summary>

@@ -358,7 +358,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                     // Post-processing needs a transfer definition, which is null when the form is
                     // opened without one.
                     _manualPostProcessingGroupBox.Enabled = _transferDef != null && project.IsPostProcessable;
-                    _automaticPostProcessingGroupBox.Enabled = _transferDef != null && project.IsPostProcessable && PostProcessor.CanRunAutoPostProcess && project.PostProcessingType == PostProcessingType.Trimble; // only trimble projects can be autoPostProcessed
+                    _automaticPostProcessingGroupBox.Enabled = _transferDef != null && project.IsPostProcessable && PostProcessor.CanRunAutoPostProcess && project.PostProcessingType == PostProcessingType.TrimblePFO; // only trimble projects can be autoPostProcessed
 
                     // Each log or error item is enabled only when its data is present. The view
                     // handlers rely on this because they dereference these members without checks.
@@ -388,7 +388,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                     {
                         foreach (DataGridViewRow p in _projectsView.SelectedRows)
                         {
-                            if (!PostProcessor.CanRunAutoPostProcess || !((ProjectModel)p.DataBoundItem).IsPostProcessable || ((ProjectModel)p.DataBoundItem).PostProcessingType != PostProcessingType.Trimble)
+                            if (!PostProcessor.CanRunAutoPostProcess || !((ProjectModel)p.DataBoundItem).IsPostProcessable || ((ProjectModel)p.DataBoundItem).PostProcessingType != PostProcessingType.TrimblePFO)
                             {
                                 allPostProcessable = false;
                                 break;
@@ -470,12 +470,12 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                 // DateTime=20240102T13-05-09.ssf". Other types get no filter or default name.
                 switch (project.PostProcessingType)
                 {
-                    case PostProcessingType.Trimble:
+                    case PostProcessingType.TrimblePFO:
                         dlg.Filter = "Trimble SSF File (*.ssf)|*.ssf";
                         dlg.FileName = project.Name + "--Merged DateTime="
                             + project.MergedDateTime.ToString("yyyyMMddTHH-mm-ss") + ".ssf";
                         break;
-                    case PostProcessingType.Alrinor:
+                    case PostProcessingType.AlrinorLGO:
                         dlg.Filter = "Alrinor Data File (*.m00)|*.m00";
                         dlg.FileName = project.Name + "--Merged DateTime="
                             + project.MergedDateTime.ToString("yyyyMMddTHH-mm-ss") + ".m00";
@@ -549,7 +549,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                 controller.PrepareForPostProcessing();
 
                 PostProcessor postProcessor = new PostProcessor();
-                PostProcessingResult ppResult = postProcessor.ImportCorrectionFiles(project.CPName, controller.GetDirectory(GeoDbProjectDirectory.PostProcessing),
+                PostProcessingResult ppResult = postProcessor.ImportCorrectionFiles(project.CPName, controller.GetDirectory(GeoDbProjectDirectory.PostProcess),
                     dlg.FileName, _transferDef.PPRequiredHorizontalAccuracy, _transferDef.PPRequiredVerticalAccuracy, true);
                 // The result is stored on the project even on failure, so its log remains viewable
                 // afterwards.
@@ -748,7 +748,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                         {
                             // On merge failure the error records go to a fixed file name in the
                             // project's post-processing directory, replacing any earlier one.
-                            string errorFile = controller.GetDirectory(GeoDbProjectDirectory.PostProcessing) + "ERROR_DATA.xml";
+                            string errorFile = controller.GetDirectory(GeoDbProjectDirectory.PostProcess) + "ERROR_DATA.xml";
                             File.WriteAllText(errorFile, mergeResult.ErrorDataXml, Encoding.UTF8);
                             log += "Errors during merge:\r\n";
                             log += mergeResult.Message;
@@ -764,7 +764,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                         // the combined log shown at the end.
                         try
                         {
-                            File.WriteAllText(controller.GetDirectory(GeoDbProjectDirectory.PostProcessing) + "PP_LOG.txt", log);
+                            File.WriteAllText(controller.GetDirectory(GeoDbProjectDirectory.PostProcess) + "PP_LOG.txt", log);
                         }
                         catch
                         {

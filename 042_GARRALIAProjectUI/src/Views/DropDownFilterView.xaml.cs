@@ -9,7 +9,7 @@ namespace GARRALIA.Project.UI.Views
     public partial class DropDownFilterView : GARRALIA.Wpf.View.View, IView<DropDownFilterViewModel>
     {
         /// <summary>
-        /// The combo box has no item source set here, so its items must come from elsewhere.
+        /// Lists the template's display/store pairs; the chosen store value becomes SelectedValue.
         /// </summary>
         public DropDownFilterView()
         {

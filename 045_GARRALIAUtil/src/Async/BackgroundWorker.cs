@@ -8,6 +8,7 @@ namespace GARRALIA.Util.Async
     public delegate void CancelledEventHandler();
     public delegate void ProgressChangedDelegate(string message, int progressPercent);
     public delegate bool IsCancelledDelegate();
+    public delegate void ProgressChangedEventHandler(ProgressChangedEventArgs e);
     public delegate void CopyProgressChangedEventHandler(ProgressChangedEventArgs e);
     public delegate void CopyCompletedEventHandler(AsyncCompletedEventArgs e);
 }

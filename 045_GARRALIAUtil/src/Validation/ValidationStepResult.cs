@@ -115,7 +115,7 @@ namespace GARRALIA.Util.Validation {
             return string.Format("{0} {1} | Object: {2} | Property: {3}",
                     /*0*/ Enum.GetName(typeof(StepClass), _class),
                     /*1*/ _message,
-                    /*2*/ this._class,
+                    /*2*/ _object,
                     /*3*/ _propertyName);
         }
     }

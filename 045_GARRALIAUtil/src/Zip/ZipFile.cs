@@ -340,7 +340,7 @@ namespace GARRALIA.Util.Zip
                 // The matching prefix is stripped, so with "docs", entry "docs\a.txt" lands as
                 // a.txt directly under target. GetFullPath resolves "..", so "..\x.txt" ends
                 // outside target and is rejected below.
-                string destination = Path.GetFullPath(!zipName.StartsWith(zipRelativePath, StringComparison.CurrentCultureIgnoreCase) ? target + "\\" + zipName : target + "\\" + zipName.Substring(zipRelativePath.Length));
+                string destination = Path.GetFullPath(!zipName.StartsWith(zipRelativePath, StringComparison.CurrentCultureIgnoreCase) ? target + Path.DirectorySeparatorChar + zipName : target + Path.DirectorySeparatorChar + zipName.Substring(zipRelativePath.Length));
                 // An ordinal comparison keeps culture rules out of the containment check.
                 if (!destination.StartsWith(targetRoot, StringComparison.OrdinalIgnoreCase) &&
                     !destination.Equals(target, StringComparison.OrdinalIgnoreCase))

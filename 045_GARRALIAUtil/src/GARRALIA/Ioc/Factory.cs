@@ -41,12 +41,12 @@ namespace GARRALIA.Ioc
             }
         }
 
-        public static void Register<I>(Util.IFactory<I> factory)
+        public static void Register<I>(IFactory<I> factory)
         {
             Register<I>(factory, false);
         }
 
-        public static void Register<I>(Util.IFactory<I> factory, bool replaceIfExist)
+        public static void Register<I>(IFactory<I> factory, bool replaceIfExist)
         {
             if (factory == null)
             {
@@ -131,9 +131,9 @@ namespace GARRALIA.Ioc
                 return (I)o;
             }
 
-            if (o is Util.IFactory<I>)
+            if (o is IFactory<I>)
             {
-                return ((Util.IFactory<I>)o).Create();
+                return ((IFactory<I>)o).Create();
             }
 
             if (o is System.Type)

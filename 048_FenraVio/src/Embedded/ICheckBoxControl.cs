@@ -1,7 +1,6 @@
 using System;
 using System.Reflection.Emit;
 using System.Windows.Forms;
-using GARRALIA.DataInterchangeUI.Editor.TreeNodes;
 using System.Runtime.InteropServices;
 using FenraVio;
 
@@ -12,8 +11,8 @@ namespace FenraVio
     /// numbering.
     /// </summary>
     [Guid("8293C288-9AE9-4935-9E6F-3A4ADD009FFC")]
-    [ComImport, TypeIdentifier]
-    public interface ICheckBoxControl
+    [ComImport]
+    public interface ICheckBoxControl : IInputControl
     {
         /// <summary>
         /// These members carry no In or marshalling attributes. Booleans use the default interop

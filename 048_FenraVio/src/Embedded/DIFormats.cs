@@ -11,7 +11,6 @@ namespace FenraVio
     /// </summary>
     [ComImport()]
     [GuidAttribute("36DDCA47-B53F-484A-B4F8-2C50FDE2C93D")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
     public interface IFormats
     {
@@ -28,7 +27,7 @@ namespace FenraVio
         /// </summary>
         [DispId(2)]
         [IndexerNameAttribute("Format")]
-        Format this[[In()] int lIndex, [In()] [MarshalAs(UnmanagedType.VariantBool)] bool bReadSkipped]
+        Format this[[In()] int lIndex, [In()] [MarshalAs(UnmanagedType.VariantBool)] bool bReadSkipped = false]
         {
             [return: MarshalAs(UnmanagedType.Interface)]
             [DispId(2)]
@@ -92,6 +91,11 @@ namespace FenraVio
             set;
         }
 
+        [DispId(8)]
+        void DeleteAll();
+
+        [DispId(10)]
+        void WriteRegistry([In, MarshalAs(UnmanagedType.BStr)] string bstrLibraryPath);
     }
 
     /// <summary>
@@ -100,7 +104,6 @@ namespace FenraVio
     /// </summary>
     [ComImport()]
     [GuidAttribute("5DB8EA61-CA65-41A0-9BB2-D3CE5007E5B5")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
     public interface IFormat
     {
@@ -143,13 +146,26 @@ namespace FenraVio
             get;
         }
 
+        [DispId(7)]
+        void Init([In] FORMAT_TYPE FORMAT_TYPE, [In] ushort wRevision);
+
+        [DispId(10)]
+        void WriteFile([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+        [DispId(11)]
+        void ReadFile([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+        [DispId(12)]
+        void SkipToEndOfFormat([In, MarshalAs(UnmanagedType.Interface)] CSVFile picsvfile, [In] short sLevel);
+
+        [DispId(13)]
+        void ReadFormat([In, MarshalAs(UnmanagedType.Interface)] CSVFile __MIDL__IFormat0000, [In] short sLevel);
     }
 
     [ComImport()]
     [GuidAttribute("8F64DAAF-63F8-48F1-A072-199E262FE601")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
-    public interface ISetValuesControl
+    public interface ISetValuesControl : IInputControl
     {
         /// <summary>
         /// SetValues is read-only, so callers change the object it returns rather than replacing
@@ -207,9 +223,8 @@ namespace FenraVio
     /// </summary>
     [ComImport()]
     [GuidAttribute("67D1AB1F-C958-4997-B9E2-3043D88366EE")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
-    public interface IIndexingControl
+    public interface IIndexingControl : IInputControl
     {
         [DispId(1)]
         bool AllowCreate
@@ -515,9 +530,8 @@ namespace FenraVio
     /// </summary>
     [ComImport()]
     [GuidAttribute("EC7745D5-8839-4538-AB04-07E352017E48")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
-    public interface IOffsetMeasurementControl
+    public interface IOffsetMeasurementControl : IInputControl
     {
         [DispId(2)]
         FORMS_DISTANCE_UNITS Units
@@ -567,9 +581,8 @@ namespace FenraVio
 
     [ComImport()]
     [GuidAttribute("CB7E51CF-7030-478C-A9E6-51F39B0DDEF1")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
-    public interface IRROffsetControl
+    public interface IRROffsetControl : IInputControl
     {
         /// <summary>
         /// DispId 2 is not declared, so UndoLabel is at 3.
@@ -599,184 +612,9 @@ namespace FenraVio
 
     }
 
-    /// <summary>
-    /// Base view shared by all input controls; Type reports an INPUT_CONTROL_TYPE, which numbers
-    /// from INPUT_OFFSET_MEASUREMENT onward one lower than CF_INPUT_CONTROL_TYPE.
-    /// </summary>
-    [ComImport()]
-    [GuidAttribute("AE00EDC8-BE65-4B80-A89F-D3D495B877E6")]
-    [TypeIdentifierAttribute()]
-    [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
-    public interface IInputControl
-    {
-        [DispId(1)]
-        INPUT_CONTROL_TYPE Type
-        {
-            [DispId(1)]
-            get;
-        }
-
-        [DispId(2)]
-        string Label
-        {
-            [DispId(2)]
-            [return: MarshalAsAttribute(UnmanagedType.BStr)]
-            get;
-            [DispId(2)]
-            [param: InAttribute()]
-            [param: MarshalAsAttribute(UnmanagedType.BStr)]
-            set;
-        }
-
-        /// <summary>
-        /// Position and size are 16-bit shorts, so each value must lie between -32768 and 32767.
-        /// </summary>
-        [DispId(3)]
-        short Left
-        {
-            [DispId(3)]
-            get;
-            [DispId(3)]
-            [param: InAttribute()]
-            set;
-        }
-
-        [DispId(4)]
-        short Top
-        {
-            [DispId(4)]
-            get;
-            [DispId(4)]
-            [param: InAttribute()]
-            set;
-        }
-
-        [DispId(5)]
-        short Width
-        {
-            [DispId(5)]
-            get;
-            [DispId(5)]
-            [param: InAttribute()]
-            set;
-        }
-
-        [DispId(6)]
-        short Height
-        {
-            [DispId(6)]
-            get;
-            [DispId(6)]
-            [param: InAttribute()]
-            set;
-        }
-
-        /// <summary>
-        /// Copies this control's settings onto a destination that already exists, so the caller
-        /// must create the destination first.
-        /// </summary>
-        [DispId(9)]
-        void CopyTo([In()] [MarshalAsAttribute(UnmanagedType.Interface)] IInputControl piinputcontrolDestination);
-        
-        /// <summary>
-        /// MinHeight, MinWidth and IncHeight are read-only limits; size values set through Height
-        /// and Width are expected to respect them.
-        /// </summary>
-        [DispId(10)]
-        short MinHeight
-        {
-            [DispId(10)]
-            get;
-        }
-
-        [DispId(11)]
-        short MinWidth
-        {
-            [DispId(11)]
-            get;
-        }
-
-        [DispId(12)]
-        short IncHeight
-        {
-            [DispId(12)]
-            get;
-        }
-
-        /// <summary>
-        /// Index is a short, like the sIndex passed to IFormats.Delete.
-        /// </summary>
-        [DispId(15)]
-        short Index
-        {
-            [DispId(15)]
-            get;
-            [DispId(15)]
-            [param: InAttribute()]
-            set;
-        }
-
-        [DispId(16)]
-        LOGICAL_CONTROL_TYPE LogicalControlType
-        {
-            [DispId(16)]
-            get;
-            [DispId(16)]
-            [param: InAttribute()]
-            set;
-        }
-
-        /// <summary>
-        /// LogicalQuery pairs with LogicalControlType in the same way AddLogicalQuery pairs with
-        /// AddLogicalControlType on the indexing control.
-        /// </summary>
-        [DispId(17)]
-        string LogicalQuery
-        {
-            [DispId(17)]
-            [return: MarshalAsAttribute(UnmanagedType.BStr)]
-            get;
-            [DispId(17)]
-            [param: InAttribute()]
-            [param: MarshalAsAttribute(UnmanagedType.BStr)]
-            set;
-        }
-
-        [DispId(18)]
-        bool OptionalControl
-        {
-            [DispId(18)]
-            get;
-            [DispId(18)]
-            [param: InAttribute()]
-            set;
-        }
-
-        [DispId(19)]
-        bool SaveDisabledControl
-        {
-            [DispId(19)]
-            get;
-            [DispId(19)]
-            [param: InAttribute()]
-            set;
-        }
-
-        [DispId(20)]
-        bool DisplayRuntimeAliasLabel
-        {
-            [DispId(20)]
-            get;
-            [DispId(20)]
-            [param: InAttribute()]
-            set;
-        }
-
-    }
 
     [ComImport()]
     [GuidAttribute("D58EB682-9543-4416-A6B6-DD23239DA578")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
     public interface IRecordSource
     {
@@ -824,9 +662,8 @@ namespace FenraVio
     /// </summary>
     [ComImport()]
     [GuidAttribute("6AEE9280-D7B9-4447-9567-BBF468460C22")]
-    [TypeIdentifierAttribute()]
     [InterfaceTypeAttribute(ComInterfaceType.InterfaceIsDual)]
-    public interface IPictureControl
+    public interface IPictureControl : IInputControl
     {
         [DispId(2)]
         REQUIRED_FIELD RequiredField
@@ -917,86 +754,8 @@ namespace FenraVio
 
     }
 
-    /// <summary>
-    /// Identifies this local enum with the library type of the same name through its scope GUID and
-    /// full name, so the scope and name strings must match exactly.
-    /// </summary>
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.INPUT_CONTROL_DATA_SOURCE")]
-    public enum INPUT_CONTROL_DATA_SOURCE
-    {
-        DATA_SOURCE_STATIC = 0,
-        DATA_SOURCE_DEPENDENT_FEATURE = 1,
-        DATA_SOURCE_DYNAMIC = 2,
-        /// <summary>
-        /// NUMBER_OF_ entries count the valid members, here 3; they are bounds, not real sources.
-        /// </summary>
-        NUMBER_OF_INPUT_CONTROL_DATA_SOURCES = 3,
-    }
 
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.INPUT_CONTROL_DATA_TARGET")]
-    public enum INPUT_CONTROL_DATA_TARGET
-    {
-        DATA_TARGET_STATIC = 0,
-        DATA_TARGET_DATABASE = 1,
-        NUMBER_OF_INPUT_CONTROL_DATA_TARGETS = 2,
-    }
 
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.INDEXING_STARTS_AT")]
-    public enum INDEXING_STARTS_AT
-    {
-        /// <summary>
-        /// ISA_ZERO and ISA_ONE are the real values, and NUM_INDEXING_STARTS_AT at 2 only counts
-        /// them.
-        /// </summary>
-        ISA_ZERO = 0,
-        ISA_ONE = 1,
-        NUM_INDEXING_STARTS_AT = 2,
-    }
 
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.INPUT_CONTROL_TYPE")]
-    public enum INPUT_CONTROL_TYPE
-    {
-        INPUT_CALCULATION = 0,
-        INPUT_CALCULATED_AREA = 1,
-        INPUT_CALCULATED_LENGTH = 2,
-        INPUT_COMBOBOX = 3,
-        INPUT_EDIT = 4,
-        INPUT_CHECKBOX = 5,
-        INPUT_COORDINATE = 6,
-        INPUT_GROUPBOX = 7,
-        INPUT_RADIO = 8,
-        INPUT_TEXT = 9,
-        INPUT_ATTACHMENT = 10,
-        INPUT_NARRATIVE = 11,
-        INPUT_SUMMARY = 12,
-        /// <summary>
-        /// INPUT_OFFSET_MEASUREMENT is 13 here but 14 in CF_INPUT_CONTROL_TYPE, so converting
-        /// between the two by value is wrong from this member onward.
-        /// </summary>
-        INPUT_OFFSET_MEASUREMENT = 13,
-        INPUT_PICTURE = 14,
-        INPUT_SETVALUES = 15,
-        INPUT_ASTM_F2897_DECODER = 16,
-        INPUT_BOREHOLE = 17,
-        INPUT_EXTERNAL_APP = 18,
-        INPUT_INDEXING = 19,
-        INPUT_RROFFSET = 20,
-        /// <summary>
-        /// NUMBER_OF_INPUT_CONTROL_TYPES at 21 counts the types above; it matches no control, and
-        /// any new type goes before it.
-        /// </summary>
-        NUMBER_OF_INPUT_CONTROL_TYPES = 21,
-    }
 
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.INPUT_FORM_TYPE")]
-    public enum INPUT_FORM_TYPE
-    {
-        /// <summary>
-        /// Separates forms that come from the library from custom forms; NUMBER_OF_INPUT_FORM_TYPES
-        /// only counts them.
-        /// </summary>
-        LIBRARY_FORM = 0,
-        CUSTOM_FORM = 1,
-        NUMBER_OF_INPUT_FORM_TYPES = 2,
-    }
 }

@@ -3,127 +3,10 @@ namespace FenraVio {
     using FenraVio;
 
 
-    /// <summary>
-    /// The scope GUID and type name let the CLR treat this embedded enum as equivalent to the same
-    /// type in the COM type library. Both strings must stay exactly as they are.
-    /// </summary>
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.FORMS_AREA_UNITS")]
-    public enum FORMS_AREA_UNITS {
-
-        
-        /// <summary>
-        /// Member values are the integers the COM server exchanges. Changing or reordering them
-        /// changes their meaning across the interop boundary.
-        /// </summary>
-        FORMS_AREA_SQUARE_METERS = 0,
-
-        
-        FORMS_AREA_SQUARE_KILOMETERS = 1,
-
-        
-        FORMS_AREA_SQUARE_FEET = 2,
-
-        
-        FORMS_AREA_SQUARE_YARDS = 3,
-
-        
-        FORMS_AREA_SQUARE_MILES = 4,
-
-        
-        FORMS_AREA_ACRES = 5,
-
-        
-        FORMS_AREA_HECTARES = 6,
-
-        
-        /// <summary>
-        /// This is a count, not a unit: it equals the number of real members above it. It can serve
-        /// as an exclusive upper bound when looping or validating.
-        /// </summary>
-        NUM_OF_FORMS_AREA_UNITS = 7,
-    }
     
-    /// <summary>
-    /// The identifier must match the type library name, or type equivalence with other assemblies
-    /// fails.
-    /// </summary>
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.FORMS_DISTANCE_UNITS")]
-    public enum FORMS_DISTANCE_UNITS {
 
-        
-        FORMS_DISTANCE_METERS = 0,
-
-        
-        FORMS_DISTANCE_KM = 1,
-
-        
-        FORMS_DISTANCE_FEET = 2,
-
-        
-        FORMS_DISTANCE_YARDS = 3,
-
-        
-        FORMS_DISTANCE_MILES = 4,
-
-        
-        /// <summary>
-        /// This is a count of the five distance units above it, not a selectable unit.
-        /// </summary>
-        NUM_OF_FORMS_DISTANCE_UNITS = 5,
-    }
-
-    /// <summary>
-    /// The six layouts alternate portrait and landscape for each screen class. Portrait always has
-    /// the even value.
-    /// </summary>
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.FORMAT_TYPE")]
-
-    public enum FORMAT_TYPE {
-
-        
-        FORMAT_QVGA_PORTRAIT = 0,
-
-        
-        FORMAT_QVGA_LANDSCAPE = 1,
-
-        
-        FORMAT_TABLET_PORTRAIT = 2,
-
-        
-        FORMAT_TABLET_LANDSCAPE = 3,
-
-        
-        FORMAT_VGA_PORTRAIT = 4,
-
-        FORMAT_VGA_LANDSCAPE = 5,
-
-        
-        /// <summary>
-        /// This is a count of the layouts above it. Any value at or beyond it is out of range.
-        /// </summary>
-        NUMBER_OF_FORMAT_TYPES = 6,
-    }
     
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.COMBO_CONTROL_TYPE")]
-    public enum COMBO_CONTROL_TYPE {
-
-        
-        /// <summary>
-        /// A combo is one of two presentation styles; the other is a list.
-        /// </summary>
-        COMBO_CONTROL_COMBO = 0,
-
-        
-        COMBO_CONTROL_LIST = 1,
-
-        
-        /// <summary>
-        /// This is a count of the two control styles, not a style itself.
-        /// </summary>
-        NUMBER_OF_COMBO_CONTROL_TYPES = 2,
-    }
     
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.DISPLAY_FORMAT")]
     public enum DISPLAY_FORMAT {
 
         
@@ -142,79 +25,8 @@ namespace FenraVio {
         NUMBER_OF_DISPLAY_FORMATS = 3,
     }
     
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.COORDINATE_LOCATION")]
-    public enum COORDINATE_LOCATION {
-
-        
-        EXTENT_UL = 0,
-
-        
-        EXTENT_CENTER = 1,
-
-        
-        VERTEX_AVERAGE = 2,
-
-        
-        /// <summary>
-        /// This is a count of the three location choices above it.
-        /// </summary>
-        NUMBER_OF_COORDINATE_LOCATIONS = 3,
-    }
     
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.COORDINATE_DISPLAY")]
-    public enum COORDINATE_DISPLAY {
-
-        
-        COORDINATE_APPLICATION = 0,
-
-        
-        COORDINATE_UTM = 1,
-
-        
-        COORDINATE_LL_DEG = 2,
-
-        
-        COORDINATE_LL_DEG_MIN = 3,
-
-        
-        COORDINATE_LL_DEG_MIN_SEC = 4,
-
-        
-        /// <summary>
-        /// This is a count of the five coordinate display modes. Value 0 defers to the
-        /// application's own setting.
-        /// </summary>
-        NUMBER_OF_COORDINATE_DISPLAYS = 5,
-    }
     
-    [TypeIdentifierAttribute("6debee84-f2e7-4ef0-b8fe-06e0675d1cd8", "FenraVio.CF_OFFSET_MEASUREMENT_TYPE")]
-    public enum CF_OFFSET_MEASUREMENT_TYPE {
-
-        
-        CF_OM_1S_HEIGHT = 0,
-
-        
-        CF_OM_2S_MISSING_LINE = 1,
-
-        
-        CF_OM_2S_AREA = 2,
-
-        
-        CF_OM_3S_HEIGHT = 3,
-
-        
-        CF_OM_MS_LENGTH = 4,
-
-        
-        CF_OM_MS_MC_AREA = 5,
-
-        
-        /// <summary>
-        /// This is a count of the six offset measurement types. It is not usable as a measurement
-        /// type.
-        /// </summary>
-        NUMBER_CF_OF_OFFSET_MEASUREMENT_TYPES = 6,
-    }
 
     /// <summary>
     /// The COM interface is embedded by GUID. The GUID identifies the interface, so it must not
@@ -222,7 +34,6 @@ namespace FenraVio {
     /// </summary>
     [ComImport()]
     [Guid("3D10F17A-B1D7-4017-B770-C14272AE7AD7")]
-    [TypeIdentifierAttribute()]
     public interface ICustomInputFormCtrl {
 
         /// <summary>
@@ -247,12 +58,17 @@ namespace FenraVio {
 
         [DispId(7)]
         void SelectTabAndReleaseAllSelectedCtrls([In] short sTabIndex);
+
+        [DispId(1)]
+        bool Init([In][ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtableParent, [In][MarshalAs(UnmanagedType.Interface)] DynamicInputForm piinputdynamicinputform);
+
+        [DispId(5)]
+        void SelectTabCtrl([In] short sIndex);
     }
 
     [ComImport()]
     [Guid("544F7253-4A9A-4995-8515-0107F21B671A")]
-    [TypeIdentifierAttribute()]
-    public interface IASTMF2897DecoderControl {
+    public interface IASTMF2897DecoderControl : IInputControl {
 
         /// <summary>
         /// BStr marshalling converts between .NET strings and COM BSTRs in both directions.
@@ -271,8 +87,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("261024A4-36C4-45E3-A541-89380189D2DD")]
-    [TypeIdentifierAttribute()]
-    public interface IAttachmentControl {
+    public interface IAttachmentControl : IInputControl {
 
         [DispId(2)]
         REQUIRED_FIELD RequiredField { get; [param: In] set; }
@@ -299,8 +114,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("6D4F7350-B93C-458A-BD27-42999B98BD96")]
-    [TypeIdentifierAttribute()]
-    public interface IBoreholeControl {
+    public interface IBoreholeControl : IInputControl {
 
         [DispId(1)]
         REQUIRED_FIELD RequiredField { get; [param: In] set; }
@@ -308,8 +122,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("070EF26C-57AA-47FB-8F98-F3DC61678D78")]
-    [TypeIdentifierAttribute()]
-    public interface ICalculatedAreaControl {
+    public interface ICalculatedAreaControl : IInputControl {
 
         [DispId(2)]
         FORMS_AREA_UNITS Units { get; [param: In] set; }
@@ -323,8 +136,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("F0D4EA36-464C-4A25-824E-98232C24801B")]
-    [TypeIdentifierAttribute()]
-    public interface ICalculatedLengthControl {
+    public interface ICalculatedLengthControl : IInputControl {
 
         [DispId(2)]
         FORMS_DISTANCE_UNITS Units { get; [param: In] set; }
@@ -338,8 +150,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("AF3032EC-DD56-404F-B553-CF788FF0778F")]
-    [TypeIdentifierAttribute()]
-    public interface ICalculationControl {
+    public interface ICalculationControl : IInputControl {
 
         [DispId(1)]
         bool AutoCalculate { get; [param: In] set; }
@@ -358,8 +169,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("EEB06497-CCD1-4797-A2E2-F0208FD345FA")]
-    [TypeIdentifierAttribute()]
-    public interface IComboBoxControl {
+    public interface IComboBoxControl : IInputControl {
 
         [DispId(1)]
         COMBO_CONTROL_TYPE Type { get; [param: In] set; }
@@ -434,8 +244,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("23ACC936-874A-4681-A1C6-2A0E31C6E138")]
-    [TypeIdentifierAttribute()]
-    public interface ICoordinateControl {
+    public interface ICoordinateControl : IInputControl {
 
         [DispId(1)]
         INPUT_CONTROL_DATA_TARGET DataTarget { get; [param: In] set; }
@@ -453,7 +262,6 @@ namespace FenraVio {
     
     [ComImport()]
     [Guid("B265D9E7-8729-425F-A5D1-EDFD19CCEB13")]
-    [TypeIdentifierAttribute()]
     public interface ICustomForm {
 
         
@@ -472,7 +280,6 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("E500D1B4-0BD8-4B4C-BA72-EABB034D0938")]
-    [TypeIdentifierAttribute()]
     public interface IDynamicInputForm {
 
         
@@ -525,7 +332,6 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("DF5F5412-2677-41E8-99CA-8CCD52E33F48")]
-    [TypeIdentifierAttribute()]
     public interface IDynamicInputForms {
 
         
@@ -569,7 +375,7 @@ namespace FenraVio {
         [DispId(10)]
         [System.Runtime.CompilerServices.IndexerName("DynamicInputForm")]
         [return: MarshalAs(UnmanagedType.Interface)]
-        FenraVio.DynamicInputForm this[[In] short sIndex, [In] bool bReadSkipped] { get; }
+        FenraVio.DynamicInputForm this[[In] short sIndex, [In] bool bReadSkipped = false] { get; }
 
         
         [DispId(14)]
@@ -581,8 +387,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("86EC00B1-05F5-4568-AF68-85A83C34703A")]
-    [TypeIdentifierAttribute()]
-    public interface IEditControl {
+    public interface IEditControl : IInputControl {
 
         
         [DispId(1)]
@@ -624,8 +429,7 @@ namespace FenraVio {
 
     [ComImport()]
     [Guid("23A2B8F6-BB71-40E5-9602-B965F59FD7B6")]
-    [TypeIdentifierAttribute()]
-    public interface IExternalAppControl {
+    public interface IExternalAppControl : IInputControl {
 
         [DispId(2)]
         REQUIRED_FIELD RequiredField { get; [param: In] set; }

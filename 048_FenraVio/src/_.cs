@@ -92,7 +92,9 @@ namespace FenraVio
 			// never reused.
 			m_aEventSinkHelpers = new ArrayList();
 		}
-		public void add_DataChanged(_IInputFormCtrlEvents_DataChangedEventHandler handler)
+		public event _IInputFormCtrlEvents_DataChangedEventHandler DataChanged
+		{
+		add
 		{
 			// All add and remove calls lock the same object, so the connection point, the list and
 			// the cookies change together.
@@ -114,13 +116,13 @@ namespace FenraVio
 				// The cookie is kept on the helper because the matching remove needs it for
 				// Unadvise.
 				pEventSinkHelper.m_dwCookie = pdwCookie;
-				pEventSinkHelper.m_DataChangedDelegate = handler;
+				pEventSinkHelper.m_DataChangedDelegate = value;
 				// The list holds the helper, and each helper's cookie is needed for Unadvise.
 				m_aEventSinkHelpers.Add(pEventSinkHelper);
 			}
 		}
 
-		public void remove_DataChanged(_IInputFormCtrlEvents_DataChangedEventHandler handler)
+		remove
 		{
 			lock (this)
 			{
@@ -137,7 +139,7 @@ namespace FenraVio
 						// Delegate equality matches on the same target and method, not on
 						// identity. A new delegate built from the same method therefore removes an
 						// earlier one.
-						if ((pEventSinkHelper.m_DataChangedDelegate != null) && pEventSinkHelper.m_DataChangedDelegate.Equals(handler))
+						if ((pEventSinkHelper.m_DataChangedDelegate != null) && pEventSinkHelper.m_DataChangedDelegate.Equals(value))
 						{
 							// The helper leaves the list before Unadvise. If Unadvise throws, the
 							// list no longer holds it.
@@ -163,10 +165,13 @@ namespace FenraVio
 				}
 			}
 		}
+		}
 		/// <summary>
 		/// Same pattern as add_DataChanged, with the OKData delegate slot on the helper.
 		/// </summary>
-		public void add_OKData(_IInputFormCtrlEvents_OKDataEventHandler handler)
+		public event _IInputFormCtrlEvents_OKDataEventHandler OKData
+		{
+		add
 		{
 			lock (this)
 			{
@@ -178,7 +183,7 @@ namespace FenraVio
 				int pdwCookie = 0;
 				m_ConnectionPoint.Advise(pEventSinkHelper, out pdwCookie);
 				pEventSinkHelper.m_dwCookie = pdwCookie;
-				pEventSinkHelper.m_OKDataDelegate = handler;
+				pEventSinkHelper.m_OKDataDelegate = value;
 				m_aEventSinkHelpers.Add(pEventSinkHelper);
 			}
 		}
@@ -186,7 +191,7 @@ namespace FenraVio
 		/// <summary>
 		/// Same pattern as remove_DataChanged. Only helpers whose OKData slot is set can match.
 		/// </summary>
-		public void remove_OKData(_IInputFormCtrlEvents_OKDataEventHandler handler)
+		remove
 		{
 			lock (this)
 			{
@@ -196,7 +201,7 @@ namespace FenraVio
 					for (int i = 0; i < cnt; i++)
 					{
 						_IInputFormCtrlEvents_SinkHelper pEventSinkHelper = (_IInputFormCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if ((pEventSinkHelper.m_OKDataDelegate != null) && pEventSinkHelper.m_OKDataDelegate.Equals(handler))
+						if ((pEventSinkHelper.m_OKDataDelegate != null) && pEventSinkHelper.m_OKDataDelegate.Equals(value))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
 							m_ConnectionPoint.Unadvise(pEventSinkHelper.m_dwCookie);
@@ -213,10 +218,13 @@ namespace FenraVio
 				}
 			}
 		}
+		}
 		/// <summary>
 		/// Same pattern as add_DataChanged, with the TabChanged slot.
 		/// </summary>
-		public void add_TabChanged(_IInputFormCtrlEvents_TabChangedEventHandler handler)
+		public event _IInputFormCtrlEvents_TabChangedEventHandler TabChanged
+		{
+		add
 		{
 			lock (this)
 			{
@@ -228,7 +236,7 @@ namespace FenraVio
 				int pdwCookie = 0;
 				m_ConnectionPoint.Advise(pEventSinkHelper, out pdwCookie);
 				pEventSinkHelper.m_dwCookie = pdwCookie;
-				pEventSinkHelper.m_TabChangedDelegate = handler;
+				pEventSinkHelper.m_TabChangedDelegate = value;
 				m_aEventSinkHelpers.Add(pEventSinkHelper);
 			}
 		}
@@ -236,7 +244,7 @@ namespace FenraVio
 		/// <summary>
 		/// Same pattern as remove_DataChanged, matching on the TabChanged slot.
 		/// </summary>
-		public void remove_TabChanged(_IInputFormCtrlEvents_TabChangedEventHandler handler)
+		remove
 		{
 			lock (this)
 			{
@@ -246,7 +254,7 @@ namespace FenraVio
 					for (int i = 0; i < cnt; i++)
 					{
 						_IInputFormCtrlEvents_SinkHelper pEventSinkHelper = (_IInputFormCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if ((pEventSinkHelper.m_TabChangedDelegate != null) && pEventSinkHelper.m_TabChangedDelegate.Equals(handler))
+						if ((pEventSinkHelper.m_TabChangedDelegate != null) && pEventSinkHelper.m_TabChangedDelegate.Equals(value))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
 							m_ConnectionPoint.Unadvise(pEventSinkHelper.m_dwCookie);
@@ -263,10 +271,13 @@ namespace FenraVio
 				}
 			}
 		}
+		}
 		/// <summary>
 		/// Same pattern as add_DataChanged, with the GetParentInputForm slot.
 		/// </summary>
-		public void add_GetParentInputForm(_IInputFormCtrlEvents_GetParentInputFormEventHandler handler)
+		public event _IInputFormCtrlEvents_GetParentInputFormEventHandler GetParentInputForm
+		{
+		add
 		{
 			lock (this)
 			{
@@ -278,7 +289,7 @@ namespace FenraVio
 				int pdwCookie = 0;
 				m_ConnectionPoint.Advise(pEventSinkHelper, out pdwCookie);
 				pEventSinkHelper.m_dwCookie = pdwCookie;
-				pEventSinkHelper.m_GetParentInputFormDelegate = handler;
+				pEventSinkHelper.m_GetParentInputFormDelegate = value;
 				m_aEventSinkHelpers.Add(pEventSinkHelper);
 			}
 		}
@@ -286,7 +297,7 @@ namespace FenraVio
 		/// <summary>
 		/// Same pattern as remove_DataChanged, matching on the GetParentInputForm slot.
 		/// </summary>
-		public void remove_GetParentInputForm(_IInputFormCtrlEvents_GetParentInputFormEventHandler handler)
+		remove
 		{
 			lock (this)
 			{
@@ -296,7 +307,7 @@ namespace FenraVio
 					for (int i = 0; i < cnt; i++)
 					{
 						_IInputFormCtrlEvents_SinkHelper pEventSinkHelper = (_IInputFormCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if ((pEventSinkHelper.m_GetParentInputFormDelegate != null) && pEventSinkHelper.m_GetParentInputFormDelegate.Equals(handler))
+						if ((pEventSinkHelper.m_GetParentInputFormDelegate != null) && pEventSinkHelper.m_GetParentInputFormDelegate.Equals(value))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
 							m_ConnectionPoint.Unadvise(pEventSinkHelper.m_dwCookie);
@@ -313,10 +324,13 @@ namespace FenraVio
 				}
 			}
 		}
+		}
 		/// <summary>
 		/// Same pattern as add_DataChanged, with the InputCtrlStartSpatialEdit slot.
 		/// </summary>
-		public void add_InputCtrlStartSpatialEdit(_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler handler)
+		public event _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler InputCtrlStartSpatialEdit
+		{
+		add
 		{
 			lock (this)
 			{
@@ -328,7 +342,7 @@ namespace FenraVio
 				int pdwCookie = 0;
 				m_ConnectionPoint.Advise(pEventSinkHelper, out pdwCookie);
 				pEventSinkHelper.m_dwCookie = pdwCookie;
-				pEventSinkHelper.m_InputCtrlStartSpatialEditDelegate = handler;
+				pEventSinkHelper.m_InputCtrlStartSpatialEditDelegate = value;
 				m_aEventSinkHelpers.Add(pEventSinkHelper);
 			}
 		}
@@ -336,7 +350,7 @@ namespace FenraVio
 		/// <summary>
 		/// Same pattern as remove_DataChanged, matching on the InputCtrlStartSpatialEdit slot.
 		/// </summary>
-		public void remove_InputCtrlStartSpatialEdit(_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler handler)
+		remove
 		{
 			lock (this)
 			{
@@ -346,7 +360,7 @@ namespace FenraVio
 					for (int i = 0; i < cnt; i++)
 					{
 						_IInputFormCtrlEvents_SinkHelper pEventSinkHelper = (_IInputFormCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if ((pEventSinkHelper.m_InputCtrlStartSpatialEditDelegate != null) && pEventSinkHelper.m_InputCtrlStartSpatialEditDelegate.Equals(handler))
+						if ((pEventSinkHelper.m_InputCtrlStartSpatialEditDelegate != null) && pEventSinkHelper.m_InputCtrlStartSpatialEditDelegate.Equals(value))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
 							m_ConnectionPoint.Unadvise(pEventSinkHelper.m_dwCookie);
@@ -363,10 +377,13 @@ namespace FenraVio
 				}
 			}
 		}
+		}
 		/// <summary>
 		/// Same pattern as add_DataChanged, with the InputCtrlStartOffsetMeasurement slot.
 		/// </summary>
-		public void add_InputCtrlStartOffsetMeasurement(_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler handler)
+		public event _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler InputCtrlStartOffsetMeasurement
+		{
+		add
 		{
 			lock (this)
 			{
@@ -378,7 +395,7 @@ namespace FenraVio
 				int pdwCookie = 0;
 				m_ConnectionPoint.Advise(pEventSinkHelper, out pdwCookie);
 				pEventSinkHelper.m_dwCookie = pdwCookie;
-				pEventSinkHelper.m_InputCtrlStartOffsetMeasurementDelegate = handler;
+				pEventSinkHelper.m_InputCtrlStartOffsetMeasurementDelegate = value;
 				m_aEventSinkHelpers.Add(pEventSinkHelper);
 			}
 		}
@@ -387,7 +404,7 @@ namespace FenraVio
 		/// Same pattern as remove_DataChanged, matching on the InputCtrlStartOffsetMeasurement
 		/// slot.
 		/// </summary>
-		public void remove_InputCtrlStartOffsetMeasurement(_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler handler)
+		remove
 		{
 			lock (this)
 			{
@@ -397,7 +414,7 @@ namespace FenraVio
 					for (int i = 0; i < cnt; i++)
 					{
 						_IInputFormCtrlEvents_SinkHelper pEventSinkHelper = (_IInputFormCtrlEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if ((pEventSinkHelper.m_InputCtrlStartOffsetMeasurementDelegate != null) && pEventSinkHelper.m_InputCtrlStartOffsetMeasurementDelegate.Equals(handler))
+						if ((pEventSinkHelper.m_InputCtrlStartOffsetMeasurementDelegate != null) && pEventSinkHelper.m_InputCtrlStartOffsetMeasurementDelegate.Equals(value))
 						{
 							m_aEventSinkHelpers.RemoveAt(i);
 							m_ConnectionPoint.Unadvise(pEventSinkHelper.m_dwCookie);
@@ -413,6 +430,7 @@ namespace FenraVio
 					}
 				}
 			}
+		}
 		}
 		/// <summary>
 		/// The provider only stores the container here. No connection is made until the first
@@ -430,7 +448,7 @@ namespace FenraVio
 		/// </summary>
 		public void Dispose()
 		{
-			Finalize();
+			ReleaseEventSinks();
 			System.GC.SuppressFinalize(this);
 		}
 	}
@@ -453,7 +471,7 @@ namespace FenraVio
 	[ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
 	[Guid("598FB8B7-F870-4493-A23C-41589BDCFD53")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class ASTMF2897DecoderControlClass : IInputControl, ASTMF2897DecoderControl, _IInputControlEvents_Event, IASTMF2897DecoderControl, IRecordSource
+	public partial class ASTMF2897DecoderControlClass : IInputControl, ASTMF2897DecoderControl, _IInputControlEvents_Event, IASTMF2897DecoderControl, IRecordSource
 	{
 		//
 		// CSVFile *, short
@@ -498,7 +516,7 @@ namespace FenraVio
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
-	public class ASTMF2897DecoderCtrlClass : IASTMF2897DecoderCtrl, ASTMF2897DecoderCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+	public partial class ASTMF2897DecoderCtrlClass : IASTMF2897DecoderCtrl, ASTMF2897DecoderCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
 	{
 		//
 		// long, IInputControl *
@@ -585,7 +603,7 @@ namespace FenraVio
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces("FenraVio._IInputControlEvents\0\0")]
-	public class AttachmentControlClass : IInputControl, AttachmentControl, _IInputControlEvents_Event, IAttachmentControl, IRecordSource
+	public partial class AttachmentControlClass : IInputControl, AttachmentControl, _IInputControlEvents_Event, IAttachmentControl, IRecordSource
 	{
 		//
 		// CSVFile *, short
@@ -630,7 +648,7 @@ namespace FenraVio
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComSourceInterfaces("GalsaTor._IInputFormCtrlEvents, GalsaTor, Version=3.0.0.0, Culture=neutral, PublicKeyToken=null\0\0")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
-	public class AttachmentCtrlClass : IAttachmentCtrl, AttachmentCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+	public partial class AttachmentCtrlClass : IAttachmentCtrl, AttachmentCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
 	{
 		//
 		// long, IInputControl *
@@ -714,7 +732,7 @@ namespace FenraVio
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[Guid("FAE662E8-8917-4BFB-8A95-27F713B5E11F")]
-	public class BoreholeControlClass : IInputControl, BoreholeControl, _IInputControlEvents_Event, IBoreholeControl, IRecordSource
+	public partial class BoreholeControlClass : IInputControl, BoreholeControl, _IInputControlEvents_Event, IBoreholeControl, IRecordSource
 	{
 		//
 		// CSVFile *, short
@@ -759,7 +777,7 @@ namespace FenraVio
 	[Guid("7706009B-E0FC-4FB4-B736-189FB8E87CA6")]
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ClassInterface(ClassInterfaceType.None)]
-	public class BoreholeCtrlClass : IBoreholeCtrl, BoreholeCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
+	public partial class BoreholeCtrlClass : IBoreholeCtrl, BoreholeCtrl, _IInputFormCtrlEvents_Event, GalsaTor.IInputFormCtrl
 	{
 		//
 		// LONG, IInputControl *, IGlobalData *

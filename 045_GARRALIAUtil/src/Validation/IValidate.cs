@@ -1,0 +1,7 @@
+namespace GARRALIA.Util.Validation
+{
+    public interface IValidate
+    {
+        ValidationResult Validate();
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using GARRALIA.Util;
+using GARRALIA.Util.Validation;
+using Xunit;
+
+namespace GARRALIA.Tests.Util
+{
+    public class RuleTests
+    {
+        [Fact]
+        public void IsoDate_RoundTrips_AndBadTextIsNullOrThrows()
+        {
+            var date = new DateTime(2014, 2, 25, 13, 5, 9);
+            string text = GARRALIAConvert.SystemDateTimeToMidaLiaXMLISODate(date);
+
+            Assert.Equal("2014-02-25T13:05:09", text);
+            Assert.Equal(date, GARRALIAConvert.MidaLiaXMLISODateToSystemDateTime(text, false));
+            Assert.Equal(DateTime.MinValue, GARRALIAConvert.MidaLiaXMLISODateToSystemDateTime(GARRALIAConvert.SystemDateTimeToMidaLiaXMLISODate(DateTime.MinValue), true));
+            Assert.Null(GARRALIAConvert.MidaLiaXMLISODateToSystemDateTime("not a date", true));
+            Assert.Throws<FormatException>(() => GARRALIAConvert.MidaLiaXMLISODateToSystemDateTime("not a date", false));
+            Assert.Null(GARRALIAConvert.ConvertType("", typeof(int)));
+            Assert.False(GARRALIAConvert.CanConvert("yes", typeof(bool)));
+        }
+
+        [Fact]
+        public void DatabaseTypeNames_MeanTheSameDatabase_AndConventionFoldsCase()
+        {
+            Assert.Equal(DatabaseType.SqlServer, DatabaseType.Mssql);
+            Assert.Equal(DatabaseType.Npgsql, (DatabaseType)Enum.Parse(typeof(DatabaseType), "PostgreSQL"));
+            Assert.Equal("cp_user", DatabaseType.Postgres.ApplyConvention("CP_USER"));
+            Assert.Equal("CP_USER", DatabaseType.DbTypeOracle.ApplyConvention("cp_User"));
+            Assert.Equal("Cp_User", DatabaseType.MSSQL.ApplyConvention("Cp_User"));
+        }
+
+        [Fact]
+        public void ValidationStepText_NamesTheObject()
+        {
+            var result = new ValidationResult();
+            result.AddFailedMessage("No values", "Dropdown Values", "AOI template");
+
+            Assert.True(result.ValidationFailed);
+            Assert.Contains("Error No values | Object: AOI template | Property: Dropdown Values", result.ToString());
+        }
+    }
+}
