@@ -72,7 +72,7 @@ namespace ALRINOR.SystemUtilities
 			{
 				string strLogfilePath = "";
 
-				strLogfilePath = ApplicationDataFolder + @"\.\Alrinor Valleren\Zeno\Logging\Logs\";
+				strLogfilePath = Path.Combine(ApplicationDataFolder, ".", "Alrinor Valleren", "Zeno", "Logging", "Logs") + Path.DirectorySeparatorChar;
 
 				// create log directory if not present
 				try

@@ -12,7 +12,10 @@ namespace ALRINOR.Zeno
 	{
 		Unknown = 0,
 		ZenoField = 1,
-		ZenoConnect = 2
+		ZenoConnect = 2,
+		// names the survey engine uses for the same values
+		None = Unknown,
+		ZenoFIELD = ZenoField
 	}
 
 	[System.Runtime.InteropServices.ComVisible(true)]
@@ -23,7 +26,12 @@ namespace ALRINOR.Zeno
 		Full = 1,
 		Demonstration = 2,
 		Evaluation = 3,
-		Education = 4
+		Education = 4,
+		// names the survey engine uses for the same values
+		None = Unknown,
+		NotLicensed = Unknown,
+		Demo = Demonstration,
+		Commercial = Full
 	}
 
 	/// <summary>
@@ -32,7 +40,8 @@ namespace ALRINOR.Zeno
 	public enum Options
 	{
 		None = 0,
-		GlonassForSmartAntenna = 1
+		GlonassForSmartAntenna = 1,
+		Glonass = GlonassForSmartAntenna
 	}
 
 	internal interface IAlrinorLicense

@@ -59,14 +59,14 @@ namespace ALRINOR.Zeno.GNSS
             {
                 if (unGPSweek < otherTime.unGPSweek)
                 {
-                    // Adds the rest of this week plus the whole week gap plus the other time's
-                    // offset, which counts one week too many; e.g. week 1 at 0 ms to week 2 at 0
-                    // ms gives 2 weeks. The cast to uint truncates spans above about 7 weeks.
-                    return (uint)((MSECS_PER_WEEK - ulGPSMilliSeconds) + (MSECS_PER_WEEK * (otherTime.unGPSweek - unGPSweek)) + otherTime.ulGPSMilliSeconds);
+                    // Adds the rest of this week plus the whole weeks in between plus the other
+                    // time's offset; e.g. week 1 at 0 ms to week 2 at 0 ms gives 1 week. The cast
+                    // to uint truncates spans above about 7 weeks.
+                    return (uint)((MSECS_PER_WEEK - ulGPSMilliSeconds) + (MSECS_PER_WEEK * (otherTime.unGPSweek - unGPSweek - 1)) + otherTime.ulGPSMilliSeconds);
                 }
                 else
                 {
-                    return (uint)((MSECS_PER_WEEK - otherTime.ulGPSMilliSeconds) + (MSECS_PER_WEEK * (unGPSweek - otherTime.unGPSweek)) + ulGPSMilliSeconds);
+                    return (uint)((MSECS_PER_WEEK - otherTime.ulGPSMilliSeconds) + (MSECS_PER_WEEK * (unGPSweek - otherTime.unGPSweek - 1)) + ulGPSMilliSeconds);
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace ALRINOR.Zeno.GNSS
             // 2400000.5 is a float literal, so it is rounded to single precision before being
             // added.
             Double JD = dMjd + 2400000.5f; // Convert modified julian time to general julian time.
-            Double fraction = ((dMjd - Math.Floor(dMjd)) * 86400000.0d);
+            Double fraction = Math.Round((dMjd - Math.Floor(dMjd)) * 86400000.0d);
             Double frac_s = fraction / 1000.0d;
 
             // Adding 0.5 rolls the Julian date, which starts at noon, onto the civil day that
@@ -173,7 +173,7 @@ namespace ALRINOR.Zeno.GNSS
             Double seconds = (day_and_frac / 1000.0d);
 
             // Convert back to milliseconds and hand it back
-            ulGPSMilliSeconds = (uint)(seconds * 1000.0d);
+            ulGPSMilliSeconds = (uint)Math.Round(seconds * 1000.0d);
         }
 
         public static void Convert(DateTime dtDateTime, out Double dMjd)

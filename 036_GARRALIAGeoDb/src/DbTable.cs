@@ -288,6 +288,10 @@ namespace GARRALIA.GeoDb
             {
                 return (TableFlags)_Flags(_dbTable);
             }
+            set
+            {
+                _Flags(_dbTable, (uint)value);
+            }
         }
 
         unsafe public TableProperties Properties
@@ -419,7 +423,7 @@ namespace GARRALIA.GeoDb
             return new DbTable(pTable);
         }
 
-        protected virtual void Dispose(bool disposing)
+        unsafe protected virtual void Dispose(bool disposing)
         {
             // Releases the native table no matter what disposing is.
             _Dispose(_dbTable); 

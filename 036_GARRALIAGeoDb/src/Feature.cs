@@ -249,7 +249,7 @@ namespace GARRALIA.GeoDb
 		
 		public unsafe double GetY(int partIndex, int vertexIndex)
 		{
-			return _feature->GetX(partIndex, vertexIndex);
+			return _feature->GetY(partIndex, vertexIndex);
 		}
 
 		public unsafe double GetY(int vertexIndex)
@@ -259,7 +259,7 @@ namespace GARRALIA.GeoDb
 		
 		public unsafe double GetZ(int partIndex, int vertexIndex)
 		{
-			return _feature->GetX(partIndex, vertexIndex);
+			return _feature->GetZ(partIndex, vertexIndex);
 		}
 		
 		public unsafe double GetZ(int vertexIndex)
@@ -269,7 +269,7 @@ namespace GARRALIA.GeoDb
 		
 		public unsafe double GetM(int partIndex, int vertexIndex)
 		{
-			return _feature->GetX(partIndex, vertexIndex);
+			return _feature->GetM(partIndex, vertexIndex);
 		}
 		
 		public unsafe double GetM(int vertexIndex)

@@ -203,7 +203,7 @@ namespace GARRALIA.GeoDb {
 }
 namespace GARRALIA.Ole32 {
 
-    public class Objbase {
+    public partial class Objbase {
         public Objbase() : base() {
             return;
         }
@@ -211,7 +211,7 @@ namespace GARRALIA.Ole32 {
 }
 namespace GARRALIA.GeoDb {
 
-    public class MetadataAttributeInfo {
+    public partial class MetadataAttributeInfo {
         private MetadataAttribute _attribute;
         private string _cpName;
         private GeoDbAttributeType _type;
@@ -298,7 +298,7 @@ namespace GARRALIA.GeoDb {
         }
     }
 
-    public class Util {
+    public partial class Util {
         public static short CalculateZone(Rectangle rect) {
             // The zone is computed from the longitude of the rectangle's horizontal midpoint. For
             // example, X values -120 and -114 give -117.
@@ -343,6 +343,8 @@ namespace GARRALIA.GeoDb {
         FdoFgf = 2,
         OgcWkb = 3,
         OgcWkt = 4,
+        // Names the callers use: XYZM is the ESRI shape buffer, MidaLiaDirect (Internal) the engine's own layout.
+        XYZM = ESRIShape, OGC_WKB = OgcWkb, OGC_WKT = OgcWkt, MidaLiaDirect = 0, Internal = MidaLiaDirect,
     }
 
     public enum DefaultSummaryForm {
@@ -378,6 +380,7 @@ namespace GARRALIA.GeoDb {
         CSIDLCommonAppData = 35,
         CSIDLLocalAppData = 28,
         CSIDLFonts = 20,
+        LOCAL_APPLICATION_DATA = CSIDLLocalAppData,
     }
 
     public enum FilterMode {
@@ -498,6 +501,20 @@ namespace GARRALIA.GeoDb {
         AutoNumberGUID = 85,
         Attachment = 65,
         Unknown = 63,
+        // Names the callers use. The engine's own types (the table-streaming family of 020 and plain
+        // synonyms) share the codes above; types of outside databases get codes of their own.
+        TinyInt = Integer8, SmallInt = Integer16, Int = Integer, Long = Integer64, Float = Single,
+        Blob = Memo, Image = Attachment, Guid = GUID, Logic = Logical,
+        CPString = 87, RelationshipID = 82, AString = 97, Geocode = 103, DateUTC = 116, Time = 116 + 256,
+        String = 83, Char = 99, CharBuffer = 98 + 256, Varchar = 118, WideString = 119, TEXT = 84,
+        Int16 = 72 + 256, Int32 = 73 + 256, Int64 = 74 + 256, Integer32 = 73 + 512, Short = 72 + 512, UInt16 = 72 + 768, UInt64 = 74 + 768,
+        Byte = 71 + 256, Boolean = 76 + 256, dBLogical = 108, Number = 78 + 256, Decimal = 78 + 512, DateTime = 68 + 256, Timestamp = 68 + 512,
+        Binary = 65 + 256, BINARY = 65 + 512, ATTACHMENT = 65 + 768, FeatureImageFile = 70, UniqueID = 117 + 256, UniqueIdentifier = 117 + 512,
+        Autonumber = 85 + 256, AutonumberLong = 85 + 512, None = 0, Invalid = -1,
+        GeoDbAttributeType_STRING = 67 + 1024, GeoDbAttributeType_INT = 73 + 1024, GeoDbAttributeType_FLOAT = 98 + 1024,
+        SeOid = 2001, AttCharacter = 2002, AttTimestamp = 2003, AttDate = 2004, AttDateTime = 2005, AttDouble = 2006,
+        AttInteger32 = 2007, AttInteger16 = 2008, AttInteger64 = 2009, AttInteger8 = 2010, AttBool = 2011,
+        AttCharacterLong = 2012, AttDecimal = 2013, AttReal = 2014,
     }
 
     public enum GeoDbDatum {
@@ -509,6 +526,9 @@ namespace GARRALIA.GeoDb {
         WGS_72 = 22,
         WGS_84 = 23,
         GRS_1967 = 10,
+        // Names the callers use for the same datums.
+        WGS84 = WGS_84, NAD27 = NAD_27, World_Geodetic_System_1984 = WGS_84, North_American_Datum_1927 = NAD_27,
+        North_American_Datum_1983_Conus = NAD_83, NoDatum = Unknown, Undefined = Unknown,
     }
 
     public enum GeoDbDimensionality {
@@ -538,12 +558,16 @@ namespace GARRALIA.GeoDb {
         Polyline = 1024,
         Polygon = 2048,
         MultiPoint = 512,
+        // Names the callers use.
+        Unspecified = None, Line = Polyline, PointCluster = 4096,
     }
 
     public enum GeoDbKeyType {
         None = 0,
         Primary = 1,
         Secondary = 2,
+        // Names the callers use.
+        PrimaryKey = Primary, Unique = 3, Autonumber = 4, Sequential = 5,
     }
 
     public enum GeoDbLineStyle {
@@ -557,6 +581,7 @@ namespace GARRALIA.GeoDb {
         Triple = 7,
         TripleDash = 8,
         Track = 9,
+        SolidParallel = 11, SolidParallel3 = 12, DashParallel = 13, DashParallel3 = 14, DashedBackground = 15,
         NumOfLineStyles = 10,
     }
 
@@ -570,6 +595,8 @@ namespace GARRALIA.GeoDb {
         Unknown = 0,
         Geographic = 1,
         UTM = 2,
+        // Names the callers use: the map library calls projection 2 UPF_Lcc.
+        Undefined = Unknown, Latitude_Longitude = Geographic, Universal_Transverse_Mercator = UTM, UPF_Lcc = 2,
     }
 
     /// <summary>
@@ -593,6 +620,27 @@ namespace GARRALIA.GeoDb {
         PolylineM = 1026,
         PolygonM = 2050,
         MultiPointM = 514,
+        // Names the callers use for the same types, and the Z/M bits on their own.
+        None = Data, Table = Data, TABLE = Data, Standalone = Data, Text = Data, NoGeometry = Data, Nonspatial = Data,
+        gdbNonSpatial = Data, GeoDb_nonDataTable = Data,
+        POINT = Point, GeoDb_pointTable = Point, Points3d = PointZ, Points3dMeasured = PointZM,
+        Line = Polyline, LINE = Polyline, GeoDb_lineTable = Polyline, LineZ = PolylineZ, LineM = PolylineM,
+        LinesMeasured = PolylineM, Lines3dMeasured = PolylineZM,
+        Area = Polygon, POLYGON = Polygon, Polygon2d = Polygon, GeoDb_areaTable = Polygon, AreaZ = PolygonZ, AreaM = PolygonM,
+        Multipoint = MultiPoint, MULTIPOINT = MultiPoint, GeoDb_multiPointTable = MultiPoint,
+        MultiPoints3d = MultiPointZ, MultiPoints3dMeasured = MultiPointZM,
+        PolygonOverlay = 4096, PolygonOverlayZ = 4097, PolygonOverlayM = 4098,
+        AttributeZ = 1, Z = 1, HasZ = 1, Is3d = 1, Z_AWARE = 1, GeoDb_ZTable = 1,
+        AttributeM = 2, M = 2, HasM = 2, IsMeasured = 2, M_AWARE = 2, GeoDb_mTable = 2,
+        Crop = 0x10000, Unknown = -1, Normal = 0x20000,
+        OBJECT_LAYER_POINT = 0x20001, OBJECT_LAYER_TEXT = 0x20002, OBJECT_LAYER_ELLIPSE = 0x20003, OBJECT_LAYER_RECTANGLE = 0x20004,
+        OBJECT_LAYER_LINEAR_POINT = 0x20005, OBJECT_LAYER_LINEAR_TEXT = 0x20006, OBJECT_LAYER_LINEAR_ELLIPSE = 0x20007,
+        OBJECT_LAYER_LINEAR_RECTANGLE = 0x20008, EventPoint = 0x20009, EventLine = 0x2000A, EventPolygon = 0x2000B,
+        HyperlinkPoint = 0x2000C, HyperlinkLine = 0x2000D, HyperlinkPolygon = 0x2000E,
+        TextTablePoint = 0x2000F, TextTableLine = 0x20010, TextTablePolygon = 0x20011,
+        Point0 = 0x20100, Point1 = 0x20101, Point4 = 0x20104, Point5 = 0x20105,
+        Line0 = 0x20200, Line1 = 0x20201, Line2 = 0x20202, Line3 = 0x20203,
+        Polygon0 = 0x20300, Polygon1 = 0x20301, Polygon2 = 0x20302, Polygon3 = 0x20303, Polygon4 = 0x20304, Polygon5 = 0x20305,
     }
 
     public enum HtdpDefn {
@@ -670,6 +718,8 @@ namespace GARRALIA.GeoDb {
         Miles = 5,
         SurveyFeet = 6,
         Inches = 7,
+        // The map's own units.
+        UseMapUnits = 0,
     }
 
     /// <summary>
@@ -839,6 +889,13 @@ namespace GARRALIA.GeoDb {
         RangeRangeOffsetMeasurement = 160,
         RangeRangeOffsetMeasurementValid = 161,
         None = 162,
+        // Names the callers use: no mapping is None; the others are items of their own.
+        NO_MAPPING = None, Undefined = None, Unmapped = None,
+        CreateDate = 163, CreateDateUTC = 164, CreatedOn = 165, CreatedOnUtc = 166, ModifiedDate = 167, ModifiedDateUTC = 168,
+        ModifiedOn = 169, ModifiedOnUtc = 170, DATE = 171, TIME = 172, TIME_STRING = 173, EDIT_DATE = 174, EDIT_TIME = 175,
+        LAST_EDIT_DATE = 176, LAST_EDIT_TIME = 177, FLAGS = 178, RECORD_ID = 179, GPS_LATITUDE = 180, GPS_SPEED = 181,
+        GarraliaProjectId = 182, LINK_LINK_ID = 183, LINK_POSITION = 184, LINK_POSITION_STRING = 185, LINK_RECORD_ID = 186,
+        MetadataAttribute_Id = 187, SLOPE_RADIANS = 188, SURFACE_BEARING = 189, TABLET_USER_NAME = 190,
     }
 
     public enum NadconDefn {
@@ -914,6 +971,8 @@ namespace GARRALIA.GeoDb {
         PointM = 258,
         PointZ = 257,
         PointZM = 259,
+        // Names the callers use for the same types.
+        Normal = Point, NormalMeasure = PointM, ZMeasure = PointZM,
     }
 
     /// <summary>
@@ -935,6 +994,7 @@ namespace GARRALIA.GeoDb {
         WITHIN = 8,
         NEAREST = 9,
         NEAREST_WITHIN = 10,
+        EqualTo = EQUAL_TO,
     }
 
     /// <summary>
@@ -951,5 +1011,41 @@ namespace GARRALIA.GeoDb {
         Ascending = 0,
         Descending = 1,
         ProximityAscending = 2,
+    }
+
+    /// <summary>Feature geometry kinds under the name some callers use; each is the GeoDbTableType geometry bit.</summary>
+    public static class GeoDbFeatureType {
+        public const GeoDbTableType Point = GeoDbTableType.Point;
+        public const GeoDbTableType MultiPoint = GeoDbTableType.MultiPoint;
+        public const GeoDbTableType LineSegment = GeoDbTableType.Polyline;
+        public const GeoDbTableType Polygon = GeoDbTableType.Polygon;
+    }
+
+    /// <summary>Whether an attribute is part of a feature's geometry.</summary>
+    public enum GeoDbAttributeSpatialType {
+        NotSpatial = 0,
+        Spatial = 1,
+    }
+
+    /// <summary>What a database can do, as bits.</summary>
+    [Flags]
+    public enum GeoDbCapabilities {
+        None = 0,
+        ExpressionsForParameterizedAttributes = 1,
+    }
+
+    /// <summary>The table flags under the names some callers use; each is the TableFlags value.</summary>
+    public static class TableFlag {
+        public const TableFlags ReadOnly = TableFlags.READONLY;
+    }
+}
+namespace GARRALIA.GeoDb.Converter {
+    /// <summary>Marks the namespace that callers import; the converters themselves are not among the given files.</summary>
+    internal static class NamespaceMarker {
+    }
+}
+namespace GARRALIA.GeoDb.Projection {
+    /// <summary>Marks the namespace that callers import; the projection classes themselves are not among the given files.</summary>
+    internal static class NamespaceMarker {
     }
 }

@@ -9,7 +9,7 @@ namespace GARRALIA.GeoDb
 	/// Managed copy of a point; the native constructors copy the values, so the source may be freed
 	/// afterwards.
 	/// </summary>
-	public class Point
+	public partial class Point
 	{
 		#region Data
 		private double _x;

@@ -10,7 +10,7 @@ namespace GARRALIA.GeoDb
         /// </summary>
         unsafe private global::Project* _project;
 
-        public Project(global::Project* project)
+        internal Project(global::Project* project)
         {
             if (project == null) throw new ArgumentNullException( "Project cannot be null.");
             _project = project;
@@ -53,6 +53,10 @@ namespace GARRALIA.GeoDb
             get
             {
                 return new string(_UserName(_project));
+            }
+            set
+            {
+                _UserName(_project, value);
             }
         }
 

@@ -33,7 +33,7 @@ namespace GARRALIA.GeoDb
 	/// <summary>
 	/// Date-time as two 32-bit fields; the bytes property packs them into exactly eight bytes.
 	/// </summary>
-	public class GeoDbDateTime
+	public partial class GeoDbDateTime
 	{
 		public int gregorianDay;
 		public int milliseconds;

@@ -24,5 +24,12 @@ namespace GARRALIA.GeoDb {
 		MEASURE_IS_STATION = 0x400000,
 		MEASURE_IS_DEPTH = 0x20000000,
 		MEASURE_STARTS_AT_ZERO = 0x8000000,
+		// Names the callers use for the same flags.
+		ReadOnlyData = READONLY, ReadOnlyGeometry = SPATIAL_READONLY, ReadOnlySchema = RO_SCHEMA, Visible = VISIBLE,
+		ShowLabel = TEXT_VISIBLE, DisableFeatureDelete = DISABLE_FEATURE_DELETE, DisableFeatureMove = DISABLE_FEATURE_MOVE,
+		DisableFeatureRotate = DISABLE_FEATURE_ROTATE, SummaryOnlyCreate = SUMMARY_ONLY_CREATE, MultiQueryableByFilter = MULTISELECT,
+		MultiQueryableByProximity = MULTISELECTPROX, UndergroundFeature = UNDERGROUND_ASSET, MeasureCalcFromShp = AUTOCALC_MEASURE,
+		Measure3D = MEASURE_3D, DisplayMeasure = DISPLAY_MEASURE, MeasureIsStation = MEASURE_IS_STATION, MeasureIsDepth = MEASURE_IS_DEPTH,
+		MeasureStartsAtZero = MEASURE_STARTS_AT_ZERO, AllowCBNAdd = 0x40000,
 	}
 }

@@ -65,6 +65,14 @@ namespace GARRALIA.GeoDb
                 // returned value does not change the table.
                 return new string(_FriendlyName(_tableProperties));
             }
+            set
+            {
+                int hr = _FriendlyName(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties friendly name failed. HR = {0:X}", hr));
+                }
+            }
         }
 
         unsafe public string DataFormsLibName
@@ -72,6 +80,14 @@ namespace GARRALIA.GeoDb
             get
             {
                 return new string(_DataFormsLibName(_tableProperties));
+            }
+            set
+            {
+                int hr = _DataFormsLibName(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties data forms library name failed. HR = {0:X}", hr));
+                }
             }
         }
 
@@ -210,6 +226,14 @@ namespace GARRALIA.GeoDb
             {
                 return new string(_SummaryFilter(_tableProperties));
             }
+            set
+            {
+                int hr = _SummaryFilter(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties summary filter failed. HR = {0:X}", hr));
+                }
+            }
         }
 
         unsafe public string SummaryFilterMax
@@ -217,6 +241,14 @@ namespace GARRALIA.GeoDb
             get
             {
                 return new string(_SummaryFilterMax(_tableProperties));
+            }
+            set
+            {
+                int hr = _SummaryFilterMax(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties summary filter max failed. HR = {0:X}", hr));
+                }
             }
         }
 
@@ -504,6 +536,14 @@ namespace GARRALIA.GeoDb
             {
                 return new string(_LabelAttribute(_tableProperties));
             }
+            set
+            {
+                int hr = _LabelAttribute(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties label attribute failed. HR = {0:X}", hr));
+                }
+            }
         }
         
         unsafe public int LabelThreshold
@@ -625,6 +665,14 @@ namespace GARRALIA.GeoDb
             {
                 return new string(_SymbolFontFile(_tableProperties));
             }
+            set
+            {
+                int hr = _SymbolFontFile(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties symbols font file failed. HR = {0:X}", hr));
+                }
+            }
         }
 
         unsafe public string SymbolFaceName
@@ -632,6 +680,14 @@ namespace GARRALIA.GeoDb
             get
             {
                 return new string(_SymbolFaceName(_tableProperties));
+            }
+            set
+            {
+                int hr = _SymbolFaceName(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties symbols face name failed. HR = {0:X}", hr));
+                }
             }
         }
 
@@ -657,6 +713,14 @@ namespace GARRALIA.GeoDb
             {
                 return new string(_SymbolAttribute(_tableProperties));
             }
+            set
+            {
+                int hr = _SymbolAttribute(_tableProperties, value, false);
+                if (hr < 0)
+                {
+                    throw new InvalidOperationException(string.Format("Set table properties symbols attribute failed. HR = {0:X}", hr));
+                }
+            }
         }
 
         unsafe public uint SymbolThreshold
@@ -680,7 +744,7 @@ namespace GARRALIA.GeoDb
         /// disposing is ignored. Calling Dispose twice passes the same pointer to the native side
         /// twice.
         /// </summary>
-        protected virtual void Dispose(bool disposing)
+        unsafe protected virtual void Dispose(bool disposing)
         {
             _Dispose(_tableProperties);
         }

@@ -70,7 +70,7 @@ namespace GARRALIA.GeoDb
         /// <summary>
         /// Releases the query through the native API release call. disposing is not looked at.
         /// </summary>
-        protected virtual void Dispose(bool disposing)
+        unsafe protected virtual void Dispose(bool disposing)
         {
             _ReleaseAPIObject(_query);
         }

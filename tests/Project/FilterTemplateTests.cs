@@ -4,7 +4,7 @@ using GARRALIA.Project.Selection;
 using GARRALIA.Util;
 using Xunit;
 
-namespace GARRALIA.Tests.Project
+namespace GARRALIA.Tests.Projects
 {
     public class FilterTemplateTests
     {

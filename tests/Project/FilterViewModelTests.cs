@@ -3,7 +3,7 @@ using GARRALIA.Project.UI.ViewModel;
 using GARRALIA.Util;
 using Xunit;
 
-namespace GARRALIA.Tests.Project
+namespace GARRALIA.Tests.Projects
 {
     /// <summary>
     /// The view-model rules of 042. FactoryRegistration.RegisterTypes and the views need

@@ -3,7 +3,7 @@ using System.IO;
 using GARRALIA.Project;
 using Xunit;
 
-namespace GARRALIA.Tests.Project
+namespace GARRALIA.Tests.Projects
 {
     /// <summary>
     /// ProjectModel keeps its cache folder in a static, so the tests that set it run one at a time.

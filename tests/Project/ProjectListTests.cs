@@ -4,7 +4,7 @@ using GARRALIA.Project;
 using GARRALIA.Util;
 using Xunit;
 
-namespace GARRALIA.Tests.Project
+namespace GARRALIA.Tests.Projects
 {
     public class ProjectListTests
     {

@@ -5,7 +5,7 @@ using GARRALIA.Project;
 using GARRALIA.Util;
 using Xunit;
 
-namespace GARRALIA.Tests.Project
+namespace GARRALIA.Tests.Projects
 {
     [Collection("ProjectCache")]
     public class RemoteProjectContainerTests

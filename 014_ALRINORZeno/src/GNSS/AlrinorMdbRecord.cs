@@ -3,8 +3,6 @@ using System.IO;
 
 using ALRINOR.Zeno;
 using ALRINOR.Zeno.Data;
-using ALRINOR.Zeno.Geodesy;
-using ALRINOR.Zeno.GNSS.DataConversion;
 using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.SpatialReferences;
 

@@ -14,6 +14,10 @@ namespace ALRINOR.Zeno.GNSS
 		Unknown = 0,
 		L1 = 1,
 		L2 = 2,
-		L5 = 4
+		L5 = 4,
+		L12 = L1 | L2,
+		// names the survey engine uses for the same values
+		Single = L1,
+		Dual = L2
 	}
 }

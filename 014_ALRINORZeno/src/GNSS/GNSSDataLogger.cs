@@ -3,9 +3,9 @@ using System.IO;
 using System.Reflection;
 
 using ALRINOR.Zeno.GNSS.Devices;
-using ALRINOR.Zeno.GNSS.Devices.GNSSDeviceEvents;
-using ALRINOR.Zeno.GNSS.Devices.GNSSDataLoggingSystemEvents;
-using ALRINOR.Zeno.GNSS.Devices.GNSSPositioningSystemEvents;
+using static ALRINOR.Zeno.GNSS.Devices.GNSSDeviceEvents;
+using static ALRINOR.Zeno.GNSS.Devices.GNSSDataLoggingSystemEvents;
+using static ALRINOR.Zeno.GNSS.Devices.GNSSPositioningSystemEvents;
 
 namespace ALRINOR.Zeno.GNSS
 {
@@ -986,7 +986,7 @@ namespace ALRINOR.Zeno.GNSS
 					IGNSSPositioningSystem posSystem = m_GNSSDevice as IGNSSPositioningSystem;
 					// The estimate starts at NaN without a position or on a SiRF device. Otherwise
 					// it starts at the code accuracy.
-					EstimatedPositionAccuracy = (posSystem.PositionType == PositionType.NO_SOLUTION || m_GNSSDevice is ISirfStarDevice) ? double.NaN : m_dPosAccuracyCode;
+					EstimatedPositionAccuracy = (posSystem.PositionType == GNSSSolutionType.NoSolution || m_GNSSDevice is ISirfStarDevice) ? double.NaN : m_dPosAccuracyCode;
 
 					// Storage is opened and set up before the handlers are attached and logging
 					// starts. Because of this, the first message already finds the header records

@@ -22,6 +22,8 @@ namespace ALRINOR.Zeno.GNSS
 		//pp references
 		PostProcessedCode = 5,
 		PostProcessedPhaseFixed = 6,
-		PostProcessedPhaseFloat = 7
+		PostProcessedPhaseFloat = 7,
+		// name the data logger uses for the same value
+		NoSolution = Unknown
 	}
 }

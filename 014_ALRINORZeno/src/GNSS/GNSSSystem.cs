@@ -27,6 +27,10 @@ namespace ALRINOR.Zeno.GNSS
 		GPS = 1,
 		Glonass = 2,		
 		Galileo = 4,		
-		BeiDou = 8
+		BeiDou = 8,
+		// names the survey engine uses for the same values
+		None = Unknown,
+		Gps = GPS,
+		Compass = BeiDou
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using ALRINOR.Zeno.SurveyBase.Device;
 using System.Reflection;
 using System.IO.Ports;
 using ALRINOR.Zeno.Utilities;

@@ -182,7 +182,7 @@ namespace ALRINOR.Zeno.Ports
 
                     if (m_CommunicationLogFile != null && nNrOfBytes > 0)
                     {
-                        DateTime dtnow = log4net.Core.DateTimeEx.Now;
+                        DateTime dtnow = DateTime.Now;
                         // There are 10,000,000 ticks per second, so 0.4 s is 4,000,000 ticks.
                         // Reads within that window are appended without a new [R:] prefix, which
                         // groups one burst under one timestamp.

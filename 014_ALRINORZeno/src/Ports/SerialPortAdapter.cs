@@ -290,14 +290,14 @@ namespace ALRINOR.Zeno.Ports
             }
             if (this.m_CommunicationLogFile != null && nRead > 0)
             {
-                DateTime dt = log4net.Core.DateTimeEx.Now;
+                DateTime dt = DateTime.Now;
                 // A read time tag is written only when more than 0.4 s have passed since the last
                 // one, so a burst of reads shares a single tag.
                 if (m_dt.Ticks == 0 || ((dt.Ticks - m_dt.Ticks) / 10000.0 / 1000.0) > 0.4)
                 {
                     this.m_dt = dt;
                     // Uses a 12-hour clock without AM/PM, so tags can repeat within a day.
-                    string strTimeInfo = string.Format("[R:{0}]", log4net.Core.DateTimeEx.Now.ToString("hh:mm:ss.fff"));
+                    string strTimeInfo = string.Format("[R:{0}]", DateTime.Now.ToString("hh:mm:ss.fff"));
                     byte[] byComBuffer = Encoding.ASCII.GetBytes(strTimeInfo);
                     this.m_CommunicationLogFile.Write(byComBuffer, 0, byComBuffer.Length);
                 }
@@ -321,7 +321,7 @@ namespace ALRINOR.Zeno.Ports
             {
                 // Every write gets its own tag, and the byte count is printed twice.
                 string strTimeInfo = string.Format("[W:{0}({1}/{2})]",
-                    log4net.Core.DateTimeEx.Now.ToString("hh:mm:ss.fff"),
+                    DateTime.Now.ToString("hh:mm:ss.fff"),
                     nCount, nCount);
                 byte[] byComBuffer = Encoding.ASCII.GetBytes(strTimeInfo);
                 this.m_CommunicationLogFile.Write(byComBuffer, 0, byComBuffer.Length);

@@ -583,7 +583,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
 
                 m_ComPort1.DiscardInBuffer();
 
-                string strModelCmd = (eAntModel == AntennaModel.AntennaModelRover) ? "antennamodel" : "baseantennamodel";
+                string strModelCmd = (eAntModel == AntennaModel.RoverAntenna) ? "antennamodel" : "baseantennamodel";
 
                 string strCmd;
                 if (Antenna == null)

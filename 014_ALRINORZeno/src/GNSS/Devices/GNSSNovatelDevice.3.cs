@@ -12,7 +12,6 @@ using System.Diagnostics;
 using ALRINOR.Zeno;
 using ALRINOR.Zeno.GNSS.NMEA;
 using ALRINOR.Zeno.GNSS.Devices;
-using ALRINOR.Zeno.GNSS.Realtime.Devices;
 using ALRINOR.Zeno.Ports;
 using ALRINOR.Zeno.GNSS.Realtime;
 

@@ -831,8 +831,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                     {
                         logPort.WriteLine(strMsg);
                     }
-                    if (evhNMEAMessageReceived != null)
-                        evhNMEAMessageReceived(msgNMEA);
+                    if (OnNewNMEAMessage != null)
+                        OnNewNMEAMessage(msgNMEA);
                 }
 
                 // sending updated GGA message
@@ -861,12 +861,12 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         if (msgLLQ != null)
                             logPort.WriteLine(msgLLQ.Message);
                     }
-                    if (evhNMEAMessageReceived != null)
+                    if (OnNewNMEAMessage != null)
                     {
                         if (msgGGQ != null)
-                            evhNMEAMessageReceived(msgGGQ);
+                            OnNewNMEAMessage(msgGGQ);
                         if (msgLLQ != null)
-                            evhNMEAMessageReceived(msgLLQ);
+                            OnNewNMEAMessage(msgLLQ);
                     }
                 }
             }

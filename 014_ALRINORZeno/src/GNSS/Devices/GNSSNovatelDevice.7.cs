@@ -4,15 +4,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using ALRINOR.Zeno.GNSS.NMEA;
-using ALRINOR.Zeno.GNSS.CommandFileParser.GNSS;
-using ALRINOR.Zeno.GNSS.Devices.Forms;
-using ALRINOR.Zeno.GNSS.DataConversion;
-using ALRINOR.Zeno.GNSS.SurveyPointProvider;
-using ALRINOR.Zeno.GNSS.Properties;
 using ALRINOR.Zeno;
-using ALRINOR.Zeno.Configuration;
-using ALRINOR.Zeno.MainFrameAppInterfaces;
-using ALRINOR.Zeno.QualityGates;
 using ALRINOR.Zeno.Ports;
 
 namespace ALRINOR.Zeno.GNSS.Devices
@@ -23,6 +15,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
     internal partial class GNSSNovatelDevice : ISurveyDeviceInfo, IGNSSDevice, ISurveyDevice, IGNSSDeviceEvents, IGNSSDeviceStatus, IAlrinorLicense, ICoordinateSystemSupport, IGNSSDeviceConfiguration, IGNSSRealtimeConfiguration, IAlrinorAntennaConfiguration, INMEAMessagingSystem, INMEAMessagingSystemEvents, IInspectQualityGates, IGNSSDataLoggingSystem, IGNSSDataLoggingSystemEvents, IGNSSSatelliteInfoSystem, IGNSSSatelliteInfoSystemEvents, IGNSSPositioningSystem, IGNSSPositioningSystemEvents
     {
         #region IGNSSPositioningSystemEvents Members
+
+        private GNSSPositioningSystemEvents.OnPositionAccuracyChangedEventHandler z;
 
         public event GNSSPositioningSystemEvents.OnPositionAccuracyChangedEventHandler OnPositionAccuracyChanged
         {
@@ -101,8 +95,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 if (NewPos != m_ePositionType)
                 {
                     m_ePositionType = NewPos;
-                    if (x != null)
-                        x(m_ePositionType);
+                    if (OnPositionTypeChanged != null)
+                        OnPositionTypeChanged(m_ePositionType);
                 }
             }
         }
@@ -117,8 +111,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
             {
                 m_dAntennaHeight = value;
 
-                if (y != null)
-                    y(m_dAntennaHeight);
+                if (OnAntennaHeightChanged != null)
+                    OnAntennaHeightChanged(m_dAntennaHeight);
             }
         }
 
@@ -206,7 +200,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
             if (numUsedGlonassSats == 0)
                 Obs.System = GNSSSystemFlag.GPS;
             else
-                Obs.System = GNSSSystemFlag.GPS_GLONASS;
+                Obs.System = GNSSSystemFlag.GPS | GNSSSystemFlag.Glonass;
 
             //use dop values from the CurrentPosition,
             IGNSSPositionDOP posDOP;
@@ -270,8 +264,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 StdDevPosition = double.NaN;
                 PositionType = GNSSSolutionType.Unknown;
 
-                if (v != null)
-                    v();
+                if (OnPositionLost != null)
+                    OnPositionLost();
             }
             catch (Exception)
             {
@@ -405,8 +399,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
 
                         // The loss notification fires only on the transition into the lost state,
                         // not on every timer tick.
-                        if (v != null && !m_bPositionLost)
-                            v();
+                        if (OnPositionLost != null && !m_bPositionLost)
+                            OnPositionLost();
                         m_bPositionLost = true;
                     }
                 }
@@ -451,8 +445,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                                 m_dStdDevHeight = double.NaN;
                                 if (PositionType != GNSSSolutionType.Unknown)
                                     GNSSSatelliteInfoSystem_Reset();
-                                if (v != null && !m_bPositionLost)
-                                    v();
+                                if (OnPositionLost != null && !m_bPositionLost)
+                                    OnPositionLost();
                                 m_bPositionLost = true;
                             }
                             else
@@ -551,8 +545,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                                         dStdDevLat, dStdDevLong, m_dStdDevHeight));
                                 }
 
-                                if (u != null)
-                                    u(m_CurrentPosition);
+                                if (OnNewPosition != null)
+                                    OnNewPosition(m_CurrentPosition);
                             }
 
                             // Runs for both branches. A lost solution ends with type Unknown and
@@ -569,14 +563,14 @@ namespace ALRINOR.Zeno.GNSS.Devices
                             NovatelPseudoRangeDOPMessage PosMessText = (NovatelPseudoRangeDOPMessage)Msg;
                             // The change test runs only when a handler is attached. PDOP and GDOP
                             // changes alone do not count as a change.
-                            if (w != null)
+                            if (OnDOPValuesChanged != null)
                                 bIsDOPChanged = (m_CurrentPosition.HDOP != PosMessText.dop.fHDOP) ||
                                                  (m_CurrentPosition.VDOP != PosMessText.dop.fVDOP) ||
                                                  (m_CurrentPosition.TDOP != PosMessText.dop.fTDOP);
                             m_CurrentPosition.SetDOPValues(PosMessText.dop.fHDOP, PosMessText.dop.fVDOP, PosMessText.dop.fTDOP, PosMessText.dop.fPDOP, PosMessText.dop.fGDOP);
 
-                            if (bIsDOPChanged && w != null)
-                                w(m_CurrentPosition);
+                            if (bIsDOPChanged && OnDOPValuesChanged != null)
+                                OnDOPValuesChanged(m_CurrentPosition);
                         }
                         break;
                 }

@@ -1,6 +1,6 @@
 using log4net;
 using ALRINOR.Zeno;
-using ALRINOR.Zeno.Devices.Utilities;
+using static ALRINOR.Zeno.Devices.Utilities;
 using ALRINOR.Zeno.GNSS.NMEA;
 using ALRINOR.Zeno.GNSS.Realtime;
 using ALRINOR.Zeno.Ports;

@@ -199,7 +199,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 			
 			string strMessage = string.Format(m_nfi,@"${0}GLL,{1},{2},{3},{4},{5},{6},{7}",
 				m_strTalkerID,
-				CompileGeographicPosition(m_dLatitude,"{0:000.0000000}"),NS,
+				CompileGeographicPosition(m_dLatitude,"{0:0000.0000000}"),NS,
                 CompileGeographicPosition(m_dLongitude, "{0:00000.0000000}"),
 				EW,m_dtPositionTime.ToString("HHmmss.ff"),StatusA=='A'||StatusA=='D'?'A':'V',
 				StatusA);

@@ -266,7 +266,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         , m_strTalkerID
         , m_dtPositionTime.ToString("HHmmss.ff")
         , (chQuality == 'A' || chQuality == 'D') ? 'A' : 'V'
-        , CompileGeographicPosition(m_dLatitude, "{0:000.0000000}")
+        , CompileGeographicPosition(m_dLatitude, "{0:0000.0000000}")
         , strGps
         , CompileGeographicPosition(m_dLongitude, "{0:00000.0000000}")
         , strLtype

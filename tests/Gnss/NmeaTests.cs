@@ -1,0 +1,39 @@
+using System;
+using ALRINOR.Zeno.GNSS;
+using ALRINOR.Zeno.GNSS.NMEA;
+using Xunit;
+
+namespace GARRALIA.Tests.Gnss
+{
+    public class NmeaTests
+    {
+        private static string WithChecksum(string strBody)
+        {
+            int x = 0;
+            foreach (char c in strBody.Substring(1))
+                x ^= c;
+            return strBody + "*" + x.ToString("X2");
+        }
+
+        [Fact]
+        public void SentencesOutOfAPositionCarryTheirChecksum()
+        {
+            GNSSPosition pos = new GNSSPosition();
+            pos.SetCoordinates(GNSSSolutionType.RealTimePhaseFixed, 8.5 * Math.PI / 180, -33.25 * Math.PI / 180, 100.0, 20.0);
+            pos.SetDOPValues(0.8, 1.2, 0.6, 1.4, 1.6);
+            pos.Time = new DateTime(2020, 1, 1, 12, 34, 56, 780);
+
+            GGAMessage gga = GNSSPosition.ToGGAMessage(pos);
+            Assert.Equal(WithChecksum("$GPGGA,123456.78,3315.0000000,S,00830.0000000,E,4,00,0.8,80.000,M,20.000,M,,"), gga.Message);
+
+            GGQMessage ggq = new GGQMessage(gga);
+            ggq.StdDev3D = 0.025;
+            Assert.Equal(WithChecksum("$GPGGQ,123456.78,010120,3315.0000000,S,00830.0000000,E,3,00,0.025,80.000,M"), ggq.Message);
+
+            GGAMessage parsed = (GGAMessage)NMEAMessage.CreateObject(gga.Message);
+            Assert.Equal(-33.25, parsed.Latitude, 9);
+            Assert.Equal(NMEAPosSolutionType.RTKFixedSolution, parsed.PositionSolution);
+            Assert.Null(NMEAMessage.CreateObject(gga.Message.Substring(0, gga.Message.Length - 2) + "00"));
+        }
+    }
+}
