@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using GARRALIA.Maplib.Raster;
 using GARRALIA.Maplib;
 using GARRALIA.GeoDb;
+using Rectangle = System.Drawing.Rectangle;
 namespace GARRALIA.Raster
 {
     /// <summary>
@@ -316,7 +317,7 @@ namespace GARRALIA.Raster
                 if ((iDownsampledBitmapHeight % ichopHeight) > 0) iNumY++;
 
                 //Make output file path 
-                string strNameIn = strImagePath.Substring(strImagePath.LastIndexOf('\\') + 1);
+                string strNameIn = strImagePath.Substring(strImagePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
                 strNameIn = strNameIn.Substring(0, strNameIn.LastIndexOf('.'));
                 string strOutputImagePath = "";
                 string strChopFileName = "";
@@ -385,7 +386,7 @@ namespace GARRALIA.Raster
                             // within one image, but importing the same image again overwrites its
                             // tiles.
                             strChopFileName = strNameIn + "-x" + iXCount.ToString() + "y" + iYCount.ToString() + ".jpg";
-                            strOutputImagePath = strOutputDirectory + "\\" + strChopFileName;
+                            strOutputImagePath = System.IO.Path.Combine(strOutputDirectory, strChopFileName);
                         
                             // select the jpeg encoder
                             ImageCodecInfo jpegEncoder = null;

@@ -62,6 +62,23 @@ namespace GARRALIA.Maplib.Raster
 			_pms     = null;
 		}
 
+		/// <summary>
+		/// A map set whose tiles AddTileToSetFile catalogues in data.SetFileName.
+		/// </summary>
+		public unsafe MapSet(MapSetData data) : this()
+		{
+			_mapdata = Module1.ml_CreateMapData(data.Name, data.Directory, data.SetFileName,
+				data.NativeScale, data.BitDepth, data.nCompression);
+		}
+
+		/// <summary>
+		/// Opens an existing .set file for Zone and Bounds.
+		/// </summary>
+		public unsafe MapSet(string strSetFilePath) : this()
+		{
+			_pms = Module1.ml_OpenMapSet(strSetFilePath);
+		}
+
         #endregion
 
 		#region Public Methods
@@ -76,6 +93,87 @@ namespace GARRALIA.Maplib.Raster
         {
             return Module1.ml_SetAppendToMapSetPDZ(iProjection, iDatum, iZone);
         }
+
+		/// <summary>
+		/// Appends one tile (pixel rectangle iX, iY, iWidth, iHeight of an image whose top-left
+		/// pixel lies at dblLeft, dblTop) to the set file strSetPath, using the projection, datum and
+		/// zone of SetAppendToMapSetPDZ.
+		/// </summary>
+		public int AppendToMapSet(double dblPixelWidth, double dblPixelHeight, double dblLeft, double dblTop,
+			int iX, int iY, int iWidth, int iHeight, string strSetPath, string strDirectory, string strFileName, string strName)
+		{
+			return Module1.ml_AppendToMapSet(dblPixelWidth, dblPixelHeight, dblLeft, dblTop,
+				iX, iY, iWidth, iHeight, strSetPath, strDirectory, strFileName, strName);
+		}
+
+		/// <summary>
+		/// Sorts the set file once every tile has been appended.
+		/// </summary>
+		public int ReformatMapset(string strSetPath)
+		{
+			return Module1.ml_ReformatMapset(strSetPath);
+		}
+
+		public int CreateMapsetBoundsShapefile(string strGroup, string strSegment, string strMapset, DateTime dtCompletion,
+			int iZone, double dblPixelSizeX, double dblPixelSizeY, string strBaseDirectory, bool bLatLong)
+		{
+			return Module1.ml_CreateMapsetBoundsShapefile(strGroup, strSegment, strMapset, dtCompletion,
+				iZone, dblPixelSizeX, dblPixelSizeY, strBaseDirectory, bLatLong);
+		}
+
+		/// <summary>
+		/// Reads the world file of an image: pixel width and height, then the left and top of the
+		/// top-left pixel. Throws when it is missing or unreadable.
+		/// </summary>
+		public void ReadGeoReferenceFile(string strImagePath, ref double dblPixelWidth, ref double dblPixelHeight,
+			ref double dblLeft, ref double dblTop, ref int iNumBands)
+		{
+			if (Module1.ml_ReadGeoReferenceFile(strImagePath, out dblPixelWidth, out dblPixelHeight,
+					out dblLeft, out dblTop, out iNumBands) != 0)
+				throw new System.IO.IOException("No readable world file for " + strImagePath);
+		}
+
+		public unsafe int AddTileToSetFile(string strFileName, double dblMetersX, double dblMetersY,
+			int iPixelsX, int iPixelsY, int iZone)
+		{
+			if (_mapdata == null)
+				throw new InvalidOperationException("The map set has no MapSetData.");
+			return Module1.ml_AddTileToSetFile(_mapdata, strFileName, dblMetersX, dblMetersY, iPixelsX, iPixelsY, iZone);
+		}
+
+		/// <summary>
+		/// Zone of the opened set; false (zone unchanged) when no set is open.
+		/// </summary>
+		public unsafe bool Zone(ref int iZone)
+		{
+			if (_pms == null)
+				return false;
+			iZone = _pms->Zone;
+			return true;
+		}
+
+		/// <summary>
+		/// Bounds of all tiles of the opened set; false (values unchanged) when no set is open or
+		/// it has no tiles.
+		/// </summary>
+		public unsafe bool Bounds(ref double dblTop, ref double dblLeft, ref double dblBottom, ref double dblRight)
+		{
+			if (_pms == null || _pms->NumTiles == 0)
+				return false;
+			dblTop = _pms->Top;
+			dblLeft = _pms->Left;
+			dblBottom = _pms->Bottom;
+			dblRight = _pms->Right;
+			return true;
+		}
+
+		public unsafe void ReleaseMapSet()
+		{
+			Module1.ml_ReleaseMapSet(_pms);
+			Module1.ml_ReleaseMapData(_mapdata);
+			_pms = null;
+			_mapdata = null;
+		}
 
 		#endregion
 

@@ -14,5 +14,13 @@ namespace GARRALIA.Maplib.Symbology
         public LayerSymbols()
         {
         }
+
+        /// <summary>
+        /// The file of the installed font with this face name ("" when it is not installed).
+        /// </summary>
+        public static string GetFontFileName(string strFaceName)
+        {
+            return Module1.ml_GetFontFileName(strFaceName);
+        }
     }
 }
