@@ -104,7 +104,7 @@ namespace GARRALIA.Imagery.Application
                                _validDateLabel.BackColor = System.Drawing.Color.Yellow;
                            }
 
-                           if ( !root.IsValidProduct( LicenseProduct.ImageryStudio ) )
+                           if ( !root.IsValidProduct( (uint)ProductFlag.ImageStudio ) )
                            {
                                _enabledProductsLabel.BackColor = System.Drawing.Color.PaleVioletRed;
                                _okButton.Enabled = false;

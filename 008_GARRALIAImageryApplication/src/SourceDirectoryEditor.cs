@@ -72,19 +72,19 @@ namespace GARRALIA.Imagery.Application {
 
                 if (strExt == ".JPG")
                 {
-                    mgw.ImageType = ImageType.jpg;
+                    mgw.ImageType = ImageType.JPEG;
                 }
                 else if (strExt == ".JP2")
                 {
-                    mgw.ImageType = ImageType.jp2;
+                    mgw.ImageType = ImageType.JPEG2000;
                 }
                 else if (strExt == ".TIF")
                 {
-                    mgw.ImageType = ImageType.tif;
+                    mgw.ImageType = ImageType.TIFF;
                 }
                 else if (strExt == ".SID")
                 {
-                    mgw.ImageType = ImageType.sid;
+                    mgw.ImageType = ImageType.MrSid;
                 }
                 else
                 {
@@ -97,7 +97,7 @@ namespace GARRALIA.Imagery.Application {
                 string strWorldFile = strFileName.Substring(0, strFileName.LastIndexOf("."));
                 switch (mgw.ImageType)
                 {
-                    case ImageType.jpg:
+                    case ImageType.JPEG:
                         // JPEG accepts either .jpw or .jgw, preferring .jpw; when neither exists
                         // .jpw is used so the read below reports it missing.
                         if (File.Exists(strWorldFile + ".jpw"))
@@ -113,20 +113,20 @@ namespace GARRALIA.Imagery.Application {
                             strWorldFile += ".jpw";
                         }
                         break;
-                    case ImageType.jp2:
+                    case ImageType.JPEG2000:
                         strWorldFile += ".j2w";
                         break;
-                    case ImageType.tif:
+                    case ImageType.TIFF:
                         strWorldFile += ".tfw";
                         break;
-                    case ImageType.sid:
+                    case ImageType.MrSid:
                         strWorldFile += ".sdw";
                         break;
                     default:
                         break;
                 }
 
-                if (mgw.ImageType == ImageType.tif)
+                if (mgw.ImageType == ImageType.TIFF)
                 {
                     // check to see whether the world file exists
                     if (!File.Exists(strWorldFile))
@@ -196,15 +196,15 @@ namespace GARRALIA.Imagery.Application {
                 }
                 else
                 {
-                    // Parent directory is found by backslashes, so a path without one makes
+                    // Parent directory is found by folder separators, so a path without one makes
                     // Substring throw.
-                    strParentDirectory = strFileName.Substring(0, strFileName.LastIndexOf("\\"));
+                    strParentDirectory = strFileName.Substring(0, strFileName.LastIndexOf(Path.DirectorySeparatorChar));
                     if (strParentDirectory.Length > 0)
                     {
-                        strParentDirectory = strParentDirectory.Substring(0, strParentDirectory.LastIndexOf("\\")); // get one directory higher
+                        strParentDirectory = strParentDirectory.Substring(0, strParentDirectory.LastIndexOf(Path.DirectorySeparatorChar)); // get one directory higher
                         if (strParentDirectory.Length > 0)
                         {
-                            strParentDirectory += "\\metadata\\DataDoors_aoi.prj";
+                            strParentDirectory += Path.DirectorySeparatorChar + "metadata" + Path.DirectorySeparatorChar + "DataDoors_aoi.prj";
                             if (File.Exists(strParentDirectory))
                             {
                                 try
@@ -227,7 +227,7 @@ namespace GARRALIA.Imagery.Application {
                 // strip file name to directory
                 if (strDirectoryName.LastIndexOf(".") > 0)
                 {
-                    strDirectoryName = strDirectoryName.Substring(0, strDirectoryName.LastIndexOf("\\"));
+                    strDirectoryName = strDirectoryName.Substring(0, strDirectoryName.LastIndexOf(Path.DirectorySeparatorChar));
                 }
                 // Choosing a different folder resets the completion time to its default, and asks
                 // for a new map set name only when editing through a MapsetConfigWrapper.

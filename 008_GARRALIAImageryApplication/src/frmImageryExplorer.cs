@@ -116,7 +116,7 @@ namespace GARRALIA.Imagery.Application
 							tnDataFolder.ImageIndex = CLOSED_FOLDER_ICO;
 
 							// Add Imagery subnode if available
-							string strPathImageryData = strPathData + "\\Mapsets";
+							string strPathImageryData = strPathData + Path.DirectorySeparatorChar + "Mapsets";
 							if (Directory.Exists(strPathImageryData))
 							{
 								// The Tag is set only when a Mapsets subfolder exists. Without it
@@ -153,7 +153,7 @@ namespace GARRALIA.Imagery.Application
 		private void AddMapsetsAndGroups(TreeNode tnImageryFolder, string strPath)
 		{
 			TreeNode tnMapset = null;
-			string strSearchPath = strPath + "\\Mapsets";
+			string strSearchPath = strPath + Path.DirectorySeparatorChar + "Mapsets";
 			if (Directory.Exists(strSearchPath))
 			{
 				// Add mapsets that are not part of a group
@@ -206,9 +206,9 @@ namespace GARRALIA.Imagery.Application
 								tnGroup.Tag = mgw;
 							}
 
-							// The display name runs from the last backslash to the first dot. For
+							// The display name runs from the last folder separator to the first dot. For
 							// example, "...\Mapsets\Alpha.v2.txt" shows as "Alpha".
-							string strMapset = strFile.Substring(strFile.LastIndexOf("\\") + 1);
+							string strMapset = strFile.Substring(strFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 							strMapset = strMapset.Substring(0, strMapset.IndexOf("."));
 							tnMapset = tnGroup.Nodes.Add(strMapset);
 							tnMapset.ImageIndex = MAPSET_ICO;
@@ -217,7 +217,7 @@ namespace GARRALIA.Imagery.Application
 						else
 						{
 							mapsetconfigwrapper.UpdatePropertyDisplay += new MapsetGroupWrapper_UpdatePropertieDisplay(this.mcw_UpdatePropertyDisplay);
-							string strMapset = strFile.Substring(strFile.LastIndexOf("\\") + 1);
+							string strMapset = strFile.Substring(strFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 							strMapset = strMapset.Substring(0, strMapset.IndexOf("."));
 							tnMapset = tnImageryFolder.Nodes.Add(strMapset);
 							tnMapset.ImageIndex = MAPSET_ICO;
@@ -375,7 +375,7 @@ namespace GARRALIA.Imagery.Application
 							(!bGroup || mapsetconfigwrapper.UpperGroupThreshold > 0))
 						{
 							this.analyzeToolStripMenuItem.Enabled = true;
-							if (mapsetconfigwrapper.Zone != 0 && mapsetconfigwrapper.Datum != SourceDatum.None)
+							if (mapsetconfigwrapper.Zone != 0 && mapsetconfigwrapper.Datum != SourceDatum.Unknown)
 							{
 								this.mapsetToolStripMenuItem.Enabled = true;
 							}
@@ -427,7 +427,7 @@ namespace GARRALIA.Imagery.Application
 							// single-mapset case.
 							if (mapsetgroupwrapper.MapsetAnalysis.Analyzed &&
 								mapsetgroupwrapper.Zone != 0 &&
-								mapsetgroupwrapper.Datum != SourceDatum.None)
+								mapsetgroupwrapper.Datum != SourceDatum.Unknown)
 							{
 								this.createGroupMapsetToolStripMenuItem.Enabled = true;
 							}
@@ -502,7 +502,7 @@ namespace GARRALIA.Imagery.Application
 			this.UpdateMapsetAnalysis(mapsetconfigwrapper);
 
 			// Check to see if we need to switch to group creation
-			if (mapsetanalysis.GroupSegmentation != MapsetGroupSegmentation.Undefined ||
+			if (mapsetanalysis.GroupSegmentation != MapsetGroupSegmentation.Single ||
 				mapsetanalysis.GroupLayers > 1)
 			{
 				string strMessage = "It is recommended that this image data set be subdivided into multiple mapsets as a group.\n\n" +
@@ -525,7 +525,7 @@ namespace GARRALIA.Imagery.Application
 				mapsetconfigwrapper.Height = mapsetanalysis.TileHeight;
 				mapsetconfigwrapper.Width = mapsetanalysis.TileWidth;
 				mapsetconfigwrapper.Segmentation = mapsetanalysis.GroupSegmentation;
-				mapsetconfigwrapper.Segment = MapsetConfig.GroupSegment.Segment1;
+				mapsetconfigwrapper.Segment = MapsetConfig.GroupSegment.C;
 				mapsetconfigwrapper.Sampling = 1;
 				mapsetconfig.ClearCompletionDateTime();
 				this.UpdateMapsetAnalysis(mapsetconfigwrapper);
@@ -649,7 +649,7 @@ namespace GARRALIA.Imagery.Application
 			}
 
 			mapsetanalysis.Datum = mapsetconfig.Datum;
-			if (mapsetanalysis.Datum == SourceDatum.None)
+			if (mapsetanalysis.Datum == SourceDatum.Unknown)
 			{
 				strMessage += "  Datum\n";
 				bIncompleteAnalysis = true;
@@ -936,12 +936,12 @@ namespace GARRALIA.Imagery.Application
 			GARRALIA.Maplib.Raster.MapSet midaliamapset = new GARRALIA.Maplib.Raster.MapSet();
 
 			string strBaseDirectory = mapsetconfigwrapper.MapsetConfig().BaseDirectory;
-			// The text from the first backslash on is compared, so "D:\GARRALIAData" matches but a
+			// The text from the first folder separator on is compared, so "D:\GARRALIAData" matches but a
 			// deeper path does not.
-			if (strBaseDirectory.Substring(strBaseDirectory.IndexOf("\\")) == "\\GARRALIAData")
+			if (strBaseDirectory.Substring(strBaseDirectory.IndexOf(Path.DirectorySeparatorChar)) == Path.DirectorySeparatorChar + "GARRALIAData")
 			{
 				// For the "\GARRALIAData" folder the data is stored one level deeper
-				strBaseDirectory += "\\Imagery";
+				strBaseDirectory += Path.DirectorySeparatorChar + "Imagery";
 			}
 
 			// The exported pixel size is the source pixel size times the sampling ratio. For

@@ -34,7 +34,7 @@ namespace GARRALIA.Imagery.Application
             // The folder is probed in a fixed order and the first extension found wins, so only
             // one image type is sorted per run.
             ImageType type = ImageryType(strPath);
-            if (type == ImageType.UNKNOWN)
+            if (type == ImageType.Unknown)
             {
                 MessageBox.Show("No imagery world files were found in the target folder.", "Invalid Folder Contents", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -130,7 +130,7 @@ namespace GARRALIA.Imagery.Application
                 {
                     // Bin0 holds the lowest latitudes, and higher bin numbers hold bands further
                     // north.
-                    arBinDirs[nBin] = strPath + "\\Bin" + nBin;
+                    arBinDirs[nBin] = strPath + Path.DirectorySeparatorChar + "Bin" + nBin;
                     Directory.CreateDirectory(arBinDirs[nBin]);
                 }
                 catch (Exception)
@@ -151,9 +151,9 @@ namespace GARRALIA.Imagery.Application
                 world.Read(strFile);
 
                 // Extract imagery names
-                int nNameStart = strFile.LastIndexOf("\\");
+                int nNameStart = strFile.LastIndexOf(Path.DirectorySeparatorChar);
                 int nNameEnd = strFile.LastIndexOf(".");
-                // The base name is the text between the last backslash and the last dot. It is
+                // The base name is the text between the last folder separator and the last dot. It is
                 // shared by the world file and its image.
                 strImageName = strFile.Substring(nNameStart + 1, nNameEnd - nNameStart - 1);
                 // The image path is the world file path with its extension swapped for the image
@@ -172,11 +172,11 @@ namespace GARRALIA.Imagery.Application
                 }
 
                 // Move image and world file to the bin
-                strNewPath = arBinDirs[nBinNumber] + "\\" + strImageName + worldExt;
+                strNewPath = arBinDirs[nBinNumber] + Path.DirectorySeparatorChar + strImageName + worldExt;
                 // File.Copy without an overwrite flag throws if the target exists, so rerunning
                 // into populated bins stops at the first duplicate.
                 File.Copy(strFile, strNewPath);
-                strNewPath = arBinDirs[nBinNumber] + "\\" + strImageName + imageExt;
+                strNewPath = arBinDirs[nBinNumber] + Path.DirectorySeparatorChar + strImageName + imageExt;
                 File.Copy(strOldWorldPath, strNewPath);
                 // Each count is one image with its world file. The originals stay in place because
                 // they are copied, not moved.
@@ -226,7 +226,7 @@ namespace GARRALIA.Imagery.Application
                 return ImageType.MrSid;
             }
 
-            return ImageType.UNKNOWN;
+            return ImageType.Unknown;
         }
     }
 }

@@ -5,7 +5,6 @@ namespace GARRALIA.Imagery.Application
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using GARRALIA.Imagery.Mapset;
     using WeifenLuo.WinFormsUI.Docking;
 
     /// <summary>

@@ -61,7 +61,7 @@ namespace RasterProcess
         {
             // Any extension on setFileName is replaced, so "area.map" opens "area.set" under
             // dataPath.
-            string mapsetFilePath = dataPath + "\\" + Path.GetFileNameWithoutExtension(setFileName) + ".set";
+            string mapsetFilePath = Path.Combine(dataPath, Path.GetFileNameWithoutExtension(setFileName) + ".set");
             // These placeholder bounds stay in the record if Bounds leaves its ref arguments
             // unchanged.
             double top = 0.1;

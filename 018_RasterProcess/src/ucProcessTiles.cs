@@ -245,7 +245,7 @@ namespace RasterProcess
 						else
 							return 0;
 					}
-					SetLabelImageFileText("Image File: " + strFile.Substring(strFile.LastIndexOf("\\") + 1));
+					SetLabelImageFileText("Image File: " + Path.GetFileName(strFile));
 					// Post-increment shows the number of files finished before this one.
 					SetProgressFileValue(iFilesProcessed++);
 					DoUpdate();
@@ -312,7 +312,7 @@ namespace RasterProcess
 				strInputFile,
 				m_strDataOutputPath,
 				strSetFilePath,
-				Raster.SourceDataTypeEnum.SOURCE_DATA_RASTER,
+				(int)GARRALIA.GeoDb.GeoDbProjection.UPF_Lcc,
 				m_mapset_properties.m_iSourceDatum,
 				23,
 				m_mapset_properties.m_iZone,
@@ -326,14 +326,14 @@ namespace RasterProcess
 		}
 
 		/// <summary>
-		/// A backslash is added only when missing, so "D:\Out" and "D:\Out\" both become "D:\Out\".
+		/// A folder separator is added only when missing, so "D:\Out" and "D:\Out\" both become "D:\Out\".
 		/// </summary>
 		private void AppendEndingBackslash(ref string strDirectory)
 		{
-			if(strDirectory.EndsWith("\\"))
+			if(strDirectory.EndsWith(Path.DirectorySeparatorChar.ToString()))
 				return;
 
-			strDirectory += "\\";
+			strDirectory += Path.DirectorySeparatorChar;
 		}
 
 		/// <summary>

@@ -19,26 +19,12 @@ namespace GARRALIA.Imagery
   /// </summary>
   public class Mapset
   {
-    public delegate CPLErr Mapset_ReprojectImage(
-      OSGeo.GDAL.Dataset datasetSource,
-      OSGeo.GDAL.Dataset datasetOutput,
-      string strWktSource,
-      string strWktOutput);
+    // The event delegates are the global Mapset_* delegates of Mapset.2.cs (callers name them unqualified).
     public event Mapset_ReprojectImage ReprojectImageEvent;
-
-    public delegate void Mapset_FileProgress(string strFilePath, int iFilesComplete, int iFilesTotal);
         public event Mapset_FileProgress FileProgress;
-
-    public delegate void Mapset_ProgressInfo(string strImageProgressInfo);
         public event Mapset_ProgressInfo ProgressInfo;
-
-    public delegate void Mapset_ProgressSegment(string strSegmentName, int iSegmentComplete, int iSegmentsTotal);
         public event Mapset_ProgressSegment ProgressSegment;
-
-    public delegate void Mapset_ProgressTile(string strTileName, int iTileComplete, int iTilesTotal);
         public event Mapset_ProgressTile ProgressTile;
-
-    public delegate void Mapset_TilingComplete(string strGroup, string strMapsetName, bool bCreated);
         public event Mapset_TilingComplete TilingComplete;
         private static string m_strCallbackInfo = "";
 
@@ -97,8 +83,8 @@ namespace GARRALIA.Imagery
       {
         case GARRALIA.Imagery.ImageType.JPEG: { ss = "*.jpg"; break; }
         case GARRALIA.Imagery.ImageType.JPEG2000: { ss = "*.jp2"; break; }
-        case GARRALIA.Imagery.ImageType.GeoTiff: { ss = "*.tif"; break; }
-        case GARRALIA.Imagery.ImageType.MRSD: { ss = "*.sid"; break; }
+        case GARRALIA.Imagery.ImageType.TIFF: { ss = "*.tif"; break; }
+        case GARRALIA.Imagery.ImageType.MrSid: { ss = "*.sid"; break; }
         default: { break; }
       }
 
@@ -220,7 +206,7 @@ namespace GARRALIA.Imagery
         }
 
         info[counter].strConfigFilePath = mapsetconfig.BaseDirectory;
-        info[counter].strConfigFilePath += "\\Mapsets\\";
+        info[counter].strConfigFilePath += Path.DirectorySeparatorChar + "Mapsets" + Path.DirectorySeparatorChar;
 
         // The Mapsets folder is the same for every segment, so it only needs to be created once.
         if (counter == 0)
@@ -371,7 +357,7 @@ namespace GARRALIA.Imagery
         // A temporary reprojected image is produced when the image must be subsampled, moved to
         // WGS84, or the zone is 0. Otherwise the source is tiled directly.
         if ((uiSamplingRatio != 1) ||
-            (mapsetconfig.Datum != GeoDb.SourceDatum.WGS_84) ||
+            (mapsetconfig.Datum != SourceDatum.WGS_84) ||
             (mapsetconfig.Zone == 0))
         {
           OSGeo.GDAL.Driver driverTiff = Gdal.GetDriverByName("GTiff");
@@ -381,11 +367,11 @@ namespace GARRALIA.Imagery
             FOLDER.LOCAL_APPLICATION_DATA,
             true,
             (ValueType)b);
-          strTempImagePath += "\\GARRALIA";
+          strTempImagePath += Path.DirectorySeparatorChar + "GARRALIA";
           Directory.CreateDirectory(strTempImagePath);
-          strTempImagePath += "\\ImageryStudio";
+          strTempImagePath += Path.DirectorySeparatorChar + "ImageryStudio";
           Directory.CreateDirectory(strTempImagePath);
-          strTempImagePath += "\\Temp Reprojected Image";
+          strTempImagePath += Path.DirectorySeparatorChar + "Temp Reprojected Image";
 
           // Deleting a temporary folder that is missing or locked throws an exception. Such
           // failures are ignored so that processing continues.
@@ -401,7 +387,7 @@ namespace GARRALIA.Imagery
 
           Directory.CreateDirectory(strTempImagePath);
 
-          strTempImagePath += strSourceImagePath.Substring(strSourceImagePath.LastIndexOf("\\"));
+          strTempImagePath += strSourceImagePath.Substring(strSourceImagePath.LastIndexOf(Path.DirectorySeparatorChar));
           string strTempImageExtension = strTempImagePath.Substring(strTempImagePath.LastIndexOf("."));
           strTempImagePath = strTempImagePath.Substring(0, strTempImagePath.LastIndexOf("."));
           strTempImagePath += "_WGS84_";
@@ -463,7 +449,7 @@ namespace GARRALIA.Imagery
           datasetTiling = datasetOutput;
         }
 
-        string strImageBaseName = strSourceImagePath.Substring(strSourceImagePath.LastIndexOf("\\") + 1);
+        string strImageBaseName = strSourceImagePath.Substring(strSourceImagePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
         strImageBaseName = strImageBaseName.Substring(0, strImageBaseName.LastIndexOf("."));
 
         string strOutputTileBasePath = this.OutputFileBasePath(mapsetconfig);
@@ -573,12 +559,12 @@ namespace GARRALIA.Imagery
                 true));
 
             string strImageryBaseDirectory = info[counter].mapsetconfig.BaseDirectory;
-            // The Imagery subfolder is added only when the text from the first backslash onward is
+            // The Imagery subfolder is added only when the text from the first folder separator onward is
             // exactly \GARRALIAData.
             if (strImageryBaseDirectory.Substring(
-              strImageryBaseDirectory.IndexOf("\\")) == "\\GARRALIAData")
+              strImageryBaseDirectory.IndexOf(Path.DirectorySeparatorChar)) == Path.DirectorySeparatorChar + "GARRALIAData")
             {
-              strImageryBaseDirectory += "\\Imagery";
+              strImageryBaseDirectory += Path.DirectorySeparatorChar + "Imagery";
             }
             mapset.CreateMapsetBoundsShapefile(
               info[counter].mapsetconfig.Group,
@@ -685,7 +671,7 @@ namespace GARRALIA.Imagery
       }
 
       string strOutputPath = strOutputTileBasePath;
-      strOutputPath += "\\";
+      strOutputPath += Path.DirectorySeparatorChar;
       strOutputPath += mapsetinfo.strMapsetName;
       Directory.CreateDirectory(strOutputPath);
 
@@ -762,13 +748,13 @@ namespace GARRALIA.Imagery
       GeoDbDatum geodbdatum = GeoDbDatum.North_American_Datum_1927;
       switch (mapsetinfo.mapsetconfig.Datum)
       {
-        case GARRALIA.GeoDb.SourceDatum.NAD_27:
+        case SourceDatum.NAD_27:
           geodbdatum = GeoDbDatum.North_American_Datum_1927;
           break;
-        case GARRALIA.GeoDb.SourceDatum.NAD_83:
+        case SourceDatum.NAD_83:
           geodbdatum = GeoDbDatum.North_American_Datum_1983_Conus;
           break;
-        case GARRALIA.GeoDb.SourceDatum.WGS_84:
+        case SourceDatum.WGS_84:
           geodbdatum = GeoDbDatum.World_Geodetic_System_1984;
           break;
       }
@@ -855,7 +841,7 @@ namespace GARRALIA.Imagery
         for (UInt32 uiTileColumn = 0; uiTileColumn < uiTilesWide; ++uiTileColumn)
         {
           string strOutputFilePath = strOutputPath;
-          strOutputFilePath += "\\";
+          strOutputFilePath += Path.DirectorySeparatorChar;
           strOutputFilePath += strSourceImageName;
           strOutputFilePath += "_";
           strOutputFilePath += uiTileColumn.ToString();
@@ -978,9 +964,9 @@ namespace GARRALIA.Imagery
                   (Int32)(uiTileRow * uiTileHeight),
                   (Int32)uiOutputTileWidthActual,
                   (Int32)uiTileHeightActual,
-                  strOutputPath + "\\" + mapsetinfo.strMapsetName + ".set",
+                  strOutputPath + Path.DirectorySeparatorChar + mapsetinfo.strMapsetName + ".set",
                   strOutputPath,
-                  strOutputFilePath.Substring(strOutputFilePath.LastIndexOf("\\")),
+                  strOutputFilePath.Substring(strOutputFilePath.LastIndexOf(Path.DirectorySeparatorChar)),
                   mapsetinfo.strMapsetName);
                 // The mapset extent starts from the first written tile and then grows to cover
                 // each later tile. bCreated marks whether a first tile has been written yet.
@@ -1193,12 +1179,12 @@ namespace GARRALIA.Imagery
       // empty Group adds no group folder.
       if (mapsetconfig.BaseDirectory.EndsWith("GARRALIAImagery") == false)
       {
-        strOutputFileBasePath += "\\Imagery";
+        strOutputFileBasePath += Path.DirectorySeparatorChar + "Imagery";
       }
 
       if (mapsetconfig.Group.Length > 0)
       {
-        strOutputFileBasePath += "\\";
+        strOutputFileBasePath += Path.DirectorySeparatorChar;
         strOutputFileBasePath += mapsetconfig.Group;
       }
 
@@ -1707,7 +1693,7 @@ namespace GARRALIA.Imagery
     }
 
     /// <summary>
-    /// Without the drive letter, the path starts at the first backslash. Example: a base of
+    /// Without the drive letter, the path starts at the first folder separator. Example: a base of
     /// C:\Data\Imagery gives \Data\Imagery\name\name.set.
     /// </summary>
     private static string SetFilePath(
@@ -1722,11 +1708,11 @@ namespace GARRALIA.Imagery
       }
       else//Exclude drive letter
       {
-        strSetFilePath = strOutputFileBasePath.Substring(strOutputFileBasePath.IndexOf("\\"));
+        strSetFilePath = strOutputFileBasePath.Substring(strOutputFileBasePath.IndexOf(Path.DirectorySeparatorChar));
       }
-      strSetFilePath += "\\";
+      strSetFilePath += Path.DirectorySeparatorChar;
       strSetFilePath += strMapsetName;
-      strSetFilePath += "\\";
+      strSetFilePath += Path.DirectorySeparatorChar;
       strSetFilePath += strMapsetName;
       strSetFilePath += ".set";
 

@@ -4,8 +4,6 @@ using System.Text;
 using System.Xml;
 
 
-using MapLib;
-
 namespace GARRALIA.Imagery
 {
     /// <summary>
@@ -643,9 +641,9 @@ namespace GARRALIA.Imagery
                 // example, "C:\maps\area1.xml" gives "area1". A path with no "." makes Substring
                 // throw, and the catch below reports that as a read failure.
                 m_strMapsetName = strPath.Substring(0, strPath.LastIndexOf("."));
-                // Only a backslash is treated as a folder separator here. If none is found,
+                // Only the folder separator of the platform counts here. If none is found,
                 // LastIndexOf returns -1 and the whole string is kept.
-                m_strMapsetName = m_strMapsetName.Substring(m_strMapsetName.LastIndexOf("\\") + 1);
+                m_strMapsetName = m_strMapsetName.Substring(m_strMapsetName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 // Inside the file, the mapset is identified by its name with ".set" added, for
                 // example Name='area1.set'. The name is placed in the XPath unescaped, so a name
@@ -1402,12 +1400,9 @@ namespace GARRALIA.Imagery
 
             try
             {
-                // This runs before the name and path are updated, so the empty file is created for
-                // the current path, not for strPath. The later Load uses strPath, so when strPath
-                // does not exist yet, the load fails.
-                CreateEmptyMapsetFile(m_strMapsetName, m_strMapsetXMLFilePath);
                 m_strMapsetName = strMapsetName;
                 m_strMapsetXMLFilePath = strPath;
+                CreateEmptyMapsetFile(m_strMapsetName, m_strMapsetXMLFilePath);
 
                 XmlDocument mapsetDoc = new XmlDocument();
                 mapsetDoc.Load(m_strMapsetXMLFilePath);

@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GARRALIA.Imagery;
+using RasterProcess;
+using Xunit;
+using static GARRALIA.Tests.Imagery.ImageryTestKit;
+
+namespace GARRALIA.Tests.Imagery
+{
+    /// <summary>The imagery library (038) on its own, and the batch tiling control of RasterProcess (018).</summary>
+    public class ImageryLibraryTests : IDisposable
+    {
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "imagery-" + Guid.NewGuid().ToString("N"));
+
+        public ImageryLibraryTests()
+        {
+            Directory.CreateDirectory(_dir);
+            GDALUtil.Init();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        MapsetConfig SourceConfig(SourceDatum datum)
+        {
+            var config = new MapsetConfig
+            {
+                BaseDirectory = Path.Combine(_dir, "GARRALIAImagery"),
+                MapsetName = "Single",
+                SourceDirectory = MakeSourceFolder(Path.Combine(_dir, "source"), 2),
+                SourceImageType = ImageType.TIFF,
+                Datum = datum,
+                Zone = 17,
+                PixelSizeX = 1,
+                PixelSizeY = -1,
+                TileSizeWidth = 64,
+                TileSizeHeight = 64,
+            };
+            MapsetAnalysis analysis = config.MapsetAnalysis;
+            analysis.Zone = 17;
+            analysis.Datum = datum;
+            analysis.DesiredUpperThreshold = 500;
+            analysis.Analyse();
+            return config;
+        }
+
+        [Fact]
+        public void CreateSet_Subsampled_WritesTilesSetXmlAndRegistration()
+        {
+            MapsetConfig config = SourceConfig(SourceDatum.WGS_84);
+            var mapset = new Mapset();
+            int tiles = 0;
+            mapset.FileProgress += (f, i, n) => { };
+            mapset.ProgressInfo += s => { };
+            mapset.ProgressSegment += (s, i, n) => { };
+            mapset.ProgressTile += (s, i, n) => tiles++;
+            mapset.TilingComplete += (g, m, ok) => { };
+            mapset.CreateSet(config, new Extent(), 2, 1);
+
+            string folder = Path.Combine(_dir, "GARRALIAImagery", "Single");
+            string[] set = File.ReadAllLines(Path.Combine(folder, "Single.set"));
+            // Two 200 x 160 images at 2:1 are 100 x 80 each: two 64-pixel columns (36 > 32) by one row.
+            Assert.Equal(4, tiles);
+            Assert.Equal(1 + 4, set.Length);
+            Assert.Equal("MAPSET\tSingle\t2\t23\t17", set[0]);
+            Assert.True(File.Exists(Path.Combine(folder, "img1_1X_0Y.jpg")));
+            var written = new MapsetConfig();
+            written.Read(Path.Combine(_dir, "GARRALIAImagery", "Mapsets", "Single.xml"));
+            Assert.Equal(2u, written.Sampling);
+            Assert.Equal(500000, written.Extent.dblLeft, 6);
+            Assert.Equal(500400, written.Extent.dblRight, 6);
+            Assert.Equal(4400000, written.Extent.dblTop, 6);
+        }
+
+        [Fact]
+        public void MapsetConfigWrite_ToANewFile_CreatesTheMapsetsFile()
+        {
+            string path = Path.Combine(_dir, "New.xml");
+            var config = new MapsetConfig { Group = "G", Zone = 12, Datum = SourceDatum.NAD_83 };
+            config.Write("New", path);
+
+            var read = new MapsetConfig();
+            Assert.True(File.Exists(path));
+            read.Read(path);
+            Assert.Equal("G", read.Group);
+            Assert.Equal(SourceDatum.NAD_83, read.Datum);
+            Assert.False(config.Dirty);
+        }
+
+        [Fact]
+        public void Analyse_WithoutZone_IsRefused()
+        {
+            var analysis = new MapsetAnalysis { ImagerySourceDirectory = _dir, ImageType = ImageType.TIFF, DesiredUpperThreshold = 500, Datum = SourceDatum.WGS_84 };
+            Exception ex = Assert.Throws<Exception>(() => analysis.Analyse());
+            Assert.Equal("The zone has not been specified.", ex.Message);
+            Assert.False(analysis.Analyzed);
+        }
+
+        [Fact]
+        public void ReprojectToUTMWGS84_MovesANad27PointOntoWgs84()
+        {
+            int zone = 17;
+            double lat = 4400000, east = 500000;
+            GDALUtil.ReprojectToUTMWGS84(SourceDatum.NAD_27, ref zone, ref lat, ref east);
+            // NAD 27 to WGS 84 here (PROJ without datum grids): about 17 m east and 213 m north.
+            Assert.InRange(east - 500000, 10, 25);
+            Assert.InRange(lat - 4400000, 200, 225);
+
+            lat = 4400000; east = 500000;
+            GDALUtil.ReprojectToUTMWGS84(SourceDatum.WGS_84, ref zone, ref lat, ref east);
+            Assert.Equal(500000, east);
+        }
+
+        [Fact]
+        public void Proj4String_NamesDatumAndZone_AndIsEmptyForAnUnknownDatum()
+        {
+            Assert.Equal("+proj=UTM +datum=NAD83 +zone=17 +no_def", GDALUtil.Proj4String(SourceDatum.NAD_83, 17));
+            Assert.Equal("+proj=latlong +datum=NAD27 +no_def", GDALUtil.Proj4String(SourceDatum.NAD_27, 0));
+            Assert.Equal("", GDALUtil.Proj4String(SourceDatum.Unknown, 17));
+        }
+
+        [Fact]
+        public void GroupSegments_CollapseWithTheSamplingRatio()
+        {
+            var mapset = new Mapset();
+            Assert.Equal(9, mapset.MapsetSegmentationCount(MapsetGroupSegmentation.Nine, 1));
+            Assert.Equal(4, mapset.MapsetSegmentationCount(MapsetGroupSegmentation.Nine, 2));
+            Assert.Equal(1, mapset.MapsetSegmentationCount(MapsetGroupSegmentation.Four, 2));
+            Assert.Equal("G_NE_2", mapset.MapsetName("G", MapsetGroupSegmentation.Four, 0, 2));
+            Assert.Equal(MapsetConfig.GroupSegment.N, mapset.SegmentFromIndex(MapsetGroupSegmentation.Nine, 8));
+        }
+
+        [Fact]
+        public void ProjectionFile_ReadsDatumAndSouthernZone()
+        {
+            string prj = Path.Combine(_dir, "a.prj");
+            File.WriteAllText(prj, "PROJCS[\"NAD_1983_UTM_Zone_17S\",GEOGCS[\"GCS_North_American_1983\"]]");
+            var file = new ProjectionFile();
+            file.Read(prj);
+            Assert.True(file.ValidData);
+            Assert.True(file.IsUTM);
+            Assert.Equal(SourceDatum.NAD_83, file.Datum);
+            Assert.Equal(-17, file.Zone);
+        }
+
+        [Fact]
+        public void ProcessTiles_BatchTilesAFolderIntoAMapsetAndWritesAutoMapsets()
+        {
+            MakeSourceFolder(Path.Combine(_dir, "source"), 2);
+            string output = Path.Combine(_dir, "out");
+            var properties = new MAPSET_PROPERTIES
+            {
+                m_strInputDirectory = Path.Combine(_dir, "source"), m_strRootOutputDirectory = output, m_strMapsetName = "Batch",
+                m_strDataDirectory = "Batch", m_iZone = 17, m_iTileSize = 128, m_iSourceDatum = (int)GARRALIA.GeoDb.GeoDbDatum.WGS_84,
+                m_iQuality = 80, m_iRasterDownScale = 1, m_iLowerThreshold = 100, m_iUpperThreshold = 5000,
+            };
+            int processed = -1;
+            using (var form = new Form())
+            {
+                var control = new ucProcessTiles();
+                form.Controls.Add(control);
+                form.Show();
+                control.UpdateProperties(properties);
+                control.Complete += n => processed = n;
+                control.StartProcessing();
+                Assert.True(Pump(() => processed >= 0));
+            }
+
+            Assert.Equal(2, processed);
+            string[] set = File.ReadAllLines(Path.Combine(output, "Imagery", "Batch", "Batch.set"));
+            Assert.Equal(1 + 2 * 4, set.Length);
+            var xml = new System.Xml.XmlDocument();
+            xml.Load(Path.Combine(output, "Mapsets", "Batch.xml"));
+            var mapset = xml.SelectSingleNode("/Mapsets/Mapset[@Name='Batch.set']");
+            Assert.Equal("17", mapset.SelectSingleNode("Zone/@Value").Value);
+            Assert.Equal("5000", mapset.SelectSingleNode("Thresholds/Upper/@Value").Value);
+            Assert.Equal(500400.5, double.Parse(mapset.SelectSingleNode("Extent/Right/@Value").Value), 3);
+        }
+    }
+}
