@@ -120,7 +120,7 @@ namespace GARRALIA.FieldCast
 		/// </summary>
 		public string ProjectRegFileName(string _projectName)
 		{
-			return _applicationDataLocation + _deviceInfo.DirectoryProjectRegistration + _projectName + ".txt";
+			return (_applicationDataLocation + _deviceInfo.DirectoryProjectRegistration + _projectName + ".txt").Replace('\\', Path.DirectorySeparatorChar);
 		}
 
 		abstract public string FullyQualifiedName { get; }

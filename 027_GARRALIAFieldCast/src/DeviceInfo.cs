@@ -26,10 +26,10 @@ namespace GARRALIA.FieldCast
 		public const string GARRALIA_VERSION = "Build.txt";
         #endregion
         // source/device specific install (dll registration) locations
-		private const string GETAC_PS236_SOURCEDIR = @"\Getac PS236\";
-		private const string WM_5_SOURCEDIR = @"\Windows Mobile 5\";
-		private const string PC_SOURCEDIR = @"\TPC\";
-		private const string WM_6_SOURCEDIR = @"\Windows Mobile 6\";
+		private static readonly string GETAC_PS236_SOURCEDIR = @"\Getac PS236\".Replace('\\', Path.DirectorySeparatorChar);
+		private static readonly string WM_5_SOURCEDIR = @"\Windows Mobile 5\".Replace('\\', Path.DirectorySeparatorChar);
+		private static readonly string PC_SOURCEDIR = @"\TPC\".Replace('\\', Path.DirectorySeparatorChar);
+		private static readonly string WM_6_SOURCEDIR = @"\Windows Mobile 6\".Replace('\\', Path.DirectorySeparatorChar);
 		/// <summary>
 		/// Width over height: LQVGA is 320/240 ≈ 1.333 and PQVGA is 240/320 = 0.75.
 		/// </summary>

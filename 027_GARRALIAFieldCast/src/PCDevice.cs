@@ -44,8 +44,8 @@ namespace GARRALIA.FieldCast
             // Setup the Device with default values.
             // Use Configuration and Environment properties to figure out paths...
             _applicationDataLocation = Configuration.Instance.CacheRoot;
-            _projectFilesLocation = Configuration.Instance.CacheRoot + "\\TabletCache\\Projects\\";
-            _imageFilesLocation = Configuration.Instance.CacheRoot + "\\TabletCache\\Imagery\\";
+            _projectFilesLocation = Path.Combine(Configuration.Instance.CacheRoot, "TabletCache", "Projects") + Path.DirectorySeparatorChar;
+            _imageFilesLocation = Path.Combine(Configuration.Instance.CacheRoot, "TabletCache", "Imagery") + Path.DirectorySeparatorChar;
             _deviceType = DeviceType.WindowsXP;
             _deviceInfo = DeviceInfo.CreateDeviceInfo(DeviceType.WindowsXP);
             _deviceID = Guid.NewGuid();
@@ -394,7 +394,7 @@ namespace GARRALIA.FieldCast
                 }
             }
 
-            return projects;
+            return type == DeviceProjectListType.DownloadedDateDescending ? projects.OrderByDescending(p => p.DownloadedDateTime).ToList() : projects;
         }
 
         public override bool HasImageSet(string imageSetName, bool searchCdiImagesetsOnly)
@@ -499,7 +499,7 @@ namespace GARRALIA.FieldCast
             // extents; the folders are then deleted as a whole to catch anything not listed as a
             // project.
             foreach (ProjectModel project in GetProjects(DeviceProjectListType.All))
-                RemoveProject(project);
+                RemoveProject.Invoke(project);
 
             if (Directory.Exists(_projectFilesLocation))
             {

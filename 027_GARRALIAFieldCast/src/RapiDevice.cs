@@ -118,7 +118,7 @@ namespace GARRALIA.FieldCast
             return device;
         }
 
-        public static RapiDevice GetAttached(ConfigurationCallback configurationCallback)
+        public static RapiDevice GetAttached(ConfigurationCallback configurationCallback = null)
         {
             Guid attachedDeviceID = AttachedDeviceID();
             RapiDevice device;
@@ -330,7 +330,7 @@ namespace GARRALIA.FieldCast
                     configDoc.AppendChild(this.Save(configDoc));
                     // The temp folder holds only the config file, because the whole folder is
                     // copied into \Windows\.
-                    configDoc.Save(tempDir.Path + @"\" + CONFIG_FILE_NAME);
+                    configDoc.Save(tempDir.Path + Path.DirectorySeparatorChar + CONFIG_FILE_NAME);
                     // Connects only if needed, and disconnects in finally only if it connected
                     // here.
                     if (!RapiHook.Rapi.Connected)
@@ -526,7 +526,7 @@ namespace GARRALIA.FieldCast
                 tempDir.Persist();
             });
 
-            return projectList;
+            return type == DeviceProjectListType.DownloadedDateDescending ? projectList.OrderByDescending(p => p.DownloadedDateTime).ToList() : projectList;
         }
 
         public override bool HasImageSet(string imageSetName, bool searchCdiImagesetsOnly)
@@ -897,7 +897,7 @@ namespace GARRALIA.FieldCast
 
                 localProject.IsRetrieved = true;
                 localProject.RetrievedDateTime = DateTime.Now;
-                projectController = new ProjectController(project);
+                projectController = new ProjectController(localProject);
                 projectController.Save();
             });
 
@@ -1274,9 +1274,9 @@ namespace GARRALIA.FieldCast
                     return;
                 }
 
-                if (!localFolderPath.EndsWith(@"\"))
+                if (!localFolderPath.EndsWith("" + Path.DirectorySeparatorChar))
                 {
-                    localFolderPath += '\\';
+                    localFolderPath += Path.DirectorySeparatorChar;
                 }
 
                 if (!remoteFolderPath.EndsWith(@"\"))
@@ -1290,14 +1290,14 @@ namespace GARRALIA.FieldCast
                 string[] folders = Directory.GetDirectories(localFolderPath);
                 foreach (string folder in folders)
                 {
-                    string[] b = folder.Split('\\');
+                    string[] b = folder.Split(Path.DirectorySeparatorChar);
                     this.CopyFolderToDevice(progressDelegate, isCancelledDelegate, folder, remoteFolderPath + b[b.Length - 1], progressTotal, ref localCurrentProgress, filesToSkip);
                 }
 
                 string[] files = Directory.GetFiles(localFolderPath);
                 foreach (string file in files)
                 {
-                    string[] a = file.Split('\\');
+                    string[] a = file.Split(Path.DirectorySeparatorChar);
                     if (filesToSkip == null ||
                        (filesToSkip != null && !filesToSkip.Contains(a[a.Length - 1].ToUpper())))
                     {
@@ -1417,7 +1417,7 @@ namespace GARRALIA.FieldCast
 
                         string[] thisDirList = DirPropRapi.FileName.Split('\\');
                         string fileName = thisDirList[thisDirList.Length - 1];
-                        string s = localFolderPath + '\\' + fileName;
+                        string s = localFolderPath + Path.DirectorySeparatorChar + fileName;
                         if (progressDelegate != null)
                         {
                             // Directories count toward progress too.
@@ -1699,7 +1699,7 @@ namespace GARRALIA.FieldCast
             // removed to catch anything left.
             foreach (ProjectModel p in this.GetProjects(DeviceProjectListType.All))
             {
-                this.RemoveProject(p);
+                this.RemoveProject.Invoke(p);
             }
 
             this.DeleteFolderFromDevice(this.ProjectFilesLocation);

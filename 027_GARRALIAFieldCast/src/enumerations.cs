@@ -4,7 +4,12 @@ namespace GARRALIA.FieldCast
     {
         All,
         Local,
-        Remote
+        Remote,
+        DownloadedDateDescending,
+        // Names the Studio forms list with; each means every project on the device.
+        Existing = All,
+        StagedProjects = All,
+        Convertible = All
     }
 
     public enum DeviceType
