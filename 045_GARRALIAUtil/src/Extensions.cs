@@ -273,8 +273,7 @@ namespace GARRALIA.Util
         #region Strings
 
         /// <summary>
-        /// The array has one byte per character, yet the unmanaged buffer holds two bytes per
-        /// UTF-16 character, so only the first half of the buffer's bytes is copied.
+        /// The UTF-16 bytes of the password, two per character.
         /// </summary>
         public static byte[] ToUnsecureByteArray(this SecureString securePassword)
         {
@@ -282,11 +281,11 @@ namespace GARRALIA.Util
                 return null;
 
             IntPtr unmanagedMemoryPointerHandlerToMangedMemory = IntPtr.Zero;
-            var bytes = new Byte[securePassword.Length];
+            var bytes = new Byte[securePassword.Length * 2];
             try
             {
                 unmanagedMemoryPointerHandlerToMangedMemory = System.Runtime.InteropServices.Marshal.SecureStringToGlobalAllocUnicode(securePassword);
-                System.Runtime.InteropServices.Marshal.Copy(unmanagedMemoryPointerHandlerToMangedMemory, bytes, 0, securePassword.Length);
+                System.Runtime.InteropServices.Marshal.Copy(unmanagedMemoryPointerHandlerToMangedMemory, bytes, 0, bytes.Length);
             }
             finally
             {
@@ -390,6 +389,23 @@ namespace GARRALIA.Util
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// Replaces every occurrence of oldValue, matched ignoring case, with newValue.
+        /// </summary>
+        public static string ReplaceInsensitive(this string s, string oldValue, string newValue)
+        {
+            if (string.IsNullOrEmpty(oldValue))
+                throw new ArgumentException("String cannot be of zero length.", "oldValue");
+            var result = new System.Text.StringBuilder();
+            int start = 0, index;
+            while ((index = s.IndexOf(oldValue, start, StringComparison.OrdinalIgnoreCase)) >= 0)
+            {
+                result.Append(s, start, index - start).Append(newValue);
+                start = index + oldValue.Length;
+            }
+            return result.Append(s, start, s.Length - start).ToString();
         }
 
         /// <summary>

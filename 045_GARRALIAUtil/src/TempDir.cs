@@ -4,12 +4,12 @@ using System.IO;
 namespace GARRALIA.Util
 {
     /// <summary>
-    /// A new, empty folder under the system temp path, deleted by CleanUp or, failing that, when
-    /// the object is finalized. Path ends with a separator, so callers append file names to it
+    /// A new, empty folder under the system temp path, deleted by CleanUp (or Dispose) or, failing
+    /// that, when the object is finalized. Path ends with a separator, so callers append file names to it
     /// directly. Callers that only keep Path call Persist after their last use of it, so the
     /// folder is not deleted while they still work in it.
     /// </summary>
-    public class TempDir
+    public class TempDir : IDisposable
     {
         readonly string _root;
 
@@ -48,6 +48,11 @@ namespace GARRALIA.Util
         {
             Delete();
             GC.SuppressFinalize(this);
+        }
+
+        public void Dispose()
+        {
+            CleanUp();
         }
 
         public override string ToString()
