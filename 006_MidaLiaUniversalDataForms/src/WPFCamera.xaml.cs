@@ -230,7 +230,7 @@ namespace MidaLia.UniversalDataForms
                 strPictureName += ".jpg";
             }
 
-            string strSaveFilepath = m_strPicturePath + "\\" + strPictureName;
+            string strSaveFilepath = m_strPicturePath + System.IO.Path.DirectorySeparatorChar + strPictureName;
 
             // Save(string) writes the file in the bitmap's own raw format, not a format chosen
             // from the extension. An existing file with the same name is overwritten.

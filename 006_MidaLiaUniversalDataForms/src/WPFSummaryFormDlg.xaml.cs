@@ -599,10 +599,10 @@ namespace MidaLia.UniversalDataForms
             get
             {
                 // Anything other than 0 turns the pad on, including an unset or unparsable value,
-                // because TryParse yields 0 only for a stored "0".
+                // which counts as -1.
                 string resultString = (Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\GARRALIA\Text Pad", @"Use Pad", @"") ?? @"").ToString();
                 int resultInt = -1;
-                int.TryParse(resultString, out resultInt);
+                if (!int.TryParse(resultString, out resultInt)) resultInt = -1;
 
                 if (resultInt == 0) // 0=virtual keyboards DISABLED
                 {

@@ -1,5 +1,4 @@
 using GARRALIA;
-using GARRALIA.ArcSuite.Display;
 using System;
 using System.Runtime.InteropServices;
 

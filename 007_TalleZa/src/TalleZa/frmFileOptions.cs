@@ -33,7 +33,7 @@ namespace TalleZa
         private void buttonAbout_Click(object sender, EventArgs e)
         {
             About about = new About();
-            Persistence persistence = this.m_globaldata.Persistence;
+            Persistence persistence = (Persistence)this.m_globaldata.Persistence;
             about.ShowDialog(persistence);
         }
 
@@ -59,7 +59,7 @@ namespace TalleZa
             {
                 this.m_globaldata.ProgramState.UserMode = USER_MODE.UM_STANDARD;
             }
-            IOptions options = this.m_globaldata.Options;
+            IOptions options = (IOptions)this.m_globaldata.Options;
             ISystemOptions systemOptions = options.SystemOptions;
 
             if (this.radioButtonOSIInputPads.Checked)
@@ -113,7 +113,7 @@ namespace TalleZa
                         break;
                 }
 
-                IOptions options = this.m_globaldata.Options;
+                IOptions options = (IOptions)this.m_globaldata.Options;
                 ISystemOptions systemOptions = options.SystemOptions;
 
                 switch (systemOptions.OnScreenInput)
@@ -136,7 +136,7 @@ namespace TalleZa
                 // GetFiles throws if the folder is missing, and a name with no dot makes Substring
                 // throw.
                 string path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-                path = path + @"\GARRALIA\GPSV3\Installed";
+                path = System.IO.Path.Combine(path, "GARRALIA", "GPSV3", "Installed");
                 string[] files = System.IO.Directory.GetFiles(path);
                 this.comboBoxGNSSDriver.Items.Clear();
                 // The list is filled in code, so it is given the form's font.
@@ -144,7 +144,7 @@ namespace TalleZa
 
                 foreach (string str2 in files)
                 {
-                    string str3 = str2.Substring(str2.LastIndexOf(@"\") + 1);
+                    string str3 = str2.Substring(str2.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
                     str3 = str3.Substring(0, str3.LastIndexOf("."));
                     this.comboBoxGNSSDriver.Items.Add(str3);
                 }
@@ -195,6 +195,7 @@ namespace TalleZa
             this.radioButtonAdministrator.Name = "radioButtonAdministrator";
             this.radioButtonAdministrator.TabStop = true;
             this.radioButtonAdministrator.UseVisualStyleBackColor = true;
+            this.radioButtonAdministrator.CheckedChanged += new System.EventHandler(this.radioButtonStandard_CheckedChanged);
             // 
             // radioButtonAdvanced
             // 
@@ -202,6 +203,7 @@ namespace TalleZa
             this.radioButtonAdvanced.Name = "radioButtonAdvanced";
             this.radioButtonAdvanced.TabStop = true;
             this.radioButtonAdvanced.UseVisualStyleBackColor = true;
+            this.radioButtonAdvanced.CheckedChanged += new System.EventHandler(this.radioButtonStandard_CheckedChanged);
             // 
             // radioButtonStandard
             // 
@@ -302,14 +304,14 @@ namespace TalleZa
         }
 
         /// <summary>
-        /// Wired only to the Standard button. In a single group, any change among the three buttons
-        /// unchecks or checks Standard, so this runs for every mode change.
+        /// Wired to all three mode buttons. A change unchecks one button and checks another; only the
+        /// checked one acts, so every mode change is checked once.
         /// </summary>
         private void radioButtonStandard_CheckedChanged(object sender, EventArgs e)
         {
-            if (!this.m_bInternalUpdate)
+            if (!this.m_bInternalUpdate && ((RadioButton)sender).Checked)
             {
-                IOptions options = this.m_globaldata.Options;
+                IOptions options = (IOptions)this.m_globaldata.Options;
                 IEditingOptions editingOptions = options.EditingOptions;
                 bool lockAdminMode = (bool)editingOptions.LockAdminMode;
                 if (this.radioButtonAdministrator.Checked)

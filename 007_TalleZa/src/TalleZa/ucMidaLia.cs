@@ -122,7 +122,7 @@ namespace TalleZa
         /// nonzero, and a null engine returns 0, so the message then gets no default handling. In
         /// design mode only the base handler runs.
         /// </summary>
-        protected override void WndProc(ref Message m)
+        protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             if (this.m_bDesignMode)
             {
@@ -167,7 +167,7 @@ namespace TalleZa
                 }
                 if (zoomToolbarVisible)
                 {
-                    ZoomToolbar zoomToolbar = this.m_globaldata.ZoomToolbar;
+                    ZoomToolbar zoomToolbar = (ZoomToolbar)this.m_globaldata.ZoomToolbar;
                     zoomToolbar.ShowDragZoom = !this.m_globaldata.GesturesEnabled;
                 }
                 this.m_mapwindow.ZoomToolbarVisible = zoomToolbarVisible;
@@ -202,7 +202,7 @@ namespace TalleZa
                     // The multitouch mode is captured before the engine's options dialog runs.
                     // Gestures and the toolbar are recomputed only if that dialog changed the
                     // mode.
-                    Options wndproc_options = this.m_wndproc.GlobalData.Options;
+                    Options wndproc_options = (Options)this.m_wndproc.GlobalData.Options;
                     SystemOptions systemOptions = wndproc_options.SystemOptions;
                     MULTITOUCH_CONTROL multitouchControl = systemOptions.MultitouchControl;
                     this.m_wndproc.FileOptions();
@@ -222,7 +222,7 @@ namespace TalleZa
                             {
                                 globalData.GesturesEnabled = false;
                             }
-                            MapClientWindow mapClientWindow = this.m_wndproc.GlobalData.MapClientWindow;
+                            MapClientWindow mapClientWindow = (MapClientWindow)this.m_wndproc.GlobalData.MapClientWindow;
                             MapWindow mapWindow = mapClientWindow.MapWindow;
                             bool zoomToolbarVisible = mapWindow.ZoomToolbarVisible;
                             if (this.m_bTouchUI)
@@ -231,7 +231,7 @@ namespace TalleZa
                             }
                             if (zoomToolbarVisible)
                             {
-                                ZoomToolbar zoomToolbar = globalData.ZoomToolbar;
+                                ZoomToolbar zoomToolbar = (ZoomToolbar)globalData.ZoomToolbar;
                                 zoomToolbar.ShowDragZoom = !globalData.GesturesEnabled;
                             }
                             mapWindow.ZoomToolbarVisible = zoomToolbarVisible;

@@ -1,6 +1,5 @@
 using LorreDex;
 using IxvoMex;
-using StateLib;
 using Windows7.Multitouch;
 using System;
 using System.Runtime.InteropServices;
@@ -12,7 +11,6 @@ namespace ZenreRel
     /// position.
     /// </summary>
     [Guid("759cecee-6d61-4c28-93d8-bacb5b5e0eae")]
-    [TypeIdentifier()]
     [ComImport()]
     public interface IOptions
     {
@@ -21,7 +19,6 @@ namespace ZenreRel
         SystemOptions SystemOptions { [DispId(6)][return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [TypeIdentifier("861b5a34-c745-4e18-b1e5-c21859a8d796", "ZenreRel.GPS_TYPE")]
     public enum GPS_TYPE
     {
         GPS_NMEA,
@@ -30,7 +27,6 @@ namespace ZenreRel
     }
 
     [Guid("f6751a20-60fc-4f52-b3ce-21c0a32b587d")]
-    [TypeIdentifier()]
     [ComImport()]
     public interface ISystemOptions
     {
@@ -56,7 +52,6 @@ namespace ZenreRel
     }
 
     [Guid("72576291-56ac-4013-b7c2-93f0e0f4e8da")]
-    [TypeIdentifier()]
     [ComImport()]
     public interface IEditingOptions
     {
@@ -81,7 +76,6 @@ namespace ZenreRel
         bool DoModalAdminPassword([In] int oh_hwndParent);
     }
 
-    [TypeIdentifier("861b5a34-c745-4e18-b1e5-c21859a8d796", "ZenreRel.PREFERRED_LANGUAGE")]
     public enum PREFERRED_LANGUAGE
     {
         PL_DEFAULT,
@@ -90,7 +84,6 @@ namespace ZenreRel
         NUMBER_OF_PREFERRED_LANGUAGES,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifier("861b5a34-c745-4e18-b1e5-c21859a8d796", "ZenreRel.ON_SCREEN_INPUT")]
     public enum ON_SCREEN_INPUT
     {
         OSI_NONE,
@@ -99,11 +92,11 @@ namespace ZenreRel
         NUM_ON_SCREEN_INPUTS,
     }
 
-    [TypeIdentifier("861b5a34-c745-4e18-b1e5-c21859a8d796", "ZenreRel.MULTITOUCH_CONTROL")]
     public enum MULTITOUCH_CONTROL
     {
         MC_OFF,
         MC_AUTO,
+        MC_MANUAL,
         NUM_MULTITOUCH_CONTROLS
     }
 }

@@ -6,7 +6,6 @@ namespace DravoNia
   /// Values are implicit from zero, so member order is the numeric contract with the library;
   /// insert nowhere but at the end.
   /// </summary>
-  [TypeIdentifier("9b028e4a-c948-4260-8732-b8776f03aacb", "DravoNia.FEATURE_EDIT_MODE")]
   public enum FEATURE_EDIT_MODE
   {
     FEATURE_SELECT_FEATURE,

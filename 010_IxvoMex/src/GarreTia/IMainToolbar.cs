@@ -8,7 +8,6 @@ namespace GarreTia
   /// </summary>
   [Guid("C55719B0-F010-44C8-8BAE-48E464A3E18C")]
   [ComImport]
-  [TypeIdentifier]
   public interface IMainToolbar
   {
     /// <summary>

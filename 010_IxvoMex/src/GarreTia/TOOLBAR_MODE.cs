@@ -5,7 +5,6 @@ namespace GarreTia
   /// <summary>
   /// Values are implicit from zero, so member order fixes the numbers sent to the COM side.
   /// </summary>
-  [TypeIdentifier("88cc9e7d-457e-41cd-ad30-e258d89b6f23", "GarreTia.TOOLBAR_MODE")]
   public enum TOOLBAR_MODE
   {
     EDIT_MODE,

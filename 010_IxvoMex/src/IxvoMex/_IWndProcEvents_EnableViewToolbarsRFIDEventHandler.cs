@@ -6,6 +6,5 @@ namespace IxvoMex
   /// Type identifier ties this delegate to its library counterpart; keep the name and signature
   /// unchanged.
   /// </summary>
-  [TypeIdentifier("5068584d-6d3c-4487-8b23-638ecdf8ce65", "IxvoMex._IWndProcEvents_EnableViewToolbarsRFIDEventHandler")]
   public delegate void _IWndProcEvents_EnableViewToolbarsRFIDEventHandler([In] bool bEnable);
 }

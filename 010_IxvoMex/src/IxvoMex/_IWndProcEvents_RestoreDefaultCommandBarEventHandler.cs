@@ -5,6 +5,5 @@ namespace IxvoMex
   /// <summary>
   /// Takes no arguments; the handler restores the default command bar itself.
   /// </summary>
-  [TypeIdentifier("5068584d-6d3c-4487-8b23-638ecdf8ce65", "IxvoMex._IWndProcEvents_RestoreDefaultCommandBarEventHandler")]
   public delegate void _IWndProcEvents_RestoreDefaultCommandBarEventHandler();
 }
