@@ -17,6 +17,9 @@ namespace GARRALIA
             get { return FormInheritableUtils.MESSAGE_BOX_TITLE; }
         }
 
+        /// <summary>Re-reads what the panel shows; the panels of 025 override it.</summary>
+        public virtual void RefreshContents() { }
+
         protected delegate void UIRunFunctionDelegate();
 
         /// <summary>
