@@ -6,12 +6,12 @@ namespace GARRALIA.DataInterchange
 {
     public enum DatabaseClass
     {
-        AdoNet,
-        OleDb,
-        Esri,
-        Folder,
-        ArcGisServer,
-        UnknownUnsupported
+        AdoDotNet,
+        DotNetProvider,
+        ArcGIS,
+        XML,
+        RestEndpoint,
+        Unknown
     }
 
     public interface IArcGisLicensedDatabase

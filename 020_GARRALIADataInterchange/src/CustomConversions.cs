@@ -167,9 +167,9 @@ namespace GARRALIA.DataInterchange
 
         public static DatabaseClass DatabaseClassStringToDatabaseClass(string databaseClass)
         {
-            // Unknown class names map to UnknownUnsupported rather than an exception.
+            // Unknown class names map to Unknown rather than an exception.
             if (!Enum.IsDefined(typeof(DatabaseClass), databaseClass))
-                return DatabaseClass.UnknownUnsupported;
+                return DatabaseClass.Unknown;
             return (DatabaseClass)Enum.Parse(typeof(DatabaseClass), databaseClass);
         }
 

@@ -9,7 +9,7 @@ namespace GARRALIA.DataInterchange
     /// A column of a transfer table: its source type, the optional conversion applied on transfer,
     /// and how it takes part in the merge SQL.
     /// </summary>
-    public interface IAttribute : ITransferMergeItem
+    public interface IAttribute : ITransferMergeItem, GARRALIA.Util.Validation.IValidate
     {
         int Index { get; }
         string Alias { get; set; }
@@ -18,6 +18,10 @@ namespace GARRALIA.DataInterchange
         int Bytes { get; }
 
         System.Type DataType { get; set; }
+        /// <summary>
+        /// The column type as the source database names it (e.g. "nvarchar"), where known.
+        /// </summary>
+        string NativeType { get; }
         /// <summary>
         /// Must be one of ValidTypeConversions; None leaves values in their native type.
         /// </summary>

@@ -27,6 +27,7 @@ namespace GARRALIA.DataInterchange
         string[] CPNames();
         IAttribute[] ToArray();
         IAttributeCollection FindByType(Type type);
+        IAttributeCollection FindByTypes(Type[] types);
         /// <summary>
         /// Column indexes can have gaps, so check ContainsColumnIndex before GetByColumnIndex
         /// rather than relying on MaxIndex alone.

@@ -6,6 +6,8 @@ namespace GARRALIA.DataInterchange
 {
     public interface ITable : ITableProperties, ITransferMergeItem, ISpatialXformable
     {
+        // Declared by both ITableProperties and ISpatialXformable; one property serves both.
+        new XformSpec SpatialTransformation { get; set; }
         /// <summary>
         /// Asynchronous export whose integer result comes from the table export.
         /// </summary>

@@ -3,7 +3,6 @@ using GARRALIA.GeoDb;
 using GARRALIA.GeoDb.Projection;
 using GARRALIA.Maplib.Layer;
 using GARRALIA.Project;
-using GARRALIA.Util.Collections;
 using GARRALIA.Maplib.Raster;
 using GARRALIA.Maplib;
 using GARRALIA.Maplib.Geometry;

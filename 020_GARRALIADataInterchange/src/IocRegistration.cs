@@ -1,4 +1,3 @@
-using GARRALIA.Project.Resolution;
 using GARRALIA.Project.Selection;
 
 namespace GARRALIA.DataInterchange

@@ -1,6 +1,5 @@
 using System.Xml.Xsl;
 using GARRALIA.Util.Validation;
-using GARRALIA.Util.Collections;
 using GARRALIA.GeoDb.Converter;
 
 namespace GARRALIA.DataInterchange {

@@ -1,11 +1,14 @@
 namespace GARRALIA.DataInterchange
 {
     /// <summary>
-    /// Standard or logical query kind.
+    /// Standard or logical query kind. Table (a table list after "SELECT * FROM ") and Secondary
+    /// (a query edited without the database node and SELECT prefix) are query-builder modes.
     /// </summary>
     public enum QueryClass
     {
         Standard,
-        Logical
+        Logical,
+        Table,
+        Secondary
     }
 }

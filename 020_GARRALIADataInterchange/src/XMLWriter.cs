@@ -79,7 +79,7 @@ namespace GARRALIA.DataInterchange
                     throw new Exception("Error validating transfer definition or writing validation errors file.", e);
                 }
 
-                TransferSet manifest = _transferDef.BuildTransferSet(new GARRALIA.DataInterchange.Base.TransferDef.BuildTransferSetArgs(llwgs84aoi, preSelectedKeys, filterValues, exportType));
+                TransferSet manifest = _transferDef.BuildTransferSet.Invoke(new GARRALIA.DataInterchange.Base.TransferDef.BuildTransferSetArgs(llwgs84aoi, preSelectedKeys, filterValues, exportType));
 
                 XmlTextWriter xmloutput = null;
                 try
@@ -161,7 +161,7 @@ namespace GARRALIA.DataInterchange
                                 xmloutput.WriteStartElement("Schema");
                                 foreach (IAttribute att in table.ExportAttributes)
                                 {
-                                    if (att.SpatialAttributeType == GeoDbAttributeSpatialType.NotSpatial && !att.IsExtensionAttribute)
+                                    if (att.SpatialAttributeType == SpatialAttributeType.None && !att.IsExtensionAttribute)
                                     {
                                         try
                                         {
@@ -422,7 +422,7 @@ namespace GARRALIA.DataInterchange
 
                                         foreach (IAttribute att in row)
                                         {
-                                            if (att.SpatialAttributeType == GeoDbAttributeSpatialType.NotSpatial && !att.IsExtensionAttribute)
+                                            if (att.SpatialAttributeType == SpatialAttributeType.None && !att.IsExtensionAttribute)
                                             {
                                                 string value = row.GetMidaLiaString(att);
                                                 xmloutput.WriteStartElement("Attribute");

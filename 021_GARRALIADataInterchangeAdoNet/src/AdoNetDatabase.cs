@@ -7,7 +7,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using GARRALIA.DataInterchange.Base;
-using GARRALIA.DataInterchange.Spatial;
 using GARRALIA.GeoDb;
 using GARRALIA.Project;
 using GARRALIA.Util;
@@ -96,7 +95,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
         #region Constructors
         protected AdoNetDatabase(TransferDef transferDef, string name, string connectionString, bool connectionStringEncrypted)
-            : this(transferDef, name, connectionString, connectionStringEncrypted, DatabaseCapabilities.SupportsTransactions | DatabaseCapabilities.ReadRecords | DatabaseCapabilities.MergeRecords | DatabaseCapabilities.SupportsAutoPk | DatabaseCapabilities.UserSettingsDialog) { }
+            : this(transferDef, name, connectionString, connectionStringEncrypted, DatabaseCapabilities.None) { }
 
         internal SortedList<string, string> _tableTypes = new SortedList<string, string>();
         protected AdoNetDatabase(TransferDef transferDef, string name, string connectionString, bool connectionStringEncrypted, DatabaseCapabilities capabilities) : base(name, transferDef, capabilities) {
@@ -191,7 +190,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
         #region Properties Members
         public override DatabaseClass Architecture {
-            get { return DatabaseClass.FileBased; }
+            get { return DatabaseClass.AdoDotNet; }
         }
 
         public override int MaxIdentifierLength {
@@ -242,18 +241,18 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     continue;
                 }
 
-                if (args.ExportType == TransferDefExportType.AttachmentsOnlyTransfer
+                if (args.ExportType == TransferDefExportType.Attachment
                     && !table.IsAttachmentTable) {
                     continue;
                 }
 
-                if (args.ExportType == TransferDefExportType.DataOnlyTransfer &&
+                if (args.ExportType == TransferDefExportType.DataOnly &&
                     table.IsAttachmentTable) {
                     continue;
                 }
 
                 SelectionType type = table.SelectionType;
-                if (type == SelectionType.CropByLayer) {
+                if (type == SelectionType.IntersectsLayer) {
                     cropByLayers.Add(table);
                 } else {
                     Table att = (Table)table;
@@ -495,7 +494,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
             #region Constructor
             protected internal Table(string tableName, string queryName, AdoNetDatabase adoNetDatabase)
-                : base(tableName, queryName, adoNetDatabase, TableEditFlags.SuppressData | TableEditFlags.ReadOnlyTableType | TableEditFlags.ReadOnlyQueryablePrimaryKey | TableEditFlags.ReadOnlyFileName | TableEditFlags.ReadOnlyStorageType) {
+                : base(tableName, queryName, adoNetDatabase, TableEditFlags.CanModifyTypeAndGeometry | TableEditFlags.CanModifyMerge | TableEditFlags.CanModifyReadOnly) {
                 try {
                     if (_database.Tables.ContainsCP(_cpName)) {
                         _cpName += Guid.NewGuid().ToString().Replace('-', '_');
@@ -601,9 +600,9 @@ namespace GARRALIA.DataInterchange.AdoNet {
                 List<DbParameter> parameters = new List<DbParameter>();
 
                 switch (SelectionType) {
-                    case SelectionType.Spatial:
+                    case SelectionType.IntersectsAoi:
                         switch (FeatureStorageType) {
-                            case FeatureStorageType.Discrete_Coordinates:
+                            case FeatureStorageType.Discrete:
                                 if (llwgs84aoi == null) {
                                     spatialWhere = " 1 = 0";
                                 } else {
@@ -616,16 +615,16 @@ namespace GARRALIA.DataInterchange.AdoNet {
                                     where = spatialWhere;
                                 }
                                 break;
-                            case FeatureStorageType.Proprietary_Geometry_Storage:
+                            case FeatureStorageType.Native:
                                 if (llwgs84aoi == null) {
                                     spatialWhere = " 1 = 0";
                                 } else {
                                     Feature aoi = new Feature(GeoDbTableType.Polygon);
                                     // Positions 2 & 3 are ordered to form a clockwise polygon
                                     aoi.AddVertex(0, llwgs84aoi.UpperLeft);
-                                    aoi.AddVertex(0, new Point(llwgs84aoi.MaxX, llwgs84aoi.MaxY));
+                                    aoi.AddVertex(0, new Point(llwgs84aoi.MaxX, llwgs84aoi.MaxY, 0, 0));
                                     aoi.AddVertex(0, llwgs84aoi.LowerRight);
-                                    aoi.AddVertex(0, new Point(llwgs84aoi.MinX, llwgs84aoi.MinY));
+                                    aoi.AddVertex(0, new Point(llwgs84aoi.MinX, llwgs84aoi.MinY, 0, 0));
 
                                     List<ParameterSpec> parms = FeatureToParameters(aoi);
                                     if (parms.Count == 1) {
@@ -642,12 +641,12 @@ namespace GARRALIA.DataInterchange.AdoNet {
                                 break;
                         }
                         break;
-                    case SelectionType.NotIncluded:
+                    case SelectionType.None:
                         transferSet[this].Clear();
                         return;
-                    case SelectionType.CropByLayer:
+                    case SelectionType.IntersectsLayer:
                         switch (FeatureStorageType) {
-                            case FeatureStorageType.Proprietary_Geometry_Storage:
+                            case FeatureStorageType.Native:
                                 if ((CropLayer == null) || !(CropLayer is Table)) {
                                     throw new InvalidOperationException("Crop table not found, is not correct type, or resides in an incompatible database.");
                                 }
@@ -746,7 +745,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
             public override ValidationResult Validate() {
                 ValidationResult result = base.Validate();
 
-                if ((SelectionType == SelectionType.CropByLayer) && (CropLayer != null)) {
+                if ((SelectionType == SelectionType.IntersectsLayer) && (CropLayer != null)) {
                     if (CropLayer.GetType() != GetType()) {
                         result.AddFailedMessage("Crop table must be an ADO.NET table as well", "Crop By Layer Name", this);
                     } else if (DefaultSrid != ((Table)CropLayer).DefaultSrid) {
@@ -754,15 +753,15 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     }
                 }
 
-                if ((SelectionType == SelectionType.CropByLayer)
-                    && (FeatureStorageType != FeatureStorageType.Proprietary_Geometry_Storage)) {
+                if ((SelectionType == SelectionType.IntersectsLayer)
+                    && (FeatureStorageType != FeatureStorageType.Native)) {
                     result.AddFailedMessage("Non-native Ado.Net spatial tables cannot be selected by intersection. Table: " + Name, "Layer Selection Type", this);
-                } else if ((SelectionType == SelectionType.Spatial)
-                           && (FeatureStorageType == FeatureStorageType.Binary_Object_Storage)) {
+                } else if ((SelectionType == SelectionType.IntersectsAoi)
+                           && (FeatureStorageType == FeatureStorageType.Binary)) {
                     result.AddFailedMessage("AdoNet tables with binary feature storage cannot be selected spatially. Table: " + Name, "Layer Selection Type", this);
                 }
 
-                if (FeatureStorageType == FeatureStorageType.Binary_Object_Storage
+                if (FeatureStorageType == FeatureStorageType.Binary
                     && ShapeAttribute != null
                     && ShapeAttribute.DataType != typeof(byte[])) {
                     result.AddFailedMessage("Binary storage requires a binary field (byte[])", "Geometry Attribute", this);
@@ -793,10 +792,10 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
                 //Build the record search string.
                 if (KeyAttribute == null || !transferDefRow.Contains(KeyAttribute) || (transferDefRow.GetNativeValue(KeyAttribute) == null)) {
-                    result.MergeType = RecordMergeType.Add;
+                    result.MergeType = RecordMergeType.Insert;
                     result.SearchString = "n/a - null primary key";
                 } else if (transferDefRow.FieldCreated) {
-                    result.MergeType = RecordMergeType.Add;
+                    result.MergeType = RecordMergeType.Insert;
                     result.Message = "Record marked as field created. Forcing Insert.";
                 } else {
                     result.PrimaryKeyValue = ObjectToQueryValueString(KeyAttribute, transferDefRow.GetNativeValue(KeyAttribute));
@@ -808,10 +807,10 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
                     where = " WHERE ";
                     if ((KeyAttribute.DataType == typeof(Guid))
-                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.GuidWithBraces)
-                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.GuidWithoutBraces)
-                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.Base64EncodedString)
-                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.Base64EncodingWithBraces)) {
+                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.LowerCaseStringWithCurliesToGuid)
+                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.LowerCaseStringToGuid)
+                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.UpperCaseStringToGuid)
+                        || (KeyAttribute.TypeConversion == AttributeTypeConversion.UpperCaseStringWithCurliesToGuid)) {
                         // parameters may need to be unique names even though they contain the same data.
                         string p1, p2, p3;
                         if (_database.SupportsNamedParameters) {
@@ -863,14 +862,14 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     int numFound = Convert.ToInt32(searchCommand.ExecuteScalar());
                     switch (numFound) {
                         case 0:
-                            result.MergeType = RecordMergeType.Add;
+                            result.MergeType = RecordMergeType.Insert;
                             break;
                         case 1:
                             result.MergeType = RecordMergeType.Update;
                             break;
                         default:
                             result.Message = "Multiple records found to update.";
-                            result.MergeType = RecordMergeType.MergeError;
+                            result.MergeType = RecordMergeType.Error;
                             return result;
                     }
                 }
@@ -879,7 +878,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     result.Message += " Note: Feature had illegal geometry and has been repaired.";
                 }
 
-                if (result.MergeType == RecordMergeType.Add) {
+                if (result.MergeType == RecordMergeType.Insert) {
                     DbCommand insertCommand = _database.ProviderFactory.CreateCommand();
                     insertCommand.Connection = _database._connection;
                     insertCommand.Transaction = _database._transaction;
@@ -934,7 +933,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     try {
                         numRowsEffected = Convert.ToInt32(insertCommand.ExecuteNonQuery());
                     } catch (Exception e) {
-                        result.MergeType = RecordMergeType.MergeError;
+                        result.MergeType = RecordMergeType.Error;
                         result.Message = "Exception inserting new record: " + e.ToString();
                         return result;
                     }
@@ -996,7 +995,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     try {
                         numRowsEffected = Convert.ToInt32(updateCommand.ExecuteNonQuery());
                     } catch (Exception e) {
-                        result.MergeType = RecordMergeType.MergeError;
+                        result.MergeType = RecordMergeType.Error;
                         result.Message = "Exception updating existing record: " + e.ToString();
                         return result;
                     }
@@ -1020,7 +1019,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                 List<ParameterSpec> result = new List<ParameterSpec>();
 
                 switch (FeatureStorageType) {
-                    case FeatureStorageType.Binary_Object_Storage: {
+                    case FeatureStorageType.Binary: {
                         DbParameter param = _database.ProviderFactory.CreateParameter();
                         param.ParameterName = ShapeAttribute.ParameterName;
                         param.Value = feature.ExportBinary(BinaryFeatureFormat, SpatialTransformationToApply);
@@ -1030,7 +1029,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                         result.Add(new ParameterSpec(ShapeAttribute, ShapeAttribute.ParameterName, param));
                     }
                         break;
-                    case FeatureStorageType.Proprietary_Geometry_Storage: {
+                    case FeatureStorageType.Native: {
                         DbParameter param = _database.ProviderFactory.CreateParameter();
                         param.ParameterName = ShapeAttribute.ParameterName;
                         switch (NativeFormat) {
@@ -1049,7 +1048,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                         result.Add(new ParameterSpec(ShapeAttribute, BuildSqlSyntax(SpatialFunction.GeometryFromWKBorT, ShapeAttribute.ParameterName, DefaultSrid.ToString()), param));
                     }
                         break;
-                    case FeatureStorageType.Discrete_Coordinates: {
+                    case FeatureStorageType.Discrete: {
                         Point point = feature.GetPoint(0);
                         point = point.Project(SpatialTransformationToApply, TransformationDirection.Inverse);
 
@@ -1129,7 +1128,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
             public override BinaryFeatureFormat BinaryFeatureFormat {
                 get {
-                    if (FeatureStorageType == FeatureStorageType.Proprietary_Geometry_Storage) {
+                    if (FeatureStorageType == FeatureStorageType.Native) {
                         switch (NativeFormat) {
                             case NativeFormat.WKB:
                                 return BinaryFeatureFormat.OGC_WKB;
@@ -1307,7 +1306,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     if (_table.Type != GeoDbTableType.None) {
                         feature = new Feature(_table.Type);
                         switch (_table.FeatureStorageType) {
-                            case FeatureStorageType.Binary_Object_Storage:
+                            case FeatureStorageType.Binary:
                                 if (_selectIndicies.ContainsKey(_table.ShapeAttribute)) {
                                     object obj = _entryDataReader.GetValue(_selectIndicies[_table.ShapeAttribute]);
                                     if ((obj == null) || (obj == DBNull.Value)) {
@@ -1322,7 +1321,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                                     }
                                 }
                                 break;
-                            case FeatureStorageType.Discrete_Coordinates:
+                            case FeatureStorageType.Discrete:
                                 try {
                                     Point point = new Point();
 
@@ -1346,7 +1345,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                                     throw new InvalidDataException("Error converting discrete coordinates to feature.", e);
                                 }
                                 break;
-                            case FeatureStorageType.Proprietary_Geometry_Storage: {
+                            case FeatureStorageType.Native: {
                                 object obj = _entryDataReader.GetValue(_selectIndicies[_table.ShapeAttribute]);
                                 if ((obj == null) || (obj == DBNull.Value)) {
                                     //FC has been created with an empty row and it needs to be patched before exporting.
@@ -1418,7 +1417,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                         }
 
                         _selectIndicies.Add(attribute, i++);
-                        if ((attribute == _table.ShapeAttribute) && (_table.FeatureStorageType == FeatureStorageType.Proprietary_Geometry_Storage)) {
+                        if ((attribute == _table.ShapeAttribute) && (_table.FeatureStorageType == FeatureStorageType.Native)) {
                             command.CommandText += "t." + _table.BuildSqlSyntax(SpatialFunction.GeometryAsWKBorT, attribute.QueryName) + ",";
                         } else {
                             command.CommandText += "t." + attribute.QueryName + ",";
@@ -1467,8 +1466,6 @@ namespace GARRALIA.DataInterchange.AdoNet {
             }
 
             internal class Attribute : CDIAttribute {
-                public string NativeType;
-
                 public Attribute(ITable table, string name, string queryName, int index, string alias) : base(table, name, queryName, index, alias) { }
 
                 public override string ParameterName {
@@ -1489,17 +1486,5 @@ namespace GARRALIA.DataInterchange.AdoNet {
         #endregion
     }
 
-    #region Enumerations
-    public enum AdoNetDbType {
-        Access,
-        Oracle,
-        Other,
-        SQLServer
-    }
-
-    internal enum NativeFormat {
-        WKT,
-        WKB
-    }
-    #endregion
+    // AdoNetDbType and NativeFormat stand in AdoNetDbType.cs and SpatialConfiguration.cs.
 }

@@ -24,6 +24,14 @@ namespace GARRALIA.DataInterchange.AdoNet
         /// <summary>
         /// Unknown or unsupported.
         /// </summary>
-        UnknownUnsupported
+        UnknownUnsupported,
+        /// <summary>
+        /// ArcSDE geodatabase reached through ADO.NET (not offered as a user choice).
+        /// </summary>
+        ArcSde,
+        /// <summary>
+        /// Direct connection (not offered as a user choice).
+        /// </summary>
+        DirectConnection
     }
 }

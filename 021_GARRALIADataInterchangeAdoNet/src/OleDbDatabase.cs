@@ -1,5 +1,5 @@
 using GARRALIA.DataInterchange.Base;
-using GARRALIA.DataInterchange.Base.Database.Table;
+using static GARRALIA.DataInterchange.Base.Database.Table;
 using GARRALIA.Util;
 using GARRALIA.GeoDb;
 using System;
@@ -17,7 +17,7 @@ namespace GARRALIA.DataInterchange.AdoNet
         internal OleDbDatabase(TransferDef transferDef, string name, string connectionString,
              bool connectionStringEncrypted)
             : base(transferDef, name, connectionString, connectionStringEncrypted, 
-                (DatabaseCapabilities.TransferFrom | DatabaseCapabilities.MergeFrom | DatabaseCapabilities.TransferTo))                
+                (DatabaseCapabilities.None))                
         {
         }
 
@@ -291,7 +291,7 @@ namespace GARRALIA.DataInterchange.AdoNet
                                 else {
                                     attribute.Length = (short)schemaRow["NumericPrecision"];
                                     ((IAttributeInternal)attribute).RealDecimalLength = (short)schemaRow["NumericScale"];
-                                    attribute.TypeConversion = AttributeTypeConversion.DecimalValueMismatchWithFileGdb;
+                                    attribute.TypeConversion = AttributeTypeConversion.NumericToDouble;
                                     break;
                                 }
                             }
@@ -393,14 +393,14 @@ namespace GARRALIA.DataInterchange.AdoNet
 
                     switch (FeatureStorageType)
                     {
-                        case FeatureStorageType.Inline:
+                        case FeatureStorageType.Binary:
                             // Inline storage keeps the geometry in a column of the table itself,
                             // so any byte[] column is a candidate shape column. Separate storage
                             // yields an empty array.
                             result.AddRange(NonSpatialTransferAttributes.FindByType(typeof(byte[])));
                             break;
 
-                        case FeatureStorageType.Separate:
+                        case FeatureStorageType.Discrete:
                             break;                            
                     }
 

@@ -233,7 +233,7 @@ namespace GARRALIA.DataInterchange.AdoNet
 
 		#endregion
 
-		private class Table : AdoNetDatabase.Table
+		protected internal class Table : AdoNetDatabase.Table
 		{
 			/// <summary>
 			/// Initializes a new instance of the <see cref="Table"/> class.
@@ -284,7 +284,7 @@ namespace GARRALIA.DataInterchange.AdoNet
 						case "float":
 							newAttrib.DataType = typeof(decimal);
 							isNumber = false;
-							newAttrib.TypeConversion = AttributeTypeConversion.ConvertDecimalToString;
+							newAttrib.TypeConversion = AttributeTypeConversion.NumericToString;
 							//String form of this shows up something like this
 							//Float.ToString()  --> 1E-12
 							//Decimal.ToString()  --> 0.000000000001
@@ -429,7 +429,7 @@ namespace GARRALIA.DataInterchange.AdoNet
 						case FeatureStorageType.Native:
 							returnVal.AddRange(NonSpatialTransferAttributes.FindByType(typeof(OracleGeometryTypes.SdoGeometry)));
 							break;
-						case FeatureStorageType.WellKnownBinary:
+						case FeatureStorageType.Binary:
 							returnVal.AddRange(NonSpatialTransferAttributes.FindByType(typeof(Byte[])));
 							break;
 					}
@@ -531,8 +531,8 @@ namespace GARRALIA.DataInterchange.AdoNet
 						// Expected dimensions are 2 for X/Y, plus 1 for Z and 1 for M. With Z and
 						// M set, diminfo must hold 4 rows.
 						int iAdolyteResult = 2;
-						if ((Type & ImportOptions.Z) == ImportOptions.Z) iAdolyteResult++;
-						if ((Type & ImportOptions.M) == ImportOptions.M) iAdolyteResult++;
+						if ((Type & GeoDb.GeoDbTableType.Z) == GeoDb.GeoDbTableType.Z) iAdolyteResult++;
+						if ((Type & GeoDb.GeoDbTableType.M) == GeoDb.GeoDbTableType.M) iAdolyteResult++;
 						if (iResult != iAdolyteResult)
 						{
 							returnVal.AddFailedMessage("Layer dimensionality mismatch (Database diminfo defines " + iResult + " dimensions, layer is set to have " + iAdolyteResult + " dimensions.", "Table Type", this);

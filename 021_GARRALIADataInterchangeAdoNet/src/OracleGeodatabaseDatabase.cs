@@ -86,7 +86,7 @@ namespace GARRALIA.DataInterchange.AdoNet
 
                 // The native type is set only when exactly one SDO_GEOMETRY column exists; with
                 // none or with several, the base value is kept.
-                if (FeatureStorageType == FeatureStorageType.Native && (NonSpatialTransferAttributes.FindByType(typeof(SdoGeometry)).Length == 1))
+                if (FeatureStorageType == FeatureStorageType.Native && (NonSpatialTransferAttributes.FindByType(typeof(SdoGeometry)).Count == 1))
                     ((IAttributeInternal)NonSpatialTransferAttributes.FindByType(typeof(SdoGeometry))[0]).NativeType = "SDO_GEOMETRY";
             }
 
@@ -150,7 +150,7 @@ namespace GARRALIA.DataInterchange.AdoNet
                             break;
 
                         // Binary shape storage accepts any byte array column as a candidate shape.
-                        case FeatureStorageType.BinaryShape:
+                        case FeatureStorageType.Binary:
                             validShapeAttributes.AddRange(NonSpatialTransferAttributes.FindByType(typeof(byte[])));
                             break;
 

@@ -332,11 +332,11 @@ namespace GARRALIA.DataInterchange.AdoNet
                         case "table":
                         case ("hierarchyid"):
                             c.DataType = typeof(UnsupportedDataType);
-                            c.TransferConfiguration = TransferFlags.RequiredToHalt;
+                            c.TransferConfiguration = TransferFlags.ExportAndMerge;
                             break;
                         default:
                             c.DataType = typeof(UnsupportedDataType);
-                            c.TransferConfiguration = TransferFlags.RequiredToHalt;
+                            c.TransferConfiguration = TransferFlags.ExportAndMerge;
                             break;
                     }
                     _attributes.Add(c);
@@ -467,7 +467,7 @@ namespace GARRALIA.DataInterchange.AdoNet
                             validShapeAttributes.AddRange(NonSpatialTransferAttributes.FindByType(typeof(SqlServerGeometry)));
                             break;
 
-                        case FeatureStorageType.BinaryShape:
+                        case FeatureStorageType.Binary:
                             validShapeAttributes.AddRange(NonSpatialTransferAttributes.FindByType(typeof(byte[])));
                             break;
 
@@ -483,7 +483,7 @@ namespace GARRALIA.DataInterchange.AdoNet
             /// Tests whether internal settings are valid.
             /// </summary>
             /// <remarks>
-            /// Extended to test whether the database has the necessary functions to do <see cref="SelectionType.FeaturesOverlappingFeaturesInLayer"/>
+            /// Extended to test whether the database has the necessary functions to do <see cref="SelectionType.IntersectsLayer"/>
             /// </remarks>
             /// <returns>
             /// Result of validation check.
@@ -493,7 +493,7 @@ namespace GARRALIA.DataInterchange.AdoNet
                 ValidationResult result = base.Validate();
                 // Overlap selection needs the aggregate function and a geography shape column;
                 // each missing part adds its own failure.
-                if (SelectionType == SelectionType.FeaturesOverlappingFeaturesInLayer)
+                if (SelectionType == SelectionType.IntersectsLayer)
                 {
                     DbCommand cmd = _database.ProviderFactory.CreateCommand();
                     using (DbConnection connection = _database.ProviderFactory.CreateConnection())

@@ -6,6 +6,7 @@ using GARRALIA.DataInterchange.Base;
 using GARRALIA.GeoDb;
 using GARRALIA.Util;
 using GARRALIA.Project;
+using GARRALIA.Util.Validation;
 
 namespace GARRALIA.DataInterchange.AdoNet
 {
@@ -101,11 +102,11 @@ namespace GARRALIA.DataInterchange.AdoNet
 
                 // A shape attribute is allowed only with the default layer storage; any other
                 // storage with a non-default usage fails.
-                if (ShapeUsage != ShapeUsage.Default && FeatureStorageType != FeatureStorageType.DefaultLayer)
+                if (ShapeUsage != ShapeUsage.Default && FeatureStorageType != FeatureStorageType.None)
                     result.AddFailedMessage("MapInfo tables do not support native spatial storage formats.  Please do not set a shape attribute.", "Shape Attribute", this);
 
                 //Test for accurate data types
-                foreach (IAttribute attribute in ((ITable)Source).Attributes)
+                foreach (IAttribute attribute in ((ITable)this).Attributes)
                 {
                     if (attribute.DataType == typeof(UnsupportedDataType))
                     {

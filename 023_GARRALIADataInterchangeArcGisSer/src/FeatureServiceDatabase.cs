@@ -256,8 +256,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
         }
 
         public FeatureServiceDatabase(string name, TransferDef transferDef, string connectionString)
-            : base(name, transferDef, DatabaseCapabilities.CanMergeSpatial |
-                    DatabaseCapabilities.Spatial2D | DatabaseCapabilities.Spatial3D | DatabaseCapabilities.AutoIncrementFields)
+            : base(name, transferDef, DatabaseCapabilities.None)
         {
             ConnectionString = connectionString;
 
@@ -425,7 +424,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
 
         public override DatabaseClass Architecture
         {
-            get { return DatabaseClass.ArcGisServer; }
+            get { return DatabaseClass.RestEndpoint; }
         }
 
         public override string Provider
@@ -496,22 +495,22 @@ namespace GARRALIA.DataInterchange.ArcGisServer
             {
                 if (itable is Table)
                 {
-                    if ((args.ExportType == TransferDefExportType.Attachments && !itable.IsAttachmentTable)
-                        || (args.ExportType == TransferDefExportType.NonAttachments && itable.IsAttachmentTable)
+                    if ((args.ExportType == TransferDefExportType.Attachment && !itable.IsAttachmentTable)
+                        || (args.ExportType == TransferDefExportType.DataOnly && itable.IsAttachmentTable)
                         )
                     {
                         continue;
                     }
 
                     SelectionType selectionType = itable.SelectionType;
-                    if (selectionType == SelectionType.CropByLayer)
+                    if (selectionType == SelectionType.IntersectsLayer)
                     {
                         cropByLayers.Add(itable);
                     }
                     else
                     {
                         Table table = (Table)itable;
-                        h.FireUpdate("Adding table " + table.Name);
+                        h.FireUpdate("Adding table " + table.Name, 0);
                         table.AddToTransferSet(h, args, transferSet);
                     }
                 }
@@ -646,7 +645,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
 
             protected internal DomainTable(Domain domain, FeatureServiceDatabase database)
                 : base(DomainTable.DomainNameFromDomain(domain), DomainTable.DomainNameFromDomain(domain),
-                      database, TableEditFlags.IsLookupTable)
+                      database, TableEditFlags.IsAlwaysReadOnly)
             {
                 _database = database;
 
@@ -795,7 +794,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
 
             public Table(FeatureServiceDatabase database, TableListItem table) :
                 base(table.Name, table.Name, database,
-                TableEditFlags.AutoCalcSchema | TableEditFlags.HandleMergeConflicts)
+                TableEditFlags.CanModifyMerge)
             {
                 _layerId = database.TableInfos
                     .FirstOrDefault(itr => itr.Name == table.Name).ID;
@@ -809,19 +808,19 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                     {
                         case esriGeometryType.esriGeometryPoint:
                             ProtectedType = GeoDbTableType.POINT;
-                            SelectionType = Base.SelectionType.Boundary;
+                            SelectionType = Base.SelectionType.IntersectsAoi;
                             break;
                         case esriGeometryType.esriGeometryMultipoint:
                             ProtectedType = GeoDbTableType.MULTIPOINT;
-                            SelectionType = Base.SelectionType.Boundary;
+                            SelectionType = Base.SelectionType.IntersectsAoi;
                             break;
                         case esriGeometryType.esriGeometryPolyline:
                             ProtectedType = GeoDbTableType.LINE;
-                            SelectionType = Base.SelectionType.Boundary;
+                            SelectionType = Base.SelectionType.IntersectsAoi;
                             break;
                         case esriGeometryType.esriGeometryPolygon:
                             ProtectedType = GeoDbTableType.POLYGON;
-                            SelectionType = Base.SelectionType.Boundary;
+                            SelectionType = Base.SelectionType.IntersectsAoi;
                             break;
                         default:
                             ProtectedType = GeoDbTableType.TABLE;
@@ -1035,7 +1034,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                     shapeAttr.DataType = typeof(byte[]);
                     Attributes.Add(shapeAttr);
                     _shapeAttribute = shapeAttr;
-                    _featureStorageType = Base.FeatureStorageType.Bounded;
+                    _featureStorageType = Base.FeatureStorageType.Native;
                 }
             }
 
@@ -1287,13 +1286,13 @@ namespace GARRALIA.DataInterchange.ArcGisServer
 
                     var exportValues =
                         from attr in transferDefRow
-                        where !attr.IsReadOnly && attr.Merge && attr.SpatialAttributeType == SpatialAttributeType.Attribute &&
+                        where !attr.IsReadOnly && attr.Merge && attr.SpatialAttributeType == SpatialAttributeType.None &&
                         !(attr.IsAutoIncrement && (attr.DataType == typeof(int) || attr.DataType == typeof(long)))
                         select new PropertySetProperty
                         {
                             Key = attr.Name,
                             Value = transferDefRow.GetNativeValue(attr) is Guid ?
-                                (attr.TypeConversion == AttributeTypeConversion.headless ?
+                                (attr.TypeConversion == AttributeTypeConversion.GuidToUpperCaseGuid ?
                                     ((Guid)transferDefRow.GetNativeValue(attr)).ToString("B").ToUpper() :
                                     ((Guid)transferDefRow.GetNativeValue(attr)).ToString("B").ToLower()
                                     ) : transferDefRow.GetNativeValue(attr)
@@ -1395,7 +1394,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                         transferSet[this].AddKeyValueRange(fids.Cast<object>().ToArray());
                         break;
 
-                    case SelectionType.CropByLayer:
+                    case SelectionType.IntersectsLayer:
                         // --------------
                         // CROP LAYER
                         {
@@ -1450,7 +1449,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                         }
                         break;
 
-                    case SelectionType.Boundary:
+                    case SelectionType.IntersectsAoi:
                         // --------------
                         // CROP REGION
                         {
@@ -1486,14 +1485,14 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                         }
                         break;
 
-                    case SelectionType.SqlClause:
+                    case SelectionType.WhereClause:
                         {
                             var count = transferSet[this].Count;
                             Debug.Assert(count > 0);
                         }
                         break;
 
-                    case SelectionType.Filtered:
+                    case SelectionType.Selected:
                         {
                             var count = transferSet[this].Count;
                             Debug.Assert(count > 0);

@@ -199,7 +199,7 @@ namespace GARRALIA.DataInterchange
 					if (Path.GetExtension(pathName) == ".mdb")
 					{
 						targetDb = ArcDatabase.Create(
-						Path.GetFileNameWithoutExtension(pathName), this, EsriDbType.PersonalGdb, "DATABASE=" + pathName);
+						Path.GetFileNameWithoutExtension(pathName), this, EsriDbType.Access, "DATABASE=" + pathName);
 					}
 					else
 						throw new ArgumentException("Unsupported database extension: " + Path.GetExtension(pathName));
@@ -381,7 +381,7 @@ namespace GARRALIA.DataInterchange
 
                     string dbName = dbConfiguration.GetAttribute("Name");
 
-                    updateConnectionStringCallback(this, dbName, architecture, provider, ref connectionString, ref abort);
+                    updateConnectionStringCallback(this, dbName, architecture, provider, ref connectionString, out abort);
 
 
                     // throw keeps the original CouldNotOpenConnectionException and stack when the

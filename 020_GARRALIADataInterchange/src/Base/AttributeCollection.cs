@@ -131,6 +131,21 @@ namespace GARRALIA.DataInterchange.Base
             return newList;
         }
         /// <summary>
+        /// The attributes whose type is any of the given types.
+        /// </summary>
+        public IAttributeCollection FindByTypes(Type[] types)
+        {
+            IAttributeCollection newList = new AttributeCollection();
+            foreach (IAttribute attribute in this)
+            {
+                if (Array.IndexOf(types, attribute.DataType) >= 0)
+                {
+                    newList.Add(attribute);
+                }
+            }
+            return newList;
+        }
+        /// <summary>
         /// Array of string names in the correct order.
         /// </summary>
         public string[] Names()

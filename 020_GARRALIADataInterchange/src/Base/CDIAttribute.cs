@@ -5,12 +5,12 @@ using System.Text.RegularExpressions;
 using GARRALIA.GeoDb;
 using GARRALIA.Util;
 using System.Linq;
-using Database.Table;
+using static GARRALIA.DataInterchange.Base.Database.Table;
 using GARRALIA.Util.Validation;
 using Fare;
-using GARRALIA.Project.Configuration;
 using GARRALIA.Project;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
+using OEM = GARRALIA.Util.Configuration.OEM;
 
 namespace GARRALIA.DataInterchange.Base
 {
@@ -19,7 +19,7 @@ namespace GARRALIA.DataInterchange.Base
 	/// MidaLia type through a type conversion, converts values in both directions, persists
 	/// settings as XML and validates them before transfer or merge.
 	/// </summary>
-	public class CDIAttribute : TransferMergeItem, IAttribute, IAttributeInternal
+	public class CDIAttribute : TransferMergeItem, IAttribute, IAttributeInternal, IPersistable
 	{
 		#region XML Constants
 		public const string XML_ELEMENT_NAME = "Attribute";
@@ -153,6 +153,8 @@ namespace GARRALIA.DataInterchange.Base
 		#endregion
 
 		#region Data type
+		public string NativeType { get; set; }
+
 		public Type DataType
 		{
 			get
@@ -1943,7 +1945,7 @@ namespace GARRALIA.DataInterchange.Base
 		public virtual ValidationResult Validate()
 		{
 			ValidationResult result = new ValidationResult();
-			if (TransferConfiguration == TransferConfigurations.Ignore)
+			if (TransferConfiguration == TransferFlags.None)
 				return result;
 
 			try

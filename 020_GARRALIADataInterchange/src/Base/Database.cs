@@ -612,7 +612,7 @@ namespace GARRALIA.DataInterchange.Base
 					dbElement.AppendChild(fileElement);
 					String[] name = fileName.Split('\\');
 					fileElement.SetAttribute("Name", name[name.Length - 1]);
-					fileElement.InnerText = GARRALIA.Util.CustomConversions.StringToBase64String(File.ReadAllText(fileName));
+					fileElement.InnerText = CustomConversions.StringToBase64String(File.ReadAllText(fileName));
 				}
 			}
 

@@ -15,6 +15,8 @@ namespace GARRALIA.DataInterchange.Base
         SupportsKeySelection = 8,
         SupportsMerging = 16,
         SupportsMergeSql = 32,
-        SupportsNamedParameters = 64
+        SupportsNamedParameters = 64,
+        /// <summary>Parameters are bound by position ("?"), as OleDb does.</summary>
+        HasPositionalParameters = 128
     }
 }

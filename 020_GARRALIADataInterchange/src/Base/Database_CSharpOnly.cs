@@ -1187,7 +1187,7 @@ namespace GARRALIA.DataInterchange.Base
 										if (File.Exists(filePath)) continue;  // If the file exists, set up the next filename, and try again.
 										row.AddMidaLiaValue(this.Attributes[AttachmentConfig.FilePathAttribute], filePath);
 										File.WriteAllBytes(filePath, attachment);
-										row_result = new RecordMergeResult(Database.QueryName, QueryName, "File System Blob", "n/a", "n/a", RecordMergeType.Merged, "BLOB exported successfully. File: " + filePath);
+										row_result = new RecordMergeResult(Database.QueryName, QueryName, "File System Blob", "n/a", "n/a", RecordMergeType.Update, "BLOB exported successfully. File: " + filePath);
 										break;
 									}
 								}
@@ -1666,9 +1666,10 @@ namespace GARRALIA.DataInterchange.Base
 
 			#endregion
 
-			internal protected interface IAttributeInternal
+			internal protected interface IAttributeInternal : IAttribute
 			{
 				int RealDecimalLength { get; set; }
+				new string NativeType { get; set; }
 			}
 			#endregion Methods 
 		}
@@ -1749,7 +1750,7 @@ namespace GARRALIA.DataInterchange.Base
 					this._zAttribute = this._attributes[table.ZAttribute.Name];
 			}
 
-			public IAttribute AddAttribute(String attributeName, Type type, Int32 length, Int32 decLength, GeoDbKeyType keyType)
+			public IAttribute AddAttribute(String attributeName, Type type, Int32 length, Int32 decLength = 0, GeoDbKeyType keyType = GeoDbKeyType.None)
 			{
 				IAttribute attribute = new CDIAttribute(this, attributeName, attributeName, _attributes.Count);
 

@@ -154,12 +154,12 @@ namespace GARRALIA.DataInterchange.Base
 		}
 
 		/// <summary>
-		/// Gets the architecture class (<see cref="DatabaseClass.Folder"/>) for database
+		/// Gets the architecture class (<see cref="DatabaseClass.XML"/>) for database
 		/// SQL queries and other such database-related commands.
 		/// </summary>
 		public override DatabaseClass Architecture
 		{
-			get { return DatabaseClass.Folder; }
+			get { return DatabaseClass.XML; }
 		}
 		/// <summary>
 		/// Gets the database provider (always "Default").
@@ -380,7 +380,7 @@ namespace GARRALIA.DataInterchange.Base
 							}
 							var outputImage = new Bitmap(iWidth, iHeight);
 
-							var outFileName = RasterLayer.TileFileName(directory, fileNameBase, x, y, fileType.ToString());
+							var outFileName = TileFileName(directory, fileNameBase, x, y, fileType.ToString());
 
 							try
 							{

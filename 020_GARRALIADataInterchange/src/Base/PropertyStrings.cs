@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using GARRALIA.Util;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 namespace GARRALIA.DataInterchange.Base
 {

@@ -1,7 +1,8 @@
 namespace GARRALIA.DataInterchange.Base
 {
     /// <summary>
-    /// IntersectsLayer needs a crop layer; None transfers no rows.
+    /// IntersectsLayer needs a crop layer; None transfers no rows. WhereClause: the rows are
+    /// picked by the table's where clause (their keys are not record IDs).
     /// </summary>
     public enum SelectionType
     {
@@ -9,6 +10,7 @@ namespace GARRALIA.DataInterchange.Base
         Selected = 1,
         IntersectsAoi = 2,
         None = 3,
-        IntersectsLayer = 4
+        IntersectsLayer = 4,
+        WhereClause = 5
     }
 }

@@ -25,7 +25,7 @@ namespace GARRALIA.DataInterchange.Base
         }
         public override DatabaseClass Architecture
         {
-            get { return DatabaseClass.UnknownUnsupported; }
+            get { return DatabaseClass.Unknown; }
         }
         public override bool SupportsTableCaching
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GARRALIA.GeoDb;
-using GARRALIA.DataInterchange.Base.Database;
+using static GARRALIA.DataInterchange.Base.Database;
 
 namespace GARRALIA.DataInterchange.Base
 {

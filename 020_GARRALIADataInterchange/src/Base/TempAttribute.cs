@@ -4,7 +4,7 @@ using GARRALIA.GeoDb;
 using GARRALIA.Util.Validation;
 using System.Xml;
 using GARRALIA.Util;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 namespace GARRALIA.DataInterchange.Base
 {
@@ -216,7 +216,7 @@ namespace GARRALIA.DataInterchange.Base
 						this.TransferConfigurationString = attr.Value;
 						break;
 					case "DecimalLength":
-						((GARRALIA.GeoDb.Database.Table.IAttributeInternal)this).RealDecimalLength = Convert.ToInt32(attr.Value);
+						((Database.Table.IAttributeInternal)this).RealDecimalLength = Convert.ToInt32(attr.Value);
 						break;
 					case "Length":
 						this.Length = Convert.ToInt32(attr.Value);
@@ -299,7 +299,7 @@ namespace GARRALIA.DataInterchange.Base
 			}
 			// A temporary attribute may not be used in a spatial binding; this is reported as a
 			// failure, but it does not stop the rest of validation.
-			if (this.SpatialAttributeType != Database.Table.SpatialAttributeType.None)
+			if (this.SpatialAttributeType != SpatialAttributeType.None)
 			{
 				vr.AddFailedMessage("Cannot use temporary attribute in spatial bindings.", null, this);
 			}

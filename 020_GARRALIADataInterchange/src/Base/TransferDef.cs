@@ -542,7 +542,7 @@ namespace GARRALIA.DataInterchange.Base
 
             // An attachments-only export takes the " (Attachments)" name for the model and the
             // GeoDb project both.
-            GARRALIA.Project.ProjectModel exportProjectModel = new GARRALIA.Project.ProjectModel( (args.ExportType == GARRALIA.Project.TransferDefExportType.AttachmentsOnly) ? attachmentProjectName : projectName);
+            GARRALIA.Project.ProjectModel exportProjectModel = new GARRALIA.Project.ProjectModel( (args.ExportType == GARRALIA.Project.TransferDefExportType.Attachment) ? attachmentProjectName : projectName);
                 exportProjectModel.Name = this.ProjectName;
                 exportProjectModel.User = args.Username;
                 exportProjectModel.Comment += args.ProjectComments;
@@ -552,9 +552,9 @@ namespace GARRALIA.DataInterchange.Base
             GARRALIA.Project.ProjectController projectController = new GARRALIA.Project.ProjectController( exportProjectModel );
 
                 projectController.CreateProjectDirectories();
-            string targetDir = projectController.GetDirectory( GARRALIA.Project.GeoDbProjectDirectory.Send );
+            string targetDir = projectController.GetDirectory( GARRALIA.Project.GeoDbProjectDirectory.Export );
             GARRALIA.GeoDb.Project exportProject = new GARRALIA.GeoDb.Project();
-                exportProject.New( targetDir, (args.ExportType == GARRALIA.Project.TransferDefExportType.AttachmentsOnly) ? attachmentProjectName : projectName );
+                exportProject.New( targetDir, (args.ExportType == GARRALIA.Project.TransferDefExportType.Attachment) ? attachmentProjectName : projectName );
             #endregion
 
 
@@ -687,7 +687,7 @@ namespace GARRALIA.DataInterchange.Base
 										tableProperties.DisplayColor	   = tableRole.DisplayColor;
 										tableProperties.DisplayWidth	   = (int)tableRole.DisplayWidth;
 										tableProperties.FillPolygons       = tableRole.Filled;
-										tableProperties.LineStyle		   = tableRole.LineStyle;
+										tableProperties.LineStyle		   = (GeoDbLineStyle)tableRole.LineStyle;
 										tableProperties.PolygonFillColor   = tableRole.FillColor;
 										tableProperties.ZoomThreshold      = tableRole.DisplayThreshold;
 										tableProperties.ZoomLowerThreshold = tableRole.DisplayLowerThreshold;
@@ -819,7 +819,7 @@ namespace GARRALIA.DataInterchange.Base
 
 				// A split export links the main project to its attachments project unless that
 				// link is already configured.
-				if (args.ExportType == GARRALIA.Project.TransferDefExportType.SplitAttachments)
+				if (args.ExportType == GARRALIA.Project.TransferDefExportType.DataOnly)
 				{
 					if( !this.LinkedProjects.Contains( attachmentProjectName ))
 						exportProject.AddProjectLink( attachmentProjectName  );
@@ -986,9 +986,9 @@ namespace GARRALIA.DataInterchange.Base
 			// not exist.
 			string dir = "";
 			if( isPostProcess )
-				dir = pc.GetDirectory( isPostProcess ? GARRALIA.Project.GeoDbProjectDirectory.PostProcess : GARRALIA.Project.GeoDbProjectDirectory.Return);
+				dir = pc.GetDirectory( isPostProcess ? GARRALIA.Project.GeoDbProjectDirectory.PostProcess : GARRALIA.Project.GeoDbProjectDirectory.Retrieve);
 			else
-                dir = System.IO.Path.Combine(Configuration.Instance.ProjectCacheDirectory, pm.ID + @"\Return");
+                dir = System.IO.Path.Combine(Configuration.Instance.ProjectCacheDirectory, pm.ID.ToString(), "Return");
             try
             {
                 if (Directory.GetDirectories(dir).Length == 0)
@@ -1099,7 +1099,7 @@ namespace GARRALIA.DataInterchange.Base
             GARRALIA.Project.ProjectController pc = new GARRALIA.Project.ProjectController(pm);
 
             GARRALIA.GeoDb.Project geodbProject = new GARRALIA.GeoDb.Project();
-            geodbProject.Import(xmlFileName, pc.GetDirectory(GARRALIA.Project.GeoDbProjectDirectory.Return));
+            geodbProject.Import(xmlFileName, pc.GetDirectory(GARRALIA.Project.GeoDbProjectDirectory.Retrieve));
             return this.MergeProject.Invoke(new TransferDefMergeArguments() { Project = pm, IsPostProcessMerge = false, ConstantMergeValues = constantMergeValues.ToList() });
         }
 		public ReadOnlyCollection<ITable> ZOrder
@@ -2660,7 +2660,7 @@ namespace GARRALIA.DataInterchange.Base
             /// Filter keys are compared case-insensitively, and the first value for a repeated key
             /// wins.
             /// </summary>
-            public BuildTransferSetArgs(GARRALIA.GeoDb.Rectangle llWgs84Extents, TransferSet selectedKeys, IList<GARRALIA.Util.StringKeyValuePair> filterValues, GARRALIA.Project.TransferDefExportType exportType = GARRALIA.Project.TransferDefExportType.FullWithAttachments)
+            public BuildTransferSetArgs(GARRALIA.GeoDb.Rectangle llWgs84Extents, TransferSet selectedKeys, IList<GARRALIA.Util.StringKeyValuePair> filterValues, GARRALIA.Project.TransferDefExportType exportType = GARRALIA.Project.TransferDefExportType.Standard)
             {
                 this.ExportType = exportType;
                 this.LlWgs84Extents = llWgs84Extents;

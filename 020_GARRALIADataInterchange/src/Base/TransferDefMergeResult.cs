@@ -29,7 +29,7 @@ namespace GARRALIA.DataInterchange.Base
         /// </summary>
         public override void AddRecordMergeResult(RecordMergeResult item)
         {
-            if (item.MergeType == RecordMergeType.Failure && item.TransferDefRow is TransferDefRow)
+            if (item.MergeType == RecordMergeType.Error && item.TransferDefRow is TransferDefRow)
             {
                 AddFailedRecord((TransferDefRow)item.TransferDefRow, item.Message);
             }
@@ -59,7 +59,7 @@ namespace GARRALIA.DataInterchange.Base
                     tw, 
                     null, 
                     null, 
-                    TransferDefExportType.TransferDef, 
+                    TransferDefExportType.Standard, 
                     true);
 
                 tw.Flush();
@@ -98,7 +98,7 @@ namespace GARRALIA.DataInterchange.Base
                 return;
             }
 
-            GARRALIA.Project.Database.ITable table = null;
+            ITable table = null;
             int j = 0;
 
             do
@@ -118,7 +118,7 @@ namespace GARRALIA.DataInterchange.Base
             }
             StaticDatabase db = (StaticDatabase)_errorData.Databases[table.Database.Name];
 
-            GARRALIA.Project.Database.StaticTable errorTable = db.FindOrCloneErrorTable(table);
+            Database.StaticTable errorTable = db.FindOrCloneErrorTable(table);
 
             TransferDefRow row = new TransferDefRow();
 

@@ -146,15 +146,15 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
             if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Point) == (GeoDbTableType)GeoDbGeometryType.Point)
                 GeometryType = OgisGeometryType.Point;
             else if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.PointCluster) == (GeoDbTableType)GeoDbGeometryType.PointCluster)
-                GeometryType = OgisGeometryType.MultiPoint;
+                GeometryType = OgisGeometryType.Multipoint;
             else if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Line) == (GeoDbTableType)GeoDbGeometryType.Line && (feature.NumParts < 2))
-                GeometryType = OgisGeometryType.LineString;
+                GeometryType = OgisGeometryType.Line;
             else if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Line) == (GeoDbTableType)GeoDbGeometryType.Line)
-                GeometryType = OgisGeometryType.MultiLineString;
+                GeometryType = OgisGeometryType.Multiline;
             else if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Polygon) == (GeoDbTableType)GeoDbGeometryType.Polygon && (feature.NumParts < 2))
                 GeometryType = OgisGeometryType.Polygon;
             else if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Polygon) == (GeoDbTableType)GeoDbGeometryType.Polygon)
-                GeometryType = OgisGeometryType.MultiPolygon;
+                GeometryType = OgisGeometryType.Multipolygon;
 
             if (xform != null)
                 Sdo_Srid = xform.CustSrid;
@@ -304,15 +304,15 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
                     case OgisGeometryType.Point:
                         geomType = GARRALIA.GeoDb.GeoDbGeometryType.Point;
                         break;
-                    case OgisGeometryType.MultiPoint:
+                    case OgisGeometryType.Multipoint:
                         geomType = GARRALIA.GeoDb.GeoDbGeometryType.PointCluster;
                         break;
-                    case OgisGeometryType.LineString:
-                    case OgisGeometryType.MultiLineString:
+                    case OgisGeometryType.Line:
+                    case OgisGeometryType.Multiline:
                         geomType = GARRALIA.GeoDb.GeoDbGeometryType.Line;
                         break;
                     case OgisGeometryType.Polygon:
-                    case OgisGeometryType.MultiPolygon:
+                    case OgisGeometryType.Multipolygon:
                         geomType = GARRALIA.GeoDb.GeoDbGeometryType.Polygon;
                         break;
                     default:
@@ -372,9 +372,9 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
                         switch (ElementInfo.SDO_EType(i))
                         {
                             case SdoEType.Point:
-                                if (ElementInfo.SDO_Interpretation(i) > 1 && this.GeometryType != OgisGeometryType.MultiPoint)
+                                if (ElementInfo.SDO_Interpretation(i) > 1 && this.GeometryType != OgisGeometryType.Multipoint)
                                     return "Point clusters not supported in non-multipoint layers.";
-                                if (GeometryType != OgisGeometryType.MultiPoint && GeometryType != OgisGeometryType.Point)
+                                if (GeometryType != OgisGeometryType.Multipoint && GeometryType != OgisGeometryType.Point)
                                     return "Point elements are not supported outside of a point feature.";
                                 // A point element returns at once, so any later elements are not
                                 // checked.
@@ -382,7 +382,7 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
                             case SdoEType.Line:
                                 if (ElementInfo.SDO_Interpretation(i) > 1)
                                     return "Circular arcs are not supported.";
-                                if (GeometryType != OgisGeometryType.MultiLineString && GeometryType != OgisGeometryType.LineString)
+                                if (GeometryType != OgisGeometryType.Multiline && GeometryType != OgisGeometryType.Line)
                                     return "Line elements are not supported outside of a line feature.";
                                 break;
                             case SdoEType.Polygon:
@@ -390,7 +390,7 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
                             case SdoEType.InteriorPolygon:
                                 if (ElementInfo.SDO_Interpretation(i) > 1)
                                     return "Circular arcs, optimized rectangles and circles are not supported.";
-                                if (GeometryType != OgisGeometryType.MultiPolygon && GeometryType != OgisGeometryType.Polygon)
+                                if (GeometryType != OgisGeometryType.Multipolygon && GeometryType != OgisGeometryType.Polygon)
                                     return "Polygon elements are not supported outside of a polygon feature.";
                                 break;
                             default:

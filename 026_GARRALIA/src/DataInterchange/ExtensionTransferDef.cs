@@ -115,6 +115,48 @@ namespace GARRALIA.DataInterchange
             loadErrors = loadErrorsLocal;
         }
 
+        /// <summary>
+        /// Adds the workspace behind each of the document's datasets once, as an ArcGIS database
+        /// named after the workspace, with its saved settings when the definition has them. A
+        /// workspace that cannot be added is reported through LoadError; the rest still load.
+        /// </summary>
+        private void LoadAllWorkspacesAsDatabases(IEnumDataset documentDatasets, XmlNodeList databases,
+            Base.UpdateConnectionStringEventHandler updateConectionString)
+        {
+            if (documentDatasets == null) return;
+            documentDatasets.Reset();
+            IDataset dataset;
+            while ((dataset = documentDatasets.Next()) != null)
+            {
+                string name = dataset.Name;
+                try
+                {
+                    IWorkspace workspace = dataset.Workspace;
+                    name = ArcDatabase.DatabaseNameFromWorkspace(workspace);
+                    if (Databases.Contains(name)) continue;
+
+                    XmlElement settings = null;
+                    if (databases != null)
+                        foreach (XmlNode database in databases)
+                            if (database is XmlElement && ((XmlElement) database).GetAttribute("Name") == name)
+                                settings = (XmlElement) database;
+                    if (settings == null)
+                    {
+                        settings = new XmlDocument().CreateElement("Database");
+                        settings.SetAttribute("Name", name);
+                        settings.SetAttribute("Architecture", DatabaseClass.ArcGIS.ToString());
+                        settings.SetAttribute("Provider", ArcDatabase.TypeFromClassID(new Guid((string) workspace.WorkspaceFactory.GetClassID().Value)).ToString());
+                        settings.SetAttribute("ConnectionString", ArcDatabase.PropertySetToConnectionString(workspace.ConnectionProperties));
+                    }
+                    AddDatabase(settings, updateConectionString);
+                }
+                catch (Exception e)
+                {
+                    RaiseLoadError(name, GARRALIA.Util.ExceptionFormatter.Format(e));
+                }
+            }
+        }
+
         public override string[] Architectures
         {
             get
@@ -123,11 +165,11 @@ namespace GARRALIA.DataInterchange
 
                 allArchitectures.AddRange(Enum.GetNames(typeof (DatabaseClass)));
 
-                // DataSpecification and OCON are listed in the enum but are not offered as
+                // DotNetProvider and Unknown are listed in the enum but are not offered as
                 // architectures by this extension.
-                allArchitectures.Remove(DatabaseClass.DataSpecification.ToString());
+                allArchitectures.Remove(DatabaseClass.DotNetProvider.ToString());
 
-                allArchitectures.Remove(DatabaseClass.OCON.ToString());
+                allArchitectures.Remove(DatabaseClass.Unknown.ToString());
 
                 return allArchitectures.ToArray();
             }
@@ -167,6 +209,39 @@ namespace GARRALIA.DataInterchange
             }
         }
 
+
+        /// <summary>
+        /// Puts the layers' tables into the z-order in the layers' order and copies each simple
+        /// renderer's symbol colours and widths into the given roles' settings for its table.
+        /// Layers whose table is not in this definition are skipped.
+        /// </summary>
+        private void CaptureSymbologyAndZOrder(Role[] roles, IEnumerable<ESRI.ArcGIS.Carto.ILayer> layers)
+        {
+            int zIndex = 0;
+            foreach (ESRI.ArcGIS.Carto.ILayer layer in layers)
+            {
+                var dataset = (IDataset) layer;
+                string databaseName = ArcDatabase.DatabaseNameFromWorkspace(dataset.Workspace);
+                string tableName = ArcDatabase.RelatedTable.GetTableNameFromDataset(dataset);
+                if (!Databases.Contains(databaseName) || !Databases[databaseName].Tables.Contains(tableName)) continue;
+
+                ITable table = Databases[databaseName].Tables[tableName];
+                if (ZOrder.Contains(table)) SetZPosition(table, zIndex++);
+
+                var renderer = layer is IGeoFeatureLayer ? ((IGeoFeatureLayer) layer).Renderer as ISimpleRenderer : null;
+                if (renderer == null) continue;
+
+                SymbolProperties symbolProperties = GetSymbolProperties(renderer.Symbol);
+                foreach (Role role in roles)
+                {
+                    if (!role.Contains(table)) continue;
+                    role[table].DisplayColor = symbolProperties.DisplayColor;
+                    role[table].DisplayWidth = symbolProperties.DisplayWidth;
+                    role[table].Filled = symbolProperties.Filled;
+                    role[table].FillColor = symbolProperties.FillColor;
+                }
+            }
+        }
 
         private IEnumerable<ESRI.ArcGIS.Carto.ILayer> GetDatasetLayers(
             ESRI.ArcGIS.Carto.IEnumLayer layers)

@@ -285,9 +285,9 @@ namespace GARRALIA.GeoDb
             bool recordIDExists = false;
             foreach (IAttribute attribute in _table.ExportAttributes)
             {
-                // Only primary spatial attributes are given a slot in the record. All others are
-                // left out of the layout, the null vector and the descriptors.
-                if (attribute.SpatialAttributeType != SpatialAttributeType.Primary) continue;
+                // Only non-spatial attributes are given a slot in the record; spatial bindings are
+                // left out of the layout, the null vector and the descriptors (features go to .shc).
+                if (attribute.SpatialAttributeType != SpatialAttributeType.None) continue;
 
                 // A table column with the record-ID name takes over the built-in record-ID slot,
                 // index 0 at byte 1. It adds no bytes to the record length, and generated IDs are
@@ -652,7 +652,7 @@ namespace GARRALIA.GeoDb
                         byte h2 = countBytes[1];
 
                         Guid guid = Guid.NewGuid();
-                        string path = String.Format("{0}\\$$Memos\\{1}\\{2:00}\\{3:00}\\", _directory, _table.CPName, h1, h2);
+                        string path = String.Format("{0}\\$$Memos\\{1}\\{2:00}\\{3:00}\\", _directory, _table.CPName, h1, h2).Replace('\\', Path.DirectorySeparatorChar);
                         string filename = String.Format("{{{0}}}", guid.ToString());
                         // A folder is created only when the low counter byte is 0, the first memo
                         // for that folder. The counter is reset per export, so counter 0 creates
@@ -687,7 +687,7 @@ namespace GARRALIA.GeoDb
                                 extension = '.' + extension;
                             }
                         }
-                        path = String.Format("{0}\\$$Attachments\\{1}\\{2:00}\\{3:00}\\", _directory, _table.CPName, h1, h2);
+                        path = String.Format("{0}\\$$Attachments\\{1}\\{2:00}\\{3:00}\\", _directory, _table.CPName, h1, h2).Replace('\\', Path.DirectorySeparatorChar);
                         filename = String.Format("{{{0}}}{1}", guid.ToString(), extension);
                         if (countBytes[0] == 0)
                         {

@@ -60,9 +60,9 @@ namespace GARRALIA.DataInterchange
             return ISpatialReferenceFactory.CreateProjectedCoordinateSystem((IsSouth ? 32700 : 32600) + Zone);
         }
 
-        public static IEnvelope DiscreteRectangleToEnvelope(Rectangle rectangle)
+        public static ESRI.ArcGIS.Geometry.IEnvelope DiscreteRectangleToEnvelope(Rectangle rectangle)
         {
-            Envelope envelope = new EnvelopeClass();
+            ESRI.ArcGIS.Geometry.Envelope envelope = new EnvelopeClass();
             double temp1 = rectangle.UpperLeft.X;
             double temp2 = rectangle.LowerRight.X;
             // The corners are sorted, so a rectangle with its corners given in either order still
@@ -76,7 +76,7 @@ namespace GARRALIA.DataInterchange
             return envelope;
         }
 
-        public static Rectangle EnvelopeToDiscreteRectangle(IEnvelope envelope)
+        public static Rectangle EnvelopeToDiscreteRectangle(ESRI.ArcGIS.Geometry.IEnvelope envelope)
         {
             Rectangle rectangle = new Rectangle();
             // A null or empty envelope gives a default Rectangle instead of throwing.

@@ -26,10 +26,8 @@ using esriSystem = ESRI.ArcGIS.esriSystem;
 
 using GARRALIA.DataInterchange;
 using GARRALIA.Util;
-using GARRALIA.Util.Logging;
 using GARRALIA.DataInterchange.ArcGIS;
 using GARRALIA.DataInterchange.Base;
-using GARRALIA.DataInterchange.Logging;
 using GARRALIA.DataInterchangeUI.Editor;
 using GARRALIA.GeoDb;
 using MidaLia.Licensing;

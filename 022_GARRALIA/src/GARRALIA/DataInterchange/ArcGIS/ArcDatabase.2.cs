@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 using GARRALIA.Util;
+using GARRALIA.Util.Async;
 using GARRALIA.Util.Threading;
 using GARRALIA.GeoDb;
 using GARRALIA.Maplib.Raster;
@@ -206,6 +207,61 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 Marshal.FinalReleaseComObject(raster);
 
                 return metersPerPixel;
+            }
+
+            /// <summary>
+            /// Projects the raster into the UTM zone, clips it to the AOI and saves it as tiles of
+            /// tileSize pixels, each with its world file.
+            /// </summary>
+            protected override ExportedFileInfo[] ExportRasterToFile(AsyncMethodWrapperHandle<ChopAndExportResult, ChopAndExportArgs> h, Rectangle area, int zone, string directory, string fileNameBase, RasterFileType fileType, int tileSize)
+            {
+                if (!_database.ArcObjectsThread.IsCurrentThread)
+                {
+                    ExportedFileInfo[] result = null;
+                    _database.ArcObjectsThread.Invoke(
+                        new DedicatedThreadTask(delegate { result = ExportRasterToFile(h, area, zone, directory, fileNameBase, fileType, tileSize); }));
+                    return result;
+                }
+
+                // Without a requested zone (0) the zone is taken from the centre of the area.
+                if (zone == 0) { zone = GARRALIA.GeoDb.Util.CalculateZone((area.UpperLeft.X + area.LowerRight.X) / 2); }
+                bool isSouth = (area.UpperLeft.Y + area.LowerRight.Y) / 2 < 0;
+                ISpatialReference utm = EsriUtil.GetUtmSpatialReference(zone, isSouth);
+                IRaster raster = _rasterDataset.CreateDefaultRaster();
+                IRasterGeometryProc procFactory = new RasterGeometryProc();
+                object noDataValue = null;
+                procFactory.ProjectFast(utm, rstResamplingTypes.RSP_BilinearInterpolation, ref noDataValue, raster);
+
+                ESRI.ArcGIS.Geometry.IEnvelope aoi = EsriUtil.DiscreteRectangleToEnvelope(area);
+                aoi.SpatialReference = ArcDatabase.LLWgs84;
+                aoi.Project(utm);
+                IRasterProps props = (IRasterProps)raster;
+                double cell = props.Extent.Width / props.Width;
+                double left = Math.Max(aoi.XMin, props.Extent.XMin), top = Math.Min(aoi.YMax, props.Extent.YMax);
+                double right = Math.Min(aoi.XMax, props.Extent.XMax), bottom = Math.Max(aoi.YMin, props.Extent.YMin);
+                var files = new System.Collections.Generic.List<ExportedFileInfo>();
+                double tileMeters = tileSize * cell;
+                for (int x = 0; left + x * tileMeters < right; x++)
+                {
+                    for (int y = 0; top - y * tileMeters > bottom; y++)
+                    {
+                        h.FireUpdate("Exporting tile " + (files.Count + 1), 0);
+                        ESRI.ArcGIS.Geometry.IEnvelope tile = new EnvelopeClass();
+                        tile.XMin = left + x * tileMeters;
+                        tile.XMax = Math.Min(right, tile.XMin + tileMeters);
+                        tile.YMax = top - y * tileMeters;
+                        tile.YMin = Math.Max(bottom, tile.YMax - tileMeters);
+                        IRaster tileRaster = _rasterDataset.CreateDefaultRaster();
+                        procFactory.ProjectFast(utm, rstResamplingTypes.RSP_BilinearInterpolation, ref noDataValue, tileRaster);
+                        procFactory.Clip(tile, tileRaster);
+                        string fileName = TileFileName(directory, fileNameBase, x, y, fileType.ToString());
+                        ((ISaveAs)tileRaster).SaveAs(fileName, null, "JPG");
+                        files.Add(new ExportedFileInfo(fileName, tile.Width, tile.Height, (int)Math.Round(tile.Width / cell), (int)Math.Round(tile.Height / cell), zone));
+                        Marshal.FinalReleaseComObject(tileRaster);
+                    }
+                }
+                Marshal.FinalReleaseComObject(raster);
+                return files.ToArray();
             }
 
             /// <summary>

@@ -165,7 +165,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                     tempRasterLayer.CPName = CPName;
 
                     // ## Call in the form of a method wrapper so it shows up correctly in the logs
-                    returnResult.TilesExported |= tempRasterLayer.ChopAndExport(new ChopAndExportArgs(outputPath, llWgs84Aoi, zone, mapset)).TilesExported;
+                    returnResult.TilesExported |= tempRasterLayer.ChopAndExport.Invoke(new ChopAndExportArgs(outputPath, llWgs84Aoi, zone, mapset)).TilesExported;
 
                 
                 // Cancelling stops after the current item. The cursor is left unreleased on this

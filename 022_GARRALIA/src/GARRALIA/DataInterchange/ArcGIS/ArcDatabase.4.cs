@@ -84,7 +84,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
             DomainTable(IDomain domain, ArcDatabase database) : 
                 base(   DomainNameFromIDomain(domain), 
                         DomainNameFromIDomain(domain),
-                        database, TableEditFlags.TableEditIsReadOnly
+                        database, TableEditFlags.IsAlwaysReadOnly
                     )
 			{
                 try

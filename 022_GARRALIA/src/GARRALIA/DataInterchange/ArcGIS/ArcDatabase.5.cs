@@ -10,7 +10,7 @@ using GARRALIA.Maplib;
 using GARRALIA.Maplib.Raster;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.Project;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 
 using ESRI.ArcGIS.Geometry;

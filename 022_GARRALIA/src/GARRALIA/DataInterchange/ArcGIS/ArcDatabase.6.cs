@@ -12,7 +12,7 @@ using GARRALIA.Maplib;
 using GARRALIA.Maplib.Raster;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.Project;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 
 using ESRI.ArcGIS.Geometry;
@@ -150,7 +150,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
 								Marshal.FinalReleaseComObject(cursor);
 							}
 							break;
-                        case SelectionType.CropByLayer:
+                        case SelectionType.IntersectsLayer:
                             // Only feature classes can be cropped; plain tables add nothing.
                             if (_esriFeatureClass == null)
                             {
@@ -223,12 +223,12 @@ namespace GARRALIA.DataInterchange.ArcGIS
                                 Marshal.FinalReleaseComObject(cropCursor);
                             }
                             break;
-						case SelectionType.Extents:
+						case SelectionType.IntersectsAoi:
 							// Tables without geometry, or requests without extents, fall back to
 							// the key-list behaviour.
 							if (_esriFeatureClass == null || args.LlWgs84Extents == null)
 							{
-								goto case SelectionType.KeyList;
+								goto case SelectionType.Selected;
 							}
 
 							queryFilter = new SpatialFilter();
@@ -263,7 +263,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
 							break;
                         // Keys are already in the set. The rows are fetched only to follow their
                         // relationships.
-                        case SelectionType.KeyList:
+                        case SelectionType.Selected:
                             List<int> OidList;
 
                             if(transferSet[this].Count != 0)

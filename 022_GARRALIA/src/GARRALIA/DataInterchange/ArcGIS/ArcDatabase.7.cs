@@ -13,7 +13,7 @@ using GARRALIA.Maplib;
 using GARRALIA.Maplib.Raster;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.Project;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 
 using ESRI.ArcGIS.Geometry;
@@ -62,7 +62,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                         base(   GetTableNameFromDataset(dataset), 
                                 unchecked(database._sqlPrefix + GetTableNameFromDataset(dataset) + database._sqlSuffix), 
                                 database, 
-                                TableEditFlags.TableEditIsDbLevel | TableEditFlags.TableEditIsBlockLevel
+                                TableEditFlags.CanModifyReadOnly | TableEditFlags.CanModifyMerge
                             )
 			{
                     try
@@ -132,7 +132,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                                         }
 
                                         _shapeAttribute = _attributes[_esriFeatureClass.ShapeFieldName];
-                                        base.FeatureStorageType = FeatureStorageType.Master;
+                                        base.FeatureStorageType = FeatureStorageType.Native;
                                         _spatialReference = _esriFeatureClass.Fields.get_Field(_shapeAttribute.Index).GeometryDef.SpatialReference;
                                         _esriTable = (ESRI.ArcGIS.Geodatabase.ITable)_esriFeatureClass;
 
@@ -212,9 +212,9 @@ namespace GARRALIA.DataInterchange.ArcGIS
                                         for (int j = 0; j < index.Fields.FieldCount; j++)
                                         {
                                             // Unique spatial indexes are skipped.
-                                            if (index.Fields.Field[j].GeometryDef == null)
+                                            if (index.Fields.get_Field(j).GeometryDef == null)
                                             {
-                                                _attributes[index.Fields.Field[j].Name].KeyType =
+                                                _attributes[index.Fields.get_Field(j).Name].KeyType =
                                                     GeoDbKeyType.Unique;
                                             }
                                         }
@@ -605,12 +605,139 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
                     if (Type != GeoDbTableType.NoGeometry)
                     {
-                        _selectionType = SelectionType.Extents;
+                        _selectionType = SelectionType.IntersectsAoi;
                     }
                 }
                 catch (Exception e)
                 {
                     throw new Exception("Unexpected error discovering geometry for table: " + _name, e);
+                }
+            }
+
+            /// <summary>
+            /// Makes one attribute per field (the attribute index is the field index) and collects
+            /// the coded-value domains: a field's own domain, and with subtypes the subtype table
+            /// (StoreValue, DisplayValue) and, for fields whose domain is set per subtype, a table of
+            /// SubTypeValue, StoreValue and DisplayValue rows. Saved attribute settings are applied
+            /// later by Load.
+            /// </summary>
+            protected void _ScanAttributes(IFields fields, ISubtypes subtypes, XmlNodeList tableSettingNodes)
+            {
+                _domains = new Dictionary<IAttribute, List<IDomain>>();
+                _subtypeDomains = new Dictionary<IAttribute, StaticTable>();
+                for (int i = 0; i < fields.FieldCount; i++)
+                {
+                    IField field = fields.get_Field(i);
+                    CDIAttribute attribute = new CDIAttribute(this, field.Name, field.Name, i, field.AliasName);
+                    attribute.DataType = FieldTypeToType(field.Type);
+                    if (field.Type == esriFieldType.esriFieldTypeString) { attribute.Length = field.Length; }
+                    attribute.AllowDBNull = field.IsNullable;
+                    attribute.IsReadOnly = !field.Editable;
+                    _attributes.Add(attribute);
+                    _AddDomain(attribute, field.Domain);
+                }
+
+                _hasSubTypes = subtypes != null && subtypes.HasSubtype;
+                if (!_hasSubTypes) { return; }
+
+                _subtypeAttribute = _attributes[fields.get_Field(subtypes.SubtypeFieldIndex).Name];
+                StaticTable subtypeTable = new StaticTable(DomainTable.DomainNameFromAttribute(_subtypeAttribute), _database);
+                IAttribute display = subtypeTable.AddAttribute(DomainTable.DISPLAY_VALUE_ATTRIBUTE_NAME, typeof(string), 255);
+                IAttribute store = subtypeTable.AddAttribute(DomainTable.STORE_VALUE_ATTRIBUTE_NAME, typeof(int), 4, 0, GeoDbKeyType.Primary);
+                _subtypeDomains.Add(_subtypeAttribute, subtypeTable);
+                _database._subtypeDomainTables.Add(subtypeTable);
+
+                IEnumSubtype enumSubtype = subtypes.Subtypes;
+                int code;
+                string subtypeName;
+                while ((subtypeName = enumSubtype.Next(out code)) != null)
+                {
+                    TransferDefRow subtypeRow = new TransferDefRow();
+                    subtypeRow.AddNativeValue(display, subtypeName);
+                    subtypeRow.AddNativeValue(store, code);
+                    subtypeTable.AddRow(subtypeRow);
+
+                    for (int i = 0; i < fields.FieldCount; i++)
+                    {
+                        ICodedValueDomain domain = subtypes.get_Domain(code, fields.get_Field(i).Name) as ICodedValueDomain;
+                        IAttribute attribute = _attributes[fields.get_Field(i).Name];
+                        if (domain == null || attribute == _subtypeAttribute) { continue; }
+
+                        StaticTable dependentTable;
+                        if (!_subtypeDomains.TryGetValue(attribute, out dependentTable))
+                        {
+                            dependentTable = new StaticTable(DomainTable.DomainNameFromAttribute(_subtypeAttribute, attribute), _database);
+                            dependentTable.AddAttribute(DomainTable.SUBTYPE_KEY_ATTRIBUTE_NAME, typeof(Guid), 0, 0, GeoDbKeyType.Primary);
+                            dependentTable.AddAttribute(DomainTable.DISPLAY_VALUE_ATTRIBUTE_NAME, typeof(string), 255);
+                            dependentTable.AddAttribute(DomainTable.STORE_VALUE_ATTRIBUTE_NAME, attribute.DataType, attribute.Length);
+                            dependentTable.AddAttribute(DomainTable.SUBTYPE_VALUE_ATTRIBUTE_NAME, typeof(int), 4);
+                            _subtypeDomains.Add(attribute, dependentTable);
+                            _database._subtypeDomainTables.Add(dependentTable);
+                        }
+
+                        for (int j = 0; j < domain.CodeCount; j++)
+                        {
+                            TransferDefRow row = new TransferDefRow();
+                            row.AddNativeValue(dependentTable.Attributes[DomainTable.SUBTYPE_VALUE_ATTRIBUTE_NAME], code);
+                            row.AddNativeValue(dependentTable.Attributes[DomainTable.STORE_VALUE_ATTRIBUTE_NAME], domain.get_Value(j));
+                            row.AddNativeValue(dependentTable.Attributes[DomainTable.DISPLAY_VALUE_ATTRIBUTE_NAME], domain.get_Name(j));
+                            dependentTable.AddRow(row);
+                        }
+                        _AddDomain(attribute, domain);
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Records a coded-value domain for the attribute and for the database's domain tables,
+            /// once per name. Other domain kinds have no lookup table.
+            /// </summary>
+            private void _AddDomain(IAttribute attribute, IDomain domain)
+            {
+                if (!(domain is ICodedValueDomain)) { return; }
+                if (!_domains.ContainsKey(attribute)) { _domains.Add(attribute, new List<IDomain>()); }
+                if (!_domains[attribute].Exists(d => d.Name == domain.Name)) { _domains[attribute].Add(domain); }
+                if (!_database._referencedDomains.Exists(d => d.Name == domain.Name)) { _database._referencedDomains.Add(domain); }
+            }
+
+            private static Type FieldTypeToType(esriFieldType type)
+            {
+                switch (type)
+                {
+                    case esriFieldType.esriFieldTypeSmallInteger: return typeof(short);
+                    case esriFieldType.esriFieldTypeInteger:
+                    case esriFieldType.esriFieldTypeOID: return typeof(int);
+                    case esriFieldType.esriFieldTypeSingle: return typeof(float);
+                    case esriFieldType.esriFieldTypeDouble: return typeof(double);
+                    case esriFieldType.esriFieldTypeDate: return typeof(DateTime);
+                    case esriFieldType.esriFieldTypeGUID:
+                    case esriFieldType.esriFieldTypeGlobalID: return typeof(Guid);
+                    case esriFieldType.esriFieldTypeGeometry:
+                    case esriFieldType.esriFieldTypeBlob:
+                    case esriFieldType.esriFieldTypeRaster: return typeof(byte[]);
+                    default: return typeof(string);
+                }
+            }
+
+            /// <summary>
+            /// Writes the row's values into the ArcObjects row by field index. The shape is set on
+            /// the feature by the caller; read-only and temporary attributes are left alone. Blobs
+            /// go in through a memory blob stream.
+            /// </summary>
+            protected void AssignRowValues(TransferDefRow transferDefRow, IRow row)
+            {
+                foreach (IAttribute attribute in transferDefRow)
+                {
+                    if (attribute is TempAttribute || attribute.Equals(_shapeAttribute) || attribute.IsReadOnly) { continue; }
+
+                    object value = transferDefRow.GetNativeValue(attribute);
+                    if (value is byte[])
+                    {
+                        IMemoryBlobStreamVariant blob = new MemoryBlobStream();
+                        blob.ImportFromVariant(value);
+                        value = blob;
+                    }
+                    row.set_Value(attribute.Index, value ?? DBNull.Value);
                 }
             }
 			#endregion
@@ -1365,8 +1492,8 @@ namespace GARRALIA.DataInterchange.ArcGIS
             #region IDatabaseRequiredLicense Members
 
             /// <summary>
-            /// Advanced is required for remote workspaces, for network classes that belong to a
-            /// geometric network, and for classes in a topology. Everything else needs Core.
+            /// Editor is required for remote workspaces, for network classes that belong to a
+            /// geometric network, and for classes in a topology. Everything else needs Reader.
             /// </summary>
             public ArcGisLicenseLevel RequiredLicenseLevel
             {
@@ -1374,7 +1501,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 {
                     if (!_database.ArcObjectsThread.IsCurrentThread)
                     {
-                        ArcGisLicenseLevel returnValue = ArcGisLicenseLevel.Core;
+                        ArcGisLicenseLevel returnValue = ArcGisLicenseLevel.Reader;
                         _database.ArcObjectsThread.Invoke(
                             new DedicatedThreadTask(delegate { returnValue = RequiredLicenseLevel; }));
 
@@ -1383,21 +1510,21 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
                     if (((RelatedTable)this)._database._workspace.WorkspaceFactory.WorkspaceType == esriWorkspaceType.esriRemoteDatabaseWorkspace)
                     {
-                        return ArcGisLicenseLevel.Advanced;
+                        return ArcGisLicenseLevel.Editor;
                     }
 
                     if (_esriFeatureClass == null)
                     {
-                        return ArcGisLicenseLevel.Core;
+                        return ArcGisLicenseLevel.Reader;
                     }
 
                     if ((_esriFeatureClass is INetworkClass && ((INetworkClass)_esriFeatureClass).GeometricNetwork != null) ||
                         (_esriFeatureClass is ITopologyClass && ((ITopologyClass)_esriFeatureClass).IsInTopology))
                     {
-                        return ArcGisLicenseLevel.Advanced;
+                        return ArcGisLicenseLevel.Editor;
                     }
 
-                    return ArcGisLicenseLevel.Core;
+                    return ArcGisLicenseLevel.Reader;
                 }
             }
 
@@ -1421,7 +1548,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
                 ValidationResult returnResult = base.Validate();
 
-                if (this.TransferConfiguration == TransferFlags.NoTransfer)
+                if (this.TransferConfiguration == TransferFlags.None)
                 {
                     return returnResult;
                 }
@@ -1451,7 +1578,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 }
                 if (_esriTable.OIDFieldName == null || _esriTable.OIDFieldName.Length == 0 || _esriTable.FindField(_esriTable.OIDFieldName) < 0)
                 {
-                    returnResult.AddFailedMessage("Table does not have object ID field.  " + OEM.ShortName + " cannot transfer tables without object IDs.",
+                    returnResult.AddFailedMessage("Table does not have object ID field.  " + Configuration.OEM.ShortName + " cannot transfer tables without object IDs.",
                         null, this);
                 }
 
@@ -1467,7 +1594,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                     returnResult.AddFailedMessage("Layers and Tables that are being cropped by relationship only must have their layer selection type set to 'All'.  Table: " + Name,
                         "Layer Selection Type", this);
                 }
-                else if (this.SelectionType == SelectionType.CropByLayer)
+                else if (this.SelectionType == SelectionType.IntersectsLayer)
                 {
                     if (this.CropLayer == null)
                     {
@@ -1479,9 +1606,9 @@ namespace GARRALIA.DataInterchange.ArcGIS
                         returnResult.AddFailedMessage("Crop table: " + this.CropLayerName + " used to crop table " + this.Name + " is of the incorrect table type.",
                             "Crop By Layer Name", this);
                     }
-                    else if (this.CropLayer.SelectionType == SelectionType.CropByLayer)
+                    else if (this.CropLayer.SelectionType == SelectionType.IntersectsLayer)
                     {
-                        returnResult.AddFailedMessage(OEM.ShortName + " does not support nested cropping, Crop table: " + this.CropLayerName + " used to crop table " + this.Name + " is itself cropped.",
+                        returnResult.AddFailedMessage(Configuration.OEM.ShortName + " does not support nested cropping, Crop table: " + this.CropLayerName + " used to crop table " + this.Name + " is itself cropped.",
                             "Crop By Layer Name", this);
                     }
                 }

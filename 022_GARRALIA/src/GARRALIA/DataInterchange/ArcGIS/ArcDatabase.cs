@@ -9,7 +9,7 @@ using System.Data;
 using GARRALIA.Util;
 using GARRALIA.Util.Async;
 using GARRALIA.Util.Threading;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 using GARRALIA.GeoDb;
 using GARRALIA.Maplib.Raster;
 using GARRALIA.Project;
@@ -218,7 +218,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
 		/// </summary>
 		public override DatabaseClass Architecture
 		{
-			get { return DatabaseClass.Arc; }
+			get { return DatabaseClass.ArcGIS; }
 		}
 
         /// <summary>
@@ -277,11 +277,8 @@ namespace GARRALIA.DataInterchange.ArcGIS
         /// do not support automatic data mining.</param>
         internal ArcDatabase(string name, TransferDef transferDef, EsriDbType type, string connectionString) :
             this(name, transferDef, type, connectionString,
-            DatabaseCapabilities.CanTransferTables |
-            DatabaseCapabilities.CanTransferTablesByRelationship |
-            DatabaseCapabilities.CanCropTables |
-            DatabaseCapabilities.CanCropTablesBySpatialIntersection |
-            DatabaseCapabilities.CanMergeTables)
+            DatabaseCapabilities.SupportsSpatialSelection |
+            DatabaseCapabilities.SupportsMerging)
         {
         }
 
@@ -1009,9 +1006,10 @@ namespace GARRALIA.DataInterchange.ArcGIS
         /// to be loaded (usually loaded from the project file)
         /// </param>
         /// 
-        protected override void LoadTablesImp(TableList tables)
+        protected override void LoadTables(TableList tables)
         {
-            RecursiveLoadAsRelatedTables(tables, savedData != null ? savedData.SelectNodes("Table") : null);
+            base.LoadTables(tables);
+            RecursiveLoadAsRelatedTables(tables, _databaseSettings != null ? _databaseSettings.SelectNodes("Table") : null);
         }
 
         /// <summary>
@@ -1444,8 +1442,8 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 {
                     // Tables are filtered by export mode: related-only keeps only attachment
                     // tables, and layers-only skips them.
-                    if (     (args.ExportType == TransferDefExportType.RelatedTablesOnly && !table.IsAttachmentTable) 
-                          || (args.ExportType == TransferDefExportType.LayersOnly && table.IsAttachmentTable) 
+                    if (     (args.ExportType == TransferDefExportType.Attachment && !table.IsAttachmentTable) 
+                          || (args.ExportType == TransferDefExportType.DataOnly && table.IsAttachmentTable) 
                         )
                     {
                         continue;
@@ -1456,8 +1454,8 @@ namespace GARRALIA.DataInterchange.ArcGIS
                     switch (table.SelectionType)
                     {
                         case SelectionType.All:
-                        case SelectionType.Extents:
-                        case SelectionType.KeyList:
+                        case SelectionType.IntersectsAoi:
+                        case SelectionType.Selected:
                         case SelectionType.WhereClause:
 
                             h.FireUpdate("Building Transfer Set\r\nAdding midaliaTable " + midaLiaTable.Name, 
@@ -1467,7 +1465,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                             break;
                         // Cropped tables are held back, because their crop layer's keys must be in
                         // the set before they can be selected.
-                        case SelectionType.CropByLayer:
+                        case SelectionType.IntersectsLayer:
                             cropByLayerTables.Add(midaLiaTable);
                             break;
                     }
@@ -1590,7 +1588,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
         }
 
         /// <summary>
-        /// Advanced is required as soon as any one loaded table requires it; otherwise Core is
+        /// Editor is required as soon as any one loaded table requires it; otherwise Reader is
         /// enough.
         /// </summary>
         public ArcGisLicenseLevel RequiredLicenseLevel
@@ -1599,13 +1597,13 @@ namespace GARRALIA.DataInterchange.ArcGIS
             {
                 foreach (ITable table in Tables)
                 {
-                    if (table is RelatedTable && (((RelatedTable)table).RequiredLicenseLevel == ArcGisLicenseLevel.Advanced))
+                    if (table is RelatedTable && (((RelatedTable)table).RequiredLicenseLevel == ArcGisLicenseLevel.Editor))
                     {
-                        return ArcGisLicenseLevel.Advanced;
+                        return ArcGisLicenseLevel.Editor;
                     }
                 }
 
-                return ArcGisLicenseLevel.Core;
+                return ArcGisLicenseLevel.Reader;
             }
         }
 

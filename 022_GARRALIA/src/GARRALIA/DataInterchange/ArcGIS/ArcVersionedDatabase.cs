@@ -22,7 +22,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
         protected string _mergeVersion = "";
 
         internal ArcVersionedDatabase(string name, TransferDef transferDef, EsriDbType type, string connectionString)
-            : base(name, transferDef, type, connectionString, DatabaseCapabilities.BrowseTables | DatabaseCapabilities.BulkRowsOperations | DatabaseCapabilities.Versioning)
+            : base(name, transferDef, type, connectionString, DatabaseCapabilities.SupportsVersioning)
         {
             // The starting version becomes both the export and the merge version. Going through
             // the setters marks the database as changed from the auto scan.

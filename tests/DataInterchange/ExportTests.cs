@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.IO;
+using GARRALIA.DataInterchange;
+using GARRALIA.DataInterchange.Base;
+using GARRALIA.Project;
+using GARRALIA.Util;
+using Xunit;
+
+namespace GARRALIA.Tests.DataInterchange
+{
+    public class ExportTests
+    {
+        [Fact]
+        public void SelectedData_ExportsToXml()
+        {
+            StaticTransferDef td = Field.NewSolution("Field");
+            var xml = new StringWriter();
+
+            new XMLWriter(td).Write(null, xml, null, null, TransferDefExportType.Standard, true);
+
+            string text = xml.ToString();
+            Assert.Contains("<GeoDatabase Name=\"Water\">", text);
+            Assert.Contains("<Attribute Name=\"ID\" Type=\"String\" Length=\"8\"", text);
+            Assert.Contains("<Attribute Name=\"Name\">South</Attribute>", text);
+        }
+
+        [Fact]
+        public void SelectedData_ExportsToGeoDbProject()
+        {
+            StaticTransferDef td = Field.NewSolution("Field");
+
+            ProjectModel model = td.ExportToProject.Invoke(new SelectionCriteria
+            {
+                ExportedProjectName = "Valves export",
+                Username = "crew1",
+                SelectedKeys = new List<SelectedKeyInfo>(),
+                FilterValues = new List<StringKeyValuePair>(),
+            });
+
+            var controller = new ProjectController(model);
+            try
+            {
+                var project = new GARRALIA.GeoDb.Project();
+                project.Open(controller.GetDirectory(GeoDbProjectDirectory.Export), "Valves export", "");
+                GARRALIA.GeoDb.DbTable valves = project.FindDatabase("Water").FindTable("Valves");
+                Assert.Equal(2, valves.NumEntries);
+                Assert.Equal("Leaks at the flange", valves.GetString(1, "Notes"));
+                project.Close();
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(Configuration.Instance.ProjectCacheDirectory, model.ID.ToString()), true);
+            }
+        }
+    }
+}
