@@ -174,7 +174,7 @@ namespace GARRALIA.FieldServer.PostProcess
                 string sPostProcessingResultFile = System.IO.Path.Combine(controller.GetDirectory(GeoDbProjectDirectory.PostProcess), "PPResult.xml");
                 controller.PrepareForPostProcessing();
 
-                sPostProcessingSettingsFile = Path.Combine(Configuration.Instance.AppSettings, "PostProcessingSettings.xml");
+                sPostProcessingSettingsFile = Path.Combine(controller.RootPath, "PostProcessingSettings.xml");
                 PostProcessor.DebugMode = DebugMode;
                 PostProcessor post = new PostProcessor();
                 PostProcessingSettings settings;
@@ -184,7 +184,7 @@ namespace GARRALIA.FieldServer.PostProcess
                 }
                 else
                 {
-                    // Without a settings file in the stations directory, default settings are used
+                    // Without a settings file in the project folder (031 saves one there), default settings are used
                     // rather than failing.
                     settings = new PostProcessingSettings();
                 }
@@ -192,7 +192,7 @@ namespace GARRALIA.FieldServer.PostProcess
                 // Settings are copied onto the arguments after Create, so they override what
                 // Create set for the same fields.
                 settings.CopyTo(args2);
-                PostProcessingResult result = post.PostProcessProject(args2);
+                PostProcessingResult result = post.PostProcessProject.Invoke(args2);
                 Logger.LogEvent(
                     "PostProcessProject()\n" +
                     "Original Logger EventID: " + loggerID + "\n" +

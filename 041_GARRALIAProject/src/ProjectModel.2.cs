@@ -198,9 +198,9 @@ namespace GARRALIA.Project {
 		}
 		public static ProjectModel Open(Guid projectId, string cachePath) {
 			// The project folder is named by the Guid's default hyphenated form and holds
-			// Project.xml.
+			// Project.xml; a project that isn't cached gives null, as the callers test.
 			var path = Path.Combine(cachePath, projectId.ToString(), "Project.xml");
-			return Open(path);
+			return File.Exists(path) ? Open(path) : null;
 		}
 
 		public static ProjectModel FromXml(XmlDocument xmlDoc) {

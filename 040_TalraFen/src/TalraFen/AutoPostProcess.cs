@@ -81,15 +81,15 @@ namespace TalraFen
                             }
                         }
 
-                        string clsID = "";
+                        Guid clsID = Guid.Empty;
                         // Both the correction controller and the export application must resolve
                         // from their ProgIDs before the software counts as installed.
                         int scheck = Objbase.CLSIDFromProgID("PFOCorrect.CorrectController", ref clsID);
 
-                        if (scheck == 0 && clsID.Length > 0)
+                        if (scheck == 0 && clsID != Guid.Empty)
                         {
                             scheck = Objbase.CLSIDFromProgID("MelsaVex.Application", ref clsID);
-                            if (scheck == 0 && clsID.Length > 0)
+                            if (scheck == 0 && clsID != Guid.Empty)
                             {
                                 _isInstalled = true;
                             }
@@ -115,15 +115,15 @@ namespace TalraFen
             try
             {
                 int check;
-                string clsID = "";
+                Guid clsID = Guid.Empty;
                 check = Objbase.CLSIDFromProgID("PFOCorrect.CorrectController", ref clsID);
-                if (check == 0 && clsID.Length > 0)
+                if (check == 0 && clsID != Guid.Empty)
                 {
                     try
                     {
                         CorrectControllerClass cc = new CorrectControllerClass();
                         check = Objbase.CLSIDFromProgID("MelsaVex.Application", ref clsID);
-                        if (check == 0 && clsID.Length > 0)
+                        if (check == 0 && clsID != Guid.Empty)
                         {
                             try
                             {

@@ -3,10 +3,7 @@ namespace TalraFen
     using System;
     using System.IO;
     using System.Runtime.InteropServices;
-    using PFOCorrectController;
-    using GARRALIAGeoDb;
     using PFOCorrectUILib;
-    using GARRALIAApplication;
 
     /// <summary>
     /// Encapsulates the concept of a correction file.

@@ -2,10 +2,7 @@ namespace TalraFen
 {
     using System;
     using System.Runtime.InteropServices;
-    using PFOCorrectController;
-    using GARRALIAGeoDb;
     using PFOCorrectUILib;
-    using GARRALIAApplication;
 
     /// <summary>
     /// Collection of correction files.

@@ -2,8 +2,6 @@ namespace TalraFen
 {
     using System;
     using System.Runtime.InteropServices;
-    using GARRALIAGeoDb;
-    using GARRALIAApplication;
 
     /// <summary>
     /// Encapsulates information about a raw data file.

@@ -1,7 +1,6 @@
 namespace TalraFen
 {
     using System;
-    using PFOCorrectController;
     using PFOCorrectUILib;
     using System.Windows.Forms;
 

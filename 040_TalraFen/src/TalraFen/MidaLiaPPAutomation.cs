@@ -295,7 +295,7 @@ namespace TalraFen
                     cfDest.Path = strDestinationCorrectionFile;
                     cfDest.Read(m_project.NativePtr);
 
-                    long startTime = cfDest.StartTime;
+                    long startTime = cfDest.StartTime.Ticks;
 
                     if (cfSrc.StartTime != cfDest.StartTime)
                     {

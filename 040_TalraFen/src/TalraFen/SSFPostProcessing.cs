@@ -452,36 +452,36 @@ namespace TalraFen
 
             if (m_baseprovidermanager != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_baseprovidermanager);
+                ReleaseComObject(m_baseprovidermanager);
                 m_baseprovidermanager = null;
             }
 
             if (m_baseprovidergroupmanager != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_baseprovidergroupmanager);
+                ReleaseComObject(m_baseprovidergroupmanager);
                 m_baseprovidergroupmanager = null;
             }
 
             if (m_baseprovidergrouparray != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_baseprovidergrouparray);
+                ReleaseComObject(m_baseprovidergrouparray);
                 m_baseprovidergrouparray = null;
             }
 
             if (m_tgaconfig != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_tgaconfig);
+                ReleaseComObject(m_tgaconfig);
                 m_tgaconfig = null;
             }
 
             if (m_gpsmetadataoptions != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_gpsmetadataoptions);
+                ReleaseComObject(m_gpsmetadataoptions);
                 m_gpsmetadataoptions = null;
             }
             if (m_postprocessvertexes != null)
             {
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(m_postprocessvertexes);
+                ReleaseComObject(m_postprocessvertexes);
                 m_postprocessvertexes = null;
             }
         }
@@ -573,19 +573,19 @@ namespace TalraFen
                 #region Release COM objects
                 if (baseprovidergroup != null)
                 {                    
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(baseprovidergroup);
+                    ReleaseComObject(baseprovidergroup);
                 }
                 if (baseproviderset != null)
                 {                    
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(baseproviderset);
+                    ReleaseComObject(baseproviderset);
                 }
                 if (pbaseprovidergroupdialog != null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pbaseprovidergroupdialog);
+                    ReleaseComObject(pbaseprovidergroupdialog);
                 }
                 if (pbaseproviderselectiondialog != null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pbaseproviderselectiondialog);
+                    ReleaseComObject(pbaseproviderselectiondialog);
                 }
                 #endregion
             }
@@ -1986,19 +1986,19 @@ namespace TalraFen
                 #region Release COM objects
                 if(pSessionSegmentSetBuilder!=null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pSessionSegmentSetBuilder);
+                    ReleaseComObject(pSessionSegmentSetBuilder);
                 }
                 if(psessionSegmentSetRover1!=null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(psessionSegmentSetRover1);
+                    ReleaseComObject(psessionSegmentSetRover1);
                 }
                 if(pBaseProviderManager!=null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pBaseProviderManager);
+                    ReleaseComObject(pBaseProviderManager);
                 }
                 if (baseproviderset != null)
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(baseproviderset);
+                    ReleaseComObject(baseproviderset);
                 }
                 #endregion
             }

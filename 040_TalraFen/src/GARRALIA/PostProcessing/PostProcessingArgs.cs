@@ -107,8 +107,8 @@ namespace GARRALIA.PostProcessing
             TalraFen.CorrectionFiles correctionFiles = new TalraFen.CorrectionFiles();
             TalraFen.CorrectionFile correctionFile = new TalraFen.CorrectionFile();
             // Path is set before reading so that a read failure can name the file in its message.
-            correctionFile.Path = PostProcessor.FirstSSFFilePathFromBaseDirectory(projectController.GetDirectory(GeoDbProjectDirectory.SSF), this.Project.CPName);
-            if (!correctionFile.Read(projectController.GetDirectory(GeoDbProjectDirectory.SSF), this.Project.CPName))
+            correctionFile.Path = PostProcessor.FirstSSFFilePathFromBaseDirectory(projectController.GetDirectory(GeoDbProjectDirectory.PostProcess), this.Project.CPName);
+            if (!correctionFile.Read(projectController.GetDirectory(GeoDbProjectDirectory.PostProcess), this.Project.CPName))
             {
                 throw new FileLoadException("Could not read project correction file: " + correctionFile.Path);
             }
@@ -176,7 +176,7 @@ namespace GARRALIA.PostProcessing
             TalraFen.CorrectionFiles correctionFiles = new TalraFen.CorrectionFiles();
             TalraFen.CorrectionFile correctionFile = new TalraFen.CorrectionFile();
             // Path is set here so that a failed read can report it.
-            correctionFile.Path = PostProcessor.FirstSSFFilePathFromBaseDirectory(projectController.GetDirectory(GeoDbProjectDirectory.SSF), this.Project.CPName);
+            correctionFile.Path = PostProcessor.FirstSSFFilePathFromBaseDirectory(projectController.GetDirectory(GeoDbProjectDirectory.PostProcess), this.Project.CPName);
             if (!correctionFile.Read(project.NativePtr))
             {
                 throw new FileLoadException("Could not read project correction file: " + correctionFile.Path);

@@ -138,7 +138,7 @@ public class PostProcessor
                                                              args.UseMultipleHStarProviders,
                                                              correction_file.Latitude,
                                                              correction_file.Longitude,
-                                                             out premium_base_data_source)) {
+                                                             ref premium_base_data_source)) {
                 args.BaseStationGroupName = premium_base_data_source;
                 return true;
             }
@@ -180,11 +180,11 @@ public class PostProcessor
             string progress_log = "";
 
             GeoDb.Project db = new GeoDb.Project();
-            db.Open(project.GetDirectory(GeoDbProjectDirectory.Base), args.Project.CPName, "");
+            db.Open(project.GetDirectory(GeoDbProjectDirectory.PostProcess), args.Project.CPName, "");
             h.FireUpdate("Initializing post-processing engine.", 0);
             // The vertex tracker is bound to the open project database, so the database must be
             // open before this call.
-            PostProcessVertexes post_process_vertexes = (PostProcessVertexes)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("A10B669A-D97D-401B-B03E-0F186CCE6B80")));
+            PostProcessVertexes post_process_vertexes = new PostProcessVertexes();
             post_process_vertexes.InitFromProject((int)(IntPtrTypeMatcher)db.NativePtr);
 
             post_processor.Init(IntPtr.Zero,
@@ -203,12 +203,12 @@ public class PostProcessor
             // automatic base station selection.
             if (String.IsNullOrEmpty(correct_file_base_source)) {
                 try {
-                // The 0.0 argument is passed as given. MaxDistance, MinIntegrityIndex and
+                // The 0 argument skips no station. MaxDistance, MinIntegrityIndex and
                 // AcceptUnknownIntegrities limit which stations qualify.
                 correct_file_base_source = post_processor.AutomaticallySelectBaseStations(correction_file,
                                                                                           args.NumBaseStationsInHStarGroup,
                                                                                           args.UseMultipleHStarProviders,
-                                                                                          0.0,
+                                                                                          0,
                                                                                           args.MaxDistance,
                                                                                           args.MinIntegrityIndex,
                                                                                           args.AcceptUnknownIntegrities);
@@ -321,7 +321,7 @@ public class PostProcessor
                             // is still closed in the finally.
                             return PostProcessingResult.ErrorResult("Error post-processing: " + postProcessMessage,
                                                                     correction_file.Log,
-                                                                    correction_file.Status);
+                                                                    (PostProcessingStatus)correction_file.Status);
                         }
                     } while (!bHStarDataReturn &&
                                 post_status == POST_PROCESSING_STATUS.PROJECT_MISSING_CORRECTION_DATA_ERROR &&
@@ -346,7 +346,7 @@ public class PostProcessor
                 uint precisionOutOfTolerance = 0;
                 // These counts are read after the final merge and give the figures for the
                 // percentages below.
-                post_process_vertexes.VertexStatusSummary(out numVertices, out notNeeded, out notProcessed, out outOfTolerance, out processed, out deleted, out excluded, out rapidProcessed, out estimated, out rapidEstimated, out rapidOutOfTolerance, out precisionOutOfTolerance);
+                post_process_vertexes.VertexStatusSummary(ref numVertices, ref notNeeded, ref notProcessed, ref outOfTolerance, ref processed, ref deleted, ref excluded, ref rapidProcessed, ref estimated, ref rapidEstimated, ref rapidOutOfTolerance, ref precisionOutOfTolerance);
 
                 String msg = "";
                 // Success is decided from the correction file's status, not from the merge status,
@@ -464,7 +464,7 @@ public class PostProcessor
                     deleted,
                     postProcessMessage,
                     msg + "\r\n" + correction_file.Summary,
-                    post_status
+                    (PostProcessingStatus)post_status
                     );
             }
             finally {
@@ -499,10 +499,10 @@ public class PostProcessor
         }
 
         // Both project types go through the same correction path. Any other type throws.
-        if (project.PPType == PostProcessingType.SSF) {
+        if (project.PPType == PostProcessingType.TrimblePFO) {
             return PostProcessSSF(h, args);
         }
-        if (project.PPType == PostProcessingType.PDZ) {
+        if (project.PPType == PostProcessingType.AlrinorLGO) {
             return PostProcessSSF(h, args);
         }
         throw new InvalidOperationException("Project is not post processible!");
@@ -561,12 +561,12 @@ public class PostProcessor
             }
             int numVertices = 0;
             int numDeleted = 0;
-            PostProcess pp = (PostProcess)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("7D82B809-CB60-437F-A990-8ADE63DBA94B")));
+            PostProcess pp = new PostProcess();
             pp.RequiredHorizontalEstimatedAccuracy = requiredHAccuracy;
             pp.RequiredVerticalEstimatedAccuracy = requiredVAccuracy;
 
-            PostProcessVertexes post_process_vertexes = (PostProcessVertexes)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("A10B669A-D97D-401B-B03E-0F186CCE6B80")));
-            GPSMetadataOptions metadata_options = (GPSMetadataOptions)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("FDB0CA9F-FBB1-43F4-BDEB-9B2E5692C1CC")));
+            PostProcessVertexes post_process_vertexes = new PostProcessVertexes();
+            GPSMetadataOptions metadata_options = new GPSMetadataOptions();
             // With no staging file found the path is empty, and Path.GetDirectoryName then throws.
             string stagePath = Path.GetDirectoryName(FirstSSFFilePathFromBaseDirectory(geoDbBaseDirectory, cpProjectName)) + @"\";
             pp.Init((int)(IntPtrTypeMatcher)db.NativePtr, metadata_options, post_process_vertexes, stagePath, cpProjectName);
@@ -586,43 +586,43 @@ public class PostProcessor
                 GPS_PROJECTION.PROJECTION_GEOGRAPHIC,
                 GPS_DATUM.DATUM_WGS_84,
                 0,
-                out numDeleted,
-                out numVertices);
-            PostProcessingStatus status2 = PostProcessingStatus.ERROR;
+                ref numDeleted,
+                ref numVertices);
+            PostProcessingStatus status2 = PostProcessingStatus.UnexpectedError;
             string message;
             bool bSuccess;
             switch(status) {
             case PP_STATUS.PP_3D_CORRECTION_LAYER_REQUIRED:
                 message = "This data requires the corrected shape file to have 3-d data.  Please re-export your corrected data with the coordinates set to XYZ.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.NOT_CORRECTED;
+                status2 = PostProcessingStatus.Unprocessed;
                 break;
             case PP_STATUS.PP_INVALID_PROJECTION:
             case PP_STATUS.PP_INVALID_DATUM:
             case PP_STATUS.PP_INVALID_ZONE:
                 message = "Unexpected, pdz post-processing error.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.NOT_CORRECTED;
+                status2 = PostProcessingStatus.Unprocessed;
                 break;
             case PP_STATUS.PP_UNEXPECTED_ERROR:
                 message = "Unexpected error while post-processing.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.UNEXPECTED_ERROR;
+                status2 = PostProcessingStatus.UnexpectedError;
                 break;
             case PP_STATUS.PP_CORRECTION_LAYER_MISSING:
                 message = "Correction layer missing.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.CORRECTIONLAYER_MISSING;
+                status2 = PostProcessingStatus.ProjectMissingCorrectionDataError;
                 break;
             case PP_STATUS.PP_SUCCESS:
                 message = string.Format("Post-processing complete, {0} vertexes processed.", numVertices);
                 bSuccess = true;
-                status2 = PostProcessingStatus.OK;
+                status2 = PostProcessingStatus.ManualComplete;
                 break;
             default:
                 message = "Unknown processing status: " + status;
                 bSuccess = false;
-                status2 = PostProcessingStatus.ERROR;
+                status2 = PostProcessingStatus.UnexpectedError;
                 break;
             }
 
