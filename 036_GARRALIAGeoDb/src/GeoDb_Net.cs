@@ -501,16 +501,17 @@ namespace GARRALIA.GeoDb {
         AutoNumberGUID = 85,
         Attachment = 65,
         Unknown = 63,
-        // Names the callers use. The engine's own types (the table-streaming family of 020 and plain
-        // synonyms) share the codes above; types of outside databases get codes of their own.
+        // Names the callers use. The engine's own types (the table-streaming family of 020, the
+        // names 020's CDIAttribute gives the engine, and plain synonyms) share the codes above;
+        // types of outside databases get codes of their own.
         TinyInt = Integer8, SmallInt = Integer16, Int = Integer, Long = Integer64, Float = Single,
         Blob = Memo, Image = Attachment, Guid = GUID, Logic = Logical,
         CPString = 87, RelationshipID = 82, AString = 97, Geocode = 103, DateUTC = 116, Time = 116 + 256,
-        String = 83, Char = 99, CharBuffer = 98 + 256, Varchar = 118, WideString = 119, TEXT = 84,
-        Int16 = 72 + 256, Int32 = 73 + 256, Int64 = 74 + 256, Integer32 = 73 + 512, Short = 72 + 512, UInt16 = 72 + 768, UInt64 = 74 + 768,
-        Byte = 71 + 256, Boolean = 76 + 256, dBLogical = 108, Number = 78 + 256, Decimal = 78 + 512, DateTime = 68 + 256, Timestamp = 68 + 512,
-        Binary = 65 + 256, BINARY = 65 + 512, ATTACHMENT = 65 + 768, FeatureImageFile = 70, UniqueID = 117 + 256, UniqueIdentifier = 117 + 512,
-        Autonumber = 85 + 256, AutonumberLong = 85 + 512, None = 0, Invalid = -1,
+        String = Character, Char = 99, CharBuffer = 98 + 256, Varchar = 118, WideString = 119, TEXT = 84,
+        Int16 = Integer16, Int32 = Integer, Int64 = 74 + 256, Integer32 = 73 + 512, Short = Integer16, UInt16 = 72 + 768, UInt64 = 74 + 768,
+        Byte = Integer8, Boolean = 76 + 256, dBLogical = 108, Number = Numeric, Decimal = 78 + 512, DateTime = 68 + 256, Timestamp = 68 + 512,
+        Binary = Attachment, BINARY = 65 + 512, ATTACHMENT = 65 + 768, FeatureImageFile = 70, UniqueID = GUID, UniqueIdentifier = 117 + 512,
+        Autonumber = AutoNumberGUID, AutonumberLong = 85 + 512, None = 0, Invalid = -1,
         GeoDbAttributeType_STRING = 67 + 1024, GeoDbAttributeType_INT = 73 + 1024, GeoDbAttributeType_FLOAT = 98 + 1024,
         SeOid = 2001, AttCharacter = 2002, AttTimestamp = 2003, AttDate = 2004, AttDateTime = 2005, AttDouble = 2006,
         AttInteger32 = 2007, AttInteger16 = 2008, AttInteger64 = 2009, AttInteger8 = 2010, AttBool = 2011,

@@ -44,11 +44,14 @@ namespace GARRALIA.GeoDb
             EngStore.Save(project);
         }
 
-        /// <summary>Opens the project "name" saved in the directory.</summary>
+        /// <summary>Opens the project "name" saved in the directory, or the one project there (as Import
+        /// names it after its XML) when none has that name.</summary>
         public void Open(string directory, string name, string userName)
         {
             EngProject project = Engine;
             string file = Path.Combine(directory, name + ".gpj");
+            string[] found = File.Exists(file) || !System.IO.Directory.Exists(directory) ? new string[0] : System.IO.Directory.GetFiles(directory, "*.gpj");
+            if (found.Length == 1) file = found[0];
             if (!File.Exists(file)) throw new COMException("Project not found: " + file, (int)GeoDBErrorCodes.E_OBJECT_NOT_FOUND);
             EngStore.Load(project, file);
             project.Directory = directory;
@@ -63,7 +66,8 @@ namespace GARRALIA.GeoDb
             project.ChangedSinceCommit = false;
         }
 
-        /// <summary>Builds a project in the directory from an import XML file, saves it and leaves it open.</summary>
+        /// <summary>Builds a project in the directory from an import XML file (a folder for each database,
+        /// as AddDatabase makes), saves it and leaves it open.</summary>
         public void Import(string xmlFileName, string directory)
         {
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
@@ -78,6 +82,7 @@ namespace GARRALIA.GeoDb
             EngProject project = Engine;
             EngStore.Read(project, doc);
             project.Directory = directory;
+            foreach (EngDatabase db in project.Databases) System.IO.Directory.CreateDirectory(Path.Combine(directory, db.Name));
             project.IsOpen = true;
             EngStore.Save(project);
         }

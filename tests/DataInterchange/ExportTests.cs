@@ -44,6 +44,8 @@ namespace GARRALIA.Tests.DataInterchange
                 project.Open(controller.GetDirectory(GeoDbProjectDirectory.Export), "Valves export", "");
                 GARRALIA.GeoDb.DbTable valves = project.FindDatabase("Water").FindTable("Valves");
                 Assert.Equal(2, valves.NumEntries);
+                Assert.Equal("V2", valves.GetString(1, "ID"));
+                Assert.Equal("South", valves.GetString(1, "Name"));
                 Assert.Equal("Leaks at the flange", valves.GetString(1, "Notes"));
                 project.Close();
             }

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
+using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.Project;
+using GARRALIA.Util;
 using Xunit;
 
 namespace GARRALIA.Tests.DataInterchange
@@ -26,6 +29,34 @@ namespace GARRALIA.Tests.DataInterchange
             Assert.Contains("<Attribute Name=\"ID\">V2</Attribute>", errors);
             Assert.Contains("<Attribute Name=\"$_MERGE_ERROR\">Duplicate key</Attribute>", errors);
             Assert.DoesNotContain("V1", errors);
+        }
+
+        /// <summary>
+        /// Field data as XML is imported into a new project's Return folder and merged from there. Every
+        /// database type that merges rows needs a server these machines lack (a static table never merges),
+        /// so this goes up to the merge step: the imported project is found, opened and saved, no row merged.
+        /// </summary>
+        [Fact]
+        public void ImportXml_ImportsIntoTheReturnFolder_AndMergesFromThere()
+        {
+            StaticTransferDef td = Field.NewSolution("Field");
+            string xml = Path.GetTempFileName();
+            using (var writer = new StreamWriter(xml))
+                new XMLWriter(td).Write(null, writer, null, null, TransferDefExportType.Standard, true);
+
+            TransferDefMergeResult result = td.ImportXml(xml, new FullyQualifiedAttributeValue[0]);
+
+            string root = Path.Combine(Configuration.Instance.ProjectCacheDirectory, result.ProjectId.ToString());
+            try
+            {
+                Assert.Equal("Project merged successfully.  0 records merged.", result.Message);
+                Assert.True(Directory.Exists(Path.Combine(root, "Return", "Water")));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+                File.Delete(xml);
+            }
         }
     }
 }

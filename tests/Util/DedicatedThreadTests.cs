@@ -10,6 +10,21 @@ namespace GARRALIA.Tests.Util
         [Fact]
         public void Task_RunsOnItsStaThread_AndThreadManagerEndsIt()
         {
+            // ThreadManager ends every thread of the process: run this in a domain of its own,
+            // so that the threads other parts keep (e.g. the ArcGIS licence thread) live on.
+            AppDomain domain = AppDomain.CreateDomain("ThreadManager test", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(RunAndEnd);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void RunAndEnd()
+        {
             var dedicated = new DedicatedThread("test worker");
             Thread worker = null;
 
