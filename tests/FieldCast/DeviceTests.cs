@@ -43,6 +43,8 @@ namespace GARRALIA.Tests.FieldCast
             // Unplug, so that the next test's handheld is seen as another device.
             if (Directory.Exists(_device))
                 Directory.Delete(_device, true);
+            // The cache folder is this test's; later tests take theirs from CacheRoot again.
+            Configuration.Instance.ProjectCacheDirectory = null;
             if (RapiHook.IsInitialized)
                 Assert.False(RapiHook.Rapi.DevicePresent);
         }

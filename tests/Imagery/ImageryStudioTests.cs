@@ -32,6 +32,7 @@ namespace GARRALIA.Tests.Imagery
 
         public void Dispose()
         {
+            StopAnswers();
             if (_main != null)
                 _main.Dispose();
             Directory.Delete(_dir, true);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -55,10 +56,13 @@ namespace GARRALIA.Tests.Imagery
             Call(form, handler, form, EventArgs.Empty);
         }
 
+        static readonly List<System.Windows.Forms.Timer> Answers = new List<System.Windows.Forms.Timer>();
+
         /// <summary>Answers the next dialog whose type name is typeName (MessageBoxForm for a message box).</summary>
         public static void Answer(string typeName, Action<Form> answer)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            Answers.Add(timer);
             timer.Tick += delegate
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms)
@@ -72,6 +76,13 @@ namespace GARRALIA.Tests.Imagery
                 }
             };
             timer.Start();
+        }
+
+        /// <summary>Stops the answers whose dialog never came, so that they answer no later test's dialog.</summary>
+        public static void StopAnswers()
+        {
+            Answers.ForEach(t => t.Dispose());
+            Answers.Clear();
         }
 
         /// <summary>Runs the message loop until done() holds; false after timeoutSeconds.</summary>
