@@ -161,5 +161,54 @@ namespace ALRINOR.SystemUtilities
 
         [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
         public static extern uint RasEnumConnections([In, Out] RASCONN[] lprasconn, ref int lpcb, ref int lpcConnections);
+            [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public struct RASDIALPARAMS
+        {
+            public int dwSize;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 21)]
+            public string szEntryName;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
+            public string szPhoneNumber;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 49)]
+            public string szCallbackNumber;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
+            public string szUserName;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
+            public string szPassword;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+            public string szDomain;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public struct RASCONNSTATUS
+        {
+            public int dwSize;
+            public int rasconnstate;
+            public int dwError;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+            public string szDeviceType;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
+            public string szDeviceName;
+        }
+
+        [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint RasDial(IntPtr lpRasDialExtensions, string lpszPhonebook, ref RASDIALPARAMS lpRasDialParams,
+            int dwNotifierType, IntPtr lpvNotifier, out IntPtr lphRasConn);
+
+        [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint RasHangUp(IntPtr hRasConn);
+
+        [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint RasGetConnectStatus(IntPtr hRasConn, ref RASCONNSTATUS lpRasConnStatus);
+
+        [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint RasSetEntryProperties(string lpszPhonebook, string lpszEntry, byte[] lpRasEntry, int dwEntryInfoSize,
+            byte[] lpbDeviceInfo, int dwDeviceInfoSize);
+
+        [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint RasDeleteEntry(string lpszPhonebook, string lpszEntry);
+
+        [DllImport("rasapi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint RasValidateEntryName(string lpszPhonebook, string lpszEntry);
     }
 }

@@ -15,8 +15,22 @@ namespace ALRINOR.Zeno
 		ZenoConnect = 2,
 		// names the survey engine uses for the same values
 		None = Unknown,
-		ZenoFIELD = ZenoField
-	}
+		ZenoFIELD = ZenoField,
+    // names the survey engine (015) uses
+    Zeno = ZenoField,
+    ZENO = ZenoField,
+    ZenoFieldConnect = ZenoConnect,
+    GNSSSettings = 3,
+    ZenoGNSSDataDownload = 4,
+    Net = 5,
+    RTK5 = 6,
+    Rover = 7,
+    SmartRover = 8,
+    MobileMapper = 9,
+    SINGULARITY_1A = 10,
+    SurveyController = 11,
+    SurveyEngines = 12
+  }
 
 	[System.Runtime.InteropServices.ComVisible(true)]
 	[System.Runtime.InteropServices.Guid("F8BB7F88-E946-4221-BDA0-09537AB38E8C")]

@@ -1,4 +1,3 @@
-using ALRINOR.Zeno.Exceptions;
 using System;
 using System.Runtime.InteropServices;
 

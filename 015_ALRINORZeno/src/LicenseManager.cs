@@ -137,6 +137,32 @@ namespace ALRINOR.Zeno
         }
 
         /// <summary>
+        /// Checks out one licence of the feature (once; the handle is kept in column 1 until
+        /// Shutdown). False when licensing is not started or the licence engine refuses.
+        /// </summary>
+        public static bool CheckoutFeature(ZenoFeatures eFeature)
+        {
+            try
+            {
+                if (!Startup()) return false;
+                if (m_arrZenoFeatures[(int)eFeature, 1] != null) return true;
+
+                IClmHandle pendingFeature = null;
+                if (m_clmFactory.Clm.Checkout(null, m_arrZenoFeatures[(int)eFeature, 0], 1, null,
+                                              ClmCheckoutDup.Default, ref pendingFeature))
+                {
+                    m_arrZenoFeatures[(int)eFeature, 1] = pendingFeature;
+                    return true;
+                }
+            }
+            catch (ClmException e)
+            {
+                System.Diagnostics.Debug.WriteLine(e.ToString());
+            }
+            return false;
+        }
+
+        /// <summary>
         /// Reads from column 1, the checked-out handle; if that is null the query may fail, in
         /// which case false is returned with all outputs empty.
         /// </summary>

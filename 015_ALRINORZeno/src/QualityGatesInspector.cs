@@ -188,11 +188,11 @@ namespace ALRINOR.Zeno
                 // loop over all types
                 for (GNSSSettings.GeneralSettings.Warnings.Types eType =
                         GNSSSettings.GeneralSettings.Warnings.Types.NoPosition;
-                    eType < GNSSSettings.GeneralSettings.Warnings.Types.NUMBER_OF_GNSS_WARNINGS;
+                    eType < GNSSSettings.GeneralSettings.Warnings.Types.LastWarning;
                     eType++)
                 {
                     // The loop steps through every value from NoPosition up to, but not including,
-                    // NUMBER_OF_GNSS_WARNINGS. The warning types are therefore treated as
+                    // LastWarning. The warning types are therefore treated as
                     // consecutive values.
                     bool bDo = dicSoundDef.ContainsKey(eType) && dicSoundDef[eType].Active;
                     // first check internal data

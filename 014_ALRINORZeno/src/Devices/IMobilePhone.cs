@@ -11,8 +11,18 @@ namespace ALRINOR.Zeno.Devices
     {
         Analog	= 0,
         ISDN110	= 1,
-        ISDN120	= 2
-    }
+        ISDN120	= 2,
+    // names the survey engine (015) uses
+    ANALOG = Analog,
+    Analogue = Analog,
+    PSTN = Analog,
+    ISDN_110 = ISDN110,
+    V110 = ISDN110,
+    ISDN_120 = ISDN120,
+    V120 = ISDN120,
+    GSM = 3,
+    CDMA = 4
+  }
 
     /// <summary>
     /// CanDelete and IsReadOnly are settable flags, so callers must check them before editing or

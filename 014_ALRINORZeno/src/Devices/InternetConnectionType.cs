@@ -7,6 +7,15 @@ namespace ALRINOR.Zeno.Devices
     {
         DialUp			= 0,
         AccessPointName	= 1,
-        Active			= 2
-    }
+        Active			= 2,
+    // names the survey engine (015) uses
+    DIALUP_INTERNET_CONNECTION = DialUp,
+    APN_GPRS_INTERNET_CONNECTION = AccessPointName,
+    Active_INTERNET_CONNECTION = Active,
+    GPRS = 3,
+    InternalGPRS = 4,
+    Internet = 5,
+    mobiledataconnection = 6,
+    wifi = 7
+  }
 }

@@ -23,6 +23,18 @@ namespace ALRINOR.Zeno.GNSS
 		GG02plus = 108,
 		GG03 = 131,
 		Helix = 132,
-		SirfStarIV = 1000
-	}
+		SirfStarIV = 1000,
+    // names the survey engine (015) uses
+    None = Unknown,
+    GG02Antenna = GG02plus,
+    GG03Antenna = GG03,
+    INTERNAL = 2000,
+    CS25GNSSAntenna = 2001,
+    GGX03GNSSAntenna = 2002,
+    GGX06GNSSAntenna = 2003,
+    Internal_CS25 = 2004,
+    Internal_GS05_06 = 2005,
+    SCIT = 2006,
+    CETR_SCIT = 2007
+  }
 }

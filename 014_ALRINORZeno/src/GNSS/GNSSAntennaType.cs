@@ -18,6 +18,8 @@ namespace ALRINOR.Zeno.GNSS
 		L12 = L1 | L2,
 		// names the survey engine uses for the same values
 		Single = L1,
-		Dual = L2
-	}
+		Dual = L2,
+    // names the survey engine (015) uses
+    HeightOffsetToAPCAvailable = 0x100
+  }
 }

@@ -24,6 +24,20 @@ namespace ALRINOR.Zeno.GNSS
 		PostProcessedPhaseFixed = 6,
 		PostProcessedPhaseFloat = 7,
 		// name the data logger uses for the same value
-		NoSolution = Unknown
-	}
+		NoSolution = Unknown,
+    // names the survey engine (015) uses
+    NONE = Unknown,
+    NoPosition = Unknown,
+    NotAvailable = Unknown,
+    Invalid = Unknown,
+    T_Unknown = Unknown,
+    Autonomous = 102,
+    AutonomousPosition = Navigated,
+    AutonomousPositionEstimated = 100,
+    Differential = RealTimeCode,
+    Float = RealTimePhaseFloat,
+    PhaseFixed = RealTimePhaseFixed,
+    Phase = RealTimePhaseFixed,
+    L1SBAS = 101
+  }
 }

@@ -15,8 +15,15 @@ namespace ALRINOR.Zeno.GNSS
         Glonass     = 3,
         Galileo     = 4,
         BeiDou      = 5,
-        All         = 6
-    }
+        All         = 6,
+    // names the survey engine (015) uses
+    unknown = Unknown,
+    gps = GPS,
+    glonass = Glonass,
+    galileo = Galileo,
+    compass = BeiDou,
+    all = All
+  }
 
 	[Guid("89269AE9-3F00-4DE9-AA5A-3046ACA47B17")]
 	[ComVisible(true)]

@@ -6,7 +6,6 @@ using System.Data;
 using System.Windows.Forms;
 using ALRINOR.Zeno.UIControls;
 using ALRINOR.Zeno.SpatialReferences;
-using ALRINOR.Zeno.SurveyDevices.GS08Plus;
 using ALRINOR.Zeno.SurveyEngines;
 using System.Collections;
 using System.Text.RegularExpressions;

@@ -465,10 +465,10 @@ namespace ALRINOR.Zeno.GNSS
             m_eOptions = Options.None;
             m_eLicenseType = LicenseType.None;
 
-            IntPtr hMutex = (IntPtr)OpenMutex(MUTEX_ALL_ACCESS, 0, "6297470F-B755-4699-A1B2-D8505ADED07F");
-            if (hMutex != IntPtr.Zero)
+            Mutex hMutex;
+            if (Mutex.TryOpenExisting("6297470F-B755-4699-A1B2-D8505ADED07F", out hMutex))
             {
-                CloseHandle(hMutex);
+                hMutex.Dispose();
                 m_eLicenseType = LicenseType.Full;
                 m_eOptions = Options.Glonass;
             }

@@ -116,7 +116,7 @@ namespace ALRINOR.Zeno.GNSS
             {
                 using (FileStream oStream = File.Open(sFile, FileMode.Open, FileAccess.Read))
                 {
-                    using (Utilities.XmlFormatter xmlFormatter = new Utilities.XmlFormatter(Utilities.XmlFormatter.CreateReader(oStream)))
+                    using (ALRINOR.Zeno.Utilities.XmlFormatter xmlFormatter = new ALRINOR.Zeno.Utilities.XmlFormatter(ALRINOR.Zeno.Utilities.XmlFormatter.CreateReader(oStream)))
                     {
                         // The general, realtime, NMEA and coordinate system sections all share
                         // this type list. A type added to any of those sections must be added
@@ -207,7 +207,7 @@ namespace ALRINOR.Zeno.GNSS
                 // stored order therefore always matches the manager's index order at save time.
                 m_RealtimeSettings.RefreshProfileList(GNSSMeasurementEngine.ProfileManager);
 
-                using (Utilities.XmlFormatter xmlFormatter = new Utilities.XmlFormatter(Utilities.XmlFormatter.CreateWriter(oStream)))
+                using (ALRINOR.Zeno.Utilities.XmlFormatter xmlFormatter = new ALRINOR.Zeno.Utilities.XmlFormatter(ALRINOR.Zeno.Utilities.XmlFormatter.CreateWriter(oStream)))
                 {
                     XmlWriter writer = xmlFormatter.Writer;
                     // All five sections are wrapped in one root element, in the order that Load
@@ -698,11 +698,11 @@ namespace ALRINOR.Zeno.GNSS
                     ISerialPort serialPort = virtualPort as ISerialPort;
                     if (serialPort != null)
                     {
-                        m_Parity = serialPort.Parity;
+                        m_Parity = (System.IO.Ports.Parity)serialPort.Parity;
                         m_nBaudrate = serialPort.BaudRate;
                         m_nDatabits = serialPort.DataBits;
-                        m_Stopbits = serialPort.StopBits;
-                        m_Handshake = serialPort.Handshake;
+                        m_Stopbits = (System.IO.Ports.StopBits)serialPort.StopBits;
+                        m_Handshake = (System.IO.Ports.Handshake)serialPort.Handshake;
                     }
 
                 }

@@ -11,24 +11,17 @@ using System.Reflection;
 using log4net;
 using System.Runtime.InteropServices;
 using ALRINOR.Zeno.UIControls;
-using ALRINOR.Zeno.GNSS.Databus;
 using ALRINOR.Zeno.GNSS.Devices;
 using ALRINOR.Zeno.GNSS.NMEA;
 using ALRINOR.Zeno.Ports;
 using ALRINOR.Zeno.Connections;
 using ALRINOR.Zeno.Connections.Forms;
 using ALRINOR.Zeno.Forms;
-using ALRINOR.Zeno.IO;
-using ALRINOR.Zeno.GNSS.INS;
 using ALRINOR.Zeno.GNSS.Realtime;
 using ALRINOR.Zeno.Wizards;
-using ALRINOR.Zeno.App;
 using ALRINOR.Zeno.Wizards.ComPort;
-using ALRINOR.Zeno.Wizards.RTKSource;
-using ALRINOR.Zeno.Wizards.INSDevice;
 using ALRINOR.Zeno.Wizards.NewProfile;
 using ALRINOR.Zeno.SpatialReferences;
-using ALRINOR.Zeno.Databus;
 using ALRINOR.Zeno.SurveyEngines;
 namespace ALRINOR.Zeno.GNSS
 {

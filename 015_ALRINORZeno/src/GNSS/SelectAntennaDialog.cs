@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using InTheHand.Net.Bluetooth.Factory;
 
-using ALRINOR.SmartSystem.Log;
 using ALRINOR.Zeno.SurveyEngines;
 using ALRINOR.Zeno.UIControls;
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using ALRINOR.Zeno.UIControls.Platform.Windows.Resources;
 
 namespace ALRINOR.Zeno.UIControls
 {

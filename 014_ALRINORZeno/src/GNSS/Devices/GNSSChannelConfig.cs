@@ -14,6 +14,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
         GPS8_Glonass6       = 4,
         GPS10_Glonass3_SBAS1= 5,
         GPS16_Glonass14_SBAS4=6,
-        GPS16               = 7
-	}
+        GPS16               = 7,
+    // names the survey engine (015) uses
+    NotSupported = -1
+  }
 }

@@ -7,6 +7,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
     {
         Unknown	            = 0,
         Rover               = 1,
-        Reference           = 2
-    }
+        Reference           = 2,
+    // names the survey engine (015) uses
+    RealtimeRover = 3
+  }
 }

@@ -10,8 +10,11 @@ namespace ALRINOR.Zeno.GNSS.Devices
         // Note: do not change the value of enum members!
         Unknown = 0,
         GPSOnly = 100,
-        GPSAndGlonass = 101
-    }
+        GPSAndGlonass = 101,
+    // names the survey engine (015) uses
+    Internal = 100,
+    HiPer_II = 101
+  }
 
     [Guid("3B2CC6FF-F8AC-43D2-9400-2800A6A423C2")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]

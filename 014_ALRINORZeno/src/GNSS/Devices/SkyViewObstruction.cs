@@ -10,6 +10,12 @@ namespace ALRINOR.Zeno.GNSS.Devices
 	{
         Low         = 0,
         Medium      = 1,
-        High        = 2
-	}
+        High        = 2,
+    // names the survey engine (015) uses
+    OpenSky = Low,
+    LocalObstruction = Medium,
+    BlockedSky = High,
+    Heavy = 100,
+    All = 101
+  }
 }

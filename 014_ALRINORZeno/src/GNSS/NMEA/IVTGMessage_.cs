@@ -90,6 +90,25 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     /// <summary>
     /// "LLQ" message type
     /// </summary>
-    LLQ = 10
+    LLQ = 10,
+    // names the survey engine (015) uses
+    GGA_GPSFixData = GGA,
+    Global_Positioning_System_Fixed_Data = GGA,
+    GLL_LatLon = GLL,
+    Geographic_Position_Latitude_longitude = GLL,
+    GSA_SatsUsed = GSA,
+    GNSS_DOP_and_Active_Satellites = GSA,
+    GSV_SatsView = GSV,
+    GNSS_Satellites_in_View = GSV,
+    RMC_Recommend = RMC,
+    Recommended_Minimum = RMC,
+    VTG_Heading = VTG,
+    Velocity_Made_Good = VTG,
+    GGQ_DGPS_Quality = GGQ,
+    GPS_Quality_Indicator = GGQ,
+    GST_RangeErrors = GST,
+    GNSS_Pseudorange_Error_Statistics = GST,
+    LLQ_LLDOP = LLQ,
+    Local_Geographic_Position = LLQ
   }
 }

@@ -6,7 +6,6 @@ using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.Realtime;
 using ALRINOR.Zeno.Wizards.NewProfile;
 using System.ComponentModel;
-using ALRINOR.Zeno.GNSS.CL;
 using ALRINOR.Zeno.UIControls;
 using ALRINOR.Zeno.Wizards.Internet;
 using ALRINOR.Zeno.SurveyEngines;

@@ -1,5 +1,5 @@
 using ALRINOR.Zeno.GNSS;
-using ALRINOR.SystemUtilities.Win32;
+using static ALRINOR.SystemUtilities.Win32;
 
 namespace ALRINOR.Zeno.Connections.Ras
 {

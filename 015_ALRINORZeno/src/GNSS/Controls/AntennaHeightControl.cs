@@ -270,8 +270,8 @@ namespace ALRINOR.Zeno.GNSS.Controls
                 // offset to the APC. For example, 1.5 is shown as "1.5 m" or "1.50 m".
                 m_strHtFormat = c_strHtFormatZeroDecimal;
                 if ((m_gnssDevice.RoverAntenna.Type &
-                     RoverAntennaInfo.Enum.AntennaType.HeightOffsetToAPCAvailable) ==
-                    RoverAntennaInfo.Enum.AntennaType.HeightOffsetToAPCAvailable)
+                     GNSSAntennaType.HeightOffsetToAPCAvailable) ==
+                    GNSSAntennaType.HeightOffsetToAPCAvailable)
                 {
                     m_strHtFormat = c_strHtFormatTwoDecimals;
                 }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ALRINOR.Zeno.DataManagement;
 using ALRINOR.Zeno.SurveyEngines;
 
 namespace ALRINOR.Zeno.GNSS.Controls

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
 
-using ALRINOR.Zeno.Settings;
 using ALRINOR.Zeno.GNSS.Devices;
 using ALRINOR.SystemUtilities;
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using ALRINOR.Zeno;
-using ALRINOR.Zeno.UIControls.Statusbar;
 using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.Devices;
 using ALRINOR.Zeno.SurveyEngines;

@@ -69,14 +69,14 @@ namespace ALRINOR.Zeno.GNSS.NMEA
             m_spOutputPort = new SerialPort();
           else
             m_spOutputPort = new SerialPort(settings.PortName,
-                                            settings.BaudRate, settings.Parity,
-                                            settings.DataBits, settings.StopBits);
+                                            settings.BaudRate, (System.IO.Ports.Parity)settings.Parity,
+                                            settings.DataBits, (System.IO.Ports.StopBits)settings.StopBits);
 
           m_spOutputPort.NewLine = "\r\n";
           m_spOutputPort.WriteTimeout = 50;
           m_spOutputPort.Encoding = Encoding.ASCII;
           // Settings is dereferenced here even on the null branch above.
-          m_spOutputPort.Handshake = settings.Handshake;
+          m_spOutputPort.Handshake = (System.IO.Ports.Handshake)settings.Handshake;
         }
         return m_spOutputPort;
       }

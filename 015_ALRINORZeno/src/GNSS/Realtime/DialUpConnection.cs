@@ -8,7 +8,6 @@ using ALRINOR.Zeno.GNSS.Devices;
 using ALRINOR.Zeno.GNSS.NMEA;
 using ALRINOR.Zeno.Ports;
 using ALRINOR.Zeno.Connections.Bluetooth;
-using ALRINOR.Zeno.Connections.Tcp;
 using ALRINOR.Zeno.Devices;
 using System.IO.Ports;
 
@@ -80,12 +79,12 @@ namespace ALRINOR.Zeno.GNSS.Realtime
         /// <summary>
         /// This event fires when the device is connected to the RTK source.
         /// </summary>
-        public event ALRINOR.Zeno.Devices.MobilePhone.OnConnectedToRTKSourceEventHandler OnConnectedToRTKSource;
+        public event ALRINOR.Zeno.GNSS.Realtime.MobilePhone.OnConnectedToRTKSourceEventHandler OnConnectedToRTKSource;
 
         /// <summary>
         /// This event fires when the device is connected.
         /// </summary>
-        public event ALRINOR.Zeno.Devices.MobilePhone.OnDeviceConnectedEventHandler OnRealtimeDeviceConnected;
+        public event ALRINOR.Zeno.GNSS.Realtime.MobilePhone.OnDeviceConnectedEventHandler OnRealtimeDeviceConnected;
         
 
 

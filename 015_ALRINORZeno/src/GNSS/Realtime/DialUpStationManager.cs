@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.IO;
 using System.Xml;
-using ALRINOR.Zeno.Segment;
 using ALRINOR.Zeno.Utilities;
 
 namespace ALRINOR.Zeno.GNSS.Realtime

@@ -66,7 +66,10 @@ namespace ALRINOR.Zeno.GNSS.Realtime
             PUKFailed,
             /// <summary>SIM is ready
             /// </summary>
-            Ready
+            Ready,
+            /// <summary>PIN and PUK entry failed
+            /// </summary>
+            PINPUKFailed
         }
 
         /// <summary>Constructor

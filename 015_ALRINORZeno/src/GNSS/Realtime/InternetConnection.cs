@@ -4,19 +4,11 @@ using System.Threading;
 using System.Xml.Serialization;
 using ALRINOR.Zeno.Connections.Ras;
 using System.Runtime.InteropServices;
-using WiFi = ALRINOR.Zeno.Connections.Wifi;
 using Bluetooth = ALRINOR.Zeno.Connections.Bluetooth;
-using GSM = ALRINOR.Zeno.Connections.Gprs;
-using WM5 = ALRINOR.Zeno.Connections.Wm5;
-using GLBT = ALRINOR.Zeno.Connections.Globetrotter;
-using EVDO = ALRINOR.Zeno.Connections.Evdo;
 using Microsoft.Win32;
 using log4net;
-using ALRINOR.Zeno.Tilt;
-using GNSSLib = ALRINOR.Zeno.Connections.Gnss;
 using ALRINOR.Zeno.Devices;
 using ALRINOR.Zeno.GNSS;
-using ALRINOR.System.Bluetooth;
 
 namespace ALRINOR.Zeno.GNSS.Realtime
 {

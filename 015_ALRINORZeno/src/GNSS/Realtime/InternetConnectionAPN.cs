@@ -57,7 +57,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 		{
 			// The type tag identifies this object as an access point connection for code that
 			// reads the connection type.
-			m_eConnectionType = Devices.InternetConnectionType.APN_GPRS_INTERNET_CONNECTION;
+			m_eConnectionType = ALRINOR.Zeno.Devices.InternetConnectionType.APN_GPRS_INTERNET_CONNECTION;
 		}
 
 		/// <summary>

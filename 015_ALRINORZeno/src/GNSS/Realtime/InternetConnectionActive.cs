@@ -15,7 +15,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 		/// </summary>
 		public InternetConnectionActive()
 		{
-			m_eConnectionType = Devices.InternetConnectionType.Active_INTERNET_CONNECTION;
+			m_eConnectionType = ALRINOR.Zeno.Devices.InternetConnectionType.Active_INTERNET_CONNECTION;
 		}
 
 		/// <summary>

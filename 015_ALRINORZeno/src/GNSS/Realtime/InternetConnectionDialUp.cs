@@ -43,7 +43,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 		{
 			// The type tag identifies this object as a dial-up connection for code that reads the
 			// connection type.
-			m_eConnectionType = Devices.InternetConnectionType.DIALUP_INTERNET_CONNECTION;
+			m_eConnectionType = ALRINOR.Zeno.Devices.InternetConnectionType.DIALUP_INTERNET_CONNECTION;
 		}
 
 		/// <summary>

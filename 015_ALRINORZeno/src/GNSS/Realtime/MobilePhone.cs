@@ -11,7 +11,6 @@ using ALRINOR.Zeno.Ports;
 using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.NMEA;
 using ALRINOR.Zeno.GNSS.Devices;
-using ALRINOR.Zeno.Connections.Gprs;
 using ALRINOR.Zeno.Connections.Ras;
 using Microsoft.Win32;
 using log4net;

@@ -8,7 +8,6 @@ using System.Threading;
 
 using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.NMEA;
-using ALRINOR.Zeno.GNSS.GNSSMeasurementEngine;
 using ALRINOR.Zeno.Devices;
 using ALRINOR.Zeno.Ports;
 using ALRINOR.Zeno.Connections.Bluetooth;
@@ -379,10 +378,10 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     m_SerialPort.Encoding = new System.Text.ASCIIEncoding();
                     m_SerialPort.PortName = serialPortSettings.PortName;
                     m_SerialPort.BaudRate = serialPortSettings.BaudRate;
-                    m_SerialPort.StopBits = serialPortSettings.StopBits;
+                    m_SerialPort.StopBits = (System.IO.Ports.StopBits)serialPortSettings.StopBits;
                     m_SerialPort.DataBits = serialPortSettings.DataBits;
-                    m_SerialPort.Parity = serialPortSettings.Parity;
-                    m_SerialPort.Handshake = serialPortSettings.Handshake;
+                    m_SerialPort.Parity = (System.IO.Ports.Parity)serialPortSettings.Parity;
+                    m_SerialPort.Handshake = (System.IO.Ports.Handshake)serialPortSettings.Handshake;
                     m_SerialPort.ReadTimeout = 5000;
 
                     try

@@ -1,5 +1,4 @@
 using System;
-using System.Transactions;
 using System.Xml.Serialization;
 using ALRINOR.Zeno.Connections.Ras;
 using Microsoft.Win32;

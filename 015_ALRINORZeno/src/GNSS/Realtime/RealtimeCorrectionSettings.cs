@@ -1,7 +1,5 @@
 using System;
-using ALRINOR.Zeno.Segment;
 using System.Xml.Serialization;
-using ALRINOR.Zeno.Communication;
 
 
 namespace ALRINOR.Zeno.GNSS.Realtime

@@ -5,8 +5,6 @@ using System.Xml;
 
 using ALRINOR.Zeno;
 using ALRINOR.Zeno.Devices;
-using ALRINOR.Zeno.NTRIPController;
-using ALRINOR.Zeno.NtripController;
 using ALRINOR.Zeno.Ports;
 using ALRINOR.Zeno.Utilities;
 

@@ -125,7 +125,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
             {
                 if (Device != null)
                 {
-                    if (Device.DeviceConnection is ALRINOR.Zeno.InternalGSMConnection)
+                    if (Device.DeviceConnection is ALRINOR.Zeno.GNSS.Realtime.InternalGSMConnection)
                     {
                         if (GNSSMeasurementEngine.Device.IsConnected())
                         {
@@ -155,7 +155,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     // while the modem under it is still up.
                     Device.Disconnect();
 
-                    if (Device.DeviceConnection is ALRINOR.Zeno.InternalGSMConnection)
+                    if (Device.DeviceConnection is ALRINOR.Zeno.GNSS.Realtime.InternalGSMConnection)
                     {
                         ALRINOR.Zeno.GNSS.Realtime.IRealtimeProfile RtProfile =
                             GNSSMeasurementEngine.ProfileManager.CurrentProfile;
@@ -163,7 +163,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                         // profile does not use the internal GSM connection, or the GNSS device is
                         // not connected. Otherwise the modem stays on for the current profile.
                         if (RtProfile == null ||
-                            !(RtProfile.Device.DeviceConnection is ALRINOR.Zeno.InternalGSMConnection) ||
+                            !(RtProfile.Device.DeviceConnection is ALRINOR.Zeno.GNSS.Realtime.InternalGSMConnection) ||
                             !GNSSMeasurementEngine.Device.IsConnected())
                         {
                             ((InternalGSMConnection)Device.DeviceConnection).SwitchOFFModem();
@@ -238,24 +238,24 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     // the header comment requires. Device is declared as an interface, so its
                     // element types cannot be taken from the field. A type left out of this list
                     // cannot be read back.
-                    Type[] rgTypes = new Type[] { typeof(ALRINOR.Zeno.CGRRadio),
-                                                  typeof(ALRINOR.Zeno.InternetConnectionAPN),
-                                                  typeof(ALRINOR.Zeno.InternetConnectionDialUp),
+                    Type[] rgTypes = new Type[] { typeof(ALRINOR.Zeno.GNSS.Realtime.CGRRadio),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.InternetConnectionAPN),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.InternetConnectionDialUp),
                                                   typeof(ALRINOR.Zeno.Connections.Ras.RasPDPContext),
                                                   typeof(RealtimeProfile.Settings),
-                                                  typeof(ALRINOR.Zeno.BeaconRadio),
-                                                  typeof(ALRINOR.Zeno.Radio),
-                                                  typeof(ALRINOR.Zeno.SBASDevice),
-                                                  typeof(ALRINOR.Zeno.MobilePhone),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.BeaconRadio),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.Radio),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.SBASDevice),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.MobilePhone),
                                                   typeof(ALRINOR.Zeno.Devices.ATCommands),
                                                   typeof(ALRINOR.Zeno.Ports.ComPortConnection),
-                                                  typeof(ALRINOR.Zeno.BluetoothConnection),
-                                                  typeof(ALRINOR.Zeno.InternalGSMConnection),
-                                                  typeof(ALRINOR.Zeno.SBASConnection),
-                                                  typeof(ALRINOR.Zeno.RadioConnection),
-                                                  typeof(ALRINOR.Zeno.DialUpConnection),
-                                                  typeof(ALRINOR.Zeno.InternetConnectionActive),
-                                                  typeof(ALRINOR.Zeno.DialUpStation),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.BluetoothConnection),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.InternalGSMConnection),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.SBASConnection),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.RadioConnection),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.DialUpConnection),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.InternetConnectionActive),
+                                                  typeof(ALRINOR.Zeno.GNSS.Realtime.DialUpStation),
                                                   typeof(ALRINOR.Zeno.GNSS.Realtime.RealtimeDataServer),
                                                   typeof(ALRINOR.Zeno.GNSS.Realtime.RealtimeCorrectionSettings)};
 

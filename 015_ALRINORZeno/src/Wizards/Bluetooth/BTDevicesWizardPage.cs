@@ -14,7 +14,6 @@ using ALRINOR.Zeno.Connections.Bluetooth;
 using ALRINOR.Zeno.Forms;
 using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.Realtime;
-using ALRINOR.Zeno.GNSS.GNSSMeasurementEngine;
 using ALRINOR.Zeno.SurveyEngines;
 using ALRINOR.Zeno.UIControls;
 
@@ -294,12 +293,12 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                         m_eRtProfileType == RealtimeProfileType.ExternalGSM)
                 {
                     m_arrPairedBTDevices =
-                            PairedBluetoothDevicesManager.GetPairedModemDevices();
+                            GNSSMeasurementEngine.PairedBluetoothDevicesManager.GetPairedModemDevices();
                 }
                 else if (m_eRtProfileType == RealtimeProfileType.Radio)
                 {
                     m_arrPairedBTDevices =
-                            PairedBluetoothDevicesManager.GetPairedRadioDevices();
+                            GNSSMeasurementEngine.PairedBluetoothDevicesManager.GetPairedRadioDevices();
                 }
 
                 foreach (BluetoothDevice btDevice in m_arrPairedBTDevices)
@@ -517,7 +516,7 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                 // saved on Deactivate; other devices are unpaired directly.
                 if (m_eRtProfileType == RealtimeProfileType.Radio)
                 {
-                    PairedBluetoothDevicesManager.RemoveSerialPortDevice(btDevice.Address);
+                    GNSSMeasurementEngine.PairedBluetoothDevicesManager.RemoveSerialPortDevice(btDevice.Address);
                 }
                 else
                 {
@@ -751,7 +750,7 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                 if (m_eRtProfileType == RealtimeProfileType.Radio)
                 {
                     // Save paired devices
-                    PairedBluetoothDevicesManager.Save();
+                    GNSSMeasurementEngine.PairedBluetoothDevicesManager.Save();
                 }
             }
             catch (Exception ex)

@@ -126,7 +126,7 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                 if (m_bRadioProfile)
                 {
                     IWizardPage[] pages = {new RTKCorrection.RTKDataFormatRadioWizardPage()};
-                    wiz = new ALRINOR.Zeno.Wizards.Wizard("", pages, m_arrObjects);
+                    wiz = new ALRINOR.Zeno.Wizard("", pages, m_arrObjects);
                 }
                 return wiz;
             }

@@ -86,7 +86,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 					this.UpdateRTKCorrectionsStatusIndicator(m_bReceivingCorrections);
 
                 // detach event
-                m_rtProfile.Device.OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
+                ((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
                 // This raises completion with the overall result, which is false if any earlier
                 // step failed.
                 if ( OnProcessCompleted != null)
@@ -298,7 +298,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
                     m_mobilePhone.OnDeviceConnected += m_evhOnRtDeviceConnected;
                     m_mobilePhone.OnConnectedToRTKSource += m_evhOnConnectedToRtkSource;
                     // attach Event handler for correction data received.
-                    m_rtDevice.OnCorrectionDataReceived += m_evhOnCorrectionReceived;
+                    ((IRealtimeDeviceEvents)m_rtDevice).OnCorrectionDataReceived += m_evhOnCorrectionReceived;
 
                     // start timer.
                     m_timer.Change(c_nTimerInterval, Timeout.Infinite);
@@ -341,7 +341,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
                     m_bReceivingCorrections = DataLength > 0;
                     if (m_bReceivingCorrections)
                     {
-                        m_rtProfile.Device.OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
+                        ((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
                         // -1 is the same as Timeout.Infinite here; it cancels the pending timeout.
                         m_timer.Change(-1, -1);
                         if (this.InvokeRequired)
@@ -407,7 +407,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 			if ( ! Success )
 			{
                 // detach event
-                m_rtProfile.Device.OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
+                ((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
                 m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 if (this.InvokeRequired)
@@ -603,7 +603,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
                 {
                     // Removing a handler that is not attached does nothing, so this is also
                     // correct after the handlers have detached themselves.
-                    m_rtDevice.OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
+                    ((IRealtimeDeviceEvents)m_rtDevice).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
                 }
                 if (m_mobilePhone != null)
                 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ALRINOR.Zeno.SurveyDevices;
 using ALRINOR.Zeno.SurveyEngines;
 using ALRINOR.Zeno.GNSS.Realtime;
 using ALRINOR.Zeno.Ports;
@@ -271,9 +270,9 @@ namespace ALRINOR.Zeno.Wizards.Internet
 			
 		}
 
-		public bool Deactivate(ALRINOR.Zeno.Wizards.PageNavigationType eType)
+		public bool Deactivate(ALRINOR.Zeno.PageNavigationType eType)
 		{
-			if (eType == ALRINOR.Zeno.Wizards.PageNavigationType.Next)
+			if (eType == ALRINOR.Zeno.PageNavigationType.Next)
 			{
                 // Moving on needs a chosen mountpoint ID, either picked in the list or set through
                 // MountpointID; returning false keeps the wizard on this page.

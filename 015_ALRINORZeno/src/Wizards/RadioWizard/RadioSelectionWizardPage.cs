@@ -5,7 +5,6 @@ using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.Realtime;
 using ALRINOR.Zeno.Wizards.NewProfile;
 using System.ComponentModel;
-using ALRINOR.Zeno.GNSS.CL;
 using ALRINOR.Zeno.UIControls;
 
 namespace ALRINOR.Zeno.Wizards.RadioWizard
@@ -133,7 +132,7 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                 }
                 // The objects passed to SetObjects go on to the next wizard, so the profile edited
                 // here is the one those pages see.
-                return new ALRINOR.Zeno.Wizards.Wizard("", pages, m_arrObjects);
+                return new ALRINOR.Zeno.Wizard("", pages, m_arrObjects);
             }
         }
 

@@ -412,6 +412,14 @@ namespace Bririvo.Licensing.Clm
   public enum ClmSignalKind
   {
     /// <summary>
+    /// The configuration is to be read again.
+    /// </summary>
+    ClmSignalRereadconfig = 11,
+    /// <summary>
+    /// The check-out id is to be checked.
+    /// </summary>
+    ClmSignalCheckid = 10,
+    /// <summary>
     /// 
     /// </summary>
     TrustedStorageModified = 9,
@@ -463,6 +471,10 @@ namespace Bririvo.Licensing.Clm
     /// 
     /// </summary>
     All = Activate | Upgrade | Return | ActivateASR | ResetASR | Borrow | ReturnBorrowed | Checkout,
+    /// <summary>
+    /// Operations that need no licence server.
+    /// </summary>
+    LocalOnly = ActivateASR | ResetASR | Checkout,
     /// <summary>
     /// 
     /// </summary>

@@ -1,4 +1,4 @@
-namespace ALRINOR.Renvirio.Connections.Forms
+namespace ALRINOR.Zeno.Connections.Forms
 {
     internal partial class InternetConnectionPropertiesWizardPage
     {
@@ -14,19 +14,19 @@ namespace ALRINOR.Renvirio.Connections.Forms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(InternetConnectionPropertiesWizardPage));
-            this.pnlPage = new ALRINOR.Renvirio.UIControls.PanelEx();
-            this.tpxStation = new ALRINOR.Renvirio.UIControls.TransparentPictureBox();
+            this.pnlPage = new ALRINOR.Zeno.UIControls.PanelEx();
+            this.tpxStation = new ALRINOR.Zeno.UIControls.TransparentPictureBox();
             this.rbtActiveConn = new System.Windows.Forms.RadioButton();
             this.cmbStations = new System.Windows.Forms.ComboBox();
-            this.tbxPassword = new ALRINOR.Renvirio.UIControls.TextBoxEx();
+            this.tbxPassword = new ALRINOR.Zeno.UIControls.TextBoxEx();
             this.lblPassword = new System.Windows.Forms.Label();
-            this.tbxUserId = new ALRINOR.Renvirio.UIControls.TextBoxEx();
+            this.tbxUserId = new ALRINOR.Zeno.UIControls.TextBoxEx();
             this.lblUserId = new System.Windows.Forms.Label();
             this.chbUseAuthentication = new System.Windows.Forms.CheckBox();
             this.lblStation = new System.Windows.Forms.Label();
             this.rbtDialup = new System.Windows.Forms.RadioButton();
             this.rbtGprs = new System.Windows.Forms.RadioButton();
-            this.tbxApn = new ALRINOR.Renvirio.UIControls.TextBoxEx();
+            this.tbxApn = new ALRINOR.Zeno.UIControls.TextBoxEx();
             this.pnlPage.SuspendLayout();
             this.SuspendLayout();
             //
@@ -130,18 +130,18 @@ namespace ALRINOR.Renvirio.Connections.Forms
         }
 
         System.ComponentModel.IContainer components = null;
-        ALRINOR.Renvirio.UIControls.PanelEx pnlPage;
+        ALRINOR.Zeno.UIControls.PanelEx pnlPage;
         System.Windows.Forms.RadioButton rbtDialup;
         System.Windows.Forms.RadioButton rbtGprs;
         System.Windows.Forms.Label lblStation;
-        ALRINOR.Renvirio.UIControls.TextBoxEx tbxPassword;
+        ALRINOR.Zeno.UIControls.TextBoxEx tbxPassword;
         System.Windows.Forms.Label lblPassword;
-        ALRINOR.Renvirio.UIControls.TextBoxEx tbxUserId;
+        ALRINOR.Zeno.UIControls.TextBoxEx tbxUserId;
         System.Windows.Forms.Label lblUserId;
         System.Windows.Forms.CheckBox chbUseAuthentication;
         System.Windows.Forms.ComboBox cmbStations;
-        ALRINOR.Renvirio.UIControls.TextBoxEx tbxApn;
+        ALRINOR.Zeno.UIControls.TextBoxEx tbxApn;
         System.Windows.Forms.RadioButton rbtActiveConn;
-        ALRINOR.Renvirio.UIControls.TransparentPictureBox tpxStation;
+        ALRINOR.Zeno.UIControls.TransparentPictureBox tpxStation;
     }
 }

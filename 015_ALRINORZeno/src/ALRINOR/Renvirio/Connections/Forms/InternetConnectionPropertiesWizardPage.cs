@@ -1,15 +1,15 @@
 using System;
 using System.Windows.Forms;
-using ALRINOR.Renvirio.GNSS.Realtime;
-using ALRINOR.Renvirio.Wizards.DialUp;
-using ALRINOR.Renvirio.GNSS;
+using ALRINOR.Zeno.GNSS.Realtime;
+using ALRINOR.Zeno.Wizards.DialUp;
+using ALRINOR.Zeno.GNSS;
 using log4net;
 using System.Reflection;
-using ALRINOR.Renvirio.Forms;
-using ALRINOR.Renvirio.Devices;
-using ALRINOR.Renvirio.SurveyEngines;
+using ALRINOR.Zeno.Forms;
+using ALRINOR.Zeno.Devices;
+using ALRINOR.Zeno.SurveyEngines;
 
-namespace ALRINOR.Renvirio.Connections.Forms
+namespace ALRINOR.Zeno.Connections.Forms
 {
     internal partial class InternetConnectionPropertiesWizardPage : Form, IWizardPage
     {
@@ -21,8 +21,8 @@ namespace ALRINOR.Renvirio.Connections.Forms
             this.cmbStations.DropDownStyle = ComboBoxStyle.DropDownList;
             try
             {
-                tpxStation.Image = ALRINOR.Renvirio.SurveyEngines.Resource.Properties;
-                tpxStation.DisabledImage = ALRINOR.Renvirio.SurveyEngines.Resource.DisabledProperties;
+                tpxStation.Image = ALRINOR.Zeno.SurveyEngines.Resource.Properties;
+                tpxStation.DisabledImage = ALRINOR.Zeno.SurveyEngines.Resource.DisabledProperties;
 
                 // Only stations flagged for internet connections are offered here. Other station
                 // types in the shared manager are left out.

@@ -1,4 +1,4 @@
-namespace ALRINOR.Renvirio.Wizards.RadioWizard
+namespace ALRINOR.Zeno.Wizards.RadioWizard
 {
     internal partial class RadioChannelSelectionWizardPage
     {
@@ -14,11 +14,11 @@ namespace ALRINOR.Renvirio.Wizards.RadioWizard
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RadioChannelSelectionWizardPage));
-            this.pnlPage = new ALRINOR.Renvirio.UIControls.PanelEx();
-            this.tbxFrequency = new ALRINOR.Renvirio.UIControls.TextBoxEx();
-            this.tbxDevice = new ALRINOR.Renvirio.UIControls.TextBoxEx();
+            this.pnlPage = new ALRINOR.Zeno.UIControls.PanelEx();
+            this.tbxFrequency = new ALRINOR.Zeno.UIControls.TextBoxEx();
+            this.tbxDevice = new ALRINOR.Zeno.UIControls.TextBoxEx();
             this.lblFreq = new System.Windows.Forms.Label();
-            this.tbxChannel = new ALRINOR.Renvirio.UIControls.TextBoxEx();
+            this.tbxChannel = new ALRINOR.Zeno.UIControls.TextBoxEx();
             this.lblChannel = new System.Windows.Forms.Label();
             this.lblRadioType = new System.Windows.Forms.Label();
             this.lblTitle = new System.Windows.Forms.Label();
@@ -86,12 +86,12 @@ namespace ALRINOR.Renvirio.Wizards.RadioWizard
             this.ResumeLayout(false);
         }
 
-        ALRINOR.Renvirio.UIControls.PanelEx pnlPage;
+        ALRINOR.Zeno.UIControls.PanelEx pnlPage;
         System.ComponentModel.IContainer components = null;
-        ALRINOR.Renvirio.UIControls.TextBoxEx tbxDevice;
-        ALRINOR.Renvirio.UIControls.TextBoxEx tbxFrequency;
+        ALRINOR.Zeno.UIControls.TextBoxEx tbxDevice;
+        ALRINOR.Zeno.UIControls.TextBoxEx tbxFrequency;
         System.Windows.Forms.Label lblFreq;
-        ALRINOR.Renvirio.UIControls.TextBoxEx tbxChannel;
+        ALRINOR.Zeno.UIControls.TextBoxEx tbxChannel;
         System.Windows.Forms.Label lblChannel;
         System.Windows.Forms.Label lblRadioType;
         System.Windows.Forms.Label lblTitle;

@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using ALRINOR.Renvirio.GNSS.Realtime;
-using ALRINOR.Renvirio.Wizards.RTKCorrection;
-using ALRINOR.Renvirio.Devices;
-using ALRINOR.Renvirio.SurveyEngines;
-namespace ALRINOR.Renvirio.Wizards.RadioWizard
+using ALRINOR.Zeno.GNSS.Realtime;
+using ALRINOR.Zeno.Wizards.RTKCorrection;
+using ALRINOR.Zeno.Devices;
+using ALRINOR.Zeno.SurveyEngines;
+namespace ALRINOR.Zeno.Wizards.RadioWizard
 {
     internal partial class RadioChannelSelectionWizardPage : Form, IWizardPage
     {

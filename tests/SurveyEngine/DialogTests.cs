@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using ALRINOR.Zeno;
+using ALRINOR.Zeno.Forms;
+using ALRINOR.Zeno.GNSS;
+using ALRINOR.Zeno.GNSS.Realtime;
+using ALRINOR.Zeno.Wizards.Internet;
+using ALRINOR.Zeno.Wizards.NewProfile;
+using Xunit;
+
+namespace GARRALIA.Tests.SurveyEngine
+{
+    /// <summary>The engine's windows open with their layout from the resources (run under Xvfb).</summary>
+    public class DialogTests
+    {
+        private static Control Find(Control parent, string strName)
+        {
+            Control[] found = parent.Controls.Find(strName, true);
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        [Fact]
+        public void SettingsDialogOpens()
+        {
+            using (GNSSSettingsDialog dlg = new GNSSSettingsDialog(GNSSMeasurementEngine.Settings, ProductType.SmartRover))
+            {
+                dlg.Show();
+                Application.DoEvents();
+                TabControl tabs = (TabControl)Find(dlg, "tbcSettings");
+                Assert.True(dlg.Visible);
+                Assert.True(tabs.TabPages.Count >= 5);
+                Assert.False(string.IsNullOrEmpty(tabs.TabPages[0].Text));
+                Assert.True(tabs.Width > 0 && tabs.Height > 0);
+                dlg.Close();
+            }
+        }
+
+        /// <summary>
+        /// The new-profile wizard shows its first page inside the wizard dialog; the internet wizard
+        /// starts with the data server page.
+        /// </summary>
+        [Fact]
+        public void WizardsOpenOnTheirFirstPage()
+        {
+            RealtimeProfileManager profiles = new RealtimeProfileManager(Path.GetTempPath());
+            IRealtimeProfile ntripProfile = profiles.CreateProfile();
+            MobilePhone phone = new MobilePhone();
+            phone.SourceConnection = new InternetConnectionActive();
+            ntripProfile.Device = phone;
+            IWizard[] wizards = { new NewProfileWizard(), new InternetWizard() };
+            IRealtimeProfile[] arrProfiles = { profiles.CreateProfile(), ntripProfile };
+            for (int i = 0; i < wizards.Length; i++)
+            {
+                IWizard wizard = wizards[i];
+                wizard.SetObjects(new object[] { GNSSMeasurementEngine.Settings, arrProfiles[i] });
+                using (WizardDialog dlg = new WizardDialog(wizard))
+                {
+                    Control shownPage = null;
+                    dlg.Shown += (s, e) =>
+                    {
+                        shownPage = Find(dlg, "pnlPage").Controls[0];
+                        dlg.DialogResult = DialogResult.Cancel;
+                    };
+                    Assert.Equal(DialogResult.Cancel, dlg.Run());
+                    Assert.Equal("  " + wizard.Title, dlg.Text);
+                    Assert.NotNull(shownPage);
+                    Assert.True(shownPage.Controls.Count > 0);
+                }
+            }
+        }
+
+        [Fact]
+        public void StatusBarOpens()
+        {
+            GNSSStatusBar bar = new GNSSStatusBar(IntPtr.Zero);
+            try
+            {
+                ((ISurveyStatusbar)bar).Show();
+                Application.DoEvents();
+                Assert.True(((ISurveyStatusbar)bar).IsVisible());
+                Assert.True(bar.NumberOfControls >= 8);
+            }
+            finally
+            {
+                bar.Close();
+            }
+        }
+    }
+}
