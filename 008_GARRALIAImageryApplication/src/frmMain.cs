@@ -26,7 +26,7 @@ namespace GARRALIA.Imagery.Application
             ClientSize = new System.Drawing.Size(1000, 700);
             m_frmexplorer = new frmImageryExplorer(m_frmprogress, m_frmstatus);
 
-            dockPanel.Theme = new PlainTheme();
+            dockPanel.Theme = new PlainDockTheme();
 
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
@@ -94,81 +94,6 @@ namespace GARRALIA.Imagery.Application
             m_frmstatus.Show(dockPanel);
             if (m_frmosm != null)
                 m_frmosm.Show(dockPanel, DockState.Document);
-        }
-
-        /// <summary>
-        /// DockPanelSuite 3 lays nothing out without a theme, and no theme package is served. This theme takes the
-        /// plain parts of the library's built-in (designer) theme, adds a caption bar naming each pane and leaves out
-        /// the auto-hide strip (no pane here auto-hides; the built-in one covers the whole panel).
-        /// </summary>
-        private class PlainTheme : ThemeBase, DockPanelExtender.IDockPaneCaptionFactory, DockPanelExtender.IAutoHideStripFactory
-        {
-            public PlainTheme()
-            {
-                DockPanelExtender builtIn = ((ThemeBase)Activator.CreateInstance(typeof(DockPanel).Assembly.GetType("WeifenLuo.WinFormsUI.Docking.DefaultTheme"), true)).Extender;
-                foreach (System.Reflection.PropertyInfo factory in typeof(DockPanelExtender).GetProperties())
-                {
-                    if (factory.GetValue(builtIn, null) != null)
-                        factory.SetValue(Extender, factory.GetValue(builtIn, null), null);
-                }
-                Extender.DockPaneCaptionFactory = this;
-                Extender.AutoHideStripFactory = this;
-            }
-
-            public AutoHideStripBase CreateAutoHideStrip(DockPanel panel)
-            {
-                return new NoAutoHideStrip(panel);
-            }
-
-            private class NoAutoHideStrip : AutoHideStripBase
-            {
-                public NoAutoHideStrip(DockPanel panel) : base(panel)
-                {
-                }
-
-                protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
-                {
-                    base.SetBoundsCore(0, 0, 0, 0, specified);
-                }
-
-                protected override int MeasureHeight()
-                {
-                    return 0;
-                }
-
-                protected override IDockContent HitTest(System.Drawing.Point point)
-                {
-                    return null;
-                }
-
-                protected override System.Drawing.Rectangle GetTabBounds(Tab tab)
-                {
-                    return System.Drawing.Rectangle.Empty;
-                }
-            }
-
-            public DockPaneCaptionBase CreateDockPaneCaption(DockPane pane)
-            {
-                return new Caption(pane);
-            }
-
-            private class Caption : DockPaneCaptionBase
-            {
-                public Caption(DockPane pane) : base(pane)
-                {
-                }
-
-                protected override int MeasureHeight()
-                {
-                    return Font.Height + 6;
-                }
-
-                protected override void OnPaint(PaintEventArgs e)
-                {
-                    e.Graphics.FillRectangle(System.Drawing.SystemBrushes.ActiveCaption, ClientRectangle);
-                    TextRenderer.DrawText(e.Graphics, DockPane.CaptionText, Font, ClientRectangle, System.Drawing.SystemColors.ActiveCaptionText, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
-                }
-            }
         }
 
         private void ShowProperties(object wrapper)

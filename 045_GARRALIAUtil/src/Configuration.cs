@@ -539,6 +539,9 @@ namespace GARRALIA.Util
                     case KeyNames.AutomaticLicenseUsageReporting:
                         rk.SetValue("AutomaticLicenseUsageReporting", value, RegistryValueKind.DWord);
                         break;
+                    case KeyNames.AutoCleanup:
+                        rk.SetValue("AutoCleanup", value, RegistryValueKind.DWord);
+                        break;
                     default:
                         throw new NotSupportedException();
                 }
@@ -824,6 +827,7 @@ namespace GARRALIA.Util
         public int ProjectCacheDuration
         {
             get { return GetDWORDValue(KeyNames.AutoCleanup); }
+            set { SetDWORDValue(KeyNames.AutoCleanup, (uint)value); }
         }
 
         public string NewsUrl

@@ -581,5 +581,13 @@ namespace GARRALIA.Util
         }
 
         #endregion
+
+        /// <summary>
+        /// Adds a key/value pair to a list of string pairs (FieldServer service: filters, URL check results).
+        /// </summary>
+        public static void Add(this ICollection<StringKeyValuePair> list, string key, string value)
+        {
+            list.Add(new StringKeyValuePair(key, value));
+        }
     }
 }

@@ -37,6 +37,11 @@ namespace GARRALIA.Util
         {
             return (Key ?? "").GetHashCode() ^ (Value ?? "").GetHashCode();
         }
+
+        public static explicit operator StringKeyValuePair(System.Collections.Generic.KeyValuePair<string, string> pair)
+        {
+            return new StringKeyValuePair(pair.Key, pair.Value);
+        }
     }
 
     /// <summary>

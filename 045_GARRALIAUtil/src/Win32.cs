@@ -104,5 +104,26 @@ namespace GARRALIA.Util
                 CloseNativeHandle(token);
             }
         }
+
+        /// <summary>Window messages sent through SendMessage.</summary>
+        public enum Msg : uint
+        {
+            TCM_GETCURSEL = 0x130B
+        }
+
+        /// <summary>The high 16 bits of a message parameter.</summary>
+        public static short HIWORD(int value)
+        {
+            return (short)(value >> 16);
+        }
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr WindowFromPoint(System.Drawing.Point point);
+
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        public static extern int GetClassName(IntPtr hWnd, System.Text.StringBuilder className, int maxCount);
+
+        [DllImport("user32.dll")]
+        public static extern int SendMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
     }
 }

@@ -37,6 +37,19 @@ namespace CodersLab.Windows.Controls
 			get { return _selectedNodes; }
 		}
 
+		/// <summary>Selects the node alone: the previous selection is dropped.</summary>
+		public void SelectNodeAndUnselectAccordingToSelectionMode(TreeNode node)
+		{
+			_selectedNodes.Clear();
+			_selectedNodes.Add(node);
+		}
+
+		/// <summary>A drag carries the selected nodes, not only the node under the mouse.</summary>
+		protected override void OnItemDrag(ItemDragEventArgs e)
+		{
+			base.OnItemDrag(new ItemDragEventArgs(e.Button, _selectedNodes));
+		}
+
 		/// <summary>Expands the parents of every selected node so that all of them can be seen.</summary>
 		public void ExpandToSelectedNodes()
 		{
@@ -76,50 +89,50 @@ namespace CodersLab.Windows.Controls
 			base.OnAfterSelect(e);
 		}
 
-		private void Changed(TreeNode node)
+		internal void Changed(TreeNode node)
 		{
 			if (SelectionChanged != null)
 				SelectionChanged(this, new TreeViewEventArgs(node));
 		}
+	}
 
-		public class NodesCollection : Collection<TreeNode>
+	public class NodesCollection : Collection<TreeNode>
+	{
+		private readonly TreeView _owner;
+
+		internal NodesCollection(TreeView owner)
 		{
-			private readonly TreeView _owner;
+			_owner = owner;
+		}
 
-			internal NodesCollection(TreeView owner)
-			{
-				_owner = owner;
-			}
+		protected override void InsertItem(int index, TreeNode item)
+		{
+			base.InsertItem(index, item);
+			Paint(item, true);
+			if (_owner.SelectedNode != item)
+				_owner.SelectedNode = item;
+			_owner.Changed(item);
+		}
 
-			protected override void InsertItem(int index, TreeNode item)
-			{
-				base.InsertItem(index, item);
-				Paint(item, true);
-				if (_owner.SelectedNode != item)
-					_owner.SelectedNode = item;
-				_owner.Changed(item);
-			}
+		protected override void RemoveItem(int index)
+		{
+			TreeNode node = this[index];
+			Paint(node, false);
+			base.RemoveItem(index);
+			_owner.Changed(node);
+		}
 
-			protected override void RemoveItem(int index)
-			{
-				TreeNode node = this[index];
+		protected override void ClearItems()
+		{
+			foreach (TreeNode node in this)
 				Paint(node, false);
-				base.RemoveItem(index);
-				_owner.Changed(node);
-			}
+			base.ClearItems();
+		}
 
-			protected override void ClearItems()
-			{
-				foreach (TreeNode node in this)
-					Paint(node, false);
-				base.ClearItems();
-			}
-
-			private void Paint(TreeNode node, bool selected)
-			{
-				node.BackColor = selected ? _owner.SelectionBackColor : Color.Empty;
-				node.ForeColor = selected ? SystemColors.HighlightText : Color.Empty;
-			}
+		private void Paint(TreeNode node, bool selected)
+		{
+			node.BackColor = selected ? _owner.SelectionBackColor : Color.Empty;
+			node.ForeColor = selected ? SystemColors.HighlightText : Color.Empty;
 		}
 	}
 }

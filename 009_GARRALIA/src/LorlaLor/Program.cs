@@ -18,8 +18,16 @@ namespace LorlaLor
 {
     static class Program
     {
-        [DllImport("kernel32.dll")]
-        static extern bool AllocConsole();
+        [DllImport("kernel32.dll", EntryPoint = "AllocConsole")]
+        static extern bool AllocConsoleNative();
+
+        // Where kernel32 has no AllocConsole (Mono), the program's own console is used.
+        static bool AllocConsole()
+        {
+            try { return AllocConsoleNative(); }
+            catch (EntryPointNotFoundException) { return false; }
+            catch (DllNotFoundException) { return false; }
+        }
 
         private static readonly int[] _validLicenseTypes = {24, 44, 21, 41, 22, 42};
 
@@ -32,7 +40,9 @@ namespace LorlaLor
                 OEMType.MidaLia,
                 null,
                 null);
-            RegistrationList.RegisterStuff();
+            // The project UI views are WPF, which Mono does not load: Studio goes on without them.
+            try { RegistrationList.RegisterStuff(); }
+            catch (FileNotFoundException e) { Logger.LogWarning("Project UI views not registered: " + e.Message); }
             bool showedConsole = false;
             try
             {
@@ -54,7 +64,7 @@ namespace LorlaLor
                     {
                         if (parameter == null) continue;
 
-                        if (parameter.StartsWith("/"))
+                        if (parameter.StartsWith("/") && !File.Exists(parameter)) // on Linux a file path may start with "/"
                         {
                             if (parameter == "/?")
                             {
@@ -123,7 +133,7 @@ namespace LorlaLor
 
                     XmlDocument doc = new XmlDocument();
                     doc.Load(inputFileName);
-                    foreach (XmlNode node in doc.SelectNodes("Database"))
+                    foreach (XmlNode node in doc.DocumentElement.SelectNodes("Database"))
                     {
                         if (node is XmlElement)
                         {
@@ -172,20 +182,20 @@ namespace LorlaLor
                 {
                     try
                     {
-                        if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcInfo))
+                        if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Editor))
                         {
-                            ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcInfo);
-                            Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.ArcInfo + " ESRI license.");
+                            ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Editor);
+                            Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.Editor + " ESRI license.");
                         }
-                        else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcEditor))
+                        else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Editor))
                         {
-                            ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcEditor);
-                            Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.ArcEditor + " ESRI license."); 
+                            ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Editor);
+                            Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.Editor + " ESRI license."); 
                         }
-                        else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcView))
+                        else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Reader))
                         {
-                            ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcView);
-                            Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.ArcView + " ESRI license.");
+                            ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Reader);
+                            Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.Reader + " ESRI license.");
                         }
                     }
                     
@@ -195,15 +205,15 @@ namespace LorlaLor
                         Logger.LogWarning("Esri license checkout failed. Studio will now try to check out an Editor license");
                         try
                         {
-                            if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcEditor))
+                            if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Editor))
                             {
-                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcEditor);
-                                Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.ArcEditor + " ESRI license.");
+                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Editor);
+                                Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.Editor + " ESRI license.");
                             }
-                            else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcView))
+                            else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Reader))
                             {
-                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcView);
-                                Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.ArcView + " ESRI license.");
+                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Reader);
+                                Logger.LogEvent("Studio checked out " + ArcGisLicenseLevel.Reader + " ESRI license.");
                             }
                         }
 						catch

@@ -453,6 +453,8 @@ namespace GARRALIA.DataInterchangeUI.Editor
             this._connectionStringPropertyColumn,
             this._valueColumn});
             this._connectionStringPropertiesGridView.Location = new System.Drawing.Point(12, 87);
+            // The rows are the provider's connection properties; none is added by hand (Mono's grid fails adding the new-row record).
+            this._connectionStringPropertiesGridView.AllowUserToAddRows = false;
             this._connectionStringPropertiesGridView.Name = "_connectionStringPropertiesGridView";
             this._connectionStringPropertiesGridView.Size = new System.Drawing.Size(524, 280);
             this._connectionStringPropertiesGridView.TabIndex = 12;

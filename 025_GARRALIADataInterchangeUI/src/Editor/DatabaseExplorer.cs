@@ -15,6 +15,7 @@ using GARRALIA.GeoDb;
 using GARRALIA.Project.Selection;
 using GARRALIA.Util;
 using WeifenLuo.WinFormsUI.Docking;
+using Point = System.Drawing.Point;
 
 namespace GARRALIA.DataInterchangeUI.Editor
 {
@@ -306,7 +307,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
                     return;
 
                 UiState.SaveStateItem(this, "AddDatabaseInitialDir", Path.GetDirectoryName(dlg.FileName));
-                ((StandaloneTransferDef)_parent.TransferDef).AddDatabase(dlg.FileName, DatabaseClass.MdbFileDatabase);
+                ((StandaloneTransferDef)_parent.TransferDef).AddDatabase(dlg.FileName, DatabaseClass.AdoDotNet);
 
                 ((NodeBase)_treeView.Nodes[0].Nodes[0]).RefreshContents();
             });
@@ -358,7 +359,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
                     return;
 
                 UiState.SaveStateItem(this, "AddDatabaseInitialDir", Path.GetDirectoryName(dlg.FileName));
-                ((StandaloneTransferDef)_parent.TransferDef).AddDatabase(dlg.FileName, DatabaseClass.PersonalGeodatabaseDatabase);
+                ((StandaloneTransferDef)_parent.TransferDef).AddDatabase(dlg.FileName, DatabaseClass.ArcGIS);
 
                 ((NodeBase)_treeView.Nodes[0].Nodes[0]).RefreshContents();
             });
@@ -374,7 +375,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
                               AddConnection frm = new AddConnection();
                               if (frm.ShowDialog() != DialogResult.OK) return;
                               ((GenericTransferDef) _parent.TransferDef).AddDatabase(frm.ConnectionString,
-                                                                                     DatabaseClass.FileGeodatabaseDatabase);
+                                                                                     DatabaseClass.ArcGIS);
                               RefreshContents();
                           });
         }

@@ -7,18 +7,11 @@ using System.Text;
 using System.Windows.Forms;
 using GARRALIA.FieldCast;
 using GARRALIA.Util;
-using GARRALIA.DataInterchange.Metadata;
 using GARRALIA.DataInterchangeUI.Editor.Forms;
 using FenraVio;
 
 namespace GARRALIA.DataInterchangeUI.Editor
 {
-	/// <summary>
-	/// Start and finish are in the dialog frame's coordinates; snap carries the Snap To Grid toggle
-	/// at the moment of drop.
-	/// </summary>
-	public delegate void ControlMovedEventHandler(Point start, Point finish, bool snap);
-
 	public partial class FormPreviewForm : DockContentInheritableUtils
 	{
 		#region Variables

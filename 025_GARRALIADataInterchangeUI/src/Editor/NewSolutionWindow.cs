@@ -36,7 +36,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
 
 			string lastPath = UiState.GetStateItem( this, LAST_PATH );
 			_pathTextBox.Text = String.IsNullOrEmpty( lastPath ) ? Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.Personal ),
-                Configuration.OEM.ShortName + " Projects\\" ) : lastPath;
+                Configuration.OEM.ShortName + " Projects" + Path.DirectorySeparatorChar ) : lastPath;
 			_licenseLevelComboBox.DataSource = Enum.GetNames( typeof( ArcGisLicenseLevel ) );
 		}
 
@@ -51,8 +51,8 @@ namespace GARRALIA.DataInterchangeUI.Editor
 			// still ends in the file name built from the previous name. Once the user edits it
 			// otherwise, typing a name no longer touches it.
 			if ( String.IsNullOrEmpty( _pathTextBox.Text ) ||
-				_pathTextBox.Text.EndsWith( "\\" ) ||
-				_pathTextBox.Text.EndsWith( "\\" + _lastProjectNameTextValue + ".csn" ) )
+				_pathTextBox.Text.EndsWith( Path.DirectorySeparatorChar.ToString() ) ||
+				_pathTextBox.Text.EndsWith( Path.DirectorySeparatorChar + _lastProjectNameTextValue + ".csn" ) )
 			{
 				// Example: "C:\P\abc.csn" becomes "C:\P", and "C:\P\" also becomes "C:\P". If
 				// there is no parent folder, the text is kept as it is.
@@ -98,7 +98,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
 
 							  // The trailing backslash makes the next dialog's path start out
 							  // following the name.
-							  UiState.SaveStateItem( this, LAST_PATH, Path.GetDirectoryName( _pathTextBox.Text ) + "\\" );
+							  UiState.SaveStateItem( this, LAST_PATH, Path.GetDirectoryName( _pathTextBox.Text ) + Path.DirectorySeparatorChar );
 							  DialogResult = DialogResult.OK;
 						  } );
 		}

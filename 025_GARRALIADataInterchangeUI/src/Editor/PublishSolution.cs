@@ -8,7 +8,7 @@ using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.DataInterchangeUI.CsnPublishing;
 using GARRALIA.Util;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 namespace GARRALIA.DataInterchangeUI.Editor
 {

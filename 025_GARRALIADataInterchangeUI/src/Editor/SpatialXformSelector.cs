@@ -5,7 +5,6 @@ using GARRALIA.Util;
 using System.IO;
 using System.Xml;
 using GARRALIA.DataInterchange;
-using GARRALIA.DataInterchange.Standalone;
 
 namespace GARRALIA.DataInterchangeUI.Editor
 {

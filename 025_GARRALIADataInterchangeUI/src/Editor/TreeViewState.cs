@@ -45,7 +45,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
 					if (node is NodeBase && oldNode is NodeBase)
 					{
 						// Every new root is tried against every old root.
-						TreeNode[] selectedNodes = ((NodeBase)node).ExpandAndReturnSelected((NodeBase)oldNode, _selectedNodes.AsReadOnly());
+						TreeNode[] selectedNodes = ((NodeBase)node).ExpandAndReturnSelected((NodeBase)oldNode, _selectedNodes.AsReadOnly()).ToArray();
 						foreach(TreeNode selectedNode in selectedNodes)
 						{
 							treeView.SelectedNodes.Add(selectedNode);

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GARRALIA.Util;
-using GARRALIA.Util.UI;
 using WeifenLuo.WinFormsUI.Docking;
 using GARRALIA.Util.Validation;
 using GARRALIA.DataInterchangeUI.Properties;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using GARRALIA.DataInterchange.Standalone;
 using FenraVio;
 
 namespace GARRALIA.DataInterchangeUI.Editor
@@ -279,6 +278,22 @@ namespace GARRALIA.DataInterchangeUI.Editor
 
 
         #endregion
+
+        /// <summary>
+        /// Loads the form into the hosted control; without a created OCX nothing is shown.
+        /// </summary>
+        public void InitCustomControl(FenraVio.DynamicInputForm dif)
+        {
+            try
+            {
+                FenraVio.ICustomInputFormCtrl OCXInputForm = (FenraVio.ICustomInputFormCtrl)this.axCustomInputFormCtrl1.GetOcx();
+                if (OCXInputForm == null)
+                    return;
+                axCustomInputFormCtrl1.Visible = true;
+                OCXInputForm.Init(this.Handle.ToInt32(), dif);
+            }
+            catch { }
+        }
 
         /// <summary>
         /// Every selection method swallows all exceptions, including COM errors and null

@@ -224,6 +224,22 @@ namespace GARRALIA.DataInterchangeUI.Editor
 
         #region IDialogFrame Members
 
+        /// <summary>
+        /// Loads the form into the hosted control; without a created OCX nothing is shown.
+        /// </summary>
+        public void InitCustomControl(FenraVio.DynamicInputForm dif)
+        {
+            try
+            {
+                FenraVio.ICustomInputFormCtrl OCXInputForm = (FenraVio.ICustomInputFormCtrl)this.axCustomInputFormCtrl1.GetOcx();
+                if (OCXInputForm == null)
+                    return;
+                axCustomInputFormCtrl1.Visible = true;
+                OCXInputForm.Init(this.Handle.ToInt32(), dif);
+            }
+            catch { }
+        }
+
         public void HideControl()
         {
             if (axCustomInputFormCtrl1 != null)

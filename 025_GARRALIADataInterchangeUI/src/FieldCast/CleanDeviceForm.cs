@@ -193,7 +193,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                 if (_cleanProjectCheckBox.Checked)
                 {
                     foreach (object projectName in _selectedProjectListBox.SelectedItems)
-                        device.RemoveProject((GARRALIA.Project.ProjectModel)projectName);
+                        device.RemoveProject.Invoke((GARRALIA.Project.ProjectModel)projectName);
 
                     // When "select all" is fully checked, RemoveAllProjects runs after the
                     // per-item removals, so selected projects are removed twice over. The
@@ -205,7 +205,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                 if (_cleanImageryCheckBox.Checked)
                 {
                     foreach (string imageset in _selectedImageSetsListBox.SelectedItems)
-                        device.RemoveImageSet(imageset);
+                        device.RemoveImageSet.Invoke(imageset);
 
                     // Checked is true for both Checked and Indeterminate states, so a partial
                     // selection also calls RemoveImagery. This differs from the project branch,

@@ -45,8 +45,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
          nameof(ProjectModel.Comment),
          nameof(ProjectModel.ExportedDateTime),
          nameof(ProjectModel.MergedDateTime),
-         nameof(ProjectModel.PostProcessingDateTime),
-         nameof(ProjectModel.LicenseManagerUrl),
+         nameof(ProjectModel.PostProcessedDateTime),
          nameof(ProjectModel.User),
          nameof(ProjectModel.Organization),
          nameof(ProjectModel.Ctdf),
@@ -90,7 +89,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
             Size size = default(Size);
             if (!String.IsNullOrEmpty(UiState.GetStateItem(this, "Size")))
             {
-                UiState.Parse(UiState.GetStateItem(this, "Size"), ref size);
+                UiState.Parse(UiState.GetStateItem(this, "Size"), out size);
                 this.Size = size;
             }
 

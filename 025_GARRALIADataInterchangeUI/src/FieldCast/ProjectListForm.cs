@@ -9,7 +9,7 @@ using GARRALIA.DataInterchange;
 using GARRALIA.FieldCast;
 using GARRALIA.Project;
 using GARRALIA.Util;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 namespace GARRALIA.DataInterchangeUI.FieldCast
 {
@@ -256,7 +256,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                     // The project is removed from the device first, then deleted locally, then
                     // dropped from the list. If the device call throws, the local project and list
                     // entry remain.
-                    pocketPC.RemoveProject(_project);
+                    pocketPC.RemoveProject.Invoke(_project);
                     new ProjectController(_project).Delete();
                     _projectList.Remove(_project);
                 }

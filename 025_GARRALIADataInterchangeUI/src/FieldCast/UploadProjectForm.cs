@@ -342,7 +342,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 						return;
 					}
 
-					var rpc = new RemoteProjectContainer(dialog.FileName, RemoteProjectContainer.CrpcAddMode.OverwriteDuplicateProjects);
+					var rpc = new RemoteProjectContainer(dialog.FileName, RemoteProjectContainer.CrpcAddMode.Overwrite);
 					var selector = new ProjectListForm(rpc.Projects, ProjectListForm.ProjectListConfiguration.SelectionList);
 
 					if (selector.ShowDialog(this) != DialogResult.OK) return;
@@ -512,7 +512,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 						}
 
 						UiState.SaveStateItem(this, "RpcInitialDir", Path.GetDirectoryName(dialog.FileName));
-						var rpc = new RemoteProjectContainer(dialog.FileName, RemoteProjectContainer.CrpcAddMode.OverwriteDuplicateProjects);
+						var rpc = new RemoteProjectContainer(dialog.FileName, RemoteProjectContainer.CrpcAddMode.Overwrite);
 						rpc.CopyProjectFromCache.Invoke(project);
 						resultMessage = "Project retrieved and stored to remote project container: " + dialog.FileName;
 					}

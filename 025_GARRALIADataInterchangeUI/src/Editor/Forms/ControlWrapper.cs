@@ -6,9 +6,6 @@ using GARRALIA.DataInterchange;
 
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
-using GARRALIA.DataInterchangeUI.Editor.Forms.Validation;
-using GARRALIA.DataInterchange.Standalone;
-using GARRALIA.DataInterchange.Standalone.EditorDataSources;
 using GARRALIA.DataInterchangeUI.Editor.Forms.PropertyEditors;
 using System.Drawing;
 using GARRALIA.FieldCast;
@@ -1350,9 +1347,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
             {
               vr.AddFailedMessage( "Control must have a logical query if the logical control is enabled.", ControlWrapper.LOGICAL_QUERY, this );
             }
-            else if ( !QueryHelper.IsValidQuery( _control.LogicalQuery, assignedTables, QueryClass.AppearanceLogic ) )
+            else if ( !QueryHelper.IsValidQuery( _control.LogicalQuery, assignedTables, QueryClass.Logical ) )
             {
-              List<QueryHelper.QueryError> errors = QueryHelper.ValidateQuery( _control.LogicalQuery, assignedTables, QueryClass.AppearanceLogic );
+              List<QueryHelper.QueryError> errors = QueryHelper.ValidateQuery( _control.LogicalQuery, assignedTables, QueryClass.Logical );
               foreach ( QueryHelper.QueryError err in errors )
               {
                 vr.AddFailedMessage( "Logical query error: " + err.Error, ControlWrapper.LOGICAL_QUERY, this );
@@ -1434,9 +1431,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
               //new checks for multiselect
               if ( this._recordSource.TableAttribute.Split( new char[] { '.' } ).Length == 3 )
               {
-                if ( !QueryHelper.IsValidQuery( this._recordSource.SQLQuery, assignedTables, QueryClass.Record ) )
+                if ( !QueryHelper.IsValidQuery( this._recordSource.SQLQuery, assignedTables, QueryClass.Standard ) )
                 {
-                  List<QueryHelper.QueryError> errors = QueryHelper.ValidateQuery( this._recordSource.SQLQuery, assignedTables, QueryClass.Record );
+                  List<QueryHelper.QueryError> errors = QueryHelper.ValidateQuery( this._recordSource.SQLQuery, assignedTables, QueryClass.Standard );
                   foreach ( QueryHelper.QueryError err in errors )
                   {
                     vr.AddFailedMessage( "Query Errors: " + err.Error, ControlWrapper.REC_SOURCE_QUERY, this );
@@ -1538,12 +1535,12 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
       switch ( propertyName )
       {
         case ControlWrapper.REC_SOURCE_QUERY:
-          return DataInterchange.QueryClass.Record;
+          return DataInterchange.QueryClass.Standard;
         case ControlWrapper.LOGICAL_QUERY:
-          return DataInterchange.QueryClass.AppearanceLogic;
+          return DataInterchange.QueryClass.Logical;
       }
       // Unknown properties default to the record query builder.
-      return DataInterchange.QueryClass.Record;
+      return DataInterchange.QueryClass.Standard;
     }
 
     public virtual List<DataInterchange.ITable> AssignedTables

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.GeoDb;
+using Point = System.Drawing.Point;
 
 namespace GARRALIA.DataInterchangeUI.Editor.Forms
 {
@@ -377,7 +378,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                 // currently ignore spatial attributes
                 // currently ignore extension attributes - these are treated as system-only attributes
                 // any attributes managed by system are ignored
-                if (attrib.SpatialAttributeType != SpatialAttributeType.Attribute || attrib.IsExtensionAttribute) continue;
+                if (attrib.SpatialAttributeType != SpatialAttributeType.None || attrib.IsExtensionAttribute) continue;
 
                 // related attributes are handled as summaries or comboboxes
 
@@ -387,7 +388,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     {
                         switch (info.Type)
                         {
-                            case RelationshipInfoType.RelationshipQuery:
+                            case RelationshipInfoType.Generic:
                                 // A page is full when the next control top plus one default row
                                 // would exceed the client height; the new tab is numbered by
                                 // tabIndex, giving labels "1", "2", "3" in order.

@@ -5,7 +5,6 @@ using FenraVio;
 
 using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
-using GARRALIA.Util.Exceptions;
 using GARRALIA.Util.Validation;
 
 namespace GARRALIA.DataInterchangeUI.Editor.Forms

@@ -393,13 +393,13 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     // to the query row.
                     foreach (QueryHelper.QueryError err in
                         QueryHelper.ValidateQuery(_comboControl.ListSQLQuery,
-                        assignedTables))
+                        assignedTables, QueryClass.Standard))
                         result.AddFailedMessage("List query error: " + err.Error,
                             LIST_SQL_QUERY, this);
                     // The projection table is compared in lower case, so the table names from the
                     // query are expected in lower case too.
                     if (!QueryHelper.TableNamesInQuery(
-                        _comboControl.ListSQLQuery).Contains(
+                        _comboControl.ListSQLQuery, true).Contains(
                                 _comboControl.TableAttributes.DBaseTableName.ToLower()))
                         result.AddFailedMessage("List database/table not a part of query.",
                             QUERY_TABLE, this);
@@ -475,7 +475,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     {
                         IAttribute attribute = table.ExportAttributes.FindFirst(TableAttribute);
                         if (attribute != null)
-                            for (ushort i = 0; i < _comboControl.Values.Count; i++)
+                            for (short i = 0; i < _comboControl.Values.Count; i++)
                             {
                                 //attempt to set value for attribute
                                 string storedValue = _comboControl.Values.get_StoredValue(i);
@@ -504,7 +504,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                 case LIST_SQL_QUERY:
                     // The list query is edited with the select-query builder. Other properties
                     // fall back to the base choice.
-                    return QueryClass.QC_Select;
+                    return QueryClass.Standard;
                 default:
                     return base.QueryBuilderType(propertyName);
             }

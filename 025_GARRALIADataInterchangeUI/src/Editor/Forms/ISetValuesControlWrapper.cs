@@ -178,7 +178,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
             // Verify main query
             if (!string.IsNullOrEmpty(_setValuesControl.SQLQuery))
             {
-                List<QueryHelper.QueryError> errors = QueryHelper.ValidateQuery(_setValuesControl.SQLQuery, AssignedTables, QueryClass.None);
+                List<QueryHelper.QueryError> errors = QueryHelper.ValidateQuery(_setValuesControl.SQLQuery, AssignedTables, QueryClass.Standard);
                 // A null error list means the query had no errors.
                 if (errors != null)
                 {

@@ -6,15 +6,15 @@ using System.Collections.Generic;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 using GARRALIA.DataInterchangeUI.Editor.Forms.PropertyEditors;
 using GARRALIA.DataInterchange;
-using GARRALIA.DataInterchange.Standalone;
 using System.Linq;
 using GARRALIA.Util.Validation;
 using MidaLia.Licensing;
 using GARRALIA.GeoDb;
+using Attribute = System.Attribute;
 
 namespace GARRALIA.DataInterchangeUI.Editor.Forms
 {
-    internal class ISummaryControlWrapper : ControlWrapper, PropertyUIEditors.IRequiredFieldValidation, PropertyEditors.IRequiredFields
+    internal class ISummaryControlWrapper : ControlWrapper, IRequiredFieldValidation, PropertyEditors.IRequiredFields
     {
         public const string ALLOW_CREATE = "Allow Create";
         public const string ALLOW_OFFSET_CREATE = "Allow Offset Create";
@@ -605,9 +605,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     }
                     else
                     {
-                        if (!QueryHelper.IsValidQuery(_control.LogicalQuery, assignedTables, GARRALIA.DataInterchange.QueryClass.qcWhere))
+                        if (!QueryHelper.IsValidQuery(_control.LogicalQuery, assignedTables, GARRALIA.DataInterchange.QueryClass.Logical))
                         {
-                            foreach (QueryHelper.QueryError error in QueryHelper.ValidateQuery(_control.LogicalQuery, assignedTables, QueryClass.qcWhere))
+                            foreach (QueryHelper.QueryError error in QueryHelper.ValidateQuery(_control.LogicalQuery, assignedTables, QueryClass.Logical))
                                 result.AddFailedMessage("Add Logical query error: " + error.Error, ADD_LOGICAL_QUERY, this);
                         }
                     }
@@ -660,13 +660,13 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                         {
                             case SUMMARY_MODE.SM_ONE_TO_MANY:
                                 for (int i = 0; i < _summaryControl.TableAttributes.Count; i++)
-                                    if (_summaryControl.TableAttributes.AttributeName[i] == DISPLAYED_ATTRIBUTE_1 + ":")
+                                    if (_summaryControl.TableAttributes.get_AttributeName(i) == DISPLAYED_ATTRIBUTE_1 + ":")
                                         addIndex = i;
-                                    else if (_summaryControl.TableAttributes.AttributeName[i] == DISPLAYED_ATTRIBUTE_2 + ":")
+                                    else if (_summaryControl.TableAttributes.get_AttributeName(i) == DISPLAYED_ATTRIBUTE_2 + ":")
                                         offsetIndex = i;
-                                    else if (_summaryControl.TableAttributes.AttributeName[i] == DISPLAYED_ATTRIBUTE_3 + ":")
+                                    else if (_summaryControl.TableAttributes.get_AttributeName(i) == DISPLAYED_ATTRIBUTE_3 + ":")
                                         delIndex = i;
-                                    else if (_summaryControl.TableAttributes.AttributeName[i] == DISPLAYED_ATTRIBUTE_4 + ":")
+                                    else if (_summaryControl.TableAttributes.get_AttributeName(i) == DISPLAYED_ATTRIBUTE_4 + ":")
                                         plotIndex = i;
                                 break;
                         }
@@ -701,7 +701,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                                                 shouldBeThis = delIndex;
                                         }
                                         if (shouldBeThis >= 0)
-                                            result.AddFailedMessage(_summaryControl.TableAttributes.AttributeName[shouldBeThis].Trim(':') + " is required.", RELATED_TABLE, this);
+                                            result.AddFailedMessage(_summaryControl.TableAttributes.get_AttributeName(shouldBeThis).Trim(':') + " is required.", RELATED_TABLE, this);
                                         else if (string.IsNullOrEmpty(_summaryControl.TableAttributes[i]))
                                             continue;
                                         break;
@@ -709,7 +709,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                                 // One-to-one mode does not check slots whose names start with
                                 // 'Display', so only the key and similar slots are looked up.
                                 case SUMMARY_MODE.SM_ONE_TO_ONE:
-                                    if (_summaryControl.TableAttributes.AttributeName[i].StartsWith("Display", StringComparison.CurrentCultureIgnoreCase))
+                                    if (_summaryControl.TableAttributes.get_AttributeName(i).StartsWith("Display", StringComparison.CurrentCultureIgnoreCase))
                                         continue;
                                     break;
                                 default:
@@ -724,7 +724,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                                 if (attribute.Export) { found = true; break; }
 
                             if (!found)
-                                result.AddFailedMessage(_summaryControl.TableAttributes.AttributeName[i].Trim(':') + " '" + _summaryControl.TableAttributes[i] + "' is not found.", RELATED_TABLE, this);
+                                result.AddFailedMessage(_summaryControl.TableAttributes.get_AttributeName(i).Trim(':') + " '" + _summaryControl.TableAttributes[i] + "' is not found.", RELATED_TABLE, this);
                         }
 
                         IAttribute relatedKeyAttribute = relatedTable.ExportAttributes.FindFirst(_summaryControl.TableAttributes[_summaryControl.KeyValueAttributeIndex]);
@@ -745,9 +745,8 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                                 // the result.
                                 case 0:
                                     break;
-                                case KeyCompatability.KeyResult_IncompatibleLength:
-                                case KeyCompatability.KeyResult_IncompatibleType:
-                                case KeyCompatability.KeyResult_InvalidDataType:
+                                case KeyCompatability.IncompatibleFieldLengths:
+                                case KeyCompatability.IncompatibleFieldType:
                                 default:
                                     result.AddFailedMessage("Key types are incompatible when assigned to table: " + table.QualifiedQueryName + ". Error: " + compatability.ToString(), FOREIGN_KEY_FIELD, this);
                                     break;

@@ -9,6 +9,7 @@ using GARRALIA.Util.Validation;
 using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 using GARRALIA.GeoDb;
+using Attribute = System.Attribute;
 
 namespace GARRALIA.DataInterchangeUI.Editor.Forms
 {
@@ -21,8 +22,25 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 			/// already assigned to this control, filtered against the page's tables.
 			/// </summary>
 			public IndexingTypeEditor(IIndexingControlWrapper wrapper)
-				: base(wrapper, "Assign forms to IndexingControl", wrapper._indexingControl.Forms, QueryHelper.FindUnassignedForms(wrapper._indexingControl.Forms, wrapper.Container.Document.CurrentPage.Form.FormsLibraryWrapper.Forms, wrapper.Container.Document.CurrentPage.Form.TablesWrapper.Tables), null)
+				: base(wrapper, "Assign forms to IndexingControl", wrapper._indexingControl.Forms, FindUnassignedForms(wrapper._indexingControl.Forms, wrapper.Container.Form.FormsLibraryWrapper.Forms), null)
 			{
+			}
+
+			/// <summary>
+			/// The names of the library's forms that are not yet in the assigned list.
+			/// </summary>
+			private static List<string> FindUnassignedForms(FenraVio.Forms assigned, List<FormWrapper> libraryForms)
+			{
+				List<string> names = new List<string>();
+				foreach (FormWrapper form in libraryForms)
+				{
+					bool found = false;
+					for (short i = 0; i < assigned.Count && !found; i++)
+						found = assigned[i] == form.FormName;
+					if (!found)
+						names.Add(form.FormName);
+				}
+				return names;
 			}
 
 			public IIndexingControl IndexingControl
@@ -722,9 +740,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 					{
 						// The query is checked as a conditional query against the tables passed
 						// in. When it fails, each error is reported as its own message.
-						if (!QueryHelper.IsValidQuery(_indexingControl.AddLogicalQuery, assignedTables, QueryClass.CONDITIONAL))
+						if (!QueryHelper.IsValidQuery(_indexingControl.AddLogicalQuery, assignedTables, QueryClass.Logical))
 						{
-							foreach (QueryHelper.QueryError error in QueryHelper.ValidateQuery(_indexingControl.AddLogicalQuery, assignedTables, QueryClass.CONDITIONAL))
+							foreach (QueryHelper.QueryError error in QueryHelper.ValidateQuery(_indexingControl.AddLogicalQuery, assignedTables, QueryClass.Logical))
 							{
 								res.AddFailedMessage("Add Logical query error: " + error.Error, ADD_LOGICAL_QUERY, this);
 							}
@@ -889,9 +907,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 
 								switch (KeyTypesAreCompatible)
 								{
-									case KeyCompatability.DecimalsNotEqual:
-									case KeyCompatability.LengthNotEqual:
-									case KeyCompatability.TypeNotEqual:
+									case KeyCompatability.IncompatibleFieldDecimalLengths:
+									case KeyCompatability.IncompatibleFieldLengths:
+									case KeyCompatability.IncompatibleFieldType:
 										res.AddFailedMessage(
 											"Key types are incompatible when assigned to table: " + table.QualifiedQueryName + ". Error: " + KeyTypesAreCompatible.ToString(),
 											FOREIGN_KEY_FIELD, this);

@@ -594,9 +594,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 					{
 						ret.AddFailedMessage("Tab must have a logical query if the logical control is enabled.", LOGICAL_QUERY, this);
 					}
-					else if (!QueryHelper.IsValidQuery(this._tab.LogicalQuery, assignedTables, QueryClass.LOGIC))
+					else if (!QueryHelper.IsValidQuery(this._tab.LogicalQuery, assignedTables, QueryClass.Logical))
 					{
-						foreach(QueryHelper.QueryError error in QueryHelper.ValidateQuery(this._tab.LogicalQuery, assignedTables, QueryClass.LOGIC))
+						foreach(QueryHelper.QueryError error in QueryHelper.ValidateQuery(this._tab.LogicalQuery, assignedTables, QueryClass.Logical))
 						{
 							ret.AddFailedMessage("Logical query error: " + error.Error, LOGICAL_QUERY, this);
 						}
@@ -630,7 +630,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 
 		public virtual QueryClass QueryBuilderType(string propertyName)
 		{
-			return QueryClass.LOGIC;
+			return QueryClass.Logical;
 		}
 
 		public virtual List<ITable> AssignedTables

@@ -10,6 +10,10 @@ using GARRALIA.DataInterchange.Base;
 using GARRALIA.GeoDb;
 
 using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
+using FontStyle = System.Drawing.FontStyle;
+using MessageBox = System.Windows.Forms.MessageBox;
+using Point = System.Drawing.Point;
+using Rectangle = System.Drawing.Rectangle;
 
 
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.GeoDb;
+using Point = System.Drawing.Point;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
 {
@@ -15,7 +16,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
         /// Must be set by the caller before the form loads; the form reads it on load and edits it
         /// in place, even if the dialog is later cancelled.
         /// </summary>
-        public TableSymbolProperties.Symbol _symbol = null; //out
+        public TableSymbolProperties.Symbol _symbol; //out
         public TableRole _tablerole;
         public Font _font;
         public GeoDbTableType _geodbtabletype;
@@ -25,7 +26,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
         /// </summary>
         public bool _bUseCustomFont = true;
 
-        private SymbologyEditor.ComboBoxCharacterWrapper _comboboxcharacterwrapperFirst = null;
+        private SymbologyEditor.ComboBoxCharacterWrapper _comboboxcharacterwrapperFirst;
 
         public frmSymbolProperties()
         {
@@ -279,7 +280,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
         /// <summary>
         /// Disposes the Graphics it is given, which is the one from the DrawItem event args.
         /// </summary>
-        private void DrawCustomSymbol(Graphics graphics, SymbologyEditor.ComboBoxCharacterWrapper comboboxcharacterwrapper, Rectangle rect)
+        private void DrawCustomSymbol(Graphics graphics, SymbologyEditor.ComboBoxCharacterWrapper comboboxcharacterwrapper, System.Drawing.Rectangle rect)
         {
             int iCode = 0;
             // Codes of 0 or less draw as character 0 and style 0.

@@ -8,6 +8,7 @@ using GARRALIA.GeoDb;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 using System.Drawing.Design;
 using GARRALIA.Util;
+using Attribute = System.Attribute;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
 {
@@ -83,7 +84,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                     allReservedNames = true;
                     break;
                 }
-                if (at.SpatialAttributeType == SpatialAttributeType.PacSpatialColumn)
+                if (at.SpatialAttributeType == SpatialAttributeType.Shape)
                 {
                     allPacSpatialAttributes = true;
                     break;
@@ -130,7 +131,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 // The four boolean text properties exist only while every attribute uses
                 // BooleanToString. Changing "Type Conversion" rebuilds the list so they appear or
                 // vanish.
-                if (_allSameTypeConversion && _attrs[0].TypeConversion == AttributeTypeConversion.BooleanToString)
+                if (_allSameTypeConversion && _attrs[0].TypeConversion == AttributeTypeConversion.ToBoolean)
                 {
                     prop = new PropertyDef("Default True Value", typeof(string), "Data Type", "Indicates the value that represents 'true' for inserted/updated records", "Y");
                     Properties.Add(prop);
@@ -180,11 +181,11 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
             Properties.Add(prop);
 
             // Merge SQL is offered only for a single attribute whose database has every bit of
-            // ExpressionsForParameterizedAttributes set. The mask compare requires all of its
+            // SupportsMergeSql set. The mask compare requires all of its
             // bits, not just any one.
             if (_attr != null && 
-                (_attr.Table.Database.Capabilities & GARRALIA.GeoDb.GeoDbCapabilities.ExpressionsForParameterizedAttributes) == 
-                    GARRALIA.GeoDb.GeoDbCapabilities.ExpressionsForParameterizedAttributes)
+                (_attr.Table.Database.Capabilities & GARRALIA.DataInterchange.Base.DatabaseCapabilities.SupportsMergeSql) == 
+                    GARRALIA.DataInterchange.Base.DatabaseCapabilities.SupportsMergeSql)
             {
                 prop = new PropertyDef("Merge SQL", typeof(string), "Misc", "Special case merge SQL to apply." + "\n" +
                 "This can be a function or query." + "\n" +

@@ -216,7 +216,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 {
                     foreach (GARRALIA.DataInterchange.ITable table in db.ExportTables)
                     {
-                        if (table.SelectionType == DataInterchange.Base.SelectionType.AoiCrop)
+                        if (table.SelectionType == DataInterchange.Base.SelectionType.IntersectsAoi)
                             locs.Add(table.QualifiedQueryName + " (crop by AOI)");
                         if (!string.IsNullOrEmpty(table.WhereClause))
                         {

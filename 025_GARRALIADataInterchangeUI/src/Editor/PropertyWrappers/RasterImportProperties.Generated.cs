@@ -1,4 +1,3 @@
-using GARRALIA.DataInterchangeUI.Editor.TreeNodes.Context;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Reflection.Emit;
 using System.Windows.Forms;
-using GARRALIA.DataInterchangeUI.Editor.TreeNodes;
 using GARRALIA.DataInterchangeUI.FieldCast;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using GARRALIA.GeoDb;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
+using OEM = GARRALIA.Util.Configuration.OEM;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
 {
@@ -52,11 +53,11 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
             DefaultProperty = PropertyStrings.MIDALIA_NAME;
 
             // ExportData
-            bool fIsXmlTransfer = _tbl.FlagIsSet(TableEditFlags.WasXmlTransfer);
+            bool fIsXmlTransfer = _tbl.FlagIsSet(TableEditFlags.CanModifyMerge);
             tmp = new PropertyDef("Transfer Configuration", typeof(TransferMergeItem.TransferFlags),
                 @"Transfer Configuration", "Whether to export / merge the table.",
                 fIsXmlTransfer ? 
-                TransferMergeItem.TransferFlags.Transfer | TransferMergeItem.TransferFlags.Merge : TransferMergeItem.TransferFlags.Transfer);
+                TransferMergeItem.TransferFlags.Export | TransferMergeItem.TransferFlags.Merge : TransferMergeItem.TransferFlags.Export);
             Properties.Add(tmp);
 
             // MergeOrderIndex        
@@ -64,20 +65,20 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 @"Transfer Configuration", "The order (low to high) in which this table should be merged relative to other tables.  Used to account for primary/foreign key dependancies", 0));
 
             // Spatial Type
-            GeoDbTableType gt = _tbl.FlagIsSet(TableEditFlags.IsDataTransfer) ? GeoDbTableType.Unknown : _tbl.Type;
+            GeoDbTableType gt = _tbl.FlagIsSet(TableEditFlags.CanModifyTypeAndGeometry) ? GeoDbTableType.Unknown : _tbl.Type;
             var atype = new PropertyDef("Table Type", typeof (GeoDbTableType), "Spatial", null, gt);
-            if (!_tbl.FlagIsSet(TableEditFlags.IsDataTransfer))
+            if (!_tbl.FlagIsSet(TableEditFlags.CanModifyTypeAndGeometry))
                 atype.Attributes = new System.Attribute[] { new System.ComponentModel.ReadOnlyAttribute(true) };
             Properties.Add(atype);
 
             // Either verticies (spatial) or x,y,z,m attributes (non-spatial)
-            if(_tbl.FlagIsSet(TableEditFlags.IsDataTransfer))
+            if(_tbl.FlagIsSet(TableEditFlags.CanModifyTypeAndGeometry))
             {
                 // Shape or XYZM based upon spatial type?
-                if (_tbl.Type != GeoDbTableType.Unknown || _tbl.FeatureStorageType != FeatureStorageType.Unknown)
+                if (_tbl.Type != GeoDbTableType.Unknown || _tbl.FeatureStorageType != FeatureStorageType.None)
                 {
                     tmp = new PropertyDef("Storage Format", typeof (FeatureStorageType), "Spatial",
-                        "None: Indicates value has not been set.\nDiscrete: Available for points only. Indicates geometry is stored in separate numeric columns.\nBinary: Indicates geometry is stored in a byte[] field.\nNative: Indicates geometry stored using a supported geometry field type.", FeatureStorageType.Unknown);
+                        "None: Indicates value has not been set.\nDiscrete: Available for points only. Indicates geometry is stored in separate numeric columns.\nBinary: Indicates geometry is stored in a byte[] field.\nNative: Indicates geometry stored using a supported geometry field type.", FeatureStorageType.None);
                     Properties.Add(tmp);
 
                     // Which attribute pickers are shown depends on the storage format stored now,
@@ -197,7 +198,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 Properties.Add(new PropertyDef("Measure units", typeof (MeasureUnit),
                     @"Measure", "The units the stored measure values are in", MeasureUnit.Feet));
                 Properties.Add(new PropertyDef("Measure is", typeof (MeasureMode), @"Measure",
-                    "Determines whether measure values are used to store stationing values, depth values or left at the user definded value.  Stationing is displayed as DDDDD+DD.DD", MeasureMode.Default));
+                    "Determines whether measure values are used to store stationing values, depth values or left at the user definded value.  Stationing is displayed as DDDDD+DD.DD", MeasureMode.UserDefined));
                 Properties.Add(new PropertyDef("Measure Starts at Zero", typeof(bool),
                     @"Measure", "Determines whether the initial measure value when creating a new feature defaults to zero.", false));
             }
@@ -207,7 +208,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 Properties.Add(new PropertyDef("Measure units", typeof(MeasureUnit),
                     @"Measure", "The units to calculate measure in", MeasureUnit.Feet));
                 Properties.Add(new PropertyDef("Measure is", typeof(MeasureModePoints), @"Measure",
-                    "Determines whether measure values are used to store depth values or left at the user definded value.", MeasureModePoints.Default));
+                    "Determines whether measure values are used to store depth values or left at the user definded value.", MeasureModePoints.UserDefined));
             }
         }
 
@@ -335,7 +336,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                             sta = true;
                             dep = false;
                             break;
-                        case MeasureMode.Default:
+                        case MeasureMode.UserDefined:
                             sta = false;
                             dep = false;
                             break;
@@ -408,7 +409,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                     else if (!sta && dep)
                         e.Value = MeasureMode.Depth;
                     else
-                        e.Value = MeasureMode.Default;
+                        e.Value = MeasureMode.UserDefined;
                     break;
                 default:
                     // This matches the constant-named property here, since it cannot be a case

@@ -9,7 +9,9 @@ using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 
 
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
+using Attribute = System.Attribute;
+using OEM = GARRALIA.Util.Configuration.OEM;
 
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
@@ -51,7 +53,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 "The display name in " + OEM.ShortName + ".");
             this.Properties.Add(propertyDef);
 
-            bool bReadOnlyExpected = role.Table.FlagIsSet(TableEditFlags.READONLY);
+            bool bReadOnlyExpected = role.Table.FlagIsSet(TableEditFlags.CanModifyReadOnly);
             propertyDef = new PropertyDef("Read Only Data", typeof(bool), "General",
                 "Specifies if the data should be read only in " + OEM.ShortName + ".", false);
             // Read Only Data can be edited only when the table itself carries the READONLY edit
@@ -119,7 +121,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 "The default setting for the summary filter maximum value (when used)", ""));
 
             Properties.Add(new PropertyDef("Summary Filter Type", typeof(FilterMode), "Data Summary",
-                "The default summary filter type", FilterMode.Value));
+                "The default summary filter type", FilterMode.Equals));
 
             Properties.Add(new PropertyDef("Sort Column Index", typeof(Int16), "Data Summary",
                 "", (Int16)0));
@@ -140,7 +142,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                 "", true));
 
             Properties.Add(new PropertyDef("Default Summary Form", typeof(DefaultSummaryForm), "Data Summary",
-                "", DefaultSummaryForm.Advanced));
+                "", DefaultSummaryForm.Universal));
 
             // The query list object itself is handed to the type editor. ProcessSetValue writes
             // nothing back for this property.

@@ -3,7 +3,8 @@ using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 using GARRALIA.GeoDb;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
+using OEM = GARRALIA.Util.Configuration.OEM;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
 {

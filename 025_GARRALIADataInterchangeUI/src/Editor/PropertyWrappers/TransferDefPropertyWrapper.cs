@@ -3,7 +3,7 @@ using System.Drawing.Design;
 
 using GARRALIA.DataInterchange;
 using GARRALIA.Project.UI;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
 {
@@ -37,7 +37,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
             // show this property.
             if (_editor.TransferDef is StandaloneTransferDef)
             {
-                prop = new PropertyDef("Miner && Miner License Level", typeof(MinerMinerProductCode), "Misc", "The Miner & Miner product code to check out.", MinerMinerProductCode.Interchange);
+                prop = new PropertyDef("Miner && Miner License Level", typeof(MinerMinerProductCode), "Misc", "The Miner & Miner product code to check out.", MinerMinerProductCode.None);
                 Properties.Add(prop);
             }
 

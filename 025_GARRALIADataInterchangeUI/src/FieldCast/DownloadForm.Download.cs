@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using GARRALIA.FieldCast;
+using GARRALIA.Project;
+using GARRALIA.Util;
+
+namespace GARRALIA.DataInterchangeUI.FieldCast
+{
+  public partial class DownloadForm
+  {
+    /// <summary>
+    /// Exports the solution's data to a project (named by the alternate name box, or the data
+    /// dictionary name) and copies it to the chosen target: the attached device, this machine or a
+    /// .crpc file. An existing project of the same name is replaced only after the user agrees.
+    /// </summary>
+    private void _downloadButton_Click(object sender, EventArgs e)
+    {
+      if (!_downloadButton.Enabled)
+        return;
+      UIRunFunction(delegate
+      {
+        ProjectTargetBase target;
+        Func<ProjectModel, bool> exists;
+        if (_activesyncDeviceRadioButton.Checked)
+        {
+          target = RapiDevice.GetAttached(configureRapiProject);
+          exists = IsProjectExists;
+        }
+        else if (_crpcRadioButton.Checked || _fileSystemRadioButton.Checked)
+        {
+          SaveFileDialog dlg = new SaveFileDialog { Filter = Configuration.OEM.ShortName + " RPC (*.crpc)|*.crpc", OverwritePrompt = false };
+          if (dlg.ShowDialog(this) != DialogResult.OK)
+            return;
+          target = new RemoteProjectContainer(dlg.FileName);
+          exists = IsCrpcProjectExists;
+        }
+        else
+        {
+          target = PCDevice.Instance;
+          exists = IsLocalProjectExists;
+        }
+        if (target == null)
+          return;
+
+        if (_projectLayersCheckBox.Checked)
+        {
+          ProjectModel existing = target.Projects.FirstOrDefault(exists);
+          if (existing != null)
+          {
+            if (MessageBox.Show(this, "A project named " + ProjectName + " already exists.  Replace it?", MESSAGE_BOX_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+              return;
+            target.RemoveProject.Invoke(existing);
+          }
+
+          SelectionCriteria criteria = new SelectionCriteria
+          {
+            ExportedProjectName = string.IsNullOrEmpty(ProjectName) ? _transferDef.ProjectName : ProjectName,
+            Username = _userNameTextBox.Text,
+            FilterValues = new List<StringKeyValuePair>()
+          };
+          if (_llwgs84Aoi != null)
+            criteria.LlWgs84Aoi = new Envelope { XMin = _llwgs84Aoi.UpperLeft.X, YMax = _llwgs84Aoi.UpperLeft.Y, XMax = _llwgs84Aoi.LowerRight.X, YMin = _llwgs84Aoi.LowerRight.Y };
+          if (_selectionCriteriaView.ViewModel != null && _selectionCriteriaView.ViewModel.ProjectSelectionCriteria != null)
+            foreach (var filter in _selectionCriteriaView.ViewModel.ProjectSelectionCriteria)
+              criteria.FilterValues.Add(new StringKeyValuePair(filter.FilterPlaceholderName, filter.SelectedValue));
+          criteria.AddSystemValues(_transferDef.ProjectName);
+
+          ProjectModel project = _transferDef.ExportToProject.Invoke(criteria);
+          target.CopyProjectFromCache.Invoke(project);
+        }
+
+        DialogResult = DialogResult.OK;
+        Close();
+      });
+    }
+  }
+}

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GARRALIA.DataInterchange;
+using GARRALIA.DataInterchange.Base;
+using GARRALIA.DataInterchangeUI.Editor;
+using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
+using GARRALIA.Util;
+using Xunit;
+
+namespace GARRALIA.Tests.Studio
+{
+    /// <summary>
+    /// Studio's editor behind the licence check: the main window (ProjectEditor) on a .csn solution and
+    /// the panels it hosts, driven as the user's clicks drive them.
+    /// </summary>
+    public class StudioEditorTests : IDisposable
+    {
+        readonly string _dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+        public StudioEditorTests()
+        {
+            Directory.CreateDirectory(Path.Combine(_dir, "Imagery"));
+            // An image with its world file: a folder database lists it as a table.
+            File.WriteAllBytes(Path.Combine(_dir, "Imagery", "ortho.tif"), new byte[16]);
+            File.WriteAllText(Path.Combine(_dir, "Imagery", "ortho.tfw"), "1\n0\n0\n-1\n0\n0\n");
+            lock (typeof(Configuration))
+            {
+                try
+                {
+                    if (!Configuration.Initialized)
+                        Configuration.Initialize(SoftwareType.UnitTest, OEMType.MidaLia);
+                }
+                catch (InvalidOperationException)
+                {
+                    // Another area's test initialized it at the same moment.
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        static Control Find(Control parent, string name)
+        {
+            return parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>File / New Solution: the name and path typed into NewSolutionWindow, then Create.</summary>
+        string NewSolution(string projectName)
+        {
+            using (NewSolutionWindow dlg = new NewSolutionWindow())
+            {
+                dlg.Show();
+                Find(dlg, "_projectNameTextBox").Text = projectName;
+                Find(dlg, "_pathTextBox").Text = Path.Combine(_dir, projectName + ".csn");
+                ((Button)Find(dlg, "_createButton")).PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                Assert.True(File.Exists(dlg.Result.FileName));
+                return dlg.Result.FileName;
+            }
+        }
+
+        static IEnumerable<TreeNode> AllNodes(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node is NodeBase)
+                    ((NodeBase)node).BeforeExpand();
+                yield return node;
+                foreach (TreeNode child in AllNodes(node.Nodes))
+                    yield return child;
+            }
+        }
+
+        [Fact]
+        public void NewSolution_AddDatabase_TablesInExplorer_SaveAsAndReopen()
+        {
+            string csn = NewSolution("Water");
+            using (ProjectEditor editor = new ProjectEditor(csn))
+            {
+                ((StandaloneTransferDef)editor.TransferDef).AddDatabase("Imagery", "Path=" + Path.Combine(_dir, "Imagery"), "XML", "Default");
+                // Select the image in the table list (Select Tables...) and see it in the explorer.
+                TableListEditor tables = new TableListEditor(editor.TransferDef);
+                tables.Show();
+                AllNodes(tables.Controls.OfType<TreeView>().Single().Nodes).First(n => n.Text == "ortho.tif").Checked = true;
+                tables.Controls.OfType<Button>().Single(b => b.Text == "Ok").PerformClick();
+                DatabaseExplorer explorer = new DatabaseExplorer(editor);
+                List<string> texts = AllNodes(explorer._treeView.Nodes).Select(n => n.Text).ToList();
+                Assert.Contains("Imagery", texts);
+                Assert.Contains("ortho.tif", texts);
+
+                ((StandaloneTransferDef)editor.TransferDef).FileName = Path.Combine(_dir, "Copy.csn");
+                editor.Save();
+            }
+            using (ProjectEditor reopened = new ProjectEditor(Path.Combine(_dir, "Copy.csn")))
+            {
+                Assert.Equal("Water", reopened.TransferDef.ProjectName);
+                Assert.True(reopened.TransferDef.Databases.Contains("Imagery"));
+                Assert.Contains(Path.Combine(_dir, "Copy.csn"), reopened.RecentFiles);
+            }
+        }
+
+        [Fact]
+        public void MainWindow_DocksItsPanels()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                editor.Show();
+                editor.ShowProperties();
+                editor.ShowValidationResults();
+                editor.ShowNotes();
+                Application.DoEvents();
+                WeifenLuo.WinFormsUI.Docking.DockPanel dock = editor.Controls.OfType<WeifenLuo.WinFormsUI.Docking.DockPanel>().Single();
+                string[] shown = dock.Contents.Select(c => ((WeifenLuo.WinFormsUI.Docking.DockContent)c).TabText).ToArray();
+                Assert.Contains("Notes", shown);
+                Assert.True(shown.Length >= 4, string.Join(", ", shown));
+            }
+        }
+
+        [Fact]
+        public void PropertyGrid_EditsTheSolutionAndARole()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                var solution = new TransferDefPropertyWrapper(editor);
+                using (var grid = new PropertyGrid { SelectedObject = solution })
+                {
+                    PropertyDescriptor name = TypeDescriptor.GetProperties(solution)["Project Name"];
+                    Assert.Equal("Water", name.GetValue(solution));
+                    name.SetValue(solution, "Sewer");
+                    Assert.Equal("Sewer", editor.TransferDef.ProjectName);
+                }
+
+                // Add a role through the role explorer's menu and rename it in the grid.
+                RoleExplorer roles = new RoleExplorer(editor);
+                roles._addRoleToolStripMenuItem.PerformClick();
+                Role role = editor.TransferDef.Roles.Single(r => r.Name == "New Role");
+                var wrapper = new RoleWrapper(role, editor);
+                TypeDescriptor.GetProperties(wrapper)["Name"].SetValue(wrapper, "Crew");
+                Assert.Equal("Crew", role.Name);
+                Assert.True(TypeDescriptor.GetProperties(new RoleWrapper(editor.TransferDef.Roles.Single(r => r.Name == "Default"), editor))["Name"].IsReadOnly);
+            }
+        }
+
+        [Fact]
+        public void FilterTemplate_AddedFromTheExplorerMenu()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                DatabaseExplorer explorer = new DatabaseExplorer(editor);
+                TreeNode templates = AllNodes(explorer._treeView.Nodes).First(n => n.Text == "Filter Templates");
+                ToolStripMenuItem regex = templates.ContextMenuStrip.Items.OfType<ToolStripMenuItem>()
+                    .SelectMany(i => new[] { i }.Concat(i.DropDownItems.OfType<ToolStripMenuItem>()))
+                    .First(i => i.Text == "Regular Expression Filter Template");
+                regex.PerformClick();
+                Assert.Single(editor.TransferDef.FilterTemplates.OfType<GARRALIA.Project.Selection.RegExFilterTemplate>());
+            }
+        }
+
+        [Fact]
+        public void Validation_ErrorShowsInValidationResults()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                editor.TransferDef.ProjectName = "Pipes:North";
+                ValidationResults results = new ValidationResults(editor);
+                results.ForceValidateTransferDef();
+                DataGridView grid = results.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.OfType<Control>())).OfType<DataGridView>().Single();
+                // The grid is bound to the results on the panel's one-second timer.
+                for (int i = 0; i < 100 && grid.Rows.Count == 0; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => ((GARRALIA.Util.Validation.ValidationStepResult)r.DataBoundItem).Message.Contains("\"Pipes:North\" is not valid"));
+            }
+        }
+
+        [Fact]
+        public void NotesAndToDo_TypedTextGoesIntoTheSolution()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                editor.TransferDef.ToDo = "check valves";
+                TextEditor notes = new TextEditor(editor, TextEditor.TextEditorType.Notes);
+                TextEditor todo = new TextEditor(editor, TextEditor.TextEditorType.ToDo);
+                Assert.Equal("check valves", todo.Controls.OfType<TextBox>().Single().Text);
+                notes.Controls.OfType<TextBox>().Single().Text = "survey in May";
+                Assert.Equal("survey in May", editor.TransferDef.Notes);
+            }
+        }
+    }
+}
