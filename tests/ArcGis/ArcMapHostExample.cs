@@ -66,6 +66,8 @@ namespace GARRALIA.Tests.ArcGis
             host.SetApartmentState(ApartmentState.STA);
             host.Start();
             host.Join();
+            // ArcMap's start marks the licence manager initialized for the whole process: undo it for the other tests.
+            typeof(GARRALIA.DataInterchange.ArcGIS.ArcGisLicenseManager).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
 
             Assert.Null(error);
             Assert.Contains("Invalid MidaLia License", windows);

@@ -24,7 +24,7 @@ namespace GARRALIA.Tests.PostProcessing
             timer.Tick += delegate
             {
                 // The licence message box opens inside the form's Load; read it and close it.
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible);
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Modal);
                 if (box != null)
                 {
                     shownCaption = box.Text;
