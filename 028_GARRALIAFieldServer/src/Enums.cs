@@ -16,7 +16,16 @@ namespace GARRALIA.FieldServer
 		/// <summary>
 		/// Access to menu items beneath the Administration menu item.
 		/// </summary>
-		Sysadmin
+		Sysadmin,
+		// A request that came in over the service's own net.tcp binding.
+		net_tcp,
+		// Other names the parts use: the server admin logon, and the ordinary (field
+		// application, Windows network or interactive) logons.
+		Admin = Sysadmin,
+		FieldToolbox = Normal,
+		Network = Normal,
+		NetworkCleartext = Normal,
+		Interactive = Normal
 	}
 
 	/// <summary>
@@ -73,6 +82,8 @@ namespace GARRALIA.FieldServer
 		/// solutions.
 		/// </summary>
 		Upload = 1,
+		// Merging uploaded field data back needs the upload permission.
+		Merge = Upload,
 	}
 	#endregion
 
@@ -91,6 +102,8 @@ namespace GARRALIA.FieldServer
 		/// Role based permission.
 		/// </summary>
 		Role = 1,
+		// Granted to the user directly.
+		Local = User,
 	}
 
 	/// <summary>
@@ -115,6 +128,18 @@ namespace GARRALIA.FieldServer
 		Team = 10,
 		Extent = 11,
 		Custom = 12,
+		// Other names the service uses for the same categories.
+		FieldServerMain = Field_Server,
+		UserManagementMain = System,
+		CamMain = CWM,
+		FieldServerContent = Solution,
+		MapContent = Map_Service,
+		MapTeams = Team,
+		MapRelatedFeatures = Feature_View,
+		CustomService = Custom,
+		CamView = State_View,
+		CamEdit = State_Edit,
+		CamBatchTransition = Transition,
 	}
 	#endregion
 }

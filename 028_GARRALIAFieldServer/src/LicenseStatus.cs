@@ -17,6 +17,12 @@ namespace GARRALIA.FieldServer
         /// <summary>
         /// the MidaLia.licensing successful call returned invalid (unsupported version)
         /// </summary>
-        INVALID
+        INVALID,
+        // Other names the service uses.
+        Allow = VALID,
+        Licensed = VALID,
+        Warning = GRACEPERIOD,
+        Rejected = INVALID,
+        Unlicensed = INVALID
     }
 }

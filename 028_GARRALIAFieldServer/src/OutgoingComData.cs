@@ -1,7 +1,5 @@
 namespace GARRALIA.FieldServer
 {
-    using Areas;
-    using Areas.Util;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 

@@ -249,9 +249,9 @@ namespace GARRALIA.FieldServer.ProjectCache
                 if (sortExpressionTypedString != null)
                 {
                     if (orderByToUse.SortDirection == SortDirection.Desc)
-                        sortedItems = matchingItems.OrderBy(sortExpressionTypedString);
-                    else
                         sortedItems = matchingItems.OrderByDescending(sortExpressionTypedString);
+                    else
+                        sortedItems = matchingItems.OrderBy(sortExpressionTypedString);
                 }
 
                 // Missing paging values default to skipping 0 records and taking 200. For example,

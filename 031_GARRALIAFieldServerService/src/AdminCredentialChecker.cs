@@ -2,7 +2,7 @@ using System;
 using System.ServiceModel;
 using System.Security.Principal;
 using GARRALIA.Util;
-using GARRALIA.Util.Configuration;
+using static GARRALIA.Util.Configuration;
 
 namespace GARRALIA.FieldServer.Service
 {

@@ -32,6 +32,8 @@ using GARRALIA.FieldServer.Plugin;
 using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.Util.Validation;
 using GARRALIA.Util.Zip;
+using AttachmentConfiguration = GARRALIA.FieldServer.MapViewer.AttachmentConfiguration;
+using UnexpectedException = GARRALIA.FieldServer.Exceptions.UnexpectedException;
 
 namespace GARRALIA.FieldServer.Service
 {
@@ -478,20 +480,20 @@ namespace GARRALIA.FieldServer.Service
                     {
                         try
                         {
-                            if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcInfo))
+                            if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Editor))
                             {
-                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcInfo);
-                                Logger.LogEvent("Server checked out " + ArcGisLicenseLevel.ArcInfo + " ESRI license.");
+                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Editor);
+                                Logger.LogEvent("Server checked out " + ArcGisLicenseLevel.Editor + " ESRI license.");
                             }
-                            else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcEditor))
+                            else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Editor))
                             {
-                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcEditor);
-                                Logger.LogWarning("Server checked out " + ArcGisLicenseLevel.ArcEditor + " ESRI license. This is only allowed if running 10.1+ ArcGIS Server is also installed on this machine!");
+                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Editor);
+                                Logger.LogWarning("Server checked out " + ArcGisLicenseLevel.Editor + " ESRI license. This is only allowed if running 10.1+ ArcGIS Server is also installed on this machine!");
                             }
-                            else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.ArcView))
+                            else if (ArcGisLicenseManager.LicenseLevelAvailable(ArcGisLicenseLevel.Reader))
                             {
-                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcView);
-                                Logger.LogEvent("Server checked out " + ArcGisLicenseLevel.ArcView + " ESRI license.");
+                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Reader);
+                                Logger.LogEvent("Server checked out " + ArcGisLicenseLevel.Reader + " ESRI license.");
                             }
                             else
                             {
@@ -504,7 +506,7 @@ namespace GARRALIA.FieldServer.Service
                             // Fall back to checking out an Editor license
                             try
                             {
-                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.ArcEditor);
+                                ArcGisLicenseManager.Initialize(ArcGisLicenseLevel.Editor);
                                 Logger.LogWarning("Checked out ArcGIS Editor license. This is only allowed if running a 10.1+ version of ArcGIS Server.");
                             }
                             catch (Exception)
@@ -514,7 +516,7 @@ namespace GARRALIA.FieldServer.Service
                         }
                     }
 
-                    _transferDefManager.RefreshSolutionCache(forceSynchronous: true);
+                    _transferDefManager.RefreshSolutionCache(async: false);
 
                     //if all validates, assign appropriately
                     _configuration = validConfiguration;
@@ -636,7 +638,7 @@ namespace GARRALIA.FieldServer.Service
                     {
                         //teams were changed. Update the workflows
                         var stateMachine = Ioc.Factory.GetOrCreate<IInternalStateMachineService>();
-                        stateMachine.InitializeTeams(forceSave: false);
+                        stateMachine.InitializeTeams(doScan: false);
                     }
                 }
                 catch (UnauthorizedAccessException e)
@@ -732,7 +734,7 @@ namespace GARRALIA.FieldServer.Service
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (!um.TokenUserHasPermission(token, FieldServerPermissions.Administrator))
+                if (!um.TokenUserHasPermission(token, UserManagerPermissions.ADMINISTRATOR))
                 {
                     throw new AuthorizationException();
                 }
@@ -816,7 +818,7 @@ namespace GARRALIA.FieldServer.Service
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (!um.TokenUserHasPermission(token, FieldServerPermissions.SolutionAdmin))
+                if (!um.TokenUserHasPermission(token, FieldServerPermissions.SOLUTION_ADMIN))
                 {
                     throw new AuthorizationException();
                 }
@@ -839,7 +841,7 @@ namespace GARRALIA.FieldServer.Service
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (!um.TokenUserHasPermission(token, FieldServerPermissions.SolutionAdmin))
+                if (!um.TokenUserHasPermission(token, FieldServerPermissions.SOLUTION_ADMIN))
                 {
                     throw new AuthorizationException();
                 }
@@ -863,7 +865,7 @@ namespace GARRALIA.FieldServer.Service
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (!um.TokenUserHasPermission(token, FieldServerPermissions.SolutionAdmin))
+                if (!um.TokenUserHasPermission(token, FieldServerPermissions.SOLUTION_ADMIN))
                 {
                     throw new AuthorizationException();
                 }
@@ -890,7 +892,7 @@ namespace GARRALIA.FieldServer.Service
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (um.TokenUserHasPermission(token, FieldServerPermissions.SolutionAdmin))
+                if (um.TokenUserHasPermission(token, FieldServerPermissions.SOLUTION_ADMIN))
                 {
                     //user is admin, should be able to get any solution info
                     if (!GetAllSolutions().Contains(solutionName, StringComparer.CurrentCultureIgnoreCase))
@@ -1115,7 +1117,7 @@ namespace GARRALIA.FieldServer.Service
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (!um.TokenUserHasPermission(adminToken, FieldServerPermissions.SolutionAdmin))
+                if (!um.TokenUserHasPermission(adminToken, FieldServerPermissions.SOLUTION_ADMIN))
                 {
                     throw new AuthorizationException();
                 }
@@ -1360,7 +1362,7 @@ namespace GARRALIA.FieldServer.Service
                 try
                 {
                     transferDef = _transferDefManager.GetTransferDef(solutionName);
-                    ValidationResult validationResult = transferDef.Validate();
+                    var validationResult = transferDef.Validate();
                     if (validationResult.NumErrors > 0)
                     {
                         throw new UnexpectedException(new Exception("Could not validate solution."));
@@ -1368,35 +1370,35 @@ namespace GARRALIA.FieldServer.Service
                     Logger.LogEvent("GetData()\nOriginal Logger EventID: " + baseEventLogId + "\nCSN Loaded.", Logger.EventID.OPENING_SOLUTION_TO_TRANSFORM, Logger.Category.GetData);
 
 
-                    RemoteProjectContainer outputContainer = new RemoteProjectContainer(outputCrpcFileName, RemoteProjectContainer.CrpcAddMode.Create);
+                    RemoteProjectContainer outputContainer = new RemoteProjectContainer(outputCrpcFileName, RemoteProjectContainer.CrpcAddMode.Overwrite);
 
                     ProjectModel attachmentProjectModel = null;
                     ProjectController attachmentProjectController = null;
 
-                    if (selectionCriteria.ExportType == TransferDefExportType.FullAsyncAttachmentProject &&
+                    if (selectionCriteria.ExportType == TransferDefExportType.DataOnly &&
                         transferDef.SplitAttachmentProject)
                     {
-                        //set criteria back to full export
-                        selectionCriteria.ExportType = TransferDefExportType.Full;
-                        attachmentProjectModel = transferDef.ExportToProject(selectionCriteria);
+                        //export the attachments project
+                        selectionCriteria.ExportType = TransferDefExportType.Attachment;
+                        attachmentProjectModel = transferDef.ExportToProject.Invoke(selectionCriteria);
                         attachmentProjectController = new ProjectController(attachmentProjectModel);
                         attachmentProjectController.Save();
                         Logger.LogEvent("GetData()\nOriginal Logger EventID: " + baseEventLogId + "\nData transfered to 'attachment' project.", Logger.EventID.TRANSFER_COMPLETE, Logger.Category.GetData);
 
-                        outputContainer.CopyProjectFromCache(attachmentProjectController.Model);
+                        outputContainer.CopyProjectFromCache.Invoke(attachmentProjectController.Model);
                         Logger.LogEvent("GetData()\nOriginal Logger EventID: " + baseEventLogId + "\nAttachment Project loaded to rpc.", Logger.EventID.PROJECT_ADDED_TO_RPC, Logger.Category.GetData);
 
                         //Back to Async Header Only
-                        selectionCriteria.ExportType = TransferDefExportType.FullAsync;
+                        selectionCriteria.ExportType = TransferDefExportType.DataOnly;
                     }
 
-                    ProjectModel projectModel = transferDef.ExportToProject(selectionCriteria);
+                    ProjectModel projectModel = transferDef.ExportToProject.Invoke(selectionCriteria);
                     ProjectController projectController = new ProjectController(projectModel);
                     projectController.Model.IsRemote = true; // this models been tainted with remote data
                     projectController.Save();
                     Logger.LogEvent("GetData()\nOriginal Logger EventID: " + baseEventLogId + "\nData transfered to project.", Logger.EventID.TRANSFER_COMPLETE, Logger.Category.GetData);
 
-                    outputContainer.CopyProjectFromCache(projectController.Model);
+                    outputContainer.CopyProjectFromCache.Invoke(projectController.Model);
                     Logger.LogEvent("GetData()\nOriginal Logger EventID: " + baseEventLogId + "\nProject loaded to rpc.", Logger.EventID.PROJECT_ADDED_TO_RPC, Logger.Category.GetData);
 
                     //if we're not caching, remove them from the standalone cache
@@ -1499,7 +1501,7 @@ namespace GARRALIA.FieldServer.Service
                     try
                     {
                         transferDef = _transferDefManager.GetTransferDef(project.Ctdf);
-                        ValidationResult solutionValidationResult = transferDef.Validate();
+                        var solutionValidationResult = transferDef.Validate();
                         if (solutionValidationResult.NumErrors > 0)
                         {
                             throw new UnexpectedException(new Exception("Could not validate solution."));
@@ -1518,8 +1520,8 @@ namespace GARRALIA.FieldServer.Service
 
                         try
                         {
-                            container.CopyProjectToCache(project);
-                            MergeResult mergeResult = transferDef.MergeProject(new TransferDefMergeArguments() { Project = project, IsPostProcessMerge = false, ConstantMergeValues = null });
+                            container.CopyProjectToCache.Invoke(project);
+                            MergeResult mergeResult = transferDef.MergeProject.Invoke(new TransferDefMergeArguments() { Project = project, IsPostProcessMerge = false, ConstantMergeValues = null });
                             mergeResult.Message = mergeResult.Message + projectWarnings + "\r\n";
                             results.Add(mergeResult);
                             baseEventLogId = Logger.LogEvent("PutData()\nOriginal Logger EventID: " + baseEventLogId + "\nProject merge complete.", Logger.EventID.TRANSFER_COMPLETE_PUT, Logger.Category.PutData);
@@ -1618,7 +1620,7 @@ namespace GARRALIA.FieldServer.Service
                 throw new AuthorizationException();
             }
 
-            bool includeLockedDownPermissions = um.TokenUserHasPermission(token, FieldServerPermissions.OverrideHasAllPermissions);
+            bool includeLockedDownPermissions = um.TokenUserHasPermission(token, UserManagerPermissions.OVERRIDE_HAS_ALL_PERMISSIONS);
 
             return GetAllServerPermissions(includeLockedDownPermissions);
         }
@@ -1854,7 +1856,7 @@ namespace GARRALIA.FieldServer.Service
         public void UpdateProject(string token, Guid id)
         {
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
-            if (!um.TokenUserHasPermission(token, FieldServerPermissions.Access))
+            if (!um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS))
             {
                 throw new AuthorizationException();
             }
@@ -1882,7 +1884,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
             {
                 throw new AuthorizationException();
             }
-            if (!um.TokenUserHasPermission(token, FieldServerPermissions.ViewAllUsersProjects))
+            if (!um.TokenUserHasPermission(token, FieldServerPermissions.VIEW_ALL_USERS_PROJECTS))
             {
                 StringKeyValuePair userFilter = new StringKeyValuePair("User", um.GetTokenUsername(token));
                 //User should only see projects related to that user
@@ -1935,7 +1937,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
             try
             {
-                if (!um.TokenUserHasPermission(token, "project_cache") && !um.TokenUserHasPermission(token, FieldServerPermissions.Access))
+                if (!um.TokenUserHasPermission(token, "project_cache") && !um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS))
                 {
                     throw new System.Security.SecurityException();
                 }
@@ -2098,7 +2100,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
 
             try
             {
-                if (!um.TokenUserHasPermission(token, FieldServerPermissions.StartPostProcessing))
+                if (!um.TokenUserHasPermission(token, FieldServerPermissions.START_POST_PROCESSING))
                 {
                     throw new AuthorizationException();
                 }
@@ -2132,7 +2134,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
         public void PostProcessProjects(string token, IEnumerable<StringKeyValuePair> projectSelectionFilter, int minimumAgeHours, int maximumAgeHours)
         {
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
-            if (!um.TokenUserHasPermission(token, FieldServerPermissions.StartPostProcessing))
+            if (!um.TokenUserHasPermission(token, FieldServerPermissions.START_POST_PROCESSING))
             {
                 throw new AuthorizationException();
             }
@@ -2204,7 +2206,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
         public void RemoveProjectFromPostProcessingQueue(string token, Guid projectId)
         {
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
-            if (!um.TokenUserHasPermission(token, FieldServerPermissions.StartPostProcessing))
+            if (!um.TokenUserHasPermission(token, FieldServerPermissions.START_POST_PROCESSING))
             {
                 throw new AuthorizationException();
             }
@@ -2223,7 +2225,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
         public void ClearPostProcessingQueue(string token)
         {
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
-            if (!um.TokenUserHasPermission(token, FieldServerPermissions.StartPostProcessing))
+            if (!um.TokenUserHasPermission(token, FieldServerPermissions.START_POST_PROCESSING))
             {
                 throw new AuthorizationException();
             }
@@ -2332,8 +2334,8 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
         {
             IUserManagementService um = Ioc.Factory.GetOrCreate<IUserManagementService>();
 
-            if (!um.TokenUserHasPermission(token, FieldServerPermissions.Administrator)
-                && !um.TokenUserHasPermission(token, StateMachinePermissions.CamAdministrator))
+            if (!um.TokenUserHasPermission(token, UserManagerPermissions.ADMINISTRATOR)
+                && !um.TokenUserHasPermission(token, StateMachinePermissions.ADMINISTER))
             {
                 throw new AuthorizationException();
             }
@@ -2450,7 +2452,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
                             projectPPSettings.Save(Path.Combine(controller.RootPath, "PostProcessingSettings.xml"));
 
                             //execute post-processing in new process
-                            String executable = Path.Combine(GARRALIA.Util.Configuration.Instance.BinFolder, "GARRALIA.FieldServer.PostProcess.exe");
+                            String executable = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GARRALIA.FieldServer.PostProcess.exe");
 
                             ProcessStartInfo startInfo = new ProcessStartInfo(
                                     executable,
@@ -2521,7 +2523,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
 
                                 transferDef = _transferDefManager.GetTransferDef(project.Ctdf);
 
-                                transferDef.MergeProject(new TransferDefMergeArguments() { Project = project, IsPostProcessMerge = true });
+                                transferDef.MergeProject.Invoke(new TransferDefMergeArguments() { Project = project, IsPostProcessMerge = true });
                                 Logger.LogEvent("PostProcessProject()\nOriginal Logger EventID: " + eventId + "\nMerge complete.", Logger.EventID.FINISHED_PROCESS_PROJECT, Logger.Category.ProcessProject);
                                 controller.Save();
                                 continue;

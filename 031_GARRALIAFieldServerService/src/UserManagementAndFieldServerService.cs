@@ -55,7 +55,7 @@ namespace GARRALIA.FieldServer.Service
             {
                 // Config paths resolve against the assembly folder, not the working directory,
                 // which for a service is usually the system folder.
-                var configFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config\\MidaLiaUserManagement.config");
+                var configFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config", "MidaLiaUserManagement.config");
                 
                 // With no user management config file, a default configuration is used and the
                 // path is still passed in.
@@ -71,10 +71,10 @@ namespace GARRALIA.FieldServer.Service
                 
                 OpenUserManagementServiceHost();
 
-                configFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config\\MidaLiaFieldServer.config");
+                configFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config", "MidaLiaFieldServer.config");
 
                 // The map viewer config is shared by the field server and the state machine.
-                var mapViewerFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config\\MidaLiaMapViewer.config");
+                var mapViewerFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config", "MidaLiaMapViewer.config");
                 
                 _fieldServer = new FieldServer(configFile, mapViewerFile);
                 
@@ -83,7 +83,7 @@ namespace GARRALIA.FieldServer.Service
 
                 OpenFieldServerServiceHost();
 
-                configFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config\\StateMachine.config");
+                configFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "config", "StateMachine.config");
 
                 // As with user management, a missing state machine config falls back to the
                 // defaults, keeping the path.
@@ -136,11 +136,13 @@ namespace GARRALIA.FieldServer.Service
                                     {
                                         PortSharingEnabled = true
                                     },
-                                    "MidaLiaUserManager");
+                                    "MidaLiaUserManager", NetTcpPortSharing.ListenUri(new Uri(Properties.Settings.Default.ServiceUrl), "MidaLiaUserManager"));
 
                 _userManagementServiceHost.Faulted += _userManagementServiceHost_Faulted;
 
                 _userManagementServiceHost.Open();
+                // Mono's WCF leaves the transaction scope of the listener it opened on this thread.
+                System.Transactions.Transaction.Current = null;
             }
         }
 
@@ -189,11 +191,13 @@ namespace GARRALIA.FieldServer.Service
                                         SendTimeout = new TimeSpan(1, 0, 0),
                                         CloseTimeout = new TimeSpan(0, 1, 0),
                                     },
-                                    "MidaLiaServer");
+                                    "MidaLiaServer", NetTcpPortSharing.ListenUri(new Uri(Properties.Settings.Default.ServiceUrl), "MidaLiaServer"));
 
                 _fieldServerServiceHost.Faulted += _fieldServerServiceHost_Faulted;
 
                 _fieldServerServiceHost.Open();
+                // Mono's WCF leaves the transaction scope of the listener it opened on this thread.
+                System.Transactions.Transaction.Current = null;
             }
         }
 
@@ -237,11 +241,13 @@ namespace GARRALIA.FieldServer.Service
                                         SendTimeout = new TimeSpan(1, 0, 0),
                                         CloseTimeout = new TimeSpan(0, 1, 0),
                                     },
-                                    "MidaLiaStateMachine");
+                                    "MidaLiaStateMachine", NetTcpPortSharing.ListenUri(new Uri(Properties.Settings.Default.ServiceUrl), "MidaLiaStateMachine"));
 
                 _stateMachineServiceHost.Faulted += _stateMachineServiceHost_Faulted;
 
                 _stateMachineServiceHost.Open();
+                // Mono's WCF leaves the transaction scope of the listener it opened on this thread.
+                System.Transactions.Transaction.Current = null;
             }
         }
 

@@ -5,9 +5,8 @@ using System.Linq;
 using GARRALIA.Util;
 using System.Text.RegularExpressions;
 using GARRALIA.FieldServer.Exceptions;
-using GARRALIA.Project.DataModels.Filtering;
 
-using Extensions = ArcFieldServer.MobileServices.Util.EfDataModels.StateMachine;
+using Extensions = GARRALIA.FieldServer.StateMachine;
 
 namespace GARRALIA.FieldServer.StateMachine
 {
@@ -223,7 +222,7 @@ namespace GARRALIA.FieldServer.StateMachine
             //Query sets
             using (var model = GetDatabase())
             {
-                string setType = Enum.GetName(typeof(ArcFieldServer.MobileServices.Util.EfDataModels.StateMachine.QuerySetType), Extensions.QuerySetType.user);
+                string setType = Enum.GetName(typeof(Extensions.QuerySetType), Extensions.QuerySetType.user);
                 var qset = model.QuerySets;
                 // A user query set, when one exists, narrows every result to the features in that
                 // user's sets. This is ANDed after the whole permission clause.

@@ -30,7 +30,7 @@ namespace GARRALIA.FieldServer.StateMachine
     /// </remarks>
     public partial class AdoStateMachineStorage : IStateMachineStorage, IDisposable
     {
-        public void MarkOutOfSync(State state, Guid? featureId, Workflow workflow, string staticKey, Guid? bundleId)
+        public void MarkOutOfSync(State state = null, Guid? featureId = null, Workflow workflow = null, string staticKey = null, Guid? bundleId = null)
         {
             try
             {
@@ -340,7 +340,7 @@ namespace GARRALIA.FieldServer.StateMachine
                     var matchingStateQuery
                         = from it in database.States
                           where it.ID == toStateId
-                          || it.NAME.Equals(state.Name, StringComparison.CurrentCultureIgnoreCase)
+                          || it.NAME.ToLower() == state.Name.ToLower()
                           select it;
 
                     // A state is matched by id or by a case-insensitive name. If both exist on

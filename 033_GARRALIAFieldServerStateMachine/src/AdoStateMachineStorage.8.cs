@@ -263,16 +263,6 @@ namespace GARRALIA.FieldServer.StateMachine
 		#region SQL CONSTANTS
 
 
-		private System.Data.Common.DbParameter createDbParameter(string name, object value)
-		{
-			var param = _factory.CreateParameter();
-			// toDbParam converts the bare name into the provider's parameter syntax.
-			// ClearCustomFilter then builds its SQL from ParameterName.
-			param.ParameterName = toDbParam(name);
-			param.Value = value;
-
-			return param;
-		}
 
 
 

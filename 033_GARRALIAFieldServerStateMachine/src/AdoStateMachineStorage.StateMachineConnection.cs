@@ -5,7 +5,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Timers;
 using GARRALIA.FieldServer.Exceptions;
-using GARRALIA.FieldServer.Features.Predicates;
 using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.Util;
 

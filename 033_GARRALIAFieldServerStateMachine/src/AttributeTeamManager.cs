@@ -7,10 +7,7 @@ using GARRALIA.Util;
 using GARRALIA.FieldServer;
 using Npgsql;
 using System.Data;
-using GARRALIA.FieldServer.StateMachine.Emailing;
-using GARRALIA.Components;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
-using GARRALIA.FieldServer.StateMachine.NCS;
 using GARRALIA.FieldServer.StateMachine.AutomaticTransitionEvaluators;
 using System.Web.Script.Serialization;
 using GARRALIA.FieldServer.Plugin;
@@ -66,7 +63,7 @@ namespace GARRALIA.FieldServer.StateMachine
 
 
             // oid must parse as an int; int.Parse throws on anything else.
-            var result = EsriExtensions.Query(service: featureService, serviceProxy: null, filter: "", ids: new int[] { int.Parse(oid) }).FirstOrDefault();
+            var result = EsriExtensions.Query(featureService, proxy: null, whereClause: "", oids: new int[] { int.Parse(oid) }).FirstOrDefault();
             if (result == null)
                 return new List<string>();
 
@@ -88,15 +85,15 @@ namespace GARRALIA.FieldServer.StateMachine
             FeatureServerProxy proxy = EsriServiceHelper.GetProxy(featureService);
             var tmConfig = fieldServerService.GetMapViewerConfiguration().TeamConfig;
 
-            var tableInfo = featureService.GetTableInfo(serviceProxy: proxy);
+            var tableInfo = featureService.GetTableInfo(proxy: proxy);
             // This column check is case-sensitive, unlike the checks in the other two methods.
             if (! tableInfo.PropertyInfos.Any(prop => prop.Name.Equals(teamAttribute)))
                 return false;
 
 
 
-            DataObject[] t = EsriExtensions.Query(service: featureService, serviceProxy: proxy, filter: null, ids: new int[] { int.Parse(oid) },
-                outFields: new string[] {teamAttribute }, returnV3Object:false);
+            DataObject[] t = EsriExtensions.Query(featureService, proxy: proxy, whereClause: null, oids: new int[] { int.Parse(oid) },
+                subFields: new string[] {teamAttribute }, returnGeometry:false);
 
             if (t.Length == 0)
                 return false;

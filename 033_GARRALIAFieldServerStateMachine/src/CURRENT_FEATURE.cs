@@ -1,8 +1,6 @@
 using System;
-using GARRALIA.FieldServer.Bundle;
 using GARRALIA.FieldServer.Exceptions;
 using GARRALIA.Util;
-using GARRALIA.Util.Linq;
 
 namespace GARRALIA.FieldServer.StateMachine
 {

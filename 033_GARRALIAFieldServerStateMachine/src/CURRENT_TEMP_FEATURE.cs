@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using GARRALIA.FieldServer.Bundle;
 using GARRALIA.FieldServer.Exceptions;
 using GARRALIA.Util;
-using GARRALIA.Util.Linq;
 
 namespace GARRALIA.FieldServer.StateMachine
 {

@@ -372,7 +372,7 @@ namespace GARRALIA.FieldServer.StateMachine
                                 var whereClause = "LOWER(" + bundle.Item2 + ") = '" + guid.LowerWithCurlies() + "' OR " +
                                     "LOWER(" + bundle.Item2 + ") = '" + guid.ToString().ToLower() + "'";
 
-                                var bundleObj = bundle.Item4.Query(whereClause: whereClause, oids: null, columns: cols).FirstOrDefault();
+                                var bundleObj = bundle.Item4.Query(whereClause: whereClause, oids: null, subFields: cols).FirstOrDefault();
 
                                 var bundleKind = bundleObj == null ? null : getStringValue(bundleObj, bundle.Item3);
 
@@ -406,7 +406,7 @@ namespace GARRALIA.FieldServer.StateMachine
                         cols.Add(bundle.Item2);
                         cols.Add(bundle.Item3);
                         var ids = bundle.Item4.QueryIds();
-                        var rows = bundle.Item4.Query(oids: ids, columns: cols);
+                        var rows = bundle.Item4.Query(oids: ids, subFields: cols);
                         foreach (var row in rows)
                         {
                             var bundleIdStr = getGuidValue(row, bundle.Item2);

@@ -2,6 +2,7 @@ using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using GARRALIA.FieldServer.Web.Client.MobileDataTransfer;
+using GARRALIA.Project;
 
 namespace GARRALIA.FieldServer.Web.Client
 {

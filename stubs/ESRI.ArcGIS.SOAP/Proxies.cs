@@ -45,7 +45,12 @@ namespace ESRI.ArcGIS.SOAP
     }
 
     [WebServiceBinding(Name = "GPServerBinding", Namespace = "http://www.esri.com/schemas/ArcGIS/10.1")]
-    public class GPServerProxy : ArcGisServerProxy { }
+    public class GPServerProxy : ArcGisServerProxy
+    {
+        public string SubmitJob(string task, GPValue[] inputValues, GPResultOptions resultOptions, MapDescription mapDescription) { return NoServer<string>(); }
+        public esriJobStatus GetJobStatus(string jobID) { return NoServer<esriJobStatus>(); }
+        public JobMessage[] GetJobMessages(string jobID) { return NoServer<JobMessage[]>(); }
+    }
 
     public enum esriArcGISVersion
     {

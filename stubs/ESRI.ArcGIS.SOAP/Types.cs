@@ -252,6 +252,35 @@ namespace ESRI.ArcGIS.SOAP
         public Point ToPoint { get; set; }
     }
 
+    public abstract class GPValue { }
+
+    public class GPString : GPValue
+    {
+        public string Value { get; set; }
+    }
+
+    public class GPResultOptions { }
+
+    public class JobMessage
+    {
+        public string MessageDesc { get; set; }
+    }
+
+    public enum esriJobStatus
+    {
+        esriJobNew,
+        esriJobSubmitted,
+        esriJobWaiting,
+        esriJobExecuting,
+        esriJobSucceeded,
+        esriJobFailed,
+        esriJobTimedOut,
+        esriJobCancelling,
+        esriJobCancelled,
+        esriJobDeleting,
+        esriJobDeleted
+    }
+
     public enum esriFieldType
     {
         esriFieldTypeSmallInteger,

@@ -412,5 +412,49 @@ namespace GARRALIA.Authentication.SqlServer
             System.Text.RegularExpressions.Regex regex = new Regex(_passwordRegex);
             return regex.IsMatch(password.ToUnsecureString());
         }
+
+        public bool UserExists(string username)
+        {
+            using (var db = GetDatabase())
+                return db.Users.Any(u => u.Login == username.ToLower());
+        }
+
+        public bool RoleExists(string rolename)
+        {
+            using (var db = GetDatabase())
+                return db.Roles.Any(r => r.RoleName == rolename.ToLower());
+        }
+
+        public string GetUserEmail(string username, bool scanFromAuthProvider)
+        {
+            return GetUserInfo(username)["Email"];
+        }
+
+        public IEnumerable<AuthenticationType> GetSupportedRoleTypes()
+        {
+            return new[] { AuthenticationType.Internal };
+        }
+
+        public AuthenticationType GetRoleType(string roleName)
+        {
+            if (!RoleExists(roleName))
+                throw new System.Exception("Role not found");
+            return AuthenticationType.Internal;
+        }
+
+        public string ValidateConnection()
+        {
+            try
+            {
+                using (var db = GetDatabase())
+                    db.Roles.FirstOrDefault();
+                return "Connection to authentication store succeeded.";
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError("Error validating authentication store", ex);
+                return "Error validating authentication store";
+            }
+        }
     }
 }

@@ -8,5 +8,10 @@ namespace GARRALIA.FieldServer.MapViewer
         ORACLE,
         MSSQL,
         POSTGRES,
+        // Other names the parts use.
+        SqlServer = MSSQL,
+        Sql = MSSQL,
+        Oracle = ORACLE,
+        Npgsql = POSTGRES,
     }
 }

@@ -14,5 +14,6 @@ namespace GARRALIA.FieldServer.MapViewer
         ByFeature,
         [Display(Name = "By Coordinates")]
         ByCoordinates,
+        Coordinates = ByCoordinates,
     }
 }

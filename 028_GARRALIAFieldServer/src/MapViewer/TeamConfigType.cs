@@ -12,5 +12,10 @@ namespace GARRALIA.FieldServer.MapViewer
         None,
         Polygon,
         Attribute,
+        // Other names the parts use for the same three kinds.
+        Disabled = None,
+        Boundary = Polygon,
+        TeamPolygon = Polygon,
+        AssignedFeatures = Attribute,
     }
 }

@@ -7,5 +7,7 @@ namespace GARRALIA.FieldServer.StateMachine
     {
         BatchFeatureSet,
         SpatialFilterSet,
+        Browse,
+        user,
     }
 }

@@ -6,7 +6,6 @@ using GARRALIA.Util;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
 using GARRALIA.FieldServer.MapViewer;
 using ESRI.ArcGIS.SOAP;
-using GARRALIA.FieldServer.Utilities;
 
 namespace GARRALIA.FieldServer.StateMachine
 {

@@ -1,7 +1,5 @@
 using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.FieldServer.Plugin;
-using GARRALIA.FieldServer.StateMachine.Emailing;
-using GARRALIA.FieldServer.StateMachine.NCS;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
 using GARRALIA.Ioc;
 using GARRALIA.Util;

@@ -69,7 +69,7 @@ namespace GARRALIA.FieldServer.StateMachine.AutomaticTransitionEvaluators
                 if (!user.Contains("@"))
                 {
                     // check permissions and setting first
-                    var token = userManager.IssueToken(user);
+                    var token = userManager.IssueToken(user, 1);
                     var settings = userManager.GetUserDefinedSettings(user);
 
                     var canViewFeature = externalStateMachine.CanViewFeature(token, currentFeatureState.FeatureServiceIdentifier, currentFeatureState.OID);
@@ -80,7 +80,7 @@ namespace GARRALIA.FieldServer.StateMachine.AutomaticTransitionEvaluators
                     if (cantViewOrDisabled)
                     { return ""; }
 
-                    return userManager.GetUserEmail(user);
+                    return userManager.GetUserEmail(user, false);
                 }
                 return user;
             }).Where(result => !String.IsNullOrEmpty(result)).ToList();

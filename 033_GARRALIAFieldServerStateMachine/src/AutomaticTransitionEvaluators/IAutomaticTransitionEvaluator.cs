@@ -1,4 +1,3 @@
-using GARRALIA.FieldServer.Message;
 using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
 

@@ -5,8 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using Npgsql;
-using GARRALIA.FieldServer.PodsLoader;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
+using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.Util;
 using System.Web.Script.Serialization;
 

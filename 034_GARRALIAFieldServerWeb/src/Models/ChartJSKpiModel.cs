@@ -213,7 +213,7 @@ namespace GARRALIA.FieldServer.Web.Models
                     var thirtyDayList = this.FeaturesCollected.Where(f => f.Key > DateTime.Now.Subtract(new TimeSpan(30, 0, 0, 0))).Select(f => f.Value);
                     // Aggregate throws on an empty sequence, so with no recent data an empty array
                     // is used instead.
-                    var featuresCollected = thirtyDayList.Count() > 0 ? thirtyDayList.Aggregate((l1, l2) => l1.Merge<string>(l2)) : new KeyValuePair<string, int>[] { };
+                    var featuresCollected = thirtyDayList.Count() > 0 ? thirtyDayList.Aggregate((l1, l2) => l1.Merge<string>(l2)) : new SortedList<string, int>();
 
                     foreach (var featureCount in sortedFeatureCountList)
                     {

@@ -1,4 +1,4 @@
-using GARRALIA.FieldServer.Web.Extensions;
+using static GARRALIA.FieldServer.Web.Extensions;
 using GARRALIA.FieldServer.Web.Models.Shared;
 using GARRALIA.Project;
 using GARRALIA.Util;
@@ -10,6 +10,7 @@ using System.Web;
 
 namespace GARRALIA.FieldServer.Web.Models
 {
+    using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;
     public class UserViewModel : IValidatableObject
     {
 

@@ -1,6 +1,6 @@
 namespace GARRALIA.FieldServer.Web.Models
 {
-    using GARRALIA.Util.Configuration;
+    using static GARRALIA.Util.Configuration;
     using System.ComponentModel.DataAnnotations;
     using System.IO;
     using System.Web;
@@ -78,7 +78,7 @@ namespace GARRALIA.FieldServer.Web.Models
             {
                 // Derived from WebCacheFolder and has no setter, so the serializer does not write
                 // it to the file.
-                return string.Format(WebCacheFolder + @"\ProjectCache");
+                return string.Format(Path.Combine(WebCacheFolder, "ProjectCache"));
             }
         }
 
@@ -94,7 +94,7 @@ namespace GARRALIA.FieldServer.Web.Models
         {
           get
           {
-            return string.Format(WebCacheFolder + @"\MobileDataCache");
+            return string.Format(Path.Combine(WebCacheFolder, "MobileDataCache"));
           }
         }
   }

@@ -16,8 +16,8 @@ namespace GARRALIA.FieldServer.StateMachine.TransitionSpecs
     {
         public PostProcessingStatusAutomaticTransitionSpec()
         {
-            // A new spec waits for Processed unless told otherwise.
-            RequiredStatus = PostProcessingStatus.Processed;
+            // A new spec waits for FinalAndComplete unless told otherwise.
+            RequiredStatus = PostProcessingStatus.FinalAndComplete;
         }
 
         [DisplayName("Required Status")]

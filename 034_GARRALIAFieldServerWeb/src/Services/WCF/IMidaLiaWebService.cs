@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
-using GARRALIA.FieldServer.Web.Services.Export;
 using GARRALIA.FieldServer;
 using GARRALIA.FieldServer.StateMachine;
 using GARRALIA.FieldServer.Exceptions;

@@ -10,6 +10,7 @@ using System.Web.Mvc;
 
 namespace GARRALIA.FieldServer.Web.Areas.Configuration.Models
 {
+    using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;
     public class UserManagementConfigurationViewModel : UserManagementConfiguration
         , IValidatableObject
     {

@@ -7,12 +7,9 @@ using System.Web.Mvc;
 using System.Web.Services;
 using System.Xml.Serialization;
 using GARRALIA.FieldServer.StateMachine;
-using GARRALIA.FieldServer.User;
 using GARRALIA.FieldServer.MapViewer;
-using GARRALIA.Project.Options;
 using GARRALIA.Util;
 using GARRALIA.FieldServer;
-using GARRALIA.Project.MapViewer;
 using GARRALIA.FieldServer.Web.Controllers;
 using GARRALIA.FieldServer.Web.Areas.DataProcessing.Models;
 using GARRALIA.FieldServer.Web.Models.Shared;
@@ -1618,8 +1615,8 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                         regularFilters,
                         null, // pruning filters
                         advanceFilters,
-                        searchClause: Basic_Search_String,
-                        archive: Include_Archive
+                        basicSearch: Basic_Search_String,
+                        includeArchive: Include_Archive
                         );
                     batchId = smProxy.StartBatchTransition(token, batchId, transitionState, commitMessage);
                 }

@@ -11,7 +11,7 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
     using System.Web;
     using System.Web.Mvc;
     using Classes;
-    using Extensions;
+    using static Extensions;
     using GARRALIA.FieldServer.MapViewer;
     using GARRALIA.FieldServer.Web.Areas.MapViewer.Models.Admin;
     using GARRALIA.FieldServer.Web.Models.Shared;

@@ -1,8 +1,6 @@
 using GARRALIA.FieldServer.Web.Areas.MapViewer.Models.Default;
 using GARRALIA.FieldServer.Web.Areas.MapViewer.Models.Project;
-using GARRALIA.FieldServer.Web.Configuration;
 using GARRALIA.FieldServer.Web.Controllers;
-using GARRALIA.FieldServer.Web.ServiceModel;
 using GARRALIA.Project;
 using System;
 using System.Web;

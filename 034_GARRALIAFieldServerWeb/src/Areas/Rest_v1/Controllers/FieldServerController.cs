@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using GARRALIA.Project;
-using GARRALIA.FieldServer.Util;
+using GARRALIA.FieldServer.Web.Common.Api;
 using GARRALIA.Util;
 
 namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers

@@ -1,6 +1,6 @@
 using System;
 using System.Web.Mvc;
-using GARRALIA.FieldServer.Util;
+using GARRALIA.FieldServer.Web.Common.Api;
 
 namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers
 {

@@ -217,6 +217,32 @@ namespace System.Web.Mvc
         }
 
         /// <summary>
+        /// The href button with exactly these four arguments (the browse grid's buttons).
+        /// </summary>
+        public static MvcHtmlString ButtonNavigationLink(this HtmlHelper helper, string linkText, string href, string iconClass, string buttonClass)
+        {
+            return ButtonNavigationLink(helper, linkText, href, iconClass, buttonClass, "", false);
+        }
+
+        /// <summary>
+        /// The href button; without showText the link text is shown only as its tooltip.
+        /// </summary>
+        public static MvcHtmlString ButtonNavigationLink(this HtmlHelper helper, string linkText, string href, string iconClass, string buttonClass, bool showText)
+        {
+            return showText ? ButtonNavigationLink(helper, linkText, href, iconClass, buttonClass)
+                : ButtonNavigationLink(helper, "", href, iconClass, buttonClass, linkText, false);
+        }
+
+        /// <summary>
+        /// Joins two pieces of markup; with encode the second is HTML-encoded first.
+        /// </summary>
+        public static MvcHtmlString Concat(this MvcHtmlString first, bool encode, MvcHtmlString second)
+        {
+            var text = second == null ? "" : second.ToHtmlString();
+            return MvcHtmlString.Create((first == null ? "" : first.ToHtmlString()) + (encode ? HttpUtility.HtmlEncode(text) : text));
+        }
+
+        /// <summary>
         /// Takes a ready-made href instead of routing, and offers no new-window option.
         /// </summary>
         public static MvcHtmlString ButtonNavigationLink(this HtmlHelper helper, string linkText, string href,

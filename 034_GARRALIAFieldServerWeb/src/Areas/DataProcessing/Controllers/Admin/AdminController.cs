@@ -8,7 +8,6 @@ using System.Runtime.Serialization;
 using System.Web;
 using System.Web.Mvc;
 using System.Xml;
-using GARRALIA.FieldServer.FieldMobileWorkOrder;
 using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.FieldServer.StateMachine;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
@@ -16,8 +15,7 @@ using GARRALIA.FieldServer.Web.Areas.DataProcessing.Models;
 using GARRALIA.FieldServer.Web.Controllers;
 using GARRALIA.Util;
 using GARRALIA.FieldServer.Exceptions;
-using GARRALIA.FieldServer.Web.Extensions;
-using GARRALIA.FieldServer.Web.Helpers;
+using static GARRALIA.FieldServer.Web.Extensions;
 #endregion
 
 namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers.Admin

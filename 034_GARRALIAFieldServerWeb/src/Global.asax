@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="GARRALIA.FieldServer.Web.MvcApplication" Language="C#" %>

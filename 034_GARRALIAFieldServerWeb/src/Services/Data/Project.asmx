@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="Project.asmx.cs" Class="GARRALIA.FieldServer.Web.Services.Data.Project" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="CsnPublishing.asmx.cs" Class="GARRALIA.FieldServer.Web.Services.Studio.CsnPublishing" %>

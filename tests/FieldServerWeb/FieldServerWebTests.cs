@@ -1,0 +1,169 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace GARRALIA.Tests.FieldServerWeb
+{
+    /// <summary>
+    /// Serves the FieldServer web site (034) with xsp4 on 127.0.0.1 for the tests. The FieldServer
+    /// service (031) is not running, so the pages take their "service not responding" paths.
+    /// </summary>
+    public sealed class WebSite : IDisposable
+    {
+        private readonly Process _server;
+        public readonly string Url;
+
+        // The repository holds this file in tests/FieldServerWeb/.
+        private static string ThisFile([CallerFilePath] string source = null) { return source; }
+
+        public WebSite()
+        {
+            var repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", ".."));
+            var root = Path.Combine(repo, "034_GARRALIAFieldServerWeb", "src");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Url = "http://127.0.0.1:" + port;
+            var xsp = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xsp4.exe");
+            _server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --port {1} --address 127.0.0.1 --root \"{2}\"", xsp, port, root))
+            {
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
+            });
+            _server.OutputDataReceived += (s, e) => { };
+            _server.ErrorDataReceived += (s, e) => { };
+            _server.BeginOutputReadLine();
+            _server.BeginErrorReadLine();
+            for (int i = 0; i < 240; i++)
+            {
+                try { if (Get("/Rest/FieldServer/Ping").Status == 200) return; }
+                catch (WebException) { }
+                Thread.Sleep(500);
+            }
+            throw new TimeoutException("The web site did not start");
+        }
+
+        public Reply Get(string path) { return Send("GET", path, null); }
+        public Reply Post(string path, string form) { return Send("POST", path, form); }
+
+        private Reply Send(string method, string path, string form)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(Url + path);
+            request.Method = method;
+            request.AllowAutoRedirect = false;
+            request.Timeout = 120000;
+            if (form != null)
+            {
+                var bytes = Encoding.UTF8.GetBytes(form);
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
+            }
+            HttpWebResponse response;
+            try { response = (HttpWebResponse)request.GetResponse(); }
+            catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+                return new Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
+        }
+
+        public void Dispose()
+        {
+            try { _server.Kill(); _server.WaitForExit(10000); } catch (InvalidOperationException) { }
+        }
+
+        public class Reply
+        {
+            public int Status;
+            public WebHeaderCollection Headers;
+            public string Body;
+        }
+    }
+
+    public class FieldServerWebTests : IClassFixture<WebSite>
+    {
+        private readonly WebSite _site;
+
+        public FieldServerWebTests(WebSite site) { _site = site; }
+
+        [Fact]
+        public void SiteSendsAnonymousUsersToTheLogOnPage()
+        {
+            var home = _site.Get("/");
+            Assert.Equal(302, home.Status);
+            Assert.StartsWith("/Account/LogOn", home.Headers["Location"]);
+
+            var logOn = _site.Get("/Account/LogOn");
+            Assert.Equal(200, logOn.Status);
+            Assert.Contains("name=\"UserName\"", logOn.Body);
+            Assert.Contains("name=\"Password\"", logOn.Body);
+        }
+
+        [Fact]
+        public void LogOnWithWrongPasswordIsRefused()
+        {
+            var reply = _site.Post("/Account/LogOn", "UserName=admin&Password=wrong&RememberMe=false");
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("validation-summary-errors", reply.Body);
+            Assert.DoesNotContain(".ASPXAUTH", reply.Headers["Set-Cookie"] ?? "");
+        }
+
+        [Fact]
+        public void AboutIsOpenToAnonymousUsers()
+        {
+            var reply = _site.Get("/Home/About");
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("The FieldServer service is not responding.", reply.Body);
+        }
+
+        [Fact]
+        public void AdministrationNeedsAToken()
+        {
+            var reply = _site.Get("/Home/Administration");
+            Assert.Equal(302, reply.Status);
+            Assert.StartsWith("/Account/LogOn", reply.Headers["Location"]);
+        }
+
+        [Fact]
+        public void RestPingAnswers()
+        {
+            var reply = _site.Get("/Rest/FieldServer/Ping");
+            Assert.Equal(200, reply.Status);
+            Assert.Equal("{\"Ping\":true}", reply.Body);
+        }
+
+        [Fact]
+        public void TrustedTokensLockOutAfterFiveBadKeys()
+        {
+            WebSite.Reply reply = null;
+            for (int i = 0; i < 6; i++)
+                reply = _site.Get("/Rest/Token/GetTokenTrusted?trustedKey=bad&username=someone");
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("tried too many times", reply.Body);
+        }
+
+        [Fact]
+        public void DataTransferWsdlListsTheMobileOperations()
+        {
+            var reply = _site.Get("/Services/Mobile/DataTransfer.asmx?WSDL");
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("wsdl:definitions", reply.Body);
+            Assert.Contains("GetSolutionsForDownload", reply.Body);
+            Assert.Contains("MergeUploadedFile", reply.Body);
+        }
+
+        [Fact]
+        public void CsnPublishingAnswers()
+        {
+            var page = _site.Get("/Services/Studio/CsnPublishing.asmx");
+            Assert.Equal(200, page.Status);
+            var wsdl = _site.Get("/Services/Studio/CsnPublishing.asmx?WSDL");
+            Assert.Contains("PublishSolution", wsdl.Body);
+        }
+    }
+}
