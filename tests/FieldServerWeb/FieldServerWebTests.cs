@@ -11,13 +11,15 @@ using Xunit;
 namespace GARRALIA.Tests.FieldServerWeb
 {
     /// <summary>
-    /// Serves the FieldServer web site (034) with xsp4 on 127.0.0.1 for the tests. The FieldServer
-    /// service (031) is not running, so the pages take their "service not responding" paths.
+    /// Serves the FieldServer web site (034) with xsp4 on 127.0.0.1 for the tests, keeping the
+    /// session and logon cookies. Without the FieldServer service (031) the pages take their
+    /// "service not responding" paths.
     /// </summary>
     public sealed class WebSite : IDisposable
     {
         private readonly Process _server;
         public readonly string Url;
+        public readonly CookieContainer Cookies = new CookieContainer();
 
         // The repository holds this file in tests/FieldServerWeb/.
         private static string ThisFile([CallerFilePath] string source = null) { return source; }
@@ -57,6 +59,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             var request = (HttpWebRequest)WebRequest.Create(Url + path);
             request.Method = method;
             request.AllowAutoRedirect = false;
+            request.CookieContainer = Cookies;
             request.Timeout = 120000;
             if (form != null)
             {

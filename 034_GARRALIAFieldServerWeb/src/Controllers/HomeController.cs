@@ -68,7 +68,7 @@ namespace GARRALIA.FieldServer.Web.Controllers
                         {
                             if (mapsEnabled)
                             {
-                                return RedirectToAction("Index", "Default", new { message = "MapViewer" });
+                                return RedirectToAction("Index", "Default", new { area = "MapViewer" });
                             }
                         }
                     }
