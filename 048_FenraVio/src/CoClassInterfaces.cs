@@ -303,7 +303,7 @@ namespace FenraVio
     [ComImport, Guid("5DB8EA61-CA65-41A0-9BB2-D3CE5007E5B5"), CoClass(typeof(FormatClass))]
     public interface Format : IFormat { }
 
-    [ComImport, Guid("36DDCA47-B53F-484A-B4F8-2C50FDE2C93D"), CoClass(typeof(FormatsClass))]
+    [ComImport, Guid("36DDCA47-B53F-484A-B4F8-2C50FDE2C93D"), CoClass(typeof(FormatsStandIn))]
     public interface Formats : IFormats { }
 
     public interface Forms : IForms { }

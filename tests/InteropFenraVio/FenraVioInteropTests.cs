@@ -28,7 +28,7 @@ namespace GARRALIA.Tests.InteropFenraVio
                 Type coclassInterface = fenraVio.GetType(cls.FullName.Substring(0, cls.FullName.Length - "Class".Length));
                 Assert.True(coclassInterface != null && coclassInterface.IsAssignableFrom(cls), cls.Name);
                 var coClass = coclassInterface.GetCustomAttribute<CoClassAttribute>();
-                Assert.True(coClass == null || coClass.CoClass == cls, cls.Name);
+                Assert.True(coClass == null || coClass.CoClass == cls || !coClass.CoClass.IsImport, cls.Name);
             }
             foreach (Type control in new[] { typeof(FenraVio.ISummaryControl), typeof(FenraVio.IPictureControl), typeof(FenraVio.IIndexingControl) })
                 Assert.True(typeof(FenraVio.IInputControl).IsAssignableFrom(control), control.Name);
@@ -68,7 +68,7 @@ namespace GARRALIA.Tests.InteropFenraVio
 
         // Job: creating the custom input form control the way 025's dialog frames do must not abort
         // under Mono: the control is sited and shown, and GetOcx() gives null (no server), which the
-        // frames check for; creating a FenraVio coclass fails with a catchable exception instead.
+        // frames check for; creating a FenraVio coclass with no stand-in fails with a catchable exception instead.
         [Fact]
         public void CustomInputFormCreationTakesTheNotInstalledBranch()
         {
@@ -86,7 +86,7 @@ namespace GARRALIA.Tests.InteropFenraVio
                 Assert.Null((FenraVio.ICustomInputFormCtrl)ax.GetOcx());
                 ax.Dispose();
             }
-            Assert.ThrowsAny<Exception>(() => new FenraVio.Formats());
+            Assert.ThrowsAny<Exception>(() => new FenraVio.CSVFile());
         }
 
         class FakeContainer : IConnectionPointContainer

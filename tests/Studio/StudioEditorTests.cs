@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.DataInterchangeUI.Editor;
+using GARRALIA.DataInterchangeUI.Editor.Forms;
 using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
 using GARRALIA.Util;
 using Xunit;
@@ -193,6 +194,33 @@ namespace GARRALIA.Tests.Studio
                 Assert.Equal("check valves", todo.Controls.OfType<TextBox>().Single().Text);
                 notes.Controls.OfType<TextBox>().Single().Text = "survey in May";
                 Assert.Equal("survey in May", editor.TransferDef.Notes);
+            }
+        }
+
+        [Fact]
+        public void Form_DesignedWithAControlAndPreviewed()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                editor.Show();
+                // Forms Explorer: Add Forms Library, then Add Form (the names the user types in the dialogs).
+                editor.TransferDef.FormsLibraries.Add(FormsLibraryWrapper.CreateNewFormsLibrary("Survey"));
+                FormsExplorer explorer = new FormsExplorer(editor);
+                explorer._treeView.Nodes.OfType<FormsLibraryNode>().Single().FormsLibraryWrapper.AddForm("Trees");
+                explorer.RefreshContents();
+                FormFormatNode format = (FormFormatNode)AllNodes(explorer._treeView.Nodes).Single(n => n is FormFormatNode);
+                Assert.Equal("QVGA Portrait", format.Text);
+
+                // Selecting the format previews it; its menu adds a label control.
+                format.SelectNode(format);
+                ToolStripMenuItem add = format.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Add Control");
+                add.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "TEXT").PerformClick();
+
+                Assert.Equal("Label1", format.FormFormatWrapper.CustomForm.InputControls[0].Label);
+                FormPreviewForm preview = editor.Controls.OfType<WeifenLuo.WinFormsUI.Docking.DockPanel>().Single().Contents.OfType<FormPreviewForm>().Single();
+                Assert.True(preview.Visible);
+                Assert.Same(format.FormFormatWrapper.CustomForm, preview.CurrentForm);
+                Assert.Equal(new[] { "Trees" }, editor.TransferDef.FormsLibraries.Single().FormNames);
             }
         }
     }
