@@ -10,7 +10,7 @@ using Microsoft.Web.Administration;
 using GARRALIA.Util;
 using GARRALIA.Util.Services;
 using GARRALIA.Util.DirectoryServices;
-using GARRALIA.Util.DirectoryServices.IIS;
+using static GARRALIA.Util.DirectoryServices.IIS;
 
 namespace GARRALIA.FieldServer.Setup
 {
@@ -301,7 +301,7 @@ namespace GARRALIA.FieldServer.Setup
             { 
                 // The web folder is a sibling of BinFolder, and GetFullPath collapses the "..".
                 // For example, "C:\FS\bin" gives "C:\FS\FieldServer.Web".
-                return Path.GetFullPath(Path.Combine(Configuration.Instance.BinFolder, @"..\FieldServer.Web")); 
+                return Path.GetFullPath(Path.Combine(Util.Configuration.Instance.BinFolder, @"..\FieldServer.Web")); 
             }
         }
 

@@ -1,6 +1,9 @@
 // Stand-in for System.DirectoryServices.AccountManagement, which is not in Mono; only the members
 // this project calls. No domain controller and no Windows account store exist here.
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Security.Principal;
 
 namespace System.DirectoryServices.AccountManagement
 {
@@ -9,6 +12,11 @@ namespace System.DirectoryServices.AccountManagement
     public class PrincipalServerDownException : Exception
     {
         public PrincipalServerDownException(string message) : base(message) { }
+    }
+
+    public class PrincipalOperationException : Exception
+    {
+        public PrincipalOperationException(string message) : base(message) { }
     }
 
     public class PrincipalContext : IDisposable
@@ -34,16 +42,27 @@ namespace System.DirectoryServices.AccountManagement
     {
         public string EmailAddress { get; set; }
 
+        public SecurityIdentifier Sid { get; protected set; }
+
         public bool IsMemberOf(GroupPrincipal group) { return false; }
     }
 
     public class UserPrincipal : Principal
     {
         public static UserPrincipal FindByIdentity(PrincipalContext context, string identityValue) { return null; }
+
+        /// <summary>No Windows account is logged on here.</summary>
+        public static UserPrincipal Current { get { throw new PrincipalOperationException("There is no Windows account store on this machine."); } }
     }
 
     public class GroupPrincipal : Principal
     {
         public static GroupPrincipal FindByIdentity(PrincipalContext context, string identityValue) { return null; }
+
+        public Collection<Principal> Members { get; } = new Collection<Principal>();
+
+        public IEnumerable<Principal> GetMembers(bool recursive) { return Members; }
+
+        public void Save() { throw new PrincipalOperationException("There is no Windows account store on this machine."); }
     }
 }

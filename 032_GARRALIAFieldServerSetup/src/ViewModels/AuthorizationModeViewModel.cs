@@ -236,7 +236,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
             // file changes.
             xmlDocument.Save(WebAppConfigPath);
 
-            this.IisUtils.RaiseIisConfigUpdated();
+            IisUtils.RaiseIisConfigUpdated();
         }
     }
 }

@@ -134,7 +134,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 				};
 				// A token is requested for the current Windows user and lasts 10 minutes, long
 				// enough for one send call.
-				string token = userManClient.GetToken(userCreds, defaultLogoutMinutes: 10);
+				string token = userManClient.GetToken(userCreds, expirationMinutes: 10);
 				fieldServerClient = ClientFactory.GetFieldServerClient();
 				List<string> sentTo = new List<string>();
 				// Both addresses are trimmed before sending, but the status text echoes them

@@ -31,7 +31,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 
             // Rechecks whenever any IIS task raises IisConfigUpdated, even though this check
             // itself does nothing.
-            this.IisUtils.IisConfigUpdated += (s, e) => this.CheckTaskStatus();
+            IisUtils.IisConfigUpdated += (s, e) => this.CheckTaskStatus();
         }
 
         public override bool SupportsRunTaskSetup

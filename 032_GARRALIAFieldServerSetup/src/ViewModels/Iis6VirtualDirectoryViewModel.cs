@@ -19,7 +19,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
             // IIS 6 is reported as manual only: the description lists the steps, and the check and
             // setup methods do nothing.
             TaskName = "Virtual directory configuration";
-            TaskDescription = "Verifies IIS settings & compatability for " + Configuration.OEM.ShortName + " Server";
+            TaskDescription = "Verifies IIS settings & compatability for " + Util.Configuration.OEM.ShortName + " Server";
 
             TaskDescription += "\r\n\r\n" +
                 "Automatic IIS setup not supported for IIS 6. Below is a list of requirements." +
@@ -47,7 +47,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
         {
             get
             {
-                return this.IisUtils.FieldServerWebPhysicalPath;
+                return IisUtils.FieldServerWebPhysicalPath;
             }
         }
 
@@ -55,7 +55,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
         {
             get
             {
-                return this.IisUtils.Websites;
+                return IisUtils.Websites;
             }
         }
 

@@ -17,9 +17,9 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
             : base()
         {
             TaskName = "Application pool configuration";
-            TaskDescription = "Verifies that the application pool used for " + Configuration.OEM.ShortName + " is configured correctly.";
+            TaskDescription = "Verifies that the application pool used for " + Util.Configuration.OEM.ShortName + " is configured correctly.";
 
-            this.IisUtils.IisConfigUpdated += (s, e) => this.CheckTaskStatus();
+            IisUtils.IisConfigUpdated += (s, e) => this.CheckTaskStatus();
         }
         public override bool SupportsRunTaskSetup
         {
@@ -45,7 +45,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 
         protected override void CheckTaskStatusImp()
         {
-            var vds = this.IisUtils.GetVirtualDirectoriesForPhysicalPath(this.IisUtils.FieldServerWebPhysicalPath);
+            var vds = IisUtils.GetVirtualDirectoriesForPhysicalPath(IisUtils.FieldServerWebPhysicalPath);
 
             // The pool can only be resolved when exactly one virtual directory maps to the
             // physical path; zero or several gives a null (unknown) status.
@@ -56,7 +56,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                     this.TaskStatus = "Virtual directory not configured.";
                     return;
                 case 1:
-                    ApplicationPool = this.IisUtils.GetAppPoolName(vds.Single().Website, vds.Single().Path);
+                    ApplicationPool = IisUtils.GetAppPoolName(vds.Single().Website, vds.Single().Path);
                     break;
                 default:
                     this.TaskComplete = null;
@@ -160,14 +160,14 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 
                 // Adds a full-control allow rule for the pool's account on every run; repeated
                 // runs depend on the ACL merging identical rules.
-                fileSecurity.AddAccessRule(new FileSystemAccessRule(this.IisUtils.GetUserForApplicationPool(ApplicationPool),
+                fileSecurity.AddAccessRule(new FileSystemAccessRule(IisUtils.GetUserForApplicationPool(ApplicationPool),
                     FileSystemRights.FullControl, AccessControlType.Allow));
 
                 fi.SetAccessControl(fileSecurity);
             }
 
             // Notifies every IIS task so that each one rechecks its own status.
-            this.IisUtils.RaiseIisConfigUpdated();
+            IisUtils.RaiseIisConfigUpdated();
         }
     }
 }

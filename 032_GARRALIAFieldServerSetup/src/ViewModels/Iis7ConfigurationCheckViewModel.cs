@@ -28,7 +28,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 			string hiveName = "Software\\Microsoft\\InetStp\\Components";
 			TaskStatus = "";
 			var regHelper = new RegistryHelper();
-			using (RegistryKey regKey = regHelper._getHiddenRegistryKey(hiveName, RegistryHelper.RegWow64Options.KEY_WOW64_64KEY, RegistryHelper.RegistryType.LocalMachine))
+			using (RegistryKey regKey = regHelper._getHiddenRegistryKey(hiveName, RegistryHelper.RegWow64Options.KEY_WOW64_64KEY, RegistryHelper.RegistryType.HKEY_LOCAL_MACHINE))
 			{
 				bool taskCompleteIIS = false;
 				// A value that is absent or not a DWORD yields null through the "as int?" cast,

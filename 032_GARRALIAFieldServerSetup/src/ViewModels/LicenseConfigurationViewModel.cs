@@ -197,8 +197,8 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 				MaximumVersion = licenseInfoController.LicenseInfo.MaximumVersion.ToString();
 				Product = licenseInfoController.Product;
 				User_Limit = licenseInfoController.LicenseInfo.UserLimit;
-				if (licenseInfoController.IsValidProduct((uint)LicensedProducts.FieldServer) ||
-					licenseInfoController.IsValidProduct((uint)LicensedProducts.FieldServerTablet))
+				if (licenseInfoController.IsValidProduct((uint)ProductFlag.FieldServer) ||
+					licenseInfoController.IsValidProduct((uint)ProductFlag.CAMFieldServer))
 				{
 					const int GRACE_PERIOD_DAYS = 7;
 					// IsValidDate gets the grace days, so an expired license is still accepted

@@ -140,12 +140,12 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                     }
                 }
 
-                // Make sure outputPath ends with \
-                if (OutputPath.ElementAt(OutputPath.Length - 1) != '\\')
+                // Make sure outputPath ends with the directory separator
+                if (OutputPath.ElementAt(OutputPath.Length - 1) != Path.DirectorySeparatorChar)
                 {
-                    // This changes the bound property, so the UI shows the added backslash even if
+                    // This changes the bound property, so the UI shows the added separator even if
                     // the save then fails.
-                    OutputPath += "\\";
+                    OutputPath += Path.DirectorySeparatorChar;
                 }
 
                 if (!Directory.Exists(OutputPath))

@@ -8,9 +8,9 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Collections.ObjectModel;
 
-using IFieldServerService = GARRALIA.FieldServer.Services.Interfaces.IFieldServerService;
-using IStateMachineService = GARRALIA.FieldServer.Services.Interfaces.IStateMachineService;
-using IUserManagementService = GARRALIA.FieldServer.Services.Interfaces.IUserManagementService;
+using IFieldServerService = GARRALIA.FieldServer.IFieldServerService;
+using IStateMachineService = GARRALIA.FieldServer.IStateMachineService;
+using IUserManagementService = GARRALIA.FieldServer.IUserManagementService;
 
 using GARRALIA.Util;
 using GARRALIA.Wpf.View;
@@ -355,7 +355,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 		{
 			try
 			{
-				string sqlPath = Configuration.Instance.BinFolder + "\\sql";
+				string sqlPath = System.IO.Path.Combine(Configuration.Instance.BinFolder, "sql");
 				Process.Start(sqlPath);
 			}
 			catch (Exception)
@@ -423,7 +423,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 					// 120 min (2 hrs) will be the expected time needed to reload all data
 					IUserManagementService userClient = ClientFactory.GetUserManagementClient();
 					// The token lasts 120 minutes because a full rebuild can take that long.
-					var token = userClient.GetToken(creds, defaultLogoutMinutes: 120);
+					var token = userClient.GetToken(creds, expirationMinutes: 120);
 					state.RebuildCurrentFeatures(token);
 				}
 			).BeginInvoke(null, null);

@@ -4,9 +4,9 @@ using System.Security.Principal;
 using System.Windows;
 using System.Collections.Generic;
 
-using IFieldServerService = GARRALIA.FieldServer.Services.Interfaces.IFieldServerService;
-using IStateMachineService = GARRALIA.FieldServer.Services.Interfaces.IStateMachineService;
-using IUserManagementService = GARRALIA.FieldServer.Services.Interfaces.IUserManagementService;
+using IFieldServerService = GARRALIA.FieldServer.IFieldServerService;
+using IStateMachineService = GARRALIA.FieldServer.IStateMachineService;
+using IUserManagementService = GARRALIA.FieldServer.IUserManagementService;
 
 using GARRALIA.Util;
 using GARRALIA.Wpf.View;
@@ -261,7 +261,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 					Type = CredentialType.CurrentUser,
 				};
 				userClient = ClientFactory.GetUserManagementClient();
-				var token = userClient.GetToken(creds, defaultLogoutMinutes: 10);
+				var token = userClient.GetToken(creds, expirationMinutes: 10);
 
 				// Admins are listed before the new user is added, so the displayed list omits the
 				// account just created.
@@ -344,7 +344,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 					Type = CredentialType.CurrentUser,
 				};
 				IUserManagementService userClient = ClientFactory.GetUserManagementClient();
-				var token = userClient.GetToken(creds, defaultLogoutMinutes: 10);
+				var token = userClient.GetToken(creds, expirationMinutes: 10);
 				IEnumerable<string> existingAdmins = userClient.GetUsersWithPermission(token, "override_has_all_permissions");
 				UserManagementConfiguration config = userClient.GetConfiguration(creds);
 				ExistingAdministrators = "";

@@ -4,6 +4,7 @@ using System;
 using System.Net.NetworkInformation;
 using System.Security.Principal;
 using System.ServiceProcess;
+using GARRALIA.Util.Services;
 using System.Xml;
 using GARRALIA.Wpf.ViewModel;
 

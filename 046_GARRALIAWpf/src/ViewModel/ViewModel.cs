@@ -51,6 +51,12 @@ namespace GARRALIA.Wpf.ViewModel
                 }));
         }
 
+        /// <summary>Raises PropertyChanged for the property the lambda names, e.g. () => Name.</summary>
+        protected void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> property)
+        {
+            RaisePropertyChanged(((System.Linq.Expressions.MemberExpression)property.Body).Member.Name);
+        }
+
         private delegate void RaisePropertyChangedDelegate();
     }
 
