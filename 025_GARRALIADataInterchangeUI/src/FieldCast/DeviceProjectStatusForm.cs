@@ -183,6 +183,8 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 
         private void _projectsView_ColumnAdded(object sender, DataGridViewColumnEventArgs e)
         {
+            // Columns are bound ones; Mono names them by DisplayName, .NET by property name.
+            e.Column.Name = e.Column.DataPropertyName;
             if (!_availableColumns.Contains(e.Column.Name))
             {
                 _projectsView.Columns.Remove(e.Column);

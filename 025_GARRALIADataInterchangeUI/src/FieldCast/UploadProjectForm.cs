@@ -336,7 +336,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 					// merge and the log, and the form closes at once.
 					if (Path.GetExtension(dialog.FileName).Equals(".xml", StringComparison.CurrentCultureIgnoreCase))
 					{
-						_transferDef.ImportXml(dialog.FileName, null);
+						_transferDef.ImportXml(dialog.FileName, new FullyQualifiedAttributeValue[0]);
 						MessageBox.Show("Xml imported succesfully", MESSAGE_BOX_TITLE);
 						Close();
 						return;

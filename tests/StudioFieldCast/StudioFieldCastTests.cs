@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GARRALIA.DataInterchange.Base;
+using GARRALIA.DataInterchangeUI;
+using GARRALIA.DataInterchangeUI.Editor;
+using GARRALIA.DataInterchangeUI.FieldCast;
+using GARRALIA.FieldCast;
+using GARRALIA.Project;
+using GARRALIA.Util;
+using Xunit;
+
+namespace GARRALIA.Tests.StudioFieldCast
+{
+    /// <summary>
+    /// Studio's FieldCast forms, opened on the solution of the editor: projects made from the solution go to
+    /// the PC and to the handheld (the RAPI stand-in's folder, RAPI_DEVICE_FOLDER) and come back to be merged.
+    /// Dialogs the forms open are answered by a timer (No / OK) and their texts kept.
+    /// </summary>
+    [Collection("ProjectCache")]
+    public class StudioFieldCastTests : IDisposable
+    {
+        static readonly FieldInfo CacheOverride = typeof(Configuration).GetField("_projectsCacheDirectory", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly FieldInfo RootOverride = typeof(Configuration).GetField("_cacheRoot", BindingFlags.NonPublic | BindingFlags.Instance);
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "studio-fieldcast-" + Guid.NewGuid().ToString("N"));
+        readonly string _device, _oldDevice;
+        readonly object _oldCache, _oldRoot;
+        readonly Timer _answer = new Timer { Interval = 100 };
+        readonly List<string> _messages = new List<string>();
+        readonly ProjectEditor _editor;
+
+        public StudioFieldCastTests()
+        {
+            // Initialized turns true before Instance is set: Studio's tests take this lock around Initialize.
+            lock (typeof(Configuration))
+            {
+                if (!Configuration.Initialized)
+                    Configuration.Initialize(SoftwareType.UnitTest, OEMType.MidaLia);
+            }
+            // The PC device keeps the folders of the CacheRoot it first sees; the saved device list follows CacheRoot.
+            PCDevice pc = PCDevice.Instance;
+            _oldRoot = RootOverride.GetValue(Configuration.Instance);
+            Configuration.Instance.CacheRoot = _dir;
+            _oldCache = CacheOverride.GetValue(Configuration.Instance);
+            Configuration.Instance.ProjectCacheDirectory = Path.Combine(_dir, "Cache");
+            _oldDevice = Environment.GetEnvironmentVariable("RAPI_DEVICE_FOLDER");
+            _device = Path.Combine(_dir, "Handheld");
+            Directory.CreateDirectory(_device);
+            Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", _device);
+            _answer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ProgressBarForm)).ToArray())
+                {
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    _messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.DialogResult = DialogResult.No;
+                }
+            };
+            _answer.Start();
+
+            // The solution the editor opens: database Water, table Valves with one row.
+            var td = new StaticTransferDef("Field");
+            StaticDatabase db = td.AddDatabase("Water");
+            var valves = db.CloneTable(new GARRALIA.DataInterchange.Base.Database.StaticTable("Valves", db));
+            valves.AddAttribute("ID", typeof(string), 8, 0, GARRALIA.GeoDb.GeoDbKeyType.PrimaryKey);
+            td.GetRole(GARRALIA.DataInterchange.Role.DEFAULT_NAME).Add(valves);
+            var row = new TransferDefRow();
+            row.AddNativeValue(valves.Attributes["ID"], "V1");
+            valves.AddRow(row);
+            _editor = new ProjectEditor(td, null, null, null, null, null);
+        }
+
+        public void Dispose()
+        {
+            _answer.Stop();
+            _answer.Dispose();
+            _editor.Dispose();
+            // The forms leave their device-status handlers in the static list (only their finalizers, which that
+            // list keeps from running, would remove them).
+            RapiHook.RapiDeviceStatusChangedEvents.RemoveAll(d => d.Target is Form);
+            Directory.Delete(_dir, true);
+            // Unplugged, so that the next test's handheld is seen as another device.
+            if (RapiHook.IsInitialized)
+                Assert.False(RapiHook.Rapi.DevicePresent);
+            Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", _oldDevice);
+            CacheOverride.SetValue(Configuration.Instance, _oldCache);
+            RootOverride.SetValue(Configuration.Instance, _oldRoot);
+        }
+
+        static T Get<T>(object form, string field)
+        {
+            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        static void Click(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>What the Download To Device button does once the target is chosen: export, then copy.</summary>
+        ProjectModel SendTo(ProjectTargetBase target, string name = "Field")
+        {
+            ProjectModel project = _editor.TransferDef.ExportToProject.Invoke(new SelectionCriteria
+            {
+                ExportedProjectName = name,
+                Username = "crew1",
+                SelectedKeys = new List<SelectedKeyInfo>(),
+                FilterValues = new List<StringKeyValuePair>(),
+            });
+            target.CopyProjectFromCache.Invoke(project);
+            return project;
+        }
+
+        ToolStripItem Tool(string text)
+        {
+            return _editor.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "&Tools").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == text);
+        }
+
+        [Fact]
+        public void DownloadToDevice_TheFormCannotOpenWithoutWpf_AndTheEditorSaysWhy()
+        {
+            Tool("&Download To Device...").PerformClick();
+            Assert.Contains(_messages, m => m.Contains("Could not load file or assembly 'WindowsFormsIntegration"));
+        }
+
+        [Fact]
+        public void UploadFromDevice_TheHandheldsProjectIsMergedAndRemovedFromIt()
+        {
+            var handheld = RapiDevice.GetAttached(d => { d.Name = "Handheld"; return true; });
+            ProjectModel sent = SendTo(handheld);
+            ProjectModel onPc = SendTo(PCDevice.Instance, "Field" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            Assert.True(PCDevice.Instance.HasProjectDirectory(onPc.CPName));
+
+            using (var form = new UploadProjectForm(_editor.TransferDef))
+            {
+                form.Show();
+                // The handheld holds a project of the solution's name: it is chosen and selected.
+                Assert.True(Get<RadioButton>(form, "_activeSyncDeviceRadioButton").Checked);
+                Assert.Equal(sent.ID.ToString(), Get<ListView>(form, "_projectListView").SelectedItems[0].Text);
+                Click(form, "_uploadButton_Click");
+            }
+            Assert.Contains(_messages, m => m.Contains("Project merged successfully"));
+            Assert.Empty(handheld.GetProjects(DeviceProjectListType.All));
+            Assert.True(ProjectModel.Open(sent.ID, Configuration.Instance.ProjectCacheDirectory).IsRetrieved);
+            Assert.Contains(DeviceList.GetDevices().Cast<Device>(), d => d.Name == "Handheld");
+            PCDevice.Instance.RemoveProject.Invoke(onPc);
+        }
+
+        [Fact]
+        public void DeviceStatusAndClean_ListTheDevicesAndProject_ThenCleanTheHandheld()
+        {
+            var handheld = RapiDevice.GetAttached(d => { d.Name = "Handheld"; return true; });
+            ProjectModel sent = SendTo(handheld);
+
+            using (var status = new DeviceProjectStatusForm(_editor.TransferDef))
+            {
+                status.Show();
+                Assert.Contains(Get<DataGridView>(status, "_projectsView").Rows.Cast<DataGridViewRow>(), r => ((ProjectModel)r.DataBoundItem).ID == sent.ID);
+                Get<TabControl>(status, "_tabControl").SelectedTab = Get<TabPage>(status, "_deviceTabPage");
+                Assert.Contains(Get<ListView>(status, "_deviceListView").Items.Cast<ListViewItem>(), i => i.SubItems[1].Text == "Handheld" && i.SubItems[3].Text == "Yes - ActiveSync");
+            }
+
+            using (var clean = new CleanDeviceForm())
+            {
+                clean.Show();
+                Assert.True(Get<RadioButton>(clean, "_activesyncDeviceRadioButton").Checked);
+                Get<CheckBox>(clean, "_selectDeselectAllProjects").CheckState = CheckState.Checked;
+                Click(clean, "_okButton_Click");
+            }
+            Assert.Contains("Clean complete.", _messages);
+            Assert.Empty(handheld.GetProjects(DeviceProjectListType.All));
+        }
+
+        [Fact]
+        public void PublishSolution_UnreachableFieldServer_IsReported()
+        {
+            using (var publish = new PublishSolution(_editor.TransferDef))
+            {
+                publish.Show();
+                Get<TextBox>(publish, "_servicesUrlTextBox").Text = "http://127.0.0.1:9";
+                Get<TextBox>(publish, "_userNameTextBox").Text = "admin";
+                Get<TextBox>(publish, "_passwordTextBox").Text = "secret";
+                Click(publish, "_okButton_Click");
+                Assert.Equal(DialogResult.Cancel, publish.DialogResult);
+                Click(publish, "_cancelButton_Click");
+            }
+            Assert.Contains(_messages, m => m.StartsWith("Error getting user token: System.Net.WebException"));
+        }
+    }
+}
