@@ -138,15 +138,15 @@ namespace GARRALIA.FieldServer
             // resource to hand out.
             _createFieldServerClientDelegate = (ChannelFactory<IFieldServerService> factory) =>
             {
-                return factory.CreateChannel();
+                return KeepAmbientTransaction(factory.CreateChannel);
             };
             _createUserManagementClientDelegate = (ChannelFactory<IUserManagementService> factory) =>
             {
-                return factory.CreateChannel();
+                return KeepAmbientTransaction(factory.CreateChannel);
             };
             _createStateMachineClientDelegate = (ChannelFactory<IStateMachineService> factory) =>
             {
-                return factory.CreateChannel();
+                return KeepAmbientTransaction(factory.CreateChannel);
             };
 
             _fieldServerClients = new ResourcePool<IFieldServerService, ChannelFactory<IFieldServerService>>(_createFieldServerClientDelegate, _fieldServerFactory);
@@ -287,5 +287,22 @@ namespace GARRALIA.FieldServer
         }
 
         #endregion
+
+        /// <summary>
+        /// Mono's WCF leaves a transaction on the thread that opens a channel; the caller's ambient
+        /// transaction is put back, so database work on that thread doesn't enlist in it.
+        /// </summary>
+        private static T KeepAmbientTransaction<T>(Func<T> create)
+        {
+            System.Transactions.Transaction ambient = System.Transactions.Transaction.Current;
+            try
+            {
+                return create();
+            }
+            finally
+            {
+                System.Transactions.Transaction.Current = ambient;
+            }
+        }
     }
 }
