@@ -22,7 +22,7 @@ namespace GARRALIA.Tests.Studio
                 {
                 }
             }
-            using (var form = new LorlaLor.LicenseInfo())
+            using (var form = new GARRALIA.DataInterchangeUI.LicenseInfo("Studio License", typeof(GARRALIA.DataInterchangeUI.Editor.ProjectEditor).Assembly.GetName().Version, MidaLia.Licensing.ProductFlag.Studio))
             {
                 TextBox[] boxes = form.Controls.OfType<TextBox>().ToArray();
                 boxes[0].Text = "Water Works";

@@ -250,7 +250,7 @@ namespace LorlaLor
                     // Launch the license info form if the license is not valid for this editor and versions.
                     if (!licController.IsValid(editor.GetType().Assembly.GetName().Version, 1, 7))
                     {
-                        LicenseInfo licenseInfoForm = new LicenseInfo();
+                        LicenseInfo licenseInfoForm = new LicenseInfo(Configuration.OEM.StudioName + " License", editor.GetType().Assembly.GetName().Version, ProductFlag.Studio);
                         if (licenseInfoForm.ShowDialog() == DialogResult.Cancel)
                             throw new Exception("MidaLia license is not valid!");
                     }

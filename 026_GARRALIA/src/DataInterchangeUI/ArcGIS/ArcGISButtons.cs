@@ -267,7 +267,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
                     if (!ExtensionManager.Instance.IsStudioLicense && !ExtensionManager.Instance.IsExtensionLicense)
                     {
                         MessageBox.Show("Please enter a valid " + Configuration.OEM.StudioName + " or " + Configuration.OEM.ShortName + " ArcExtension License.", "Invalid " + Configuration.OEM.ShortName + " License");
-                        LicenseInfo licenseInfo = new LicenseInfo();
+                        LicenseInfo licenseInfo = new LicenseInfo(Configuration.OEM.ShortName + " License", GetType().Assembly.GetName().Version, MidaLia.Licensing.ProductFlag.Studio, MidaLia.Licensing.ProductFlag.ArcExtension);
                         licenseInfo.ShowDialog();
                         return;
                     }

@@ -168,7 +168,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 					{
 						MessageBox.Show("Please enter a valid " + Configuration.OEM.StudioName + " or " + Configuration.OEM.ShortName + " ArcExtension License.",
 							"Invalid " + Configuration.OEM.ShortName + " License");
-						LicenseInfo licenseInfoForm = new LicenseInfo();
+						LicenseInfo licenseInfoForm = new LicenseInfo(Configuration.OEM.ShortName + " License", GetType().Assembly.GetName().Version, MidaLia.Licensing.ProductFlag.Studio, MidaLia.Licensing.ProductFlag.ArcExtension);
 						licenseInfoForm.ShowDialog();
 					}
 				}

@@ -1,14 +1,15 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using GARRALIA.Util;
 using MidaLia.Licensing;
 
-namespace GARRALIA.DataInterchangeUI.ArcGIS
+namespace GARRALIA.DataInterchangeUI
 {
 	/// <summary>
-	/// Licence dialog of the extension: the customer name and licence number are checked as they are
-	/// typed against this machine, this version and the Studio or ArcExtension product, with the
-	/// 7-day grace period. Only a licence that passes can be saved to the configuration.
+	/// Licence dialog of Studio and of the ArcGIS extension: the customer name and licence number are
+	/// checked as they are typed against this machine, the caller's version and any of the caller's
+	/// products, with the 7-day grace period. Only a licence that passes can be saved to the configuration.
 	/// </summary>
 	public class LicenseInfo : FormInheritableUtils
 	{
@@ -17,9 +18,14 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 		private readonly Label _statusLabel = new Label { Left = 10, Top = 130, Width = 370, Height = 30 };
 		private readonly Button _okButton = new Button { Text = "OK", Left = 220, Top = 165 };
 
-		public LicenseInfo()
+		private readonly Version _version;
+		private readonly ProductFlag[] _products;
+
+		public LicenseInfo(string title, Version version, params ProductFlag[] products)
 		{
-			Text = Configuration.OEM.ShortName + " License";
+			_version = version;
+			_products = products;
+			Text = title;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			StartPosition = FormStartPosition.CenterScreen;
 			MinimizeBox = MaximizeBox = false;
@@ -50,9 +56,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 				MachineName = Configuration.Instance.MachineName,
 				MachineID = Configuration.Instance.MachineID,
 			});
-			Version version = GetType().Assembly.GetName().Version;
-			bool valid = controller.IsValid(version, (uint)ProductFlag.Studio, LicenseInfoController.GRACE_PERIOD)
-				|| controller.IsValid(version, (uint)ProductFlag.ArcExtension, LicenseInfoController.GRACE_PERIOD);
+			bool valid = _products.Any(product => controller.IsValid(_version, (uint)product, LicenseInfoController.GRACE_PERIOD));
 			_okButton.Enabled = valid;
 			_statusLabel.Text = valid ? "The license is valid." : "The license is not valid for this machine, version or product.";
 		}
