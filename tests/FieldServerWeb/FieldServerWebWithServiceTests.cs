@@ -21,7 +21,7 @@ namespace GARRALIA.Tests.FieldServerWeb
         public FieldServerWebWithServiceTests(FieldServerServiceHost service, WebSite site) { _site = site; }
 
         // An internal user made through the user-management service, in a role with the given permissions.
-        private static void MakeUser(string name, params string[] permissions)
+        internal static void MakeUser(string name, params string[] permissions)
         {
             var um = ClientFactory.GetUserManagementClient();
             um.CreateUser(Key, name, "Secret#123", null);
@@ -31,22 +31,22 @@ namespace GARRALIA.Tests.FieldServerWeb
                 um.AddPermissionToRole(Key, name + "-role", permission);
         }
 
-        private void LogOn(string name)
+        internal static void LogOn(WebSite site, string name)
         {
-            var reply = _site.Post("/Account/LogOn", "UserName=" + name + "&Password=Secret%23123&RememberMe=false");
+            var reply = site.Post("/Account/LogOn", "UserName=" + name + "&Password=Secret%23123&RememberMe=false");
             Assert.Equal(302, reply.Status);
         }
 
         // Posts a page's form as a browser would (text, hidden and selected values), with some values replaced.
-        private WebSite.Reply Submit(string page, string action, IDictionary<string, string> values)
+        internal static WebSite.Reply Submit(WebSite site, string page, string action, IDictionary<string, string> values)
         {
-            var form = _site.Get(page).Body;
+            var form = site.Get(page).Body;
             var fields = new List<string>();
             foreach (Match m in Regex.Matches(form, "<input type=\"(?:text|password|hidden)\"[^>]*name=\"([^\"]+)\"(?: value=\"([^\"]*)\")?"))
                 fields.Add(m.Groups[1].Value + "=" + WebUtility.UrlEncode(values.ContainsKey(m.Groups[1].Value) ? values[m.Groups[1].Value] : WebUtility.HtmlDecode(m.Groups[2].Value)));
             foreach (Match m in Regex.Matches(form, "<select id=\"[^\"]*\" name=\"([^\"]+)\">.*?<option selected>([^<]*)"))
                 fields.Add(m.Groups[1].Value + "=" + WebUtility.UrlEncode(m.Groups[2].Value));
-            return _site.Post(action, string.Join("&", fields));
+            return site.Post(action, string.Join("&", fields));
         }
 
         [Fact]
@@ -56,7 +56,7 @@ namespace GARRALIA.Tests.FieldServerWeb
 
             var wrong = _site.Post("/Account/LogOn", "UserName=webadmin&Password=wrong&RememberMe=false");
             Assert.Contains("The user name or password provided is incorrect.", wrong.Body);
-            LogOn("webadmin");
+            LogOn(_site, "webadmin");
 
             // With maps enabled the home page is the map viewer.
             Assert.Equal("/MapViewer/Default", _site.Get("/").Headers["Location"]);
@@ -75,14 +75,14 @@ namespace GARRALIA.Tests.FieldServerWeb
         public void Administration_CreatesUserAndRole()
         {
             MakeUser("useradmin", UserManagerPermissions.ADMINISTRATOR);
-            LogOn("useradmin");
+            LogOn(_site, "useradmin");
 
-            var user = Submit("/Administration/User/Create", "/Administration/User/Create",
+            var user = Submit(_site, "/Administration/User/Create", "/Administration/User/Create",
                 new Dictionary<string, string> { { "Username", "carol" }, { "Password", "Secret#123" } });
             Assert.Equal(302, user.Status);
             Assert.Contains("carol", _site.Get("/Administration/User").Body);
 
-            var role = Submit("/Administration/Role/Create", "/Administration/Role/Create",
+            var role = Submit(_site, "/Administration/Role/Create", "/Administration/Role/Create",
                 new Dictionary<string, string> { { "RoleName", "editors" } });
             Assert.Equal(302, role.Status);
             Assert.Contains("editors", _site.Get("/Administration/Role").Body);
@@ -93,9 +93,9 @@ namespace GARRALIA.Tests.FieldServerWeb
         public void DataProcessing_ListsStatesAndCreatesOne()
         {
             MakeUser("camadmin", "CAM_ADMINISTRATOR");
-            LogOn("camadmin");
+            LogOn(_site, "camadmin");
 
-            var state = Submit("/DataProcessing/Admin/ManageState", "/DataProcessing/Admin/ManageState",
+            var state = Submit(_site, "/DataProcessing/Admin/ManageState", "/DataProcessing/Admin/ManageState",
                 new Dictionary<string, string> { { "State.Name", "Reviewed" } });
             Assert.Equal(302, state.Status);
             var page = _site.Get("/DataProcessing/Admin/ConfigureDataProcessing").Body;
