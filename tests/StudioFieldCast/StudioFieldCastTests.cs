@@ -18,7 +18,7 @@ namespace GARRALIA.Tests.StudioFieldCast
     /// <summary>
     /// Studio's FieldCast forms, opened on the solution of the editor: projects made from the solution go to
     /// the PC and to the handheld (the RAPI stand-in's folder, RAPI_DEVICE_FOLDER) and come back to be merged.
-    /// Dialogs the forms open are answered by a timer (No / OK) and their texts kept.
+    /// Dialogs the forms open are answered by a timer (No / OK) and their texts kept, or driven by _drive.
     /// </summary>
     [Collection("ProjectCache")]
     public class StudioFieldCastTests : IDisposable
@@ -30,6 +30,8 @@ namespace GARRALIA.Tests.StudioFieldCast
         readonly object _oldCache, _oldRoot;
         readonly Timer _answer = new Timer { Interval = 100 };
         readonly List<string> _messages = new List<string>();
+        readonly Dictionary<Type, Action<Form>> _drive = new Dictionary<Type, Action<Form>>();
+        readonly HashSet<Form> _driven = new HashSet<Form>();
         readonly ProjectEditor _editor;
 
         public StudioFieldCastTests()
@@ -54,6 +56,14 @@ namespace GARRALIA.Tests.StudioFieldCast
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ProgressBarForm)).ToArray())
                 {
+                    Action<Form> drive;
+                    if (_drive.TryGetValue(f.GetType(), out drive))
+                    {
+                        // Once per form, and from the message loop, so that the dialogs it opens are answered too.
+                        if (_driven.Add(f))
+                            f.BeginInvoke(drive, f);
+                        continue;
+                    }
                     FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     _messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
                     f.DialogResult = DialogResult.No;
@@ -101,6 +111,7 @@ namespace GARRALIA.Tests.StudioFieldCast
         }
 
         /// <summary>What the Download To Device button does once the target is chosen: export, then copy.</summary>
+        /// <remarks>The other tests' setup; DownloadToDevice goes through the form.</remarks>
         ProjectModel SendTo(ProjectTargetBase target, string name = "Field")
         {
             ProjectModel project = _editor.TransferDef.ExportToProject.Invoke(new SelectionCriteria
@@ -119,11 +130,26 @@ namespace GARRALIA.Tests.StudioFieldCast
             return _editor.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "&Tools").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == text);
         }
 
-        [Fact]
-        public void DownloadToDevice_TheFormCannotOpenWithoutWpf_AndTheEditorSaysWhy()
+        /// <summary>Tools › Download To Device: the form, once shown, gets its target chosen and its button clicked.</summary>
+        void Download(Action<Form> choose)
         {
+            _drive[typeof(DownloadForm)] = f => { choose(f); Get<Button>(f, "_downloadButton").PerformClick(); };
             Tool("&Download To Device...").PerformClick();
-            Assert.Contains(_messages, m => m.Contains("Could not load file or assembly 'WindowsFormsIntegration"));
+        }
+
+        [Fact]
+        public void DownloadToDevice_ToTheHandheldAndThePc_TheNewHandheldIsNamedAndKept()
+        {
+            // The handheld is new to this machine: the form has it named (Device Configuration) before sending.
+            _drive[typeof(DeviceConfigurator)] = f => { Get<TextBox>(f, "_nameTextBox").Text = "Handheld"; ((Button)f.AcceptButton).PerformClick(); };
+            Download(f => Get<RadioButton>(f, "_activesyncDeviceRadioButton").Checked = true);
+            string onPc = "Field" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Download(f => { Get<RadioButton>(f, "_localMachineRadioButton").Checked = true; Get<TextBox>(f, "_alternateProjectNameTextBox").Text = onPc; });
+
+            Assert.Empty(_messages);
+            Assert.Equal("Field", RapiDevice.GetAttached().GetProjects(DeviceProjectListType.All).Single().CPName);
+            Assert.Contains(DeviceList.GetDevices().Cast<Device>(), d => d.Name == "Handheld");
+            PCDevice.Instance.RemoveProject.Invoke(PCDevice.Instance.Projects.Single(p => p.CPName == onPc));
         }
 
         [Fact]

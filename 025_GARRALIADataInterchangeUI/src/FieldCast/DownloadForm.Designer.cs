@@ -20,8 +20,10 @@ namespace GARRALIA.DataInterchangeUI.FieldCast {
     private System.Windows.Forms.RadioButton _fileSystemRadioButton;
     private System.Windows.Forms.TextBox _userNameTextBox;
     private System.Windows.Forms.Label label4;
-    private System.Windows.Forms.Integration.ElementHost elementHost1;
-    private GARRALIA.Project.UI.Views.SelectionCriteriaView _selectionCriteriaView;
+    // An ElementHost holding the WPF SelectionCriteriaView, made by CreateSelectionCriteriaHost: no WPF type in the
+    // fields or here, so the form loads where WPF is absent (Mono).
+    private System.Windows.Forms.Control elementHost1;
+    private object _selectionCriteriaView;
 
     /// <summary>
     /// Clean up any resources being used.
@@ -56,8 +58,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast {
       this.label2 = new System.Windows.Forms.Label();
       this._userNameTextBox = new System.Windows.Forms.TextBox();
       this.label4 = new System.Windows.Forms.Label();
-      this.elementHost1 = new System.Windows.Forms.Integration.ElementHost();
-      this._selectionCriteriaView = new GARRALIA.Project.UI.Views.SelectionCriteriaView();
+      this.elementHost1 = CreateSelectionCriteriaHost();
       this._deviceGroupBox.SuspendLayout();
       this.SuspendLayout();
       // 
@@ -217,7 +218,6 @@ namespace GARRALIA.DataInterchangeUI.FieldCast {
       this._userNameTextBox.Name = "_userNameTextBox";
       this._userNameTextBox.Size = new System.Drawing.Size(492, 20);
       this._userNameTextBox.TabIndex = 13;
-      this._userNameTextBox.TextChanged += new System.EventHandler(this._userNameTextBox_TextChanged);
       // 
       // label4
       // 
@@ -238,7 +238,6 @@ namespace GARRALIA.DataInterchangeUI.FieldCast {
       this.elementHost1.Size = new System.Drawing.Size(492, 175);
       this.elementHost1.TabIndex = 15;
       this.elementHost1.Text = "elementHost1";
-      this.elementHost1.Child = this._selectionCriteriaView;
       // 
       // DownloadForm
       // 
@@ -264,7 +263,6 @@ namespace GARRALIA.DataInterchangeUI.FieldCast {
       this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
       this.Text = "Download Project";
       this.TopMost = true;
-      this.Shown += new System.EventHandler(this.DownloadForm_Shown);
       this._deviceGroupBox.ResumeLayout(false);
       this._deviceGroupBox.PerformLayout();
       this.ResumeLayout(false);

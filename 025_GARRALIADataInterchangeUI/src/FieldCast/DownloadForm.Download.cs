@@ -58,13 +58,15 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
           {
             ExportedProjectName = string.IsNullOrEmpty(ProjectName) ? _transferDef.ProjectName : ProjectName,
             Username = _userNameTextBox.Text,
+            // The features selected in the map (none in Studio itself).
+            SelectedKeys = _selectedKeySet == null ? new List<SelectedKeyInfo>() : _selectedKeySet.Select(l => new SelectedKeyInfo
+              { UniqueInternalTableName = l.Table.UniqueInternalName, OIDColumnName = l.KeyAttribute.Name, Keys = l.KeysToTransfer.Select(Convert.ToInt32).ToArray() }).ToList(),
             FilterValues = new List<StringKeyValuePair>()
           };
           if (_llwgs84Aoi != null)
             criteria.LlWgs84Aoi = new Envelope { XMin = _llwgs84Aoi.UpperLeft.X, YMax = _llwgs84Aoi.UpperLeft.Y, XMax = _llwgs84Aoi.LowerRight.X, YMin = _llwgs84Aoi.LowerRight.Y };
-          if (_selectionCriteriaView.ViewModel != null && _selectionCriteriaView.ViewModel.ProjectSelectionCriteria != null)
-            foreach (var filter in _selectionCriteriaView.ViewModel.ProjectSelectionCriteria)
-              criteria.FilterValues.Add(new StringKeyValuePair(filter.FilterPlaceholderName, filter.SelectedValue));
+          if (_selectionCriteriaView != null)
+            AddFilterValues(criteria);
           criteria.AddSystemValues(_transferDef.ProjectName);
 
           ProjectModel project = _transferDef.ExportToProject.Invoke(criteria);
@@ -74,6 +76,14 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
         DialogResult = DialogResult.OK;
         Close();
       });
+    }
+
+    /// <summary>The values chosen in the selection criteria view (WPF).</summary>
+    private void AddFilterValues(SelectionCriteria criteria)
+    {
+      if (CriteriaView.ViewModel != null && CriteriaView.ViewModel.ProjectSelectionCriteria != null)
+        foreach (var filter in CriteriaView.ViewModel.ProjectSelectionCriteria)
+          criteria.FilterValues.Add(new StringKeyValuePair(filter.FilterPlaceholderName, filter.SelectedValue));
     }
   }
 }

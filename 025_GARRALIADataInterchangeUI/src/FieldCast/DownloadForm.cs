@@ -42,8 +42,6 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
       _llwgs84Aoi = llwgs84Aoi;
       _enableTpcAutoLaunch = enableTpcAutoLaunch;
 
-      _selectionCriteriaView.ViewModel = new SelectionCriteriaViewModel();
-
       _userNameTextBox.Text = Environment.UserName;
 
       _alternateProjectNameTextBox.Text = _transferDef.ProjectName;
@@ -193,22 +191,53 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
         _downloadButton_Click(null, null);
     }
 
+    /// <summary>
+    /// The selection criteria view in an ElementHost, with the handlers that read it. Where WPF is
+    /// absent (Mono) a blank control keeps its place and the view stays null: the download then
+    /// takes no filter values.
+    /// </summary>
+    private Control CreateSelectionCriteriaHost()
+    {
+      try
+      {
+        return CreateElementHost();
+      }
+      catch (Exception e) when (e is System.IO.FileNotFoundException || e is TypeLoadException)
+      {
+        return new Control();
+      }
+    }
+
+    private Control CreateElementHost()
+    {
+      var view = new GARRALIA.Project.UI.Views.SelectionCriteriaView { ViewModel = new SelectionCriteriaViewModel() };
+      _selectionCriteriaView = view;
+      _userNameTextBox.TextChanged += _userNameTextBox_TextChanged;
+      Shown += DownloadForm_Shown;
+      return new System.Windows.Forms.Integration.ElementHost { Child = view };
+    }
+
+    private GARRALIA.Project.UI.Views.SelectionCriteriaView CriteriaView
+    {
+      get { return (GARRALIA.Project.UI.Views.SelectionCriteriaView)_selectionCriteriaView; }
+    }
+
     private void _userNameTextBox_TextChanged(object sender, EventArgs e)
     {
       // Criteria depend on both the user name and the area of interest, so every edit recomputes
       // them.
-      _selectionCriteriaView.ViewModel.RequiredSelectionCriteria = _transferDef.GetRequiredSelectionCriteria(_userNameTextBox.Text, _llwgs84Aoi);
+      CriteriaView.ViewModel.RequiredSelectionCriteria = _transferDef.GetRequiredSelectionCriteria(_userNameTextBox.Text, _llwgs84Aoi);
     }
 
     private void DownloadForm_Shown(object sender, EventArgs e)
     {
-      if (_selectionCriteriaView.AdditionalHeightNeededToNotScroll > 0)
+      if (CriteriaView.AdditionalHeightNeededToNotScroll > 0)
       {
         System.Drawing.Rectangle screen = Screen.GetWorkingArea(this);
 
         // Grows by the extra height the view asks for, capped at the working area; e.g. 560 + 300
         // on a 760-high screen gives 760.
-        Height = Math.Min(Height + _selectionCriteriaView.AdditionalHeightNeededToNotScroll, screen.Height);
+        Height = Math.Min(Height + CriteriaView.AdditionalHeightNeededToNotScroll, screen.Height);
 
         // Moves the form up by its overflow past the bottom edge, as long as it is not already at
         // the top.
