@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using GARRALIA.FieldServer;
+using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
+using GARRALIA.Tests.FieldServerService;
+using Xunit;
+using static GARRALIA.Tests.FieldServerWeb.FieldServerWebWithServiceTests;
+
+namespace GARRALIA.Tests.FieldServerWeb
+{
+    /// <summary>
+    /// The web site's data processing (workflows, transitions, tracked features and their notes)
+    /// and map viewer administration against the running FieldServer service and its state machine.
+    /// </summary>
+    public class FieldServerWebDataProcessingTests : IClassFixture<FieldServerServiceHost>, IClassFixture<WebSite>
+    {
+        private const string Key = FieldServerServiceHost.TrustKey;
+        private readonly WebSite _site;
+
+        public FieldServerWebDataProcessingTests(FieldServerServiceHost service, WebSite site) { _site = site; }
+
+        // Posts a file as a browser's file input does (multipart/form-data), with other form values.
+        private WebSite.Reply Upload(string path, string fileName, string content, string field, string value)
+        {
+            const string boundary = "----garralia-test";
+            var body = string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n" +
+                "--{0}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{3}\"\r\nContent-Type: application/xml\r\n\r\n{4}\r\n--{0}--\r\n",
+                boundary, field, value, fileName, content);
+            var request = (HttpWebRequest)WebRequest.Create(_site.Url + path);
+            request.Method = "POST";
+            request.AllowAutoRedirect = false;
+            request.CookieContainer = _site.Cookies;
+            request.ContentType = "multipart/form-data; boundary=" + boundary;
+            var bytes = Encoding.UTF8.GetBytes(body);
+            using (var s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
+            HttpWebResponse response;
+            try { response = (HttpWebResponse)request.GetResponse(); }
+            catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+                return new WebSite.Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
+        }
+
+        private static GARRALIA.FieldServer.StateMachine.Workflow Workflow(string name)
+        {
+            return ClientFactory.GetStateMachineClient().GetWorkflows().FirstOrDefault(w => w.Name == name);
+        }
+
+        [Fact]
+        public void Workflows_CreateAddTransitionExportImportClone()
+        {
+            MakeUser("wfadmin", "CAM_ADMINISTRATOR");
+            LogOn(_site, "wfadmin");
+
+            var create = Submit(_site, "/DataProcessing/Admin/ManageWorkflow/" + Guid.Empty, "/DataProcessing/Admin/ManageWorkflow",
+                new Dictionary<string, string> { { "Workflow.Name", "Inspection" } });
+            Assert.Equal(302, create.Status);
+            var workflow = Workflow("Inspection");
+            Assert.NotNull(workflow);
+
+            var add = _site.Get("/DataProcessing/Admin/AddTransition?type=" + typeof(ManualTransitionSpec) + "&workflowId=" + workflow.Id);
+            Assert.Equal(302, add.Status);
+            var transitionId = Workflow("Inspection").Transitions.Single().Id;
+            var edit = Submit(_site, "/DataProcessing/Admin/EditTransition/" + transitionId, "/DataProcessing/Admin/EditTransition",
+                new Dictionary<string, string> { { "ManualSpec.Name", "Approve" } });
+            Assert.Equal(302, edit.Status);
+            Assert.Equal("Approve", Workflow("Inspection").Transitions.Single().Name);
+
+            var export = _site.Get("/DataProcessing/Admin/ExportWorkflowById/" + workflow.Id);
+            Assert.Equal(200, export.Status);
+            Assert.Contains("Approve", export.Body);
+            Assert.Equal(302, Upload("/DataProcessing/Admin/ImportWorkflow", "Inspection.xml", export.Body, "workflowName", "Imported").Status);
+            Assert.Equal("Approve", Workflow("Imported").Transitions.Single().Name);
+
+            Assert.Equal(302, _site.Get("/DataProcessing/Admin/CloneWorkflow/" + workflow.Id + "?name=Copied").Status);
+            Assert.Equal("Approve", Workflow("Copied").Transitions.Single().Name);
+            Assert.Contains("Copied", _site.Get("/DataProcessing/Admin/ConfigureDataProcessing").Body);
+        }
+    }
+}
