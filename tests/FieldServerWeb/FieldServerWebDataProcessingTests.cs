@@ -5,7 +5,9 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using GARRALIA.FieldServer;
+using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
+using GARRALIA.Util;
 using GARRALIA.Tests.FieldServerService;
 using Xunit;
 using static GARRALIA.Tests.FieldServerWeb.FieldServerWebWithServiceTests;
@@ -80,5 +82,46 @@ namespace GARRALIA.Tests.FieldServerWeb
             Assert.Equal("Approve", Workflow("Copied").Transitions.Single().Name);
             Assert.Contains("Copied", _site.Get("/DataProcessing/Admin/ConfigureDataProcessing").Body);
         }
+
+        [Fact]
+        public void TrackedFeature_BrowseDetailsStateAndNotes()
+        {
+            // A map service layer as ManageDynamicService records it from ArcGIS Server's schema
+            // (no ArcGIS Server here), with identify results and processing notes on.
+            var fs = ClientFactory.GetFieldServerClient();
+            var config = fs.GetMapViewerConfiguration(Key);
+            config.DynamicMaps.RemoveAll(m => m.StaticKey == "NETWORK");
+            var layer = new FeatureService { Id = Guid.NewGuid(), LayerName = "Poles", LayerId = "0", StaticKey = "POLES", PrimaryKey = "OBJECTID", IdentifyEnabled = true, EnableProcessingNotes = true };
+            var map = new DynamicMap { Id = Guid.NewGuid(), DisplayName = "Network", StaticKey = "NETWORK", ServiceInstance = "http://127.0.0.1:6080/arcgis", ServiceName = "Network", ReturnIdentifyResults = true, MapLayers = { layer } };
+            config.DynamicMaps.Add(map);
+            fs.SetMapViewerConfiguration(Key, config);
+            MakeUser("featureadmin", "CAM_ADMINISTRATOR", UserManagerPermissions.ADMINISTRATOR, UserManagerPermissions.ACCESS,
+                FieldServerPermissions.GetMapServiceAttributesPermissionName(map, EsriServicePermission.ViewAttributes));
+            LogOn(_site, "featureadmin");
+
+            Assert.Equal(302, _site.Get("/DataProcessing/Admin/EnableTracking/" + layer.Id).Status);
+            Assert.True(fs.GetFeatureService(Key, "POLES").EnableStateTracking);
+
+            // The user's field edit reaches the state machine as the web service's IntializeFeature
+            // passes it on; the user owns the feature.
+            var token = ClientFactory.GetUserManagementClient().GetToken(new Credential("featureadmin", "Secret#123"), 60);
+            ClientFactory.GetStateMachineClient().InitializeFeature(token, "POLES", "17", null, "created in the field", Guid.NewGuid(), null);
+
+            Assert.Equal(200, _site.Get("/DataProcessing/Browse").Status);
+            // The browse list reads the state machine's feature cache, which syncs after 5 s without writes.
+            WebSite.Reply rows = null;
+            for (int i = 0; i < 30 && (rows == null || !rows.Body.Contains("Poles")); i++, System.Threading.Thread.Sleep(1000))
+                rows = _site.Get("/DataProcessing/Browse/BrowseFeaturesAjaxHandler?sEcho=1&iDisplayStart=0&iDisplayLength=10");
+            Assert.Contains("Poles", rows.Body);
+            var details = _site.Get("/DataProcessing/Default/FeatureDetails?staticKey=POLES&oid=17");
+            Assert.Contains("Uploaded", details.Body);
+            var state = _site.Get("/DataProcessing/Default/ManageFeatureState?staticKey=POLES&oid=17");
+            Assert.Contains("Uploaded", state.Body);
+
+            var note = _site.Post("/DataProcessing/Default/ProcessingNotes", "NewProcessingNote.FeatureServiceId=POLES&NewProcessingNote.OID=17&NewProcessingNote.Note=Pole+leans+north");
+            Assert.Equal(200, note.Status);
+            Assert.Contains("Pole leans north", _site.Get("/DataProcessing/Default/ProcessingNotes?staticKey=POLES&oid=17").Body);
+        }
+
     }
 }
