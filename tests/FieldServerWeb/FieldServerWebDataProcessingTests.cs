@@ -115,8 +115,21 @@ namespace GARRALIA.Tests.FieldServerWeb
             Assert.Contains("Poles", rows.Body);
             var details = _site.Get("/DataProcessing/Default/FeatureDetails?staticKey=POLES&oid=17");
             Assert.Contains("Uploaded", details.Body);
-            var state = _site.Get("/DataProcessing/Default/ManageFeatureState?staticKey=POLES&oid=17");
-            Assert.Contains("Uploaded", state.Body);
+
+            // A workflow whose owner may move features on to Reviewed, given to the layer on its page.
+            var sm = ClientFactory.GetStateMachineClient();
+            var uploaded = sm.GetStates(Key).Single(st => st.Name == "Uploaded");
+            var review = new ManualTransitionSpec { Name = "Review", FromState = uploaded, ToState = sm.AddState(Key, "Reviewed", false), OwnerCanTransition = true, TransitionDescription = "Review it" };
+            var workflow = sm.AddWorkflow(Key, "Poles", new TransitionSpec[] { review });
+            var assign = Submit(_site, "/DataProcessing/Admin/ManageFeatureService/" + layer.Id, "/DataProcessing/Admin/ManageFeatureService/" + layer.Id,
+                new Dictionary<string, string> { { "WorkflowID", workflow.Id.ToString() } });
+            Assert.Equal(302, assign.Status);
+            Assert.Equal("Poles", sm.GetWorkflowForFeatureService(Key, "POLES").Name);
+
+            var change = Submit(_site, "/DataProcessing/Default/ManageFeatureState?staticKey=POLES&oid=17", "/DataProcessing/Default/ManageFeatureState",
+                new Dictionary<string, string> { { "ChangeState", "Reviewed" } });
+            Assert.Equal(302, change.Status);
+            Assert.Contains("Reviewed", _site.Get("/DataProcessing/Default/FeatureDetails?staticKey=POLES&oid=17").Body);
 
             var note = _site.Post("/DataProcessing/Default/ProcessingNotes", "NewProcessingNote.FeatureServiceId=POLES&NewProcessingNote.OID=17&NewProcessingNote.Note=Pole+leans+north");
             Assert.Equal(200, note.Status);
