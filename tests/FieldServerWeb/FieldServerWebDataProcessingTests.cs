@@ -84,6 +84,20 @@ namespace GARRALIA.Tests.FieldServerWeb
         }
 
         [Fact]
+        public void Workflows_ASecondWorkflowOfTheSameNameIsRefused()
+        {
+            MakeUser("wfadmin2", "CAM_ADMINISTRATOR");
+            LogOn(_site, "wfadmin2");
+            var name = new Dictionary<string, string> { { "Workflow.Name", "Twice" } };
+            Assert.Equal(302, Submit(_site, "/DataProcessing/Admin/ManageWorkflow/" + Guid.Empty, "/DataProcessing/Admin/ManageWorkflow", name).Status);
+
+            var again = Submit(_site, "/DataProcessing/Admin/ManageWorkflow/" + Guid.Empty, "/DataProcessing/Admin/ManageWorkflow", name);
+            Assert.Equal(200, again.Status);
+            Assert.Contains("Workflow already exists", again.Body);
+            Assert.Single(ClientFactory.GetStateMachineClient().GetWorkflows(), w => w.Name == "Twice");
+        }
+
+        [Fact]
         public void TrackedFeature_BrowseDetailsStateAndNotes()
         {
             // A map service layer as ManageDynamicService records it from ArcGIS Server's schema

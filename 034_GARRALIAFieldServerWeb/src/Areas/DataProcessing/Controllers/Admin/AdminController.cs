@@ -889,7 +889,7 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers.Admin
                 AlertHelpers.AlertError(this, ex.Message);
                 // On failure the form is rebuilt from the stored workflow. A workflow that has not
                 // been created yet has an empty Id, which shows the create form again.
-                return ManageWorkflow(model.Workflow.Id.Value);
+                return ManageWorkflow(model.Workflow.Id ?? Guid.Empty);
             }
             finally
             {
