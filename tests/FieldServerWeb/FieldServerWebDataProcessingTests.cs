@@ -98,6 +98,36 @@ namespace GARRALIA.Tests.FieldServerWeb
         }
 
         [Fact]
+        public void MapViewerAdmin_SavesTeamsAndALookup_TileServiceNeedsArcGisServer()
+        {
+            MakeUser("mapadmin", UserManagerPermissions.ADMINISTRATOR, "advanced_configuration");
+            LogOn(_site, "mapadmin");
+            var fs = ClientFactory.GetFieldServerClient();
+            Assert.Contains("OperationalMapServices", _site.Get("/MapViewer/Admin/ConfigureMap").Body);
+
+            var teams = _site.Post("/MapViewer/Admin/ConfigureTeams", "Type=AssignedFeatures&EnabledTeamNames[0]=North&TrackedFeaturesOnly=false");
+            Assert.Equal(302, teams.Status);
+            Assert.Equal(new[] { "North" }, fs.GetMapViewerConfiguration(Key).TeamConfig.EnabledTeamNames);
+            Assert.Contains("North", _site.Get("/MapViewer/Admin/ConfigureTeams").Body);
+            // "None" puts every team setting back to its default.
+            Assert.Equal(302, _site.Post("/MapViewer/Admin/ConfigureTeams", "Type=None&EnabledTeamNames[0]=North").Status);
+            Assert.Empty(fs.GetMapViewerConfiguration(Key).TeamConfig.EnabledTeamNames);
+
+            var lookup = _site.Post("/MapViewer/Admin/ManageLookup", "FormAction=Add&LookupConfig.StaticKey=owners&LookupConfig.QueryText=SELECT+name+FROM+owners&LookupConfig.ConnectionDBType=POSTGRES&action=Add");
+            Assert.Equal(302, lookup.Status);
+            Assert.Equal("SELECT name FROM owners", fs.GetMapViewerConfiguration(Key).ExternalLookups.Single(l => l.StaticKey == "OWNERS").QueryText);
+            Assert.Equal(302, _site.Get("/MapViewer/Admin/DeleteLookup/OWNERS").Status);
+            Assert.Empty(fs.GetMapViewerConfiguration(Key).ExternalLookups);
+
+            // A tile service is checked against its ArcGIS Server REST endpoint before it is saved;
+            // none answers here.
+            var tiles = _site.Post("/MapViewer/Admin/ManageTileService/" + Guid.Empty, "FormAction=Add&BaseMapService.ServiceInstance=127.0.0.1:6080/arcgis&BaseMapService.ServiceName=World&BaseMapService.DisplayName=World&BaseMapService.IsWindowsAuthSecured=false&action=save");
+            Assert.Equal(200, tiles.Status);
+            Assert.Contains("There is a problem with your network connection", tiles.Body);
+            Assert.Empty(fs.GetMapViewerConfiguration(Key).StaticMaps);
+        }
+
+        [Fact]
         public void TrackedFeature_BrowseDetailsStateAndNotes()
         {
             // A map service layer as ManageDynamicService records it from ArcGIS Server's schema
@@ -105,6 +135,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             var fs = ClientFactory.GetFieldServerClient();
             var config = fs.GetMapViewerConfiguration(Key);
             config.DynamicMaps.RemoveAll(m => m.StaticKey == "NETWORK");
+            config.TeamConfig = new TeamConfiguration();
             var layer = new FeatureService { Id = Guid.NewGuid(), LayerName = "Poles", LayerId = "0", StaticKey = "POLES", PrimaryKey = "OBJECTID", IdentifyEnabled = true, EnableProcessingNotes = true };
             var map = new DynamicMap { Id = Guid.NewGuid(), DisplayName = "Network", StaticKey = "NETWORK", ServiceInstance = "http://127.0.0.1:6080/arcgis", ServiceName = "Network", ReturnIdentifyResults = true, MapLayers = { layer } };
             config.DynamicMaps.Add(map);
