@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.ServiceModel;
 using System.Text;
 using GARRALIA.FieldServer;
 using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
+using GARRALIA.FieldServer.Web.Services.WCF;
 using GARRALIA.Util;
 using GARRALIA.Tests.FieldServerService;
 using Xunit;
@@ -147,10 +149,11 @@ namespace GARRALIA.Tests.FieldServerWeb
             Assert.Equal(302, _site.Get("/DataProcessing/Admin/EnableTracking/" + layer.Id).Status);
             Assert.True(fs.GetFeatureService(Key, "POLES").EnableStateTracking);
 
-            // The user's field edit reaches the state machine as the web service's IntializeFeature
-            // passes it on; the user owns the feature.
+            // The user's field edit reaches the state machine through the site's own WCF service
+            // (MidaLiaWebService.svc); the user owns the feature.
             var token = ClientFactory.GetUserManagementClient().GetToken(new Credential("featureadmin", "Secret#123"), 60);
-            ClientFactory.GetStateMachineClient().InitializeFeature(token, "POLES", "17", null, "created in the field", Guid.NewGuid(), null);
+            var web = new ChannelFactory<IMidaLiaWebService>(new BasicHttpBinding(), _site.Url + "/Services/WCF/MidaLiaWebService.svc").CreateChannel();
+            web.IntializeFeature(token, "POLES", "17", "created in the field", Guid.NewGuid(), null, null);
 
             Assert.Equal(200, _site.Get("/DataProcessing/Browse").Status);
             // The browse list reads the state machine's feature cache, which syncs after 5 s without writes.
@@ -179,7 +182,10 @@ namespace GARRALIA.Tests.FieldServerWeb
             var note = _site.Post("/DataProcessing/Default/ProcessingNotes", "NewProcessingNote.FeatureServiceId=POLES&NewProcessingNote.OID=17&NewProcessingNote.Note=Pole+leans+north");
             Assert.Equal(200, note.Status);
             Assert.Contains("Pole leans north", _site.Get("/DataProcessing/Default/ProcessingNotes?staticKey=POLES&oid=17").Body);
-        }
 
+            // The service keeps its map configuration file from run to run.
+            config.DynamicMaps.Remove(map);
+            fs.SetMapViewerConfiguration(Key, config);
+        }
     }
 }
