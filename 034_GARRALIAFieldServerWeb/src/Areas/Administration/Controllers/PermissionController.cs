@@ -67,7 +67,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
                     var GrantedToRoles = allPermInfo.Where(p => p.Source == PermissionSourceType.Role && p.PermissionName.Equals(permission.Key, StringComparison.CurrentCultureIgnoreCase)).Select(p => p.EntityName).ToArray();
                     var GrantedToUsers = allPermInfo.Where(p => p.Source == PermissionSourceType.User && p.PermissionName.Equals(permission.Key, StringComparison.CurrentCultureIgnoreCase)).Select(p => p.EntityName).ToArray();
 
-                    var m = new PermissionViewModel(permission, GrantedToRoles, GrantedToUsers);
+                    var m = new PermissionViewModel(permission, GrantedToUsers, GrantedToRoles);
                     model.Add(m);
                 }
 

@@ -146,7 +146,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers
 
             var service = ClientFactory.GetUserManagementClient();
             try {
-                service.CreateUser(adminToken, username, null, null);
+                service.UpdateUser(adminToken, username, null, additionalUserInfo);
                 return new FieldServerJsonResult();
             } catch (Exception ex) {
                 return new FieldServerJsonResult(false, ex.Message, null);
@@ -215,7 +215,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers
 
             var service = ClientFactory.GetUserManagementClient();
             try {
-                return new FieldServerJsonResult(true, service.GetUsers(adminToken));
+                return new FieldServerJsonResult(true, service.GetRoles(adminToken));
             } catch (Exception ex) {
                 return new FieldServerJsonResult(false, ex.Message, null);
             } finally {
@@ -323,7 +323,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers
 
             var service = ClientFactory.GetUserManagementClient();
             try {
-                return new FieldServerJsonResult(true, service.GetUsersWithPermission(adminToken, permissionName));
+                return new FieldServerJsonResult(true, service.GetRolesWithPermission(adminToken, permissionName));
             } catch (Exception ex) {
                 return new FieldServerJsonResult(false, ex.Message, null);
             } finally {
