@@ -171,6 +171,28 @@ namespace GARRALIA.Tests.FieldServerWeb
         }
 
         [Fact]
+        public void StudioPublish_UserWithoutSolutionRights_IsRefused()
+        {
+            MakeUser("drafter", UserManagerPermissions.ACCESS);
+            var doc = new XmlDocument();
+            doc.LoadXml(Encoding.UTF8.GetString(Csn("Drafts")));
+            string message = null;
+            using (var dialog = new PublishSolution(new StandaloneTransferDef(doc, null, out string errors) { FileName = "Drafts.csn" }))
+            {
+                ((TextBox)ImageryTestKit.Get(dialog, "_servicesUrlTextBox")).Text = _site.Url;
+                ((TextBox)ImageryTestKit.Get(dialog, "_userNameTextBox")).Text = "drafter";
+                ((TextBox)ImageryTestKit.Get(dialog, "_passwordTextBox")).Text = "Secret#123";
+                ImageryTestKit.Answer("MessageBoxForm", f => { message = (string)ImageryTestKit.Get(f, "msgbox_text"); f.DialogResult = DialogResult.OK; });
+                dialog.Show();
+                ImageryTestKit.Click(dialog, "_okButton_Click");
+                ImageryTestKit.StopAnswers();
+                Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
+            }
+            Assert.Equal("User does not have administrative privileges and cannot publish solutions.", message);
+            Assert.DoesNotContain("Drafts", ClientFactory.GetFieldServerClient().GetAllSolutions(Key));
+        }
+
+        [Fact]
         public void MobileSolutionListAndFileDownload()
         {
             var fs = ClientFactory.GetFieldServerClient();
