@@ -35,7 +35,7 @@ namespace GARRALIA.Tests.FieldServerService
         /// Publishes solution "Field" (one folder database) and gives a new user the right to
         /// download and upload it; returns that user's token.
         /// </summary>
-        private string PublishForFieldUser(IFieldServerService fs, string user)
+        internal string PublishForFieldUser(IFieldServerService fs, string user)
         {
             string csn = "<TransferDefinition Version=\"3.2.0.1\" ProjectName=\"Field\">" +
                 "<Database Name=\"Imagery\" CPName=\"Imagery\" ConnectionString=\"Path=" + Path.Combine(_dir, "Imagery") + "\" Architecture=\"XML\" Provider=\"Default\" />" +
@@ -46,7 +46,9 @@ namespace GARRALIA.Tests.FieldServerService
             um.CreateUser(Admin, user, "Secret#123", null);
             um.AddPermissionToUser(Admin, user, FieldServerPermissions.GetSolutionPermissionName("Field", SolutionPermission.Download));
             um.AddPermissionToUser(Admin, user, FieldServerPermissions.GetSolutionPermissionName("Field", SolutionPermission.Merge));
-            return um.GetToken(new Credential(user, "Secret#123"), 30);
+            string token = um.GetToken(new Credential(user, "Secret#123"), 30);
+            ClientFactory.CloseClient(um);
+            return token;
         }
 
         /// <summary>
@@ -55,7 +57,7 @@ namespace GARRALIA.Tests.FieldServerService
         /// the data comes back in the Retrieve (Return) folder, with a post-processing file set
         /// ($$$PPData).
         /// </summary>
-        private string BuildCrpc(string user, out Guid projectId)
+        internal string BuildCrpc(string user, out Guid projectId)
         {
             var doc = new XmlDocument();
             doc.Load(Path.Combine(_host.CacheDirectory, "Solutions", "Field.csn"));

@@ -29,6 +29,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             um.AddUserToRole(Key, name, name + "-role");
             foreach (var permission in permissions)
                 um.AddPermissionToRole(Key, name + "-role", permission);
+            ClientFactory.CloseClient(um);
         }
 
         internal static void LogOn(WebSite site, string name)
