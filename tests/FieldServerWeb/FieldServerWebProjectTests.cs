@@ -26,6 +26,7 @@ namespace GARRALIA.Tests.FieldServerWeb
         private readonly FieldServerServiceHost _host;
         private readonly WebSite _site;
         private readonly string _settings;
+        private readonly string _savedSettings;
 
         private static string ThisFile([CallerFilePath] string source = null) { return source; }
 
@@ -36,11 +37,12 @@ namespace GARRALIA.Tests.FieldServerWeb
             // The site's settings file: its cache folder is the service's, so that
             // Project.asmx reads the service's project cache.
             _settings = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "034_GARRALIAFieldServerWeb", "src", "MidaLia.FieldServer.Web.config"));
+            _savedSettings = File.ReadAllText(_settings);
             File.WriteAllText(_settings, "<WebConfigurationModel><WebCacheFolder>" + host.CacheDirectory + "</WebCacheFolder>" +
                 "<TokenExpirationMinutes>120</TokenExpirationMinutes></WebConfigurationModel>");
         }
 
-        public void Dispose() { File.Delete(_settings); }
+        public void Dispose() { File.WriteAllText(_settings, _savedSettings); }
 
         private Guid MergedProject(string user)
         {
