@@ -80,7 +80,11 @@ namespace GARRALIA.Tests.StudioFieldCast
             var row = new TransferDefRow();
             row.AddNativeValue(valves.Attributes["ID"], "V1");
             valves.AddRow(row);
+            // The form installs WinForms' synchronization context on this pool thread (the constructor runs outside
+            // xunit's test-method context); xunit's continuations posted there would wait for a message loop forever.
+            var context = System.Threading.SynchronizationContext.Current;
             _editor = new ProjectEditor(td, null, null, null, null, null);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(context);
         }
 
         public void Dispose()
