@@ -3,10 +3,17 @@
 // each host listens on a free loopback port, and one router on the shared port hands every
 // connection to the host named by the path of the Via in the client's framing preamble.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -125,6 +132,60 @@ namespace GARRALIA.FieldServer.Service
                 Logger.LogWarning("Port sharing router refused a connection: " + e.Message);
                 client.Close();
             }
+        }
+
+        /// <summary>
+        /// Mono's net.tcp listener (TcpChannelListener) can drop a connection unanswered, so that its
+        /// client hangs in channel open: (1) its accept finds the queue of accepted sockets empty and
+        /// only then adds its wait handle, so a socket queued in between is signalled to nobody
+        /// until the next connection; (2) it throws away a new socket whose remote end equals that
+        /// of a session it still lists, and throws on a listed session whose socket is closed -
+        /// behind the router every remote end is 127.0.0.1 with reused ports. This gives each
+        /// listener a handle list that sets a handle added while a socket is queued, and a session
+        /// list that keeps nothing (the dispatcher tracks and closes the sessions itself).
+        /// </summary>
+        internal sealed class AcceptWakeUp : IServiceBehavior
+        {
+            public void Validate(ServiceDescription description, ServiceHostBase host) { }
+            public void AddBindingParameters(ServiceDescription description, ServiceHostBase host, Collection<ServiceEndpoint> endpoints, BindingParameterCollection parameters) { }
+            public void ApplyDispatchBehavior(ServiceDescription description, ServiceHostBase host)
+            {
+                var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                foreach (ChannelDispatcher dispatcher in host.ChannelDispatchers)
+                {
+                    // The tcp listener sits inside Mono's transaction listener.
+                    object listener = dispatcher.Listener;
+                    var inner = listener.GetType().GetField("inner_listener", flags);
+                    if (inner != null)
+                        listener = inner.GetValue(listener);
+                    var handles = listener.GetType().GetField("accept_handles", flags);
+                    var queue = listener.GetType().GetField("accepted_clients", flags);
+                    var sessions = listener.GetType().GetField("accepted_channels", flags);
+                    if (handles != null && queue != null && sessions != null)
+                    {
+                        handles.SetValue(listener, new WakingHandles((ICollection)queue.GetValue(listener)));
+                        sessions.SetValue(listener, Activator.CreateInstance(typeof(Unlisted<>).MakeGenericType(sessions.FieldType.GetGenericArguments())));
+                    }
+                }
+            }
+        }
+
+        private sealed class WakingHandles : SynchronizedCollection<ManualResetEvent>
+        {
+            private readonly ICollection _queue;
+            public WakingHandles(ICollection queue) { _queue = queue; }
+
+            protected override void InsertItem(int index, ManualResetEvent item)
+            {
+                base.InsertItem(index, item);
+                if (_queue.Count > 0)
+                    item.Set();
+            }
+        }
+
+        private sealed class Unlisted<T> : SynchronizedCollection<T>
+        {
+            protected override void InsertItem(int index, T item) { }
         }
     }
 }

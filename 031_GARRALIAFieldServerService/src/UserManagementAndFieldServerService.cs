@@ -140,6 +140,7 @@ namespace GARRALIA.FieldServer.Service
 
                 _userManagementServiceHost.Faulted += _userManagementServiceHost_Faulted;
 
+                _userManagementServiceHost.Description.Behaviors.Add(new NetTcpPortSharing.AcceptWakeUp());
                 _userManagementServiceHost.Open();
                 // Mono's WCF leaves the transaction scope of the listener it opened on this thread.
                 System.Transactions.Transaction.Current = null;
@@ -195,6 +196,7 @@ namespace GARRALIA.FieldServer.Service
 
                 _fieldServerServiceHost.Faulted += _fieldServerServiceHost_Faulted;
 
+                _fieldServerServiceHost.Description.Behaviors.Add(new NetTcpPortSharing.AcceptWakeUp());
                 _fieldServerServiceHost.Open();
                 // Mono's WCF leaves the transaction scope of the listener it opened on this thread.
                 System.Transactions.Transaction.Current = null;
@@ -245,6 +247,7 @@ namespace GARRALIA.FieldServer.Service
 
                 _stateMachineServiceHost.Faulted += _stateMachineServiceHost_Faulted;
 
+                _stateMachineServiceHost.Description.Behaviors.Add(new NetTcpPortSharing.AcceptWakeUp());
                 _stateMachineServiceHost.Open();
                 // Mono's WCF leaves the transaction scope of the listener it opened on this thread.
                 System.Transactions.Transaction.Current = null;
