@@ -40,7 +40,9 @@ namespace GARRALIA.Tests.FieldServerService
             string csn = "<TransferDefinition Version=\"3.2.0.1\" ProjectName=\"Field\">" +
                 "<Database Name=\"Imagery\" CPName=\"Imagery\" ConnectionString=\"Path=" + Path.Combine(_dir, "Imagery") + "\" Architecture=\"XML\" Provider=\"Default\" />" +
                 "<Role Name=\"CREW\" PrintedName=\"Crew\" Password=\"\" /></TransferDefinition>";
-            fs.PublishSolution(Admin, "Field", Encoding.UTF8.GetBytes(csn));
+            // Once per service: writing Field.csn again can meet the service's solution watcher still reading it.
+            if (!File.Exists(Path.Combine(_host.CacheDirectory, "Solutions", "Field.csn")))
+                fs.PublishSolution(Admin, "Field", Encoding.UTF8.GetBytes(csn));
 
             var um = ClientFactory.GetUserManagementClient();
             um.CreateUser(Admin, user, "Secret#123", null);
