@@ -28,9 +28,9 @@ namespace GARRALIA.Tests.StudioFieldCast
         readonly string _dir = Path.Combine(Path.GetTempPath(), "studio-fieldcast-" + Guid.NewGuid().ToString("N"));
         readonly string _device, _oldDevice;
         readonly object _oldCache, _oldRoot;
-        readonly Timer _answer = new Timer { Interval = 100 };
+        readonly System.Threading.Timer _answer;
         readonly List<string> _messages = new List<string>();
-        readonly Dictionary<Type, Action<Form>> _drive = new Dictionary<Type, Action<Form>>();
+        readonly System.Collections.Concurrent.ConcurrentDictionary<Type, Action<Form>> _drive = new System.Collections.Concurrent.ConcurrentDictionary<Type, Action<Form>>();
         readonly HashSet<Form> _driven = new HashSet<Form>();
         readonly ProjectEditor _editor;
 
@@ -52,24 +52,14 @@ namespace GARRALIA.Tests.StudioFieldCast
             _device = Path.Combine(_dir, "Handheld");
             Directory.CreateDirectory(_device);
             Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", _device);
-            _answer.Tick += delegate
+            // A thread timer: a WinForms timer ticks only in message loops of the thread that started it, and xunit
+            // may run the test on another thread than this constructor. Each form is answered on its own thread.
+            _answer = new System.Threading.Timer(delegate
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ProgressBarForm)).ToArray())
-                {
-                    Action<Form> drive;
-                    if (_drive.TryGetValue(f.GetType(), out drive))
-                    {
-                        // Once per form, and from the message loop, so that the dialogs it opens are answered too.
-                        if (_driven.Add(f))
-                            f.BeginInvoke(drive, f);
-                        continue;
-                    }
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    _messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.DialogResult = DialogResult.No;
-                }
-            };
-            _answer.Start();
+                // The list may change, and a form close, while this runs: the next tick tries again.
+                try { Answer(); }
+                catch (InvalidOperationException) { }
+            }, null, 100, 100);
 
             // The solution the editor opens: database Water, table Valves with one row.
             var td = new StaticTransferDef("Field");
@@ -89,7 +79,6 @@ namespace GARRALIA.Tests.StudioFieldCast
 
         public void Dispose()
         {
-            _answer.Stop();
             _answer.Dispose();
             _editor.Dispose();
             // The forms leave their device-status handlers in the static list (only their finalizers, which that
@@ -102,6 +91,30 @@ namespace GARRALIA.Tests.StudioFieldCast
             Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", _oldDevice);
             CacheOverride.SetValue(Configuration.Instance, _oldCache);
             RootOverride.SetValue(Configuration.Instance, _oldRoot);
+        }
+
+        void Answer()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ProgressBarForm)).ToArray())
+            {
+                Action<Form> drive;
+                if (_drive.TryGetValue(f.GetType(), out drive))
+                {
+                    // Once per form, and from the message loop, so that the dialogs it opens are answered too.
+                    lock (_driven)
+                        if (_driven.Add(f))
+                            f.BeginInvoke(drive, f);
+                    continue;
+                }
+                f.BeginInvoke((Action)delegate
+                {
+                    if (f.DialogResult != DialogResult.None)
+                        return;
+                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    _messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.DialogResult = DialogResult.No;
+                });
+            }
         }
 
         static T Get<T>(object form, string field)
