@@ -10,6 +10,7 @@ using GARRALIA.DataInterchangeUI.Editor;
 using GARRALIA.DataInterchangeUI.FieldCast;
 using GARRALIA.FieldCast;
 using GARRALIA.Project;
+using GARRALIA.Tests.Imagery;
 using GARRALIA.Util;
 using Xunit;
 
@@ -119,12 +120,7 @@ namespace GARRALIA.Tests.StudioFieldCast
 
         static T Get<T>(object form, string field)
         {
-            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        static void Click(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            return (T)ImageryTestKit.Get(form, field);
         }
 
         /// <summary>What the Download To Device button does once the target is chosen: export, then copy.</summary>
@@ -183,7 +179,7 @@ namespace GARRALIA.Tests.StudioFieldCast
                 // The handheld holds a project of the solution's name: it is chosen and selected.
                 Assert.True(Get<RadioButton>(form, "_activeSyncDeviceRadioButton").Checked);
                 Assert.Equal(sent.ID.ToString(), Get<ListView>(form, "_projectListView").SelectedItems[0].Text);
-                Click(form, "_uploadButton_Click");
+                ImageryTestKit.Click(form, "_uploadButton_Click");
             }
             Assert.Contains(_messages, m => m.Contains("Project merged successfully"));
             Assert.Empty(handheld.GetProjects(DeviceProjectListType.All));
@@ -211,7 +207,7 @@ namespace GARRALIA.Tests.StudioFieldCast
                 clean.Show();
                 Assert.True(Get<RadioButton>(clean, "_activesyncDeviceRadioButton").Checked);
                 Get<CheckBox>(clean, "_selectDeselectAllProjects").CheckState = CheckState.Checked;
-                Click(clean, "_okButton_Click");
+                ImageryTestKit.Click(clean, "_okButton_Click");
             }
             Assert.Contains("Clean complete.", _messages);
             Assert.Empty(handheld.GetProjects(DeviceProjectListType.All));
@@ -226,9 +222,9 @@ namespace GARRALIA.Tests.StudioFieldCast
                 Get<TextBox>(publish, "_servicesUrlTextBox").Text = "http://127.0.0.1:9";
                 Get<TextBox>(publish, "_userNameTextBox").Text = "admin";
                 Get<TextBox>(publish, "_passwordTextBox").Text = "secret";
-                Click(publish, "_okButton_Click");
+                ImageryTestKit.Click(publish, "_okButton_Click");
                 Assert.Equal(DialogResult.Cancel, publish.DialogResult);
-                Click(publish, "_cancelButton_Click");
+                ImageryTestKit.Click(publish, "_cancelButton_Click");
             }
             Assert.Contains(_messages, m => m.StartsWith("Error getting user token: System.Net.WebException"));
         }
