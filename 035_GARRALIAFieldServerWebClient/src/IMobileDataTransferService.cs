@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using GARRALIA.FieldServer.Web.Client.MobileDataTransfer;
 using GARRALIA.Project;
+using MergeResult = GARRALIA.FieldServer.Web.Client.MobileDataTransfer.MergeResult;
 
 namespace GARRALIA.FieldServer.Web.Client
 {

@@ -14,7 +14,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
     [WebServiceBinding(Name = "Mobile Data Transfer ServiceSoap", Namespace = "http://services.fieldserver.example/FieldServer/Mobile")]
     public class MobileDataTransferService : SoapHttpClientProtocol, IMobileDataTransferService
     {
-        private const string Ns = "http://services.fieldserver.example/FieldServer/Mobile/";
+        private const string Ns = "http://services.fieldserver.example/FieldServer/Mobile";
 
         public new void CancelAsync(object userState) { base.CancelAsync(userState); }
 
@@ -23,7 +23,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
             if (handler != null) handler.DynamicInvoke(this, e);
         }
 
-        [SoapDocumentMethod(Ns + "GetServerInfo", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetServerInfo", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public ServerInfo GetServerInfo()
         {
             return (ServerInfo)Invoke("GetServerInfo", new object[] {  })[0];
@@ -34,7 +34,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetServerInfo", new object[] {  }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetServerInfoCompleted, new GetServerInfoCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "GetUserToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetUserToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string GetUserToken(string username, string password)
         {
             return (string)Invoke("GetUserToken", new object[] { username, password })[0];
@@ -45,7 +45,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetUserToken", new object[] { username, password }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetUserTokenCompleted, new GetUserTokenCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "GetAdminUserToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetAdminUserToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string GetAdminUserToken(string adminUsername, string adminPassword)
         {
             return (string)Invoke("GetAdminUserToken", new object[] { adminUsername, adminPassword })[0];
@@ -56,7 +56,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetAdminUserToken", new object[] { adminUsername, adminPassword }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetAdminUserTokenCompleted, new GetAdminUserTokenCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "IsValidToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/IsValidToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public bool IsValidToken(string token)
         {
             return (bool)Invoke("IsValidToken", new object[] { token })[0];
@@ -67,7 +67,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("IsValidToken", new object[] { token }, a => { var r = (InvokeCompletedEventArgs)a; Raise(IsValidTokenCompleted, new IsValidTokenCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "ExpireToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/ExpireToken", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public void ExpireToken(string token)
         {
             Invoke("ExpireToken", new object[] { token });
@@ -78,7 +78,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("ExpireToken", new object[] { token }, a => { var r = (InvokeCompletedEventArgs)a; Raise(ExpireTokenCompleted, new AsyncCompletedEventArgs(r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "GetSolutionsForDownload", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetSolutionsForDownload", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string[] GetSolutionsForDownload(string token)
         {
             return (string[])Invoke("GetSolutionsForDownload", new object[] { token })[0];
@@ -89,7 +89,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetSolutionsForDownload", new object[] { token }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetSolutionsForDownloadCompleted, new GetSolutionsForDownloadCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "GetSolutionsForUpload", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetSolutionsForUpload", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string[] GetSolutionsForUpload(string token)
         {
             return (string[])Invoke("GetSolutionsForUpload", new object[] { token })[0];
@@ -100,7 +100,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetSolutionsForUpload", new object[] { token }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetSolutionsForUploadCompleted, new GetSolutionsForUploadCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "GetRequiredSelectionCriteria", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetRequiredSelectionCriteria", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public RequiredSelectionCriteria GetRequiredSelectionCriteria(string token, string solutionName)
         {
             return (RequiredSelectionCriteria)Invoke("GetRequiredSelectionCriteria", new object[] { token, solutionName })[0];
@@ -111,7 +111,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetRequiredSelectionCriteria", new object[] { token, solutionName }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetRequiredSelectionCriteriaCompleted, new GetRequiredSelectionCriteriaCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "BuildMobileProject", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/BuildMobileProject", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string BuildMobileProject(string token, string solutionName, SelectionCriteria selectionCriteria)
         {
             return (string)Invoke("BuildMobileProject", new object[] { token, solutionName, selectionCriteria })[0];
@@ -122,7 +122,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("BuildMobileProject", new object[] { token, solutionName, selectionCriteria }, a => { var r = (InvokeCompletedEventArgs)a; Raise(BuildMobileProjectCompleted, new BuildMobileProjectCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "GetFileSize", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/GetFileSize", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public long GetFileSize(string fileId)
         {
             return (long)Invoke("GetFileSize", new object[] { fileId })[0];
@@ -133,7 +133,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("GetFileSize", new object[] { fileId }, a => { var r = (InvokeCompletedEventArgs)a; Raise(GetFileSizeCompleted, new GetFileSizeCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "AuthorizeFileUpload", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/AuthorizeFileUpload", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string AuthorizeFileUpload(string token, long fileSize)
         {
             return (string)Invoke("AuthorizeFileUpload", new object[] { token, fileSize })[0];
@@ -144,7 +144,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("AuthorizeFileUpload", new object[] { token, fileSize }, a => { var r = (InvokeCompletedEventArgs)a; Raise(AuthorizeFileUploadCompleted, new AuthorizeFileUploadCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "MergeUploadedFile", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/MergeUploadedFile", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public MergeResult[] MergeUploadedFile(string token, string fileId)
         {
             return (MergeResult[])Invoke("MergeUploadedFile", new object[] { token, fileId })[0];
@@ -155,7 +155,7 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         {
             InvokeAsync("MergeUploadedFile", new object[] { token, fileId }, a => { var r = (InvokeCompletedEventArgs)a; Raise(MergeUploadedFileCompleted, new MergeUploadedFileCompletedEventArgs(r.Results, r.Error, r.Cancelled, r.UserState)); }, userState);
         }
-        [SoapDocumentMethod(Ns + "ReleaseFile", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [SoapDocumentMethod(Ns + "/ReleaseFile", RequestNamespace = Ns, ResponseNamespace = Ns, Use = System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public void ReleaseFile(string fileId)
         {
             Invoke("ReleaseFile", new object[] { fileId });
@@ -232,6 +232,19 @@ namespace GARRALIA.FieldServer.Web.Client.MobileDataTransfer
         private readonly object[] results;
         internal MergeUploadedFileCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { this.results = results; }
         public MergeResult[] Result { get { RaiseExceptionIfNecessary(); return (MergeResult[])results[0]; } }
+    }
+
+    /// <summary>A merge result as the service's WSDL gives it (041's MergeResult derives Success and the counts, and its setters throw).</summary>
+    public class MergeResult
+    {
+        public RecordMergeResult[] RowMergeResults { get; set; }
+        public bool Success { get; set; }
+        public string ErrorDataXml { get; set; }
+        public int NumRecords { get; set; }
+        public int NumRecordsMerged { get; set; }
+        public string Log { get; set; }
+        public string Message { get; set; }
+        public Guid ProjectId { get; set; }
     }}
 
 namespace GARRALIA.FieldServer.Web.Client
