@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ALRINOR.Zeno;
 using ALRINOR.Zeno.Forms;
@@ -30,7 +31,7 @@ namespace GARRALIA.Tests.SurveyEngine
                 TabControl tabs = (TabControl)Find(dlg, "tbcSettings");
                 Assert.True(dlg.Visible);
                 Assert.True(tabs.TabPages.Count >= 5);
-                Assert.False(string.IsNullOrEmpty(tabs.TabPages[0].Text));
+                Assert.All(tabs.TabPages.Cast<TabPage>(), page => Assert.NotEmpty(page.Text));
                 Assert.True(tabs.Width > 0 && tabs.Height > 0);
                 dlg.Close();
             }
