@@ -255,7 +255,7 @@ namespace GARRALIA.Imagery
 
       foreach (string strSourceImagePath in Directory.GetFiles(mapsetconfig.SourceDirectory, ss))
       {
-        this.FileProgress(strSourceImagePath, iFilesWritten, iFilesToProcess);
+        this.FileProgress?.Invoke(strSourceImagePath, iFilesWritten, iFilesToProcess);
 
         datasetSource = OSGeo.GDAL.Gdal.Open(strSourceImagePath, Access.GA_ReadOnly);
         Int32 iXSize = datasetSource.RasterXSize;
@@ -377,13 +377,13 @@ namespace GARRALIA.Imagery
           // failures are ignored so that processing continues.
           try
           {
-            this.ProgressInfo("Deleting Old Reprojected Image");
+            this.ProgressInfo?.Invoke("Deleting Old Reprojected Image");
             Directory.Delete(strTempImagePath, true);
           }
           catch
           {
           }
-          this.ProgressInfo("Reprojecting Image -- Please Wait");
+          this.ProgressInfo?.Invoke("Reprojecting Image -- Please Wait");
 
           Directory.CreateDirectory(strTempImagePath);
 
@@ -454,11 +454,11 @@ namespace GARRALIA.Imagery
 
         string strOutputTileBasePath = this.OutputFileBasePath(mapsetconfig);
 
-        this.ProgressInfo("Tiling Image");
+        this.ProgressInfo?.Invoke("Tiling Image");
 
         for (counter = 0; counter < v; ++counter)
         {
-          this.ProgressSegment(
+          this.ProgressSegment?.Invoke(
             this.SegmentName(
               info[counter].mapsetconfig.GroupSegmentation,
               counter,
@@ -653,7 +653,7 @@ namespace GARRALIA.Imagery
       string strOutputTileBasePath,
       string strSourceImageName)
     {
-      this.ProgressInfo("Initializing Tiling");
+      this.ProgressInfo?.Invoke("Initializing Tiling");
 
       UInt32 uiImageWidth = (UInt32)dataset.RasterXSize;
       UInt32 uiImageHeight = (UInt32)dataset.RasterYSize;
@@ -802,7 +802,7 @@ namespace GARRALIA.Imagery
           try
           {
             //Progress callback - Reading raster band
-            this.ProgressInfo(
+            this.ProgressInfo?.Invoke(
               "Reading raster band " +
               (uiTileRow + 1).ToString() +
               " of " +
@@ -836,7 +836,7 @@ namespace GARRALIA.Imagery
           //End of code to read image and fill tiledata array.
         }
 
-        this.ProgressInfo("Tiling");
+        this.ProgressInfo?.Invoke("Tiling");
 
         for (UInt32 uiTileColumn = 0; uiTileColumn < uiTilesWide; ++uiTileColumn)
         {
@@ -850,7 +850,7 @@ namespace GARRALIA.Imagery
           strOutputFilePath += "Y";
           strOutputFilePath += ".jpg";
 
-          this.ProgressTile(
+          this.ProgressTile?.Invoke(
             strOutputFilePath,
             (Int32)(uiTileColumn + uiTileRow * uiTilesWide),
             (Int32)(uiTilesWide * uiTilesHigh));
@@ -1012,7 +1012,7 @@ namespace GARRALIA.Imagery
           }
         }
       }
-      this.TilingComplete(
+      this.TilingComplete?.Invoke(
         mapsetinfo.mapsetconfig.Group,
         mapsetinfo.strMapsetName,
         true);
