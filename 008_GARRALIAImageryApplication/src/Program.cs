@@ -102,6 +102,23 @@ namespace GARRALIA.Imagery.Application {
                     MessageBox.Show("Error showing splash screen:\r\n" + x.ToString(), "MidaLia Imagery Studio", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
+                LicenseInfoController licController = new LicenseInfoController(
+                    new LicenseInfoModel()
+                    {
+                        LicenseAgreementNumber = Configuration.Instance.LicenseNumber,
+                        RegisteredName = Configuration.Instance.LicenseCompanyName,
+                        MachineID = Configuration.Instance.MachineID,
+                        MachineName = Configuration.Instance.MachineName
+                    });
+
+                // The license info form shows when the license is not valid for Imagery Studio and this version;
+                // Cancel ends the application.
+                if (!licController.IsValid(typeof(Program).Assembly.GetName().Version, (uint)ProductFlag.ImageStudio, 7))
+                {
+                    if (new LicenseInfo().ShowDialog() == DialogResult.Cancel)
+                        return;
+                }
+
                 System.Windows.Forms.Application.Run(new frmMain(bAoiStartup, bZoomStartup, iZoomStartup));
             }
             catch (Exception x)
