@@ -244,18 +244,74 @@ namespace GARRALIA.Tests.Imagery
         }
 
         [Fact]
-        public void LicenceKey_ThatIsNotValid_IsRefused()
+        public void CreateSingleMapset_FromTheMapsetMenu_WritesItsSetAndTiles()
+        {
+            // A mapset of no group, as its settings and registration files in Mapsets list it.
+            Directory.CreateDirectory(Path.Combine(Root, "Mapsets"));
+            new MapsetConfig
+            {
+                BaseDirectory = Root, MapsetName = _group, SourceDirectory = MakeSourceFolder(Path.Combine(_dir, "source"), 2), SourceImageType = ImageType.TIFF,
+                Datum = SourceDatum.WGS_84, Zone = 17, PixelSizeX = 1, PixelSizeY = -1, UpperThresholdPC = 100,
+            }.Write(_group, Path.Combine(Root, "Mapsets", _group + ".xml"));
+            Mapset.CreateRegistrationFile(Path.Combine(Root, "Mapsets", _group + ".txt"), Path.Combine(Root, _group), _group);
+            Start();
+            Select(Find(ImageryFolderNode().Nodes, _group));
+            Answer("frmAnalysis", f => f.DialogResult = DialogResult.OK);
+            Click(Explorer, "analyzeToolStripMenuItem_Click");
+            Click(Explorer, "mapsetToolStripMenuItem_Click");
+
+            string[] set = File.ReadAllLines(Path.Combine(Root, _group, _group + ".set"));
+            // Tiles of the nominal 500 pixels or so: one for each 200 x 160 image.
+            Assert.Equal(1 + 2, set.Length);
+            Assert.All(set.Skip(1), line => Assert.True(File.Exists(line.Split('\t')[0])));
+        }
+
+        [Fact]
+        public void Start_WithoutALicence_ShowsTheLicenceForm_AndCancelEndsTheStudio()
         {
             Directory.CreateDirectory(_dir);
-            using (var form = new LicenseInfo())
+            // Main initializes the configuration, which this process has done already: it starts in a domain of its own.
+            AppDomain domain = AppDomain.CreateDomain("Imagery Studio start", null, AppDomain.CurrentDomain.SetupInformation);
+            try
             {
-                ((TextBox)Get(form, "_customerNameTextBox")).Text = "Survey Company";
-                ((TextBox)Get(form, "_licenseNumberTextBox")).Text = "COM-ABCDEFGH-301231-1.2.3.4-5-ABCDEFGH";
-                Assert.False(((Button)Get(form, "_okButton")).Enabled);
-                Assert.Equal("n/a", ((Label)Get(form, "_validDateLabel")).Text);
-                Click(form, "_okButton_Click");
-                Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                domain.DoCallBack(StartAndCancel);
+                Assert.Equal("LicenseInfo (OK disabled) ", domain.GetData("shown"));
             }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>Runs Main, answering the licence form with a key that is not valid and Cancel, and closing a main window.</summary>
+        static void StartAndCancel()
+        {
+            var seen = new System.Collections.Generic.HashSet<Type>();
+            string shown = "";
+            // A thread timer answers each form once, on the form's own thread.
+            using (new System.Threading.Timer(delegate
+            {
+                try
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => (f is LicenseInfo || f is frmMain) && f.Visible && seen.Add(f.GetType())).ToArray())
+                        f.BeginInvoke((Action)delegate
+                        {
+                            shown += f.GetType().Name + " ";
+                            if (f is frmMain)
+                            {
+                                f.Close();
+                                return;
+                            }
+                            ((TextBox)Get(f, "_customerNameTextBox")).Text = "Survey Company";
+                            ((TextBox)Get(f, "_licenseNumberTextBox")).Text = "COM-ABCDEFGH-301231-1.2.3.4-5-ABCDEFGH";
+                            shown += ((Button)Get(f, "_okButton")).Enabled ? "(OK enabled) " : "(OK disabled) ";
+                            ((Button)Get(f, "_cancelButton")).PerformClick();
+                        });
+                }
+                catch (InvalidOperationException) { }
+            }, null, 200, 200))
+                typeof(frmMain).Assembly.EntryPoint.Invoke(null, null);
+            AppDomain.CurrentDomain.SetData("shown", shown);
         }
     }
 }
