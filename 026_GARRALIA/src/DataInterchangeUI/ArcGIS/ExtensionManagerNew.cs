@@ -120,7 +120,9 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 					SoftwareType s_Type = SoftwareType.ArcGisExtension;
 					Configuration.Initialize(s_Type, oemType);
 
-					RegistrationList.RegisterStuff();
+					// The project UI views are WPF, which Mono does not load: the extension goes on without them.
+					try { RegistrationList.RegisterStuff(); }
+					catch (FileNotFoundException e) { Logger.LogWarning("Project UI views not registered: " + e.Message); }
 
 					//Generate dummy license for getting machine and register information
 					lm = new LicenseInfoModel()
