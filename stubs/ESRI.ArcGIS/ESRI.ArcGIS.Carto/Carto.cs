@@ -52,6 +52,7 @@ namespace ESRI.ArcGIS.Carto
         string Name { get; set; }
         int LayerCount { get; }
         IEnumLayer get_Layers(UID uid, bool recursive);
+        void AddLayer(ILayer Layer);
     }
 
     public interface IMaps
@@ -88,13 +89,14 @@ namespace ESRI.ArcGIS.Carto
         public string Name { get; set; } = "Layers";
         public int LayerCount { get { return _layers.Count; } }
         public IEnumLayer get_Layers(UID uid, bool recursive) { return new LayerEnumerator(_layers); }
+        public void AddLayer(ILayer Layer) { _layers.Add(Layer); ItemAdded?.Invoke(Layer); }
         public IEnvelope Extent { get; set; } = new EnvelopeClass { XMin = -180, YMin = -90, XMax = 180, YMax = 90 };
         public IScreenDisplay ScreenDisplay { get { return null; } }
         public void Refresh() { }
-#pragma warning disable 67 // raised when the host adds layers; this host adds none
+#pragma warning disable 67 // raised when the host redraws changed contents; this host draws none
         public event IActiveViewEvents_ContentsChangedEventHandler ContentsChanged;
-        public event IActiveViewEvents_ItemAddedEventHandler ItemAdded;
 #pragma warning restore 67
+        public event IActiveViewEvents_ItemAddedEventHandler ItemAdded;
 
         class LayerEnumerator : IEnumLayer
         {
