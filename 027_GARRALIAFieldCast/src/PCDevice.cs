@@ -303,19 +303,19 @@ namespace GARRALIA.FieldCast
 
             imageSet.Perist();
 
-            if (!Directory.Exists(_applicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration))
-                Directory.CreateDirectory(_applicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration);
+            if (!Directory.Exists((_applicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration).Replace('\\', Path.DirectorySeparatorChar)))
+                Directory.CreateDirectory((_applicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration).Replace('\\', Path.DirectorySeparatorChar));
 
             // Registration path is built by plain concatenation, so DirectoryImagesetsRegistration
             // must begin and end with a separator for the file to land inside
             // ApplicationDataLocation.
-            string fileName = _applicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration + imageSet.Name + ".txt";
+            string fileName = (_applicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration + imageSet.Name + ".txt").Replace('\\', Path.DirectorySeparatorChar);
 
             // wire up the master set because it needs to just be there
             if (File.Exists(Path.Combine(imageSet.Path, "Master.set")))
-                File.WriteAllText(fileName, Path.Combine(ImageFilesLocation, imageSet.Name + "\\Master.set"));
+                File.WriteAllText(fileName, Path.Combine(ImageFilesLocation, imageSet.Name, "Master.set"));
             else
-                File.WriteAllText(fileName, Path.Combine(ImageFilesLocation, imageSet.Name + "\\" + imageSet.Name + ".set"));
+                File.WriteAllText(fileName, Path.Combine(ImageFilesLocation, imageSet.Name, imageSet.Name + ".set"));
 
             return VoidType.Value;
         }
@@ -341,7 +341,7 @@ namespace GARRALIA.FieldCast
 
             // The leading backslash is trimmed because Path.Combine would otherwise treat the
             // second part as rooted and drop ApplicationDataLocation.
-            string fileNameSpec = Path.Combine(Path.Combine(_applicationDataLocation, _deviceInfo.DirectoryImagesetsRegistration.TrimStart("\\".ToCharArray())), imageSetName + ".txt");
+            string fileNameSpec = Path.Combine(Path.Combine(_applicationDataLocation, _deviceInfo.DirectoryImagesetsRegistration.TrimStart("\\".ToCharArray()).Replace('\\', Path.DirectorySeparatorChar)), imageSetName + ".txt");
 
             if (File.Exists(fileNameSpec))
             {
@@ -412,7 +412,7 @@ namespace GARRALIA.FieldCast
             else
             {
                 // if the imageset registration file is there, it's in...
-                if (File.Exists(Path.Combine(ApplicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration, imageSetName + ".txt")))
+                if (File.Exists(Path.Combine((ApplicationDataLocation + _deviceInfo.DirectoryImagesetsRegistration).Replace('\\', Path.DirectorySeparatorChar), imageSetName + ".txt")))
                     return true;
 
                 // if we have a folder for the imageset
@@ -429,7 +429,7 @@ namespace GARRALIA.FieldCast
             {
                 List<string> imageSets = new List<string>();
 
-                string dirSpec = Path.Combine(ApplicationDataLocation, _deviceInfo.DirectoryImagesetsRegistration.TrimStart("\\".ToCharArray()));
+                string dirSpec = Path.Combine(ApplicationDataLocation, _deviceInfo.DirectoryImagesetsRegistration.TrimStart("\\".ToCharArray()).Replace('\\', Path.DirectorySeparatorChar));
                 if (!Directory.Exists(dirSpec))
                     return imageSets;
 

@@ -18,7 +18,8 @@ namespace GARRALIA.Tests.StudioFieldCast
 {
     /// <summary>
     /// Studio's FieldCast forms, opened on the solution of the editor: projects made from the solution go to
-    /// the PC and to the handheld (the RAPI stand-in's folder, RAPI_DEVICE_FOLDER) and come back to be merged.
+    /// the PC and to the handheld (the RAPI stand-in's folder, RAPI_DEVICE_FOLDER) and come back to be merged;
+    /// its raster layers go as image sets.
     /// Dialogs the forms open are answered by a timer (No / OK) and their texts kept, or driven by _drive.
     /// </summary>
     [Collection("ProjectCache")]
@@ -211,6 +212,28 @@ namespace GARRALIA.Tests.StudioFieldCast
             }
             Assert.Contains("Clean complete.", _messages);
             Assert.Empty(handheld.GetProjects(DeviceProjectListType.All));
+        }
+
+        [Fact]
+        public void DownloadToDevice_Imagery_ReachesTheHandheldAndThePcAsAnImageSet()
+        {
+            // A solution of one folder (raster) database whose image goes to the field as an image set of its CPName.
+            string images = ImageryTestKit.MakeSourceFolder(Path.Combine(_dir, "Images"), 1), csn = Path.Combine(_dir, "Aerial.csn");
+            string set = "Aerial" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            File.WriteAllText(csn, "<TransferDefinition Version=\"3.2.0.1\" ProjectName=\"Field\"><Database Name=\"Images\" ConnectionString=\"Path=" + images +
+                "\" Architecture=\"XML\" Provider=\"Default\" TransferConfiguration=\"Export\"><RasterLayer Name=\"img0.tif\" CPName=\"" + set + "\" Transfer=\"True\" /></Database></TransferDefinition>");
+            _editor.OpenFile(csn);
+            _drive[typeof(DeviceConfigurator)] = f => { Get<TextBox>(f, "_nameTextBox").Text = "Handheld"; ((Button)f.AcceptButton).PerformClick(); };
+            Download(f => { Get<CheckBox>(f, "_imageryCheckBox").Checked = true; Get<RadioButton>(f, "_activesyncDeviceRadioButton").Checked = true; });
+            Download(f => { Get<CheckBox>(f, "_imageryCheckBox").Checked = true; Get<RadioButton>(f, "_localMachineRadioButton").Checked = true; });
+
+            Assert.Empty(_messages);
+            Assert.Equal(new[] { set }, RapiDevice.GetAttached().ImageSets);
+            Assert.Contains(set, PCDevice.Instance.ImageSets);
+            // The tile (with its world file) and the set file, in the image set's folder on each.
+            foreach (string folder in new[] { _device, PCDevice.Instance.ImageFilesLocation })
+                Assert.Equal(new[] { "Master.set", "img0.tif-x0y0.jgw", "img0.tif-x0y0.jpg" }, Directory.GetFiles(Directory.GetDirectories(folder, set, SearchOption.AllDirectories).Single()).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+            PCDevice.Instance.RemoveImageSet.Invoke(set);
         }
 
         [Fact]

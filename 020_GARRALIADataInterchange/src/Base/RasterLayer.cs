@@ -198,8 +198,8 @@ namespace GARRALIA.DataInterchange.Base
 			/// <returns></returns>
 			protected string TileFileName(string exportDirectory, string fileNameBase, int hTileNum, int vTileNum, string type)
 			{
-				return string.Format("{0}\\{1}-x{2}y{3}.{4}", exportDirectory, fileNameBase,
-					hTileNum, vTileNum, type);
+				return Path.Combine(exportDirectory, string.Format("{0}-x{1}y{2}.{3}", fileNameBase,
+					hTileNum, vTileNum, type));
 			}
 
 			#endregion

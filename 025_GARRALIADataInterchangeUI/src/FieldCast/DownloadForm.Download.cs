@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using GARRALIA.DataInterchange;
 using GARRALIA.FieldCast;
 using GARRALIA.Project;
 using GARRALIA.Util;
@@ -14,6 +15,8 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
     /// Exports the solution's data to a project (named by the alternate name box, or the data
     /// dictionary name) and copies it to the chosen target: the attached device, this machine or a
     /// .crpc file. An existing project of the same name is replaced only after the user agrees.
+    /// With Imagery checked, the export raster layers of each CPName are chopped into one image set
+    /// of that name (in the zone of the area of interest) and put on the same target.
     /// </summary>
     private void _downloadButton_Click(object sender, EventArgs e)
     {
@@ -71,6 +74,20 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 
           ProjectModel project = _transferDef.ExportToProject.Invoke(criteria);
           target.CopyProjectFromCache.Invoke(project);
+        }
+
+        if (_imageryCheckBox.Checked)
+        {
+          // Zone 0 lets each layer take its own when there is no area of interest.
+          int zone = _llwgs84Aoi == null ? 0 : GeoDb.Util.CalculateZone(_llwgs84Aoi);
+          foreach (IRasterLayerCollection layers in _transferDef.GroupedExportRasterLayers)
+          {
+            ImageSet imageSet = new ImageSet(layers[0].CPName);
+            ImageSetIO imageSetIO = new ImageSetIO(imageSet);
+            foreach (IRasterLayer layer in layers)
+              imageSetIO.AddRasterLayer.Invoke(new ImageSetIO.AddRasterLayerArgs(layer, _llwgs84Aoi, zone));
+            target.PutImageSet.Invoke(imageSet);
+          }
         }
 
         DialogResult = DialogResult.OK;
