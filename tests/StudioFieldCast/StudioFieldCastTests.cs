@@ -237,6 +237,18 @@ namespace GARRALIA.Tests.StudioFieldCast
         }
 
         [Fact]
+        public void ToolsForms_ClosedFromTheMenu_AreDisposed()
+        {
+            // Disposed on closing, not left to their finalizers at exit, where under Mono a GDI+ error ended Studio.
+            var shown = new List<Form>();
+            foreach (Type form in new[] { typeof(DownloadForm), typeof(UploadProjectForm), typeof(DeviceProjectStatusForm), typeof(CleanDeviceForm) })
+                _drive[form] = f => { shown.Add(f); f.Close(); };
+            foreach (string tool in new[] { "&Download To Device...", "&Upload From Device...", "Device Project &Status...", "&Clean Device..." })
+                Tool(tool).PerformClick();
+            Assert.Equal(4, shown.Count(f => f.IsDisposed));
+        }
+
+        [Fact]
         public void PublishSolution_UnreachableFieldServer_IsReported()
         {
             using (var publish = new PublishSolution(_editor.TransferDef))

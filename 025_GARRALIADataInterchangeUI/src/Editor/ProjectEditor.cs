@@ -152,10 +152,10 @@ namespace GARRALIA.DataInterchangeUI.Editor
 			ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
 			tools.DropDownItems.Add("&Validate Solution", null, delegate { ValidateSolution(); });
 			tools.DropDownItems.Add(new ToolStripSeparator());
-			tools.DropDownItems.Add("&Download To Device...", null, delegate { UIRun(delegate { if (_transferDef != null) new DownloadForm(_transferDef, CurrentFeatureSelection, CurrentAoi, false).ShowDialog(this); }); });
-			tools.DropDownItems.Add("&Upload From Device...", null, delegate { UIRun(delegate { new UploadProjectForm(_transferDef).ShowDialog(this); }); });
-			tools.DropDownItems.Add("Device Project &Status...", null, delegate { UIRun(delegate { new DeviceProjectStatusForm(_transferDef).ShowDialog(this); }); });
-			tools.DropDownItems.Add("&Clean Device...", null, delegate { UIRun(delegate { new CleanDeviceForm().ShowDialog(this); }); });
+			tools.DropDownItems.Add("&Download To Device...", null, delegate { UIRun(delegate { if (_transferDef != null) using (var f = new DownloadForm(_transferDef, CurrentFeatureSelection, CurrentAoi, false)) f.ShowDialog(this); }); });
+			tools.DropDownItems.Add("&Upload From Device...", null, delegate { UIRun(delegate { using (var f = new UploadProjectForm(_transferDef)) f.ShowDialog(this); }); });
+			tools.DropDownItems.Add("Device Project &Status...", null, delegate { UIRun(delegate { using (var f = new DeviceProjectStatusForm(_transferDef)) f.ShowDialog(this); }); });
+			tools.DropDownItems.Add("&Clean Device...", null, delegate { UIRun(delegate { using (var f = new CleanDeviceForm()) f.ShowDialog(this); }); });
 
 			menu.Items.AddRange(new ToolStripItem[] { file, view, tools });
 			return menu;
