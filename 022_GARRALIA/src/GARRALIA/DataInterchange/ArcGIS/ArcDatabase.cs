@@ -125,10 +125,13 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
         /// <summary>
         /// Creates the factory by CLSID through COM. A type with no registered factory, such as
-        /// Unknown with its random Guid, fails here rather than later.
+        /// Unknown with its random Guid, fails here rather than later. Mono has no COM: creating the
+        /// type it gives for any CLSID aborts the process, so there it fails as an unregistered class.
         /// </summary>
         protected static IWorkspaceFactory WorkspaceFactoryFactory(EsriDbType dbType)
         {
+            if (Type.GetType("Mono.Runtime") != null)
+                throw new COMException("Retrieving the COM class factory for component with CLSID " + ArcDatabase.TypeToClassID(dbType).ToString("B") + " failed: class not registered (ArcGIS is not installed).", unchecked((int)0x80040154));
             return (IWorkspaceFactory)Activator.CreateInstance(Type.GetTypeFromCLSID(ArcDatabase.TypeToClassID(dbType)));
         }
 
