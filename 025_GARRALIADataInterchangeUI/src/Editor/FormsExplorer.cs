@@ -200,7 +200,10 @@ namespace GARRALIA.DataInterchangeUI.Editor
 			{
 				TextEntryForm dlg = new TextEntryForm("Please enter the name of the new form", "Form" + (node.FormsLibraryWrapper.Forms.Count + 1));
 				if (dlg.ShowDialog(this) == DialogResult.OK && !string.IsNullOrEmpty(dlg.SelectedText))
+				{
 					node.FormsLibraryWrapper.AddForm(dlg.SelectedText);
+					node.RefreshContents();
+				}
 			});
 		}
 
