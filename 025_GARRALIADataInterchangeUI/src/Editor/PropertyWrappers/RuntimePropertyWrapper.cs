@@ -112,7 +112,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
 
             public override bool CanResetValue(object component)
             {
-                return _item.DefaultValue != null && !GetValue(component).Equals(_item.DefaultValue);
+                return _item.DefaultValue != null && !_item.DefaultValue.Equals(GetValue(component));
             }
 
             public override object GetValue(object component)
