@@ -9,6 +9,7 @@ using GARRALIA.DataInterchange.Base;
 using GARRALIA.DataInterchangeUI.Editor;
 using GARRALIA.DataInterchangeUI.Editor.Forms;
 using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
+using GARRALIA.Tests.Imagery;
 using GARRALIA.Util;
 using Xunit;
 
@@ -221,6 +222,93 @@ namespace GARRALIA.Tests.Studio
                 Assert.True(preview.Visible);
                 Assert.Same(format.FormFormatWrapper.CustomForm, preview.CurrentForm);
                 Assert.Equal(new[] { "Trees" }, editor.TransferDef.FormsLibraries.Single().FormNames);
+            }
+        }
+
+        [Fact]
+        public void PersonalGeoDatabase_WithoutArcGis_ShowsTheErrorAndStudioGoesOn()
+        {
+            string mdb = Path.Combine(_dir, "Parcels.mdb");
+            File.WriteAllBytes(mdb, new byte[0]);
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                ((StandaloneTransferDef)editor.TransferDef).AddDatabase("Imagery", "Path=" + Path.Combine(_dir, "Imagery"), "XML", "Default");
+                editor.Show();
+                DatabaseExplorer explorer = (DatabaseExplorer)ImageryTestKit.Get(editor, "_databaseExplorer");
+                // Databases › Add › Personal GeoDatabase: the .mdb typed into the open-file dialog.
+                ImageryTestKit.Answer("DialogForm", f =>
+                {
+                    object dialog = ImageryTestKit.Get(f, "owner");
+                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                    ((ComboBox)field("fileNameComboBox")).Text = mdb;
+                    ((Button)field("openSaveButton")).PerformClick();
+                });
+                List<string> errors = new List<string>();
+                ImageryTestKit.Answer("MessageBoxForm", f => { errors.Add((string)ImageryTestKit.Get(f, "msgbox_text")); f.DialogResult = DialogResult.OK; });
+                TreeNode databases = AllNodes(explorer._treeView.Nodes).First(n => n.Text == "Databases");
+                databases.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Add").DropDownItems
+                    .OfType<ToolStripMenuItem>().Single(i => i.Text == "Personal GeoDatabase").PerformClick();
+                ImageryTestKit.StopAnswers();
+
+                Assert.Contains("class not registered", Assert.Single(errors));
+                Assert.Equal(new[] { "Imagery" }, editor.TransferDef.Databases.Cast<GARRALIA.DataInterchange.Base.Database>().Select(d => d.Name));
+            }
+        }
+
+        /// <summary>The editor's Forms Explorer on the solution with one forms library, Survey.</summary>
+        static FormsExplorer FormsExplorerWithALibrary(ProjectEditor editor)
+        {
+            editor.TransferDef.FormsLibraries.Add(FormsLibraryWrapper.CreateNewFormsLibrary("Survey"));
+            FormsExplorer explorer = (FormsExplorer)ImageryTestKit.Get(editor, "_formsExplorer");
+            explorer.RefreshContents();
+            return explorer;
+        }
+
+        [Fact]
+        public void FormsExplorer_AddFormShowsTheNewForm()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                FormsExplorer explorer = FormsExplorerWithALibrary(editor);
+                FormsLibraryNode library = explorer._treeView.Nodes.OfType<FormsLibraryNode>().Single();
+                library.SelectNode(library);
+                // Forms library menu: Add Form, the name typed into the dialog.
+                ImageryTestKit.Answer("TextEntryForm", f => { f.Controls.OfType<TextBox>().Single().Text = "Trees"; f.DialogResult = DialogResult.OK; });
+                library.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Add Form").PerformClick();
+                ImageryTestKit.StopAnswers();
+                Assert.Equal(new[] { "Trees" }, library.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+        }
+
+        [Fact]
+        public void FormsExplorer_AddedControlShowsInProperties()
+        {
+            List<string> errors = new List<string>();
+            System.Threading.ThreadExceptionEventHandler caught = (s, e) => errors.Add(e.Exception.Message);
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                editor.Show();
+                editor.ShowProperties();
+                FormsExplorer explorer = FormsExplorerWithALibrary(editor);
+                explorer._treeView.Nodes.OfType<FormsLibraryNode>().Single().FormsLibraryWrapper.AddForm("Trees");
+                explorer.RefreshContents();
+                FormFormatNode format = (FormFormatNode)AllNodes(explorer._treeView.Nodes).Single(n => n is FormFormatNode);
+                format.SelectNode(format);
+                // Studio reports what a panel's painting throws; the new control's properties are painted.
+                Application.ThreadException += caught;
+                try
+                {
+                    ToolStripMenuItem add = format.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Add Control");
+                    add.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "TEXT").PerformClick();
+                    ImageryTestKit.Pump(() => false, 1);
+                }
+                finally
+                {
+                    Application.ThreadException -= caught;
+                }
+                PropertyGrid grid = (PropertyGrid)ImageryTestKit.Get(ImageryTestKit.Get(editor, "_propertiesEditor"), "propertyGrid1");
+                Assert.IsType<ITextControlWrapper>(grid.SelectedObject);
+                Assert.Empty(errors);
             }
         }
     }
