@@ -27,28 +27,6 @@ namespace GARRALIA.Tests.FieldServerWeb
 
         public FieldServerWebDataProcessingTests(FieldServerServiceHost service, WebSite site) { _site = site; }
 
-        // Posts a file as a browser's file input does (multipart/form-data), with other form values.
-        private WebSite.Reply Upload(string path, string fileName, string content, string field, string value)
-        {
-            const string boundary = "----garralia-test";
-            var body = string.Format("--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\n\r\n{2}\r\n" +
-                "--{0}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{3}\"\r\nContent-Type: application/xml\r\n\r\n{4}\r\n--{0}--\r\n",
-                boundary, field, value, fileName, content);
-            var request = (HttpWebRequest)WebRequest.Create(_site.Url + path);
-            request.Method = "POST";
-            request.AllowAutoRedirect = false;
-            request.CookieContainer = _site.Cookies;
-            request.ContentType = "multipart/form-data; boundary=" + boundary;
-            var bytes = Encoding.UTF8.GetBytes(body);
-            using (var s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
-            HttpWebResponse response;
-            try { response = (HttpWebResponse)request.GetResponse(); }
-            catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream()))
-                return new WebSite.Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
-        }
-
         private static GARRALIA.FieldServer.StateMachine.Workflow Workflow(string name)
         {
             return ClientFactory.GetStateMachineClient().GetWorkflows().FirstOrDefault(w => w.Name == name);
@@ -77,7 +55,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             var export = _site.Get("/DataProcessing/Admin/ExportWorkflowById/" + workflow.Id);
             Assert.Equal(200, export.Status);
             Assert.Contains("Approve", export.Body);
-            Assert.Equal(302, Upload("/DataProcessing/Admin/ImportWorkflow", "Inspection.xml", export.Body, "workflowName", "Imported").Status);
+            Assert.Equal(302, _site.PostFile("/DataProcessing/Admin/ImportWorkflow", "workflowName", "Imported", "file", "Inspection.xml", Encoding.UTF8.GetBytes(export.Body)).Status);
             Assert.Equal("Approve", Workflow("Imported").Transitions.Single().Name);
 
             Assert.Equal(302, _site.Get("/DataProcessing/Admin/CloneWorkflow/" + workflow.Id + "?name=Copied").Status);

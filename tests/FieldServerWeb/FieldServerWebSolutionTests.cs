@@ -62,31 +62,6 @@ namespace GARRALIA.Tests.FieldServerWeb
             return _site.Post(action, string.Join("&", fields));
         }
 
-        // Posts a form with a file as a browser does (multipart/form-data), with the site's cookies.
-        private WebSite.Reply PostFile(string path, string field, string value, string fileField, string fileName, byte[] file)
-        {
-            string boundary = "----" + Guid.NewGuid().ToString("N");
-            var body = new MemoryStream();
-            var head = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field + "\"\r\n\r\n" + value + "\r\n--" + boundary +
-                "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-            body.Write(head, 0, head.Length);
-            body.Write(file, 0, file.Length);
-            var tail = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-            body.Write(tail, 0, tail.Length);
-            var request = (HttpWebRequest)WebRequest.Create(_site.Url + path);
-            request.Method = "POST";
-            request.AllowAutoRedirect = false;
-            request.CookieContainer = _site.Cookies;
-            request.ContentType = "multipart/form-data; boundary=" + boundary;
-            using (var s = request.GetRequestStream()) body.WriteTo(s);
-            HttpWebResponse response;
-            try { response = (HttpWebResponse)request.GetResponse(); }
-            catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream()))
-                return new WebSite.Reply { Status = (int)response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
-        }
-
         [Fact]
         public void Administration_EditsUserRoleAndPermission()
         {
@@ -131,11 +106,11 @@ namespace GARRALIA.Tests.FieldServerWeb
             LogOn(_site, "soladmin");
             var fs = ClientFactory.GetFieldServerClient();
 
-            var invalid = PostFile("/Administration/Solution/Publish", "SolutionName", "Broken", "SolutionFile", "Broken.csn", Encoding.UTF8.GetBytes("<TransferDefinition"));
+            var invalid = _site.PostFile("/Administration/Solution/Publish", "SolutionName", "Broken", "SolutionFile", "Broken.csn", Encoding.UTF8.GetBytes("<TransferDefinition"));
             Assert.Contains("Solution Invalid", invalid.Body);
             Assert.DoesNotContain("Broken", fs.GetAllSolutions(Key));
 
-            var publish = PostFile("/Administration/Solution/Publish", "SolutionName", "Roads", "SolutionFile", "Roads.csn", Csn("Roads"));
+            var publish = _site.PostFile("/Administration/Solution/Publish", "SolutionName", "Roads", "SolutionFile", "Roads.csn", Csn("Roads"));
             Assert.Equal(302, publish.Status);
             Assert.Contains("Roads", fs.GetAllSolutions(Key));
             Assert.Contains("Roads", _site.Get("/Administration/Solution").Body);

@@ -51,21 +51,34 @@ namespace GARRALIA.Tests.FieldServerWeb
             throw new TimeoutException("The web site did not start");
         }
 
-        public Reply Get(string path) { return Send("GET", path, null); }
-        public Reply Post(string path, string form) { return Send("POST", path, form); }
+        public Reply Get(string path) { return Send("GET", path, null, null); }
+        public Reply Post(string path, string form) { return Send("POST", path, "application/x-www-form-urlencoded", Encoding.UTF8.GetBytes(form)); }
 
-        private Reply Send(string method, string path, string form)
+        // Posts a form value and a file as a browser's file input does (multipart/form-data).
+        public Reply PostFile(string path, string field, string value, string fileField, string fileName, byte[] file)
+        {
+            string boundary = "----" + Guid.NewGuid().ToString("N");
+            var body = new MemoryStream();
+            var head = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field + "\"\r\n\r\n" + value + "\r\n--" + boundary +
+                "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            body.Write(head, 0, head.Length);
+            body.Write(file, 0, file.Length);
+            var tail = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
+            body.Write(tail, 0, tail.Length);
+            return Send("POST", path, "multipart/form-data; boundary=" + boundary, body.ToArray());
+        }
+
+        private Reply Send(string method, string path, string contentType, byte[] content)
         {
             var request = (HttpWebRequest)WebRequest.Create(Url + path);
             request.Method = method;
             request.AllowAutoRedirect = false;
             request.CookieContainer = Cookies;
             request.Timeout = 120000;
-            if (form != null)
+            if (content != null)
             {
-                var bytes = Encoding.UTF8.GetBytes(form);
-                request.ContentType = "application/x-www-form-urlencoded";
-                using (var s = request.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
+                request.ContentType = contentType;
+                using (var s = request.GetRequestStream()) s.Write(content, 0, content.Length);
             }
             HttpWebResponse response;
             try { response = (HttpWebResponse)request.GetResponse(); }
