@@ -11,7 +11,7 @@ namespace AxFenraVio
     /// control needs it created first, because the interface field stays null until AxHost attaches
     /// interfaces.
     /// </summary>
-    [ClsidAttribute("{be16eeb9-f6cd-48c0-8db2-a0931edba77b}")]
+    [AxHost.ClsidAttribute("{be16eeb9-f6cd-48c0-8db2-a0931edba77b}")]
     [DesignTimeVisible(true)]
     [DefaultEvent("DataChanged")]
     public class AxCalculatedLengthCtrl : AxHost
