@@ -85,7 +85,7 @@ namespace MidaLia.UniversalDataForms
         /// </summary>
         /// <param name="ipParent">Parent window handle</param>
         /// <param name="strProjectName">Used for suggested picture filenames: 
-        ///     _{0:yyyyMMdd_hhmmss}" is appended to this parameter</param>
+        ///     _{0:yyyyMMdd_HHmmss}" is appended to this parameter</param>
         /// <param name="bPromptForPictureName">If true prompts for each image name if 
         ///     false generates image name automatically</param>
         /// <param name="bRequirePictureName">If true prompts for each image name until 
@@ -210,13 +210,12 @@ namespace MidaLia.UniversalDataForms
                 if (strFilename.Length == 0)
                 {
                     // Auto names are the project name, or "Snapshot", followed by a timestamp. The
-                    // hh field uses a 12-hour clock, so a morning and an evening shot at the same
-                    // clock time get the same name; e.g. "Site_20240101_031500".
-                    strFilename = "Snapshot_{0:yyyyMMdd_hhmmss}";
+                    // HH field uses a 24-hour clock; e.g. "Site_20240101_031500".
+                    strFilename = "Snapshot_{0:yyyyMMdd_HHmmss}";
                 }
                 else
                 {
-                    strFilename += "_{0:yyyyMMdd_hhmmss}";
+                    strFilename += "_{0:yyyyMMdd_HHmmss}";
                 }
                 m_strPictureName = String.Format(strFilename, DateTime.Now); 
             }
@@ -258,6 +257,7 @@ namespace MidaLia.UniversalDataForms
 
             cdi = (CameraDeviceItem)comboCamera.SelectedItem;
             InitializePreview(cdi);
+            buttonCapture.IsEnabled = camera.CameraCreated;
         }
 
         private void InitializePreview(CameraDeviceItem cameradeviceitem)
@@ -302,7 +302,7 @@ namespace MidaLia.UniversalDataForms
                 int iGlobalWidth = 0;
                 bool bRequestedResolution = false;
 
-                if (m_strCameraResolution.Length > 0)
+                if (!String.IsNullOrEmpty(m_strCameraResolution))
                 {
                     try
                     {
