@@ -33,8 +33,8 @@ namespace MidaLia.UniversalDataForms
         public event RecordSelectionChangedEventHandler RecordSelectionChanged;
 
         /// <summary>
-        /// Handlers may set bCancelClose to true to keep the window open; only Window_Closing reads
-        /// it back.
+        /// Handlers may set bCancelClose to true to keep the window open; Window_Closing and
+        /// GotoFeature read it back.
         /// </summary>
         [System.Runtime.InteropServices.ComVisible(false)]
         public delegate void CloseFormEventHandler(ref bool bCancelClose, IntPtr ipTable, int iRecord,SUMMARY_DIALOG_EXIT summary_dialog_exit);
@@ -69,6 +69,8 @@ namespace MidaLia.UniversalDataForms
 
         CancellationTokenSource tokenSource;
         CancellationToken cancellationToken;
+
+        private bool m_bClosingAfterGoto = false;
         #endregion Member Variables
 
         #region Constructors and Destructors
@@ -249,8 +251,8 @@ namespace MidaLia.UniversalDataForms
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // With no subscriber, closing always goes ahead. With one, the closing event reports
-            // CANCEL even when GotoFeature began the close.
-            if (this.CloseForm != null)
+            // CANCEL unless GotoFeature began the close, which has already reported GOTO.
+            if (this.CloseForm != null && !m_bClosingAfterGoto)
             {
                 bool bCancelClose = false;
                 CloseForm(ref bCancelClose, IntPtr.Zero, -1, SUMMARY_DIALOG_EXIT.CANCEL);
@@ -373,9 +375,9 @@ namespace MidaLia.UniversalDataForms
 
             t.ContinueWith((_t) =>
             {
-                // _t.Result rethrows any exception from getResults, and the UI is then left in its
-                // busy state.
-                List<Result> results = _t.Result;
+                // An exception from getResults is observed here and treated as an empty result
+                // list, so the UI leaves its busy state.
+                List<Result> results = _t.Exception == null ? _t.Result : new List<Result>();
 
                 // Continuations run on a pool thread, so all control updates go through the
                 // Dispatcher.
@@ -535,9 +537,13 @@ namespace MidaLia.UniversalDataForms
                 _originalRecordInt,
                 (int)item.TablePointer,
                 item.RecordId);
-            // Close raises Window_Closing, so CloseForm is raised a second time, now with CANCEL
-            // and no record.
-            Close();
+            // The window stays open if a handler asked to cancel; otherwise Window_Closing does
+            // not raise CloseForm a second time.
+            if (!bCancelClose)
+            {
+                m_bClosingAfterGoto = true;
+                Close();
+            }
         }
         #endregion WPF UI Implementation
 
