@@ -189,9 +189,9 @@ namespace MidaLia.UniversalDataForms
                 //==========================================
                 var h = SystemParameters.PrimaryScreenHeight;
                 var w = SystemParameters.PrimaryScreenWidth;
-                // Scales the other side by the same ratio. For example, on an 800 wide portrait
-                // screen the ratio is 1080 / 800 = 1.35, so the width becomes 800 and the height
-                // 648.
+                // On a portrait screen the height shrinks by the same ratio. For example, on an
+                // 800 wide portrait screen the ratio is 1080 / 800 = 1.35, so the width becomes 800
+                // and the height about 356.
                 if (w < h)
                 {
                     //portrait
@@ -199,7 +199,7 @@ namespace MidaLia.UniversalDataForms
                     {
                         var ratio = Keyboard.Width / w;
                         Keyboard.Width = w;
-                        Keyboard.Height = Keyboard.Height * ratio;
+                        Keyboard.Height = Keyboard.Height / ratio;
                     }
                 }
                 else

@@ -78,7 +78,7 @@ namespace MidaLia.UniversalDataForms
                     {
                         double fFact = Keyboard.Width / fDesktopWidth;
                         Keyboard.Width = fDesktopWidth;
-                        Keyboard.Height *= fFact;
+                        Keyboard.Height /= fFact;
                     }
                 }
                 else
@@ -233,6 +233,8 @@ namespace MidaLia.UniversalDataForms
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
             Debug.WriteLine("Cancelling text entry");
+            Hide();
+            Keyboard.IsOpen = false;
             if (Cancel != null)
             {
                 Cancel();
