@@ -381,6 +381,8 @@ namespace GARRALIA.Imagery.Application
         {
 			m_mapsetconfig=mapsetconfigwrapper.MapsetConfig();
 			m_mapsetAnalysisWrapper.CopyFrom(m_mapsetconfig.MapsetAnalysis);
+			m_extentwrapper = new ExtentWrapper(m_mapsetconfig.Extent);
+			m_extentwrapperGroup = new ExtentWrapper(m_mapsetconfig.GroupExtent);
         }
     }
 
