@@ -754,6 +754,7 @@ namespace GARRALIA.Imagery.Application
 					// We have a new group name, so change the name in 
 					// each mapset in the group
 					string strGroup = dlg.m_strName;
+					mapsetgroupwrapper.MapsetConfig().Group = strGroup;
 
 					// Update displayed group name
 					TreeNode tn = this.treeViewImagery.SelectedNode;
@@ -1065,8 +1066,8 @@ namespace GARRALIA.Imagery.Application
 		}
 
 		/// <summary>
-		/// On an exception the error is shown and CE_None is still returned, since cplerr is only
-		/// set by a successful call.
+		/// On an exception the error is shown and CE_Failure is returned, so the worker does not
+		/// carry on as if the reprojection had succeeded.
 		/// </summary>
 		private CPLErr OnMapsetCreationReprojectImage(Dataset datasetSource, Dataset datasetOutput, string strWktSource, string strWktOutput)
 		{
@@ -1081,6 +1082,7 @@ namespace GARRALIA.Imagery.Application
 			}
 			catch (Exception ex)
 			{
+				cplerr = CPLErr.CE_Failure;
 				this.SetCursor(Cursors.Default);
 				MessageBox.Show(ex.Message,
 								"Reprojection Error",
@@ -1324,6 +1326,10 @@ namespace GARRALIA.Imagery.Application
 				else if (this.treeViewImagery.SelectedNode.Tag is MapsetGroupWrapper)
 				{
 					// We have update group configuration
+					mgw.UpdatePropertyDisplay += new MapsetGroupWrapper_UpdatePropertieDisplay(this.mgw_UpdatePropertyDisplay);
+					mgw.UpdateUpperGroupThreshold += new MapsetGroupWrapper_UpdateUpperGroupThreshold(this.mgw_UpdateUpperGroupThreshold);
+					mgw.UpdateLowerGroupThreshold += new MapsetGroupWrapper_UpdateLowerGroupThreshold(this.mgw_UpdateLowerGroupThreshold);
+					mgw.UpdateGroupSegmentation += new MapsetGroupWrapper_UpdateGroupSegmentation(this.mgw_UpdateGroupSegmentation);
 					tnImageryFolder.Tag = mgw;
 				}
 

@@ -430,6 +430,11 @@ namespace GARRALIA.Imagery
                   datasetOutput,
                   strWktSource,
                   strWktOutput);
+              // A failed reprojection ends the run, so no tiles are cut from an unfilled image.
+              if (cplerr == CPLErr.CE_Failure)
+              {
+                throw new Exception("Reprojection failed.");
+              }
             }
             else
             {
