@@ -138,7 +138,7 @@ namespace GARRALIA.Imagery.Application
 
       // An existing folder is deleted only when no start zoom level was supplied. With a valid
       // start level the existing folder is kept and built into.
-      if ( Directory.Exists( strThisMapsetDir ) && !this.m_bValidOSMMapsetStartZoomLevel )
+      if ( Directory.Exists( strThisMapsetDir ) && this.textBox1.Text.Trim().Length > 0 && !this.m_bValidOSMMapsetStartZoomLevel )
       {
         strMessage = "A Group Mapset by the same name already exists.  Click OK to delete: " + this.textBox1.Text;
         if ( System.Windows.MessageBox.Show(strMessage, "Mapset Exists", System.Windows.MessageBoxButton.OKCancel, System.Windows.MessageBoxImage.Asterisk) == System.Windows.MessageBoxResult.Cancel )

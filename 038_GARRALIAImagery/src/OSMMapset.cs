@@ -174,7 +174,9 @@ namespace GARRALIA.Imagery
                 //Delete any files that might be there already
                 try
                 {
-                    Directory.Delete(strRootMapsetDirectory, true);
+                    // With no name this folder is the imagery root itself, which is kept.
+                    if (info.strName.Trim().Length > 0)
+                        Directory.Delete(strRootMapsetDirectory, true);
                 }
                 catch
                 { }
