@@ -281,7 +281,7 @@ namespace GARRALIA.Imagery.Application
             {
                 // Counts as the last step only when the layer and file bars both sit at their last
                 // index, count-1.
-                if (this.progressBarTile.Value == this.progressBarSegment.Maximum - 1
+                if (this.progressBarTile.Value == this.progressBarTile.Maximum - 1
                     && this.progressBarGroupLayer.Value == this.progressBarGroupLayer.Maximum - 1
                     && this.progressBarFile.Value == this.progressBarFile.Maximum - 1
                     )
