@@ -141,8 +141,17 @@ internal sealed class WebPageRequester
                 we = ex as WebException;
                 me.mException = we;
             } finally {
-                // Warns the thread that it is completed
-                me.mWaitEvent.Set();
+                // Warns the thread that it is completed; a response that comes after the helper
+                // was disposed is closed here.
+                ManualResetEvent waitEvent = me.mWaitEvent;
+                if (waitEvent != null) {
+                    try {
+                        waitEvent.Set();
+                    } catch (ObjectDisposedException) {
+                    }
+                } else {
+                    me.Close();
+                }
             }
         }
 
@@ -150,7 +159,9 @@ internal sealed class WebPageRequester
             get {
                 // This 60-second cap is fixed and separate from the caller's timeout. A
                 // WebException stored by EndRequest is rethrown here on the calling thread.
-                mWaitEvent.WaitOne(60000, true);
+                if (!mWaitEvent.WaitOne(60000, true)) {
+                    throw new WebException("The request timed out", WebExceptionStatus.Timeout);
+                }
                 if (mException != null) {
                     throw mException;
                 }
@@ -182,7 +193,6 @@ internal sealed class WebPageRequester
         /// is null-checked and then cleared.
         /// </summary>
         void Close() {
-            mRequest = null;
             if (mResponse != null) {
                 mResponse.Close(); mResponse.Dispose(); mResponse = null;
             }
