@@ -193,11 +193,11 @@ namespace ALRINOR.SystemUtilities
                 SerialPortInfo[] btInfo = GetSerialPortsByService(SER_NAME_BLUETOOTH);
                 // Bluetooth ports found by WMI but not returned by GetPortNames are added after
                 // the others. They are added only if BTHMODEM is in the include list, and
-                // exclusions are not applied to them.
+                // excluded ports are skipped.
                 foreach(SerialPortInfo info in btInfo)
                 {
-                    // WMI entries that produced an empty port name are not added.
-                    if (info.PortName != null && info.PortName != "")
+                    // WMI entries that produced an empty port name, or excluded ports, are not added.
+                    if (info.PortName != null && info.PortName != "" && (htExcluded == null || !htExcluded.Contains(info.PortName)))
                     {
                         //check whether this serial port is not already contained
                         bool bAlreadyAdded = false;
