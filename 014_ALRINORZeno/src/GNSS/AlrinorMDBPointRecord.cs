@@ -283,7 +283,7 @@ namespace ALRINOR.Zeno.GNSS
                 }
                 if ((this.byGNSSContentFlag & PNT_GNSS_GLONASS) == PNT_GNSS_GLONASS)
                 {
-                    this.Write((byte)1);                          // GNSS type                    
+                    this.Write((byte)PNT_GNSS_GLONASS);           // GNSS type                    
                     this.Write(this.byNumAvailableGlonassSats);   // Glonass available satellites
                     this.Write(this.byNumUsedGlonassSats);        // Glonass used  satellites
                 }
