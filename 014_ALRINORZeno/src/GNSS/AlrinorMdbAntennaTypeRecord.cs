@@ -59,7 +59,7 @@ namespace ALRINOR.Zeno.GNSS
             base.Save(stm);
 
             // The field order must match Load exactly.
-            Write(byAntennaContentFlag);
+            Write((byte)(byAntennaContentFlag & ~0x02));
             Write(strAntennaName, ANTENNA_NAME_LENGTH, Encoding.Unicode);
             Write(strAntennaSerialID, ANTENNA_SERIAL_ID_LENGTH, Encoding.ASCII);
             Write(byAntennaType);
