@@ -79,7 +79,7 @@ namespace ALRINOR.Zeno.GNSS
 
         /// <summary>
         /// Observations for one satellite. When arrFreq is null the satellite is skipped on save,
-        /// but it is still included in the satellite count.
+        /// and it is not included in the satellite count.
         /// </summary>
         public struct ObsData
         {
@@ -155,8 +155,8 @@ namespace ALRINOR.Zeno.GNSS
             Write((byte)(OBS_CHANNEL_LENGTH_FIRSTFREQ + (bDopplerOn ? 0x20 : 0x00) + (((unDataAvailFlag & OBS_MMT_INFO) == OBS_MMT_INFO) ? 0x10 : 0x00)));
             Write((byte)(OBS_CHANNEL_LENGTH_OTHERFREQ + (bDopplerOn ? 0x20 : 0x00) + (((unDataAvailFlag & OBS_MMT_INFO) == OBS_MMT_INFO) ? 0x10 : 0x00)));
             // The count is truncated to a byte, so more than 255 satellites would wrap. Entries
-            // with a null arrFreq are still counted here.
-            Write((byte)lstObs.Count);
+            // with a null arrFreq are not counted here.
+            Write((byte)lstObs.FindAll(o => o.arrFreq != null).Count);
             for (int i = 0; i < lstObs.Count; i++)
             {
                 ObsData obsData = lstObs[i];
