@@ -34,8 +34,8 @@ namespace ALRINOR.Zeno.GNSS
         public const int OBS_HEADER_LENGTH                  =  14;
         public const int OBS_CHANNEL_LENGTH                 =  23;
         /// <summary>
-        /// Per-satellite block sizes: 33 bytes with multipath data, 23 with Doppler, and 19 (23 -
-        /// 4) when the Doppler field is left out.
+        /// Per-satellite block sizes: 33 bytes with multipath data (29 without Doppler), 23 with
+        /// Doppler, and 19 (23 - 4) when the Doppler field is left out.
         /// </summary>
         public const int OBS_CHANNEL_LENGTH_WITH_MMT        =  33;
         #endregion
@@ -222,9 +222,8 @@ namespace ALRINOR.Zeno.GNSS
             Write(ObsTime.ulGPSMilliSeconds);
             Write((byte)OBS_HEADER_LENGTH);
             // The channel length must match what the loop writes: multipath adds 10 bytes, and
-            // having no Doppler drops the 4-byte Doppler int. When OBS_MMT_INFO is set, 33 is
-            // written even if bDopplerOn is false.
-            Write((byte)((((unDataAvailFlag & OBS_MMT_INFO) != 0) ? OBS_CHANNEL_LENGTH_WITH_MMT : (bDopplerOn ? OBS_CHANNEL_LENGTH : OBS_CHANNEL_LENGTH - 4))));
+            // having no Doppler drops the 4-byte Doppler int, also when OBS_MMT_INFO is set.
+            Write((byte)((((unDataAvailFlag & OBS_MMT_INFO) != 0) ? (bDopplerOn ? OBS_CHANNEL_LENGTH_WITH_MMT : OBS_CHANNEL_LENGTH_WITH_MMT - 4) : (bDopplerOn ? OBS_CHANNEL_LENGTH : OBS_CHANNEL_LENGTH - 4))));
             // Stored inverted: 0 means static and 1 means kinematic.
             Write((byte)(((unDataAvailFlag & OBS_STATIC) == OBS_STATIC) ? 0 : 1));
             Write(this.FormatFlag);
@@ -279,11 +278,11 @@ namespace ALRINOR.Zeno.GNSS
                 // in the low one. Each must fit in 4 bits or the two overlap.
                 Write((byte)((arrObs[i].unPhaseRms << 4) | arrObs[i].unRangeRms));
                 // Phase is split into a whole-cycle uint and a fraction in 1/65536 cycle. For
-                // example, 1234.5 gives 1234 and 32768. A negative phase does not convert to uint
-                // correctly.
-                uint dPhase1 = (uint)arrObs[i].dPhase;
+                // example, 1234.5 gives 1234 and 32768. A negative phase is floored and its whole
+                // cycles are kept in two's complement.
+                uint dPhase1 = (uint)(long)Math.Floor(arrObs[i].dPhase);
                 Write((uint)dPhase1);
-                double dPhase2 = 65536.0 * (arrObs[i].dPhase - dPhase1);
+                double dPhase2 = 65536.0 * (arrObs[i].dPhase - Math.Floor(arrObs[i].dPhase));
                 Write((ushort)dPhase2);
                 Write((short)d_CycleSlip);
                 if (bDopplerOn)
