@@ -604,9 +604,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 }
             }
             SendCommand("saveconfig", COMMAND_RESPONSE_TIMEOUT);
-            // The logging ports are closed only when one type is stopped; stopping all types
-            // leaves them open.
-            if (eMsgType != NMEAMessageType.Unknown)
+            // The logging ports are closed only when no message type is still logging.
+            if (!IsLogging(null))
                 CloseNMEALoggingPorts();
         }
         private void NMEAMessagingSystem_Reset()
