@@ -542,10 +542,12 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 // kept for the next call.
                 if (ms <= num1)
                 {
+                  // The last 3 bytes of the frame hold the big-endian CRC.
+                  uint num = (uint) ((int) byRawData[nRawDataIndex1 + ms - 3] << 16 | (int) byRawData[nRawDataIndex1 + ms - 2] << 8 | (int) byRawData[nRawDataIndex1 + ms - 1]);
+                  bool bCrcValid = (int) num == (int) this.ComputeRTCM3Checksum(byRawData, nRawDataIndex1);
                   // Happens at most once: the flag is set after the first antenna message whether
-                  // or not an antenna is found. This runs before the CRC check, so it can read a
-                  // frame that later fails the checksum.
-                  if (this.m_ReferenceAntenna == null && !this.m_bReferenceAntennaInitialized)
+                  // or not an antenna is found. Only a frame whose CRC matches is read here.
+                  if (this.m_ReferenceAntenna == null && !this.m_bReferenceAntennaInitialized && bCrcValid)
                   {
                     byte[] ba = new byte[2];
                     Array.Copy((Array) byRawData, nRawDataIndex1 + 3, (Array) ba, 0, 2);
@@ -593,9 +595,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                       }
                     }
                   }
-                  // The last 3 bytes of the frame hold the big-endian CRC.
-                  uint num = (uint) ((int) byRawData[nRawDataIndex1 + ms - 3] << 16 | (int) byRawData[nRawDataIndex1 + ms - 2] << 8 | (int) byRawData[nRawDataIndex1 + ms - 1]);
-                  if ((int) num == (int) this.ComputeRTCM3Checksum(byRawData, nRawDataIndex1))
+                  if (bCrcValid)
                   {
                     nMsgLength = ms;
                     nMsgStartIndex = nRawDataIndex1;
