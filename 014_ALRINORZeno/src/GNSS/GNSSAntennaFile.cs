@@ -75,11 +75,12 @@ namespace ALRINOR.Zeno.GNSS
             if (eType == AntennaUsageType.Reference)
             {
                 string strAntennaName = Antenna.Name;
+                bFilter = false;
                 for (int i = 0; i < m_arrRefAntennaFilter.Length &&
-                                bFilter != false; i++)
+                                bFilter != true; i++)
                 {
                     if (strAntennaName.IndexOf(m_arrRefAntennaFilter[i]) >= 0)
-                        bFilter = false;
+                        bFilter = true;
                 }
             }
 
