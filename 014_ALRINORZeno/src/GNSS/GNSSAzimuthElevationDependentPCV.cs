@@ -131,9 +131,9 @@ namespace ALRINOR.Zeno.GNSS
             {
                 if (m_lstNGSStandardCorrectionsL1 == null)
                 {
-                    // 19 values at 5-degree steps cover 0 to 90 degrees elevation. This throws if
-                    // the L1 list was never set.
-                    if (m_lstL1Corrections.Count >= 19 && ElevationInterval == 5)
+                    // 19 values at 5-degree steps cover 0 to 90 degrees elevation. The result stays
+                    // null if the L1 list was never set.
+                    if (m_lstL1Corrections != null && m_lstL1Corrections.Count >= 19 && ElevationInterval == 5)
                     {
                         m_lstNGSStandardCorrectionsL1 = new List<Double>();
                         for (Int32 i = 0; i < 19; i++)
@@ -149,8 +149,8 @@ namespace ALRINOR.Zeno.GNSS
             {
                 if (m_lstNGSStandardCorrectionsL2 == null)
                 {
-                    // This throws if the L2 list was never set, for example for an L1-only record.
-                    if (m_lstL2Corrections.Count >= 19 && ElevationInterval == 5)
+                    // The result stays null if the L2 list was never set, for example for an L1-only record.
+                    if (m_lstL2Corrections != null && m_lstL2Corrections.Count >= 19 && ElevationInterval == 5)
                     {
                         m_lstNGSStandardCorrectionsL2 = new List<Double>();
                         for (Int32 i = 0; i < 19; i++)
