@@ -613,11 +613,11 @@ namespace ALRINOR.Zeno.GNSS
                 {
                     // store message also in novatel binary file
                     byte[] buffer = null;
-                    // GetBuffer returns the whole internal array, which can be longer than the
-                    // written data. The full array is what gets checked and written.
+                    // ToArray returns only the written data of the stream. That data is what gets
+                    // checked and written.
                     if (objMsg is MemoryStream)
                     {
-                        buffer = ((MemoryStream)objMsg).GetBuffer();
+                        buffer = ((MemoryStream)objMsg).ToArray();
                     }
                     else
                     {
@@ -980,6 +980,10 @@ namespace ALRINOR.Zeno.GNSS
 		{
 			try 
 			{
+				if (m_bLoggingStarted && !IsLogging())
+				{
+					StopLogging();
+				}
 				m_bStoreIntervalRecord = false;
 				if (m_DataLoggingSystem != null)
 				{
@@ -1019,7 +1023,7 @@ namespace ALRINOR.Zeno.GNSS
 		{
 			try 
 			{
-				if (IsLogging())
+				if (m_bLoggingStarted)
 				{
 					// Stopping during a static occupation records it as canceled before storage is
 					// closed.
@@ -1038,7 +1042,10 @@ namespace ALRINOR.Zeno.GNSS
 						}
 						// The device stops logging before storage closes, which keeps messages
 						// from arriving at a closed store.
-						m_DataLoggingSystem.StopLogging();
+						if (m_DataLoggingSystem.IsLogging())
+						{
+							m_DataLoggingSystem.StopLogging();
+						}
 						CloseStorage();
 					}
 					if (m_OnLoggingStopped != null)
