@@ -118,8 +118,8 @@ namespace ALRINOR.Zeno.GNSS.NMEA
       set 
       {
         m_dStdDevLat = value;
-        // Clearing the cache forces the sentence to be rebuilt. Only the latitude, longitude and
-        // height setters do this; the other setters leave a stale cached text.
+        // Clearing the cache forces the sentence to be rebuilt. Every setter does this, so the
+        // cached text always reflects the current values.
         m_strNMEAMessage = null;
       }
     }
@@ -156,7 +156,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double OrientationSemiMajorAxis
     {
       get { return m_dOriSemiMajorAxis; }
-      set { m_dOriSemiMajorAxis = value; }
+      set { m_dOriSemiMajorAxis = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -165,7 +165,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double StdDevSemiMajorAxis
     {
       get { return m_dStdDevSemiMajorAxis; }
-      set { m_dStdDevSemiMajorAxis = value; }
+      set { m_dStdDevSemiMajorAxis = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double StdDevSemiMinorAxis
     {
       get { return m_dStdDevSemiMinorAxis; }
-      set { m_dStdDevSemiMinorAxis = value; }
+      set { m_dStdDevSemiMinorAxis = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -183,7 +183,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double StdDevRangeInputs
     {
       get { return m_dStdDevRangeInputs; }
-      set { m_dStdDevRangeInputs = value; }
+      set { m_dStdDevRangeInputs = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public DateTime PositionTime
     {
       get { return m_dtPositionTime; }
-      set { m_dtPositionTime = value; }
+      set { m_dtPositionTime = value; m_strNMEAMessage = null; }
     }
     
     /// <summary>
@@ -202,7 +202,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     {
       get
       {
-        // Rebuilt only when the cache is null, which only three setters force.
+        // Rebuilt only when the cache is null, which every setter forces.
         if (m_strNMEAMessage == null)
         {
           m_strNMEAMessage = CreateMessage();
