@@ -67,8 +67,8 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         m_nTotalNumberOfMessages = strTelegram[1] == "" ? 0 : Int32.Parse(strTelegram[1]);
         m_nTotalNumberOfSatsInView = strTelegram[3] == "" ? 0 : Int32.Parse(strTelegram[3]);
 
-        // This cast only succeeds while the backing field holds an IList; if the setter were given
-        // another kind of sequence, the cast would throw here and IsValid would return false.
+        // This cast only succeeds while the backing field holds an IList; the setter always stores
+        // a List, so the cast holds for any sequence that was assigned.
         IList<IGNSSSatelliteInfo> lstGSSInfo = (IList<IGNSSSatelliteInfo>)m_lstSatelliteInfo;
 
         // Cleared before refilling so that parsing a new sentence never keeps satellites from the
@@ -122,7 +122,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Int32 MessageNumber
     {
       get { return m_nMessageNumber; }
-      set { m_nMessageNumber = value; }
+      set { m_nMessageNumber = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -131,7 +131,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Int32 TotalNumberOfMessages
     {
       get { return m_nTotalNumberOfMessages; }
-      set { m_nTotalNumberOfMessages = value; }
+      set { m_nTotalNumberOfMessages = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -140,7 +140,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Int32 TotalNumberOfSatsInView
     {
       get { return m_nTotalNumberOfSatsInView; }
-      set { m_nTotalNumberOfSatsInView = value; }
+      set { m_nTotalNumberOfSatsInView = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -149,8 +149,8 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public IEnumerable<IGNSSSatelliteInfo> SatelliteInfo
     {
       get { return m_lstSatelliteInfo; }
-      // The cast throws InvalidCastException unless the value is a List of IGNSSSatelliteInfo.
-      set { m_lstSatelliteInfo = (List<IGNSSSatelliteInfo>)value; }
+      // A List of IGNSSSatelliteInfo is kept as is; any other sequence is copied into a new List.
+      set { m_lstSatelliteInfo = value as List<IGNSSSatelliteInfo> ?? new List<IGNSSSatelliteInfo>(value); m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -160,8 +160,8 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     {
       get
       {
-        // The sentence text is built lazily and cached; the setters here do not reset the cache,
-        // so changes made after the first read are not reflected in it.
+        // The sentence text is built lazily and cached; the setters here reset the cache,
+        // so changes made after the first read are reflected in it.
         if (m_strNMEAMessage == null)
         {
           m_strNMEAMessage = CreateMessage();
