@@ -121,13 +121,13 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double Easting
 		{
 			get{return m_dEasting;}
-			set{ m_dEasting = value;} 
+			set{ m_dEasting = value;m_strNMEAMessage = null;} 
 		}
 		
 		public double Northing
 		{
 			get{return m_dNorthing;}
-			set{ m_dNorthing = value;} 
+			set{ m_dNorthing = value;m_strNMEAMessage = null;} 
 		}
 		/// <summary>
 		/// Antenna height.
@@ -135,7 +135,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double Height
 		{
 			get {return m_dHeight;}
-			set{ m_dHeight = value;}
+			set{ m_dHeight = value;m_strNMEAMessage = null;}
 		}
 		/// <summary>
 		/// Standard deviation 3D.
@@ -143,8 +143,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double StdDev3D
 		{
 			get {return m_dStdDev3D;}
-			// Only some setters clear the cached sentence, so changing other properties may leave
-			// Message returning the old text.
+			// Setters clear the cached sentence so that Message is rebuilt with the new values.
 			set{ m_dStdDev3D = value;m_strNMEAMessage = null;}
 		}
 		/// <summary>
@@ -153,7 +152,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public DateTime PositionTime
 		{
 			get {return m_dtPositionTime;}
-			set{ m_dtPositionTime = value;}
+			set{ m_dtPositionTime = value;m_strNMEAMessage = null;}
 		}
 	
 		/// <summary>
@@ -162,7 +161,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public int NumUsedSatellites
 		{
 			get {return m_nNumUsedSatellites;}
-			set{ m_nNumUsedSatellites = value;}
+			set{ m_nNumUsedSatellites = value;m_strNMEAMessage = null;}
 		}
 
 		public long PositionQuality
