@@ -82,11 +82,14 @@ namespace ALRINOR.Zeno.GNSS
             get
             {
                 string strMsg = "";
-                // Only the five Set/Configure kinds map to a resource text. Any other value,
-                // ConfigurationCommand included, throws here, and so does ToString, which reads
-                // Message.
+                // Only the five Set/Configure kinds map to a resource text. ConfigurationCommand
+                // uses the base message. Any other value throws here, and so does ToString, which
+                // reads Message.
                 switch (m_eCommandType)
                 {
+                    case Commands.ConfigurationCommand:
+                        strMsg = base.Message;
+                        break;
                     case Commands.SetAntennaType:
                         strMsg = ALRINOR.Zeno.SurveyDevices.Resource.MsgCouldNotSetAntennaType;
                         break;
