@@ -126,10 +126,10 @@ namespace ALRINOR.Zeno.GNSS
 				}
 				dop.fTDOP				= *(float*)pBuffer;
 				// VDOP is computed from PDOP and HDOP rather than read, and only when HDOP is
-				// non-zero; otherwise the previous value stays. PDOP 2 and HDOP 1 give 2.
+				// non-zero; otherwise the previous value stays. PDOP 2 and HDOP 1 give about 1.73.
 				if(0.0!=dop.fHDOP)
 				{
-					dop.fVDOP = (float)System.Math.Sqrt((dop.fPDOP*dop.fPDOP/(dop.fHDOP*dop.fHDOP)));
+					dop.fVDOP = (float)System.Math.Sqrt((dop.fPDOP*dop.fPDOP-(dop.fHDOP*dop.fHDOP)));
 				}
 
 				if(4!=m_BinaryReader.Read(m_byBuffer,0,4))
