@@ -49,6 +49,8 @@ namespace ALRINOR.Zeno.GNSS.Utilities
                 }
 
                 double dWaveLength = FrequencyManager.GetWaveLength(obsData.byPrnID, eFreqncy, obsData.nGlonassFreqChannelNo);
+                if (Double.IsNaN(dWaveLength))
+                    return;
                 double dPhase = obsData.dPhase;
                 // Applies the last chosen whole-cycle shift so the new difference is in the same
                 // frame as the stored one. The shift stays NaN until the first reset.
@@ -58,9 +60,9 @@ namespace ALRINOR.Zeno.GNSS.Utilities
                 // Code range in cycles minus phase. This stays nearly constant while lock holds,
                 // so a jump marks a slip.
                 double dNewDiffToCode = obsData.dRange / dWaveLength - dPhase;
-                // Seconds since GPS week zero. The integer division drops the fraction: 12,345,678
-                // ms gives 12,345 s.
-                double dObsTime = obsTime.unGPSweek * (double)SECONDS_PEER_WEEK + obsTime.ulGPSMilliSeconds/1000U;
+                // Seconds since GPS week zero. The fraction is kept: 12,345,678
+                // ms gives 12,345.678 s.
+                double dObsTime = obsTime.unGPSweek * (double)SECONDS_PEER_WEEK + obsTime.ulGPSMilliSeconds/1000d;
                 //check for cycle slipp
                 bool bCycleSlip = false;
                 // The first epoch for this key sets 0x400 without any test.
@@ -131,12 +133,14 @@ namespace ALRINOR.Zeno.GNSS.Utilities
                 }
 
                 double dWaveLength = FrequencyManager.GetWaveLength(bySatID, eFreqType, byGlonassChannelNo);
+                if (Double.IsNaN(dWaveLength))
+                    return;
                 double dTrackerPhase = dPhase;
                 if (!Double.IsNaN(siSatInfo.dPhaseAdjustment))
                     dTrackerPhase += siSatInfo.dPhaseAdjustment;
 
                 double dNewDiffToCode = dRange / dWaveLength - dTrackerPhase;
-                double dObsTime = obsTime.unGPSweek * (double)SECONDS_PEER_WEEK + obsTime.ulGPSMilliSeconds / 1000U;
+                double dObsTime = obsTime.unGPSweek * (double)SECONDS_PEER_WEEK + obsTime.ulGPSMilliSeconds / 1000d;
                 //check for cycle slip
                 bool bCycleSlip = false;
                 if (!Double.IsNaN(siSatInfo.dDiffToCode))
