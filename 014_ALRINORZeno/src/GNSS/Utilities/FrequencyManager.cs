@@ -72,9 +72,9 @@ namespace ALRINOR.Zeno.GNSS.Utilities
         public static FrequencyType GetFrequencyType(uint ulChannelState)
         {
             FrequencyType eFreqType = FrequencyType.L1;
-            // The mask keeps only bits 0x20, 0x40 and 0x100000. Any masked value not listed below
+            // The mask keeps only bits 0x20, 0x40, 0x800 and 0x100000. Any masked value not listed below
             // keeps the L1 default, including every state with 0x100000 set.
-            switch ((int)(ulChannelState & 0x100060))
+            switch ((int)(ulChannelState & 0x100860))
             {
                 case 0x00:
                 case 0x20:
