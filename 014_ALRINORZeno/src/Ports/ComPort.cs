@@ -402,7 +402,9 @@ namespace ALRINOR.Zeno.Ports
     #region IDisposableImplementation
     public void Dispose()
     {
+        m_DataBuffer.Stop();
         m_SerialPortDriver.Dispose();
+        GC.SuppressFinalize(this);
     }
     #endregion
   }
