@@ -65,7 +65,13 @@ namespace ALRINOR.Zeno.Ports
 		public ISerialDataTransfer Driver
 		{
 			get { return m_USBDriver; }	
-			set { m_USBDriver = value; }
+			set
+			{
+				m_DataBuffer.DataReceived -= m_evhDataReceived;
+				int nTimeout = m_DataBuffer.Timeout;
+				Init(value);
+				m_DataBuffer.Timeout = nTimeout;
+			}
 		}
 
 		/// <summary>
