@@ -169,7 +169,7 @@ namespace ALRINOR.Zeno.Utilities
             {
                 int nBufferSize = this.m_byBuffer.Length;
                 byte[] byTempBuffer = new byte[c_nBufferBlockSize];
-                while ( this.m_evTerminateDataReceiveThread.WaitOne( 0, false ) == false )
+                while ( ( this.m_ReceiveDataThread == System.Threading.Thread.CurrentThread ) && ( this.m_evTerminateDataReceiveThread.WaitOne( 0, false ) == false ) )
                 {
                     int nBytesToRead = 0;
                     try
@@ -401,6 +401,7 @@ namespace ALRINOR.Zeno.Utilities
             }
 
             Clear();
+            this.m_evTerminateDataReceiveThread.Reset();
 
             // Create the thread object.It only starts when Thread.Start( ) is call.
             this.m_ReceiveDataThread = new System.Threading.Thread( new System.Threading.ThreadStart( ReceiveDataThread ) );
@@ -425,11 +426,13 @@ namespace ALRINOR.Zeno.Utilities
 
         public void Clear()
         {
+            bool bLocked = false;
             try
             {
                 // If the lock is not obtained within 1 s, the indices stay as they were.
                 if ( m_ThreadSyncEvent.WaitOne( 1000, false ) == true )
                 {
+                    bLocked = true;
                     this.m_nEndDataIndex = 0;
                     this.m_nStartDataIndex = 0;
                 }
@@ -440,7 +443,10 @@ namespace ALRINOR.Zeno.Utilities
             }
             finally
             {
-                this.m_ThreadSyncEvent.Set();
+                if ( bLocked == true )
+                {
+                    this.m_ThreadSyncEvent.Set();
+                }
             }
         } // Clear( )
 
@@ -463,6 +469,7 @@ namespace ALRINOR.Zeno.Utilities
 
             bool bPatternFound = false;
             bool bTimeout = false;
+            bool bLocked = false;
 
             try
             {
@@ -472,6 +479,7 @@ namespace ALRINOR.Zeno.Utilities
                 }
                 else
                 {
+                    bLocked = true;
                     int nMatchPos = 0;
                     while ( ( bPatternFound == false ) && ( bTimeout == false ) )
                     {
@@ -503,11 +511,16 @@ namespace ALRINOR.Zeno.Utilities
                             // the remaining time. The wait returns as soon as the lock can be
                             // taken again, which also reacquires it for the next pass.
                             this.m_ThreadSyncEvent.Set();
+                            bLocked = false;
 
                             // Sleep
                             if ( this.m_nTimeOut > lOccupiedMS )
                             {
-                                m_ThreadSyncEvent.WaitOne( (int)( this.m_nTimeOut - lOccupiedMS ), false );
+                                bLocked = m_ThreadSyncEvent.WaitOne( (int)( this.m_nTimeOut - lOccupiedMS ), false );
+                            }
+                            if ( bLocked == false )
+                            {
+                                bTimeout = true;
                             }
                         }
                     }
@@ -519,7 +532,10 @@ namespace ALRINOR.Zeno.Utilities
             }
             finally
             {
-                this.m_ThreadSyncEvent.Set();
+                if ( bLocked == true )
+                {
+                    this.m_ThreadSyncEvent.Set();
+                }
             }
 
             string strResult = "";
@@ -555,6 +571,7 @@ namespace ALRINOR.Zeno.Utilities
         public int Read( byte[] byBuffer, int nOffset, int nCount )
         {
             bool bTimeout = false;
+            bool bLocked = false;
             int nResult = 0;
 
             long lStartTicks = SysUtil.GetTickCount();
@@ -566,6 +583,7 @@ namespace ALRINOR.Zeno.Utilities
                 }
                 else
                 {
+                    bLocked = true;
                     while ( ( bTimeout == false ) && ( nResult != nCount ) )
                     {
                         int nBytesRead = ReadData( byBuffer,
@@ -593,10 +611,15 @@ namespace ALRINOR.Zeno.Utilities
                             // Same release-and-wait step as in ReadLine, letting the receive
                             // thread append while the rest of the bytes are awaited.
                             this.m_ThreadSyncEvent.Set();
+                            bLocked = false;
                             // Sleep
                             if ( this.m_nTimeOut > lOccupiedMS )
                             {
-                                m_ThreadSyncEvent.WaitOne( (int)( this.m_nTimeOut - lOccupiedMS ), false );
+                                bLocked = m_ThreadSyncEvent.WaitOne( (int)( this.m_nTimeOut - lOccupiedMS ), false );
+                            }
+                            if ( bLocked == false )
+                            {
+                                bTimeout = true;
                             }
                         }
                     }
@@ -608,7 +631,10 @@ namespace ALRINOR.Zeno.Utilities
             }
             finally
             {
-                this.m_ThreadSyncEvent.Set();
+                if ( bLocked == true )
+                {
+                    this.m_ThreadSyncEvent.Set();
+                }
             }
 
             if ( bTimeout == true )
