@@ -102,7 +102,7 @@ namespace ALRINOR.Zeno.Utilities
                     return Enum.Parse(toType, val.ToString(), true);
                 }
 
-                if (toType.IsPrimitive || toType == typeof(DateTime))
+                if (toType.IsPrimitive || toType == typeof(DateTime) || toType == typeof(decimal))
                 {
                     return Convert.ChangeType(val, toType, CultureInfo.InvariantCulture);
                 }
@@ -387,7 +387,7 @@ namespace ALRINOR.Zeno.Utilities
 
                 if (string.IsNullOrEmpty(TypeNames[0]))
                 {
-                    TypeNames[0] = t.Name;
+                    TypeNames[0] = t.DeclaringType.Name;
                 }
                 if (string.IsNullOrEmpty(Namespaces[0]))
                 {
@@ -428,7 +428,7 @@ namespace ALRINOR.Zeno.Utilities
                     Type t = obj.GetType();
                     string tag = isArray ? string.Format("Item{0}", (j++)) : "Item";
 
-                    if (t.IsPrimitive || t == typeof(System.Guid))
+                    if (t.IsPrimitive || t == typeof(System.Guid) || t == typeof(string))
                     {
                         SerializeValue(tag, obj);
                     }
@@ -524,7 +524,7 @@ namespace ALRINOR.Zeno.Utilities
 
                             object objValue = fieldInfo.GetValue(obj);
 
-                            if (tag == null)
+                            if (string.IsNullOrEmpty(tag))
                             {
                                 tag = fieldInfo.Name;
                             }
@@ -599,7 +599,10 @@ namespace ALRINOR.Zeno.Utilities
                                         object objAttribute = attribs[i];
                                         if (objAttribute is XmlElementAttribute)
                                         {
-                                            tag = ((XmlElementAttribute)objAttribute).ElementName;
+                                            if (!string.IsNullOrEmpty(((XmlElementAttribute)objAttribute).ElementName))
+                                            {
+                                                tag = ((XmlElementAttribute)objAttribute).ElementName;
+                                            }
                                         }
                                         else if (objAttribute is XmlIgnoreAttribute
                                             || objAttribute is NonSerializedAttribute)
@@ -748,7 +751,7 @@ namespace ALRINOR.Zeno.Utilities
 
                                                 if (string.IsNullOrEmpty(TypeNames[0]))
                                                 {
-                                                    TypeNames[0] = subType.Name;
+                                                    TypeNames[0] = subType.DeclaringType.Name;
                                                 }
                                                 if (string.IsNullOrEmpty(Namespaces[0]))
                                                 {
