@@ -105,15 +105,15 @@ namespace ALRINOR.Zeno.Connections.Forms
                     this.tbxPassword.Visible = false;
                     this.lblUserId.Visible = false;
                     this.lblPassword.Visible = false;
-                    // Unchecking raises CheckStateChanged, which writes UseAuthentication = false
-                    // to the object that is current at that moment, before the swap below.
-                    this.chbUseAuthentication.Checked = false;
-                    this.chbUseAuthentication.Visible = false;
                     if (m_internetConnectionActive == null)
                     {
                         m_internetConnectionActive = new InternetConnectionActive();
                     }
                     m_internetConnection = m_internetConnectionActive;
+                    // Unchecking raises CheckStateChanged, which writes UseAuthentication = false
+                    // to the object that is current at that moment, after the swap above.
+                    this.chbUseAuthentication.Checked = false;
+                    this.chbUseAuthentication.Visible = false;
                 }
                 else
                 {
@@ -348,7 +348,7 @@ namespace ALRINOR.Zeno.Connections.Forms
             {
                 // Changes are stored only once an APN object exists. Text set while another
                 // connection kind is active is not saved anywhere.
-                if (m_internetConnectionAPN != null)
+                if (m_internetConnectionAPN != null && this.rbtGprs.Checked)
                 {
                     m_internetConnectionAPN.AccessPointName = this.tbxApn.Text;
                 }
