@@ -89,6 +89,12 @@ namespace ALRINOR.Zeno.Connections.Bluetooth
             {
                 retVal[c_GuidOffset + i] = guid[i];
             }
+
+            byte[] channel = BitConverter.GetBytes(m_nPort);
+            for (int i = 0; i < channel.Length; ++i)
+            {
+                retVal[c_ChannelOffset + i] = channel[i];
+            }
             return retVal;
         }
 
