@@ -169,6 +169,7 @@ namespace ALRINOR.Zeno.Connections.Forms
                     editDlg.Text = Resource.ComPortSettings;
                     if (editDlg.Run() == DialogResult.OK)
                     {
+                        m_comPortConnection = cpModifiedSettings;
                         m_rtProfile.Device.DeviceConnection = cpModifiedSettings;
                     }
                 }
