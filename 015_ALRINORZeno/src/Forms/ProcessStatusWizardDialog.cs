@@ -97,9 +97,12 @@ namespace ALRINOR.Zeno.Forms
                     m_bStartProcess = false;
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 m_timer.Enabled = false;
+                btnCancel.Enabled = true;
+                btnTryAgain.Enabled = true;
+                AppUtilities.LogError(log, ex);
             }
         }
 
