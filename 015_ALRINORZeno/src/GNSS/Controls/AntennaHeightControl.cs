@@ -19,10 +19,14 @@ namespace ALRINOR.Zeno.GNSS.Controls
 
         private System.Drawing.Font m_fntText;
         private System.Drawing.Font m_fntDefault;
-        private string m_strHtFormat;
+        private string m_strHtFormat = c_strHtFormatZeroDecimal;
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.DetachDeviceEvents();
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
@@ -90,8 +94,8 @@ namespace ALRINOR.Zeno.GNSS.Controls
         }
 
         /// <summary>
-        /// Detaching here only runs at finalization; while the device holds these delegates the
-        /// control stays reachable, so this never fires until the device itself is collectable.
+        /// Dispose detaches the events; this only covers a control that is never disposed, and runs
+        /// only once the device itself is collectable.
         /// </summary>
         ~AntennaHeightControl()
         {
@@ -327,8 +331,8 @@ namespace ALRINOR.Zeno.GNSS.Controls
                     return;
                 }
 
-                // m_strHtFormat is only set in OnDeviceConnected, so a height that arrives before
-                // the first connect event is formatted with a null format.
+                // m_strHtFormat starts with one decimal and is refined in OnDeviceConnected, so a
+                // height that arrives before the first connect event uses one decimal.
                 string strText = string.Format(m_strHtFormat, m_dAntennaHt);
                 SizeF  sfText = new SizeF(0, 0);
                 System.Drawing.Font fntText = m_fntDefault;
@@ -450,7 +454,12 @@ namespace ALRINOR.Zeno.GNSS.Controls
                 this.AttachDeviceEvents();
 
                 // Pull the current height right away instead of waiting for the next change event.
-                this.UpdateControl();
+                // A device that is already connected sends no connect event, so the format is set
+                // here.
+                if (m_gnssDevice != null && m_gnssDevice.IsConnected())
+                    this.OnDeviceConnected();
+                else
+                    this.UpdateControl();
             }
         }
         double                  m_dAntennaHt = double.NaN;
