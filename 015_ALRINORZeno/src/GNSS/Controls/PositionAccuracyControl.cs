@@ -27,6 +27,7 @@ namespace ALRINOR.Zeno.GNSS.Controls
             try
             {
                 InitializeComponent();
+                Disposed += new EventHandler(this.OnControlDisposed);
 
                 // set type
                 m_ePosAccuracyType = Type;
@@ -58,6 +59,10 @@ namespace ALRINOR.Zeno.GNSS.Controls
         /// before removing them.
         /// </summary>
         ~PositionAccuracyControl() //!< destructor
+        {
+            OnControlDisposed(this, EventArgs.Empty);
+        }
+        private void OnControlDisposed(object sender, EventArgs e)
         {
             // detach all event handlers
             DetachDeviceEvents();
