@@ -397,7 +397,7 @@ namespace ALRINOR.Zeno.GNSS
             // btnOk
             // 
             resources.ApplyResources(this.btnOk, "btnOk");
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOk.Name = "btnOk";
             this.btnOk.Click += new System.EventHandler(this.btnOK_Click);
             // 
