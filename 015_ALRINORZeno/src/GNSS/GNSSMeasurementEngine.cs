@@ -1142,8 +1142,8 @@ namespace ALRINOR.Zeno.GNSS
             {
                 IGNSSDevice gnssDevice = Device;
 
-                if ((m_eProductType == ProductType.ZenoFIELD || 
-                    (m_eProductType == ProductType.ZenoGNSSDataDownload && Settings.General.LogRawData)) && 
+                if ((m_eApplicationType == ProductType.ZenoFIELD || 
+                    (m_eApplicationType == ProductType.ZenoGNSSDataDownload && Settings.General.LogRawData)) && 
                     gnssDevice is IGNSSDataLoggingSystem)
                 {
                     DataLogger.StopPointOccupation(ulPointNum, strPointID, out Pos, out Obs);
