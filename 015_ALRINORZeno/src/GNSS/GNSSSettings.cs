@@ -869,32 +869,35 @@ namespace ALRINOR.Zeno.GNSS
                 // The exact runtime type is compared, so COMPortSettings is never treated as
                 // BluetoothPortSettings here. The settings object is replaced only when the port
                 // kind changes, which keeps the existing values otherwise. A port of any other
-                // kind keeps the current object, but Update still rewrites its name.
+                // kind keeps the current object, but Update still rewrites its name if one exists.
                 if (drv != null)
                 {
                     if (vp is ISerialPort)
                     {
-                        if (drv.Port.GetType() != typeof(COMPortSettings))
+                        if (drv.Port == null || drv.Port.GetType() != typeof(COMPortSettings))
                         {
                             drv.Port = new COMPortSettings();
                         }
                     }
                     else if (vp is IBluetoothPort)
                     {
-                        if (drv.Port.GetType() != typeof(BluetoothPortSettings))
+                        if (drv.Port == null || drv.Port.GetType() != typeof(BluetoothPortSettings))
                         {
                             drv.Port = new BluetoothPortSettings();
                         }
                     }
                     else if (vp is USBPort)
                     {
-                        if (drv.Port.GetType() != typeof(USBPortSettings))
+                        if (drv.Port == null || drv.Port.GetType() != typeof(USBPortSettings))
                         {
                             drv.Port = new USBPortSettings();
                         }
                     }
 
-                    drv.Port.Update(vp);
+                    if (drv.Port != null)
+                    {
+                        drv.Port.Update(vp);
+                    }
                 }
             }
 
