@@ -337,6 +337,7 @@ namespace ALRINOR.Zeno.GNSS
         /// </summary>
         private ItemCheckEventHandler m_evhOnListViewItemCheck = null;
         private NMEAMessagingSystemEvents.OnNewNMEAMessageEventHandler m_evhOnNmeaMsg = null;
+        private INMEAMessagingSystemEvents m_nmeaMsgSystem = null;
         private RealtimeProfileManagerEvents.OnCurrentProfileChangedEventHandler m_evhOnCurrentProfileChanged = null;
         /// <summary>
         /// Cache of the tab pages for each driver, keyed by the upper-case braced GUID string. The
@@ -496,6 +497,7 @@ namespace ALRINOR.Zeno.GNSS
                         // Subscribed only in SmartRover mode, when the device raises NMEA events.
                         // GNSSSettingsDialog_Closing detaches the same delegate instance.
                         nmeaMsgSystem.OnNewNMEAMessage += m_evhOnNmeaMsg;
+                        m_nmeaMsgSystem = nmeaMsgSystem;
                     }
                 }
 
@@ -2570,9 +2572,8 @@ namespace ALRINOR.Zeno.GNSS
 
                         if (bActive)
                         {
-                            // This reads CurrentProfile without a null check. If it is null, the
-                            // exception ends the loop and is logged.
-                            if (m_rtProfileManager.CurrentProfile.ID.CompareTo(m_rtProfileManager[i].ID) != 0)
+                            // If no profile is current, this profile becomes the current one.
+                            if (m_rtProfileManager.CurrentProfile == null || m_rtProfileManager.CurrentProfile.ID.CompareTo(m_rtProfileManager[i].ID) != 0)
                             {
                                 m_rtProfileManager.CurrentProfile = m_rtProfileManager[i];
                             }
@@ -2763,11 +2764,11 @@ namespace ALRINOR.Zeno.GNSS
         {
             try
             {
-                // Set only in SmartRover mode. Detached from the engine's current device, which is
-                // taken to be the one subscribed to in the constructor.
+                // Set only in SmartRover mode. Detached from the device that was subscribed to in
+                // the constructor.
                 if (m_evhOnNmeaMsg != null)
                 {
-                    INMEAMessagingSystemEvents mgeSystem = GNSSMeasurementEngine.Device as INMEAMessagingSystemEvents;
+                    INMEAMessagingSystemEvents mgeSystem = m_nmeaMsgSystem;
 
                     if (mgeSystem != null)
                     {
