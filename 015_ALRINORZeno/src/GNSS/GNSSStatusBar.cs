@@ -60,6 +60,7 @@ namespace ALRINOR.Zeno.GNSS
 
         int m_nLastMousePosX;
         int m_nLastMousePosY;
+        Point m_ptDragStartLocation;
         Size? m_InitialWindowSize = null;
         Point? m_InitiallWindowPos = null;
         /// <summary>
@@ -446,6 +447,10 @@ namespace ALRINOR.Zeno.GNSS
         /// </summary>
         private void DockWindow(ALRINOR.Zeno.DockingStyle NewDockStyle)
         {
+            // The room at the old edge is given back from the position the bar had before the drag.
+            Location = m_ptDragStartLocation;
+            DockWindow(false);
+
             // Setting the property also reparents through SetParentWindow before the bar is docked
             // again.
             DockingStyle = NewDockStyle;
@@ -550,6 +555,7 @@ namespace ALRINOR.Zeno.GNSS
 
             // Each drag starts fresh. The first move only records the grab point.
             m_bLastMousePosInitialized = false;
+            m_ptDragStartLocation = Location;
             try
             {
                 ((Control)sender).Capture = true;
