@@ -173,9 +173,10 @@ namespace ALRINOR.Zeno.GNSS
           lblUnits.Enabled = true;
           cmbGeoidFiles.Enabled = false;
           tpxGeoidFile.Enabled = false;
-          // The empty item is put back at index 0 so the combo can show blank. Each pass through
-          // this branch inserts it again without checking whether it is already there.
-          cmbGeoidFiles.Items.Insert(0, m_lstItemEmpty);
+          // The empty item is put back at index 0 so the combo can show blank. It is inserted only
+          // when it is not already there.
+          if (!cmbGeoidFiles.Items.Contains(m_lstItemEmpty))
+            cmbGeoidFiles.Items.Insert(0, m_lstItemEmpty);
           cmbGeoidFiles.Text = "";
         }
         else if (rbtGeoidFile.Checked)
@@ -191,11 +192,11 @@ namespace ALRINOR.Zeno.GNSS
           lblUnits.Enabled = false;
           cmbGeoidFiles.Enabled = true;
           tpxGeoidFile.Enabled = true;
-          // Once the empty item is removed, real files start at index 0, so this picks the second
-          // file, not the first.
+          // Once the empty item is removed, real files start at index 0, so this picks the first
+          // file.
           cmbGeoidFiles.Items.Remove(m_lstItemEmpty);
-          if (cmbGeoidFiles.Items.Count > 1)
-            cmbGeoidFiles.SelectedIndex = 1;
+          if (cmbGeoidFiles.Items.Count > 0)
+            cmbGeoidFiles.SelectedIndex = 0;
         }
         else
         {
@@ -205,7 +206,8 @@ namespace ALRINOR.Zeno.GNSS
           lblUnits.Enabled = false;
           cmbGeoidFiles.Enabled = false;
           tpxGeoidFile.Enabled = false;
-          cmbGeoidFiles.Items.Insert(0, m_lstItemEmpty);
+          if (!cmbGeoidFiles.Items.Contains(m_lstItemEmpty))
+            cmbGeoidFiles.Items.Insert(0, m_lstItemEmpty);
           cmbGeoidFiles.Text = "";
         }
       }
