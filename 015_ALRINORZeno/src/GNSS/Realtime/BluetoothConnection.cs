@@ -72,6 +72,10 @@ namespace ALRINOR.Zeno.GNSS.Realtime
             set
             {
                 this.m_btDevice = value;
+                if (value != null)
+                {
+                    this.m_lBluetoothAddress = value.Address;
+                }
             }
         }
 
