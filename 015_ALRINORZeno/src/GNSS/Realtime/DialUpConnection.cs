@@ -191,10 +191,9 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                         // Longer timeout because the dial answer can take long to arrive.
                         m_btClient.Receive(out strResponse, 50000);    
                         log.Debug("Reply from BluetoothClient - " + strResponse);
-                        // "<= 0" also treats a reply that begins with CONNECT as not yet
-                        // connected, so that case reads a second reply; only NO CARRIER fails at
+                        // A reply without CONNECT reads a second reply; only NO CARRIER fails at
                         // once.
-                        if (strResponse.IndexOf("CONNECT") <= 0)
+                        if (strResponse.IndexOf("CONNECT") < 0)
                         {
                             if (strResponse.IndexOf("NO CARRIER") >= 0)
                             {
@@ -296,10 +295,10 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                 // previous session has not ended.
                 m_waitHandleDisconnect.WaitOne(c_nGGAMsgInterval, false);
                 
-                bool bResult = ActivateInternalGSMModem();
-                // Cleared after the modem is up so an earlier Disconnect does not stop this
-                // session.
+                // Cleared before the modem is switched on so an earlier Disconnect does not stop
+                // this session.
                 m_bDisconnect = false;
+                bool bResult = ActivateInternalGSMModem();
 
                 log.Debug("ActivateInternalGSMModem success - " + bResult.ToString());
 
@@ -325,9 +324,9 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                         strResponse = m_internalGSMConn.SendCommand(strPhoneNumber, 40000);
                         System.Threading.Thread.Sleep(1000);
 
-                        // Here, unlike the Bluetooth path, any reply without CONNECT after its
-                        // first character fails at once; there is no second read.
-                        if (strResponse.IndexOf("CONNECT") <= 0)
+                        // Here, unlike the Bluetooth path, any reply without CONNECT fails at
+                        // once; there is no second read.
+                        if (strResponse.IndexOf("CONNECT") < 0)
                         {
                             throw new Exception("Could not dial the number - " + strPhoneNumber);
                         }
