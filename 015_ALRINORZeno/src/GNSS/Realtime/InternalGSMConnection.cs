@@ -403,9 +403,11 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     string strRes = m_spIntGsmModem.ReadExisting();
                     strResult += strRes;
                 } while ((strResult.IndexOf("\r\nOK\r\n") < 0) &&
-                        (!strResult.EndsWith("\r\n")) &&
+                        (!(strResult.IndexOf("ERROR") >= 0 && strResult.EndsWith("\r\n"))) &&
                         (!strResult.EndsWith("\r\nERROR\r\n")) &&
-                        (strResult.IndexOf("NO CARRIER") < 0)
+                        (strResult.IndexOf("NO CARRIER") < 0) &&
+                        (strResult.IndexOf("CONNECT") < 0) && (strResult.IndexOf("BUSY") < 0) &&
+                        (strResult.IndexOf("NO ANSWER") < 0) && (strResult.IndexOf("NO DIALTONE") < 0)
                 );
 
                 // PIN and PUK values are masked in the log.
