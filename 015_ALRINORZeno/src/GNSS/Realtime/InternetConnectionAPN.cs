@@ -494,7 +494,11 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 		{
 			// A shallow copy, so the clone shares the RAS connection and Bluetooth device
 			// references with this instance.
-			return this.MemberwiseClone();
+			object clone = this.MemberwiseClone();
+			// The RAS link stays owned by this instance, so the copy does not hang it up when
+			// collected.
+			GC.SuppressFinalize(clone);
+			return clone;
 		}
 
 		#endregion
