@@ -505,7 +505,11 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 		{
 			// A shallow copy, so the clone shares the same DialUpStation and RAS connection
 			// references.
-			return this.MemberwiseClone();
+			object clone = this.MemberwiseClone();
+			// The RAS link stays owned by this instance, so the copy does not hang it up when
+			// collected.
+			GC.SuppressFinalize(clone);
+			return clone;
 		}
 
 		#endregion
