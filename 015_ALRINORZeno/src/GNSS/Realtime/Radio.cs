@@ -463,8 +463,8 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                         if (this.m_SerialPort.IsOpen)
                         {
                             ThreadStart closeTheSerialPort = new ThreadStart(this.CloseSerialPort);
-                            Thread thCloseSerialPort = new Thread(closeTheSerialPort);
-                            thCloseSerialPort.Start();
+                            m_threadSerialPort = new Thread(closeTheSerialPort);
+                            m_threadSerialPort.Start();
                         }
                     }
                     // Restore the COM1 NMEA output only when Connect found it active and switched
