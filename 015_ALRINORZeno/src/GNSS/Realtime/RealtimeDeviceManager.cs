@@ -69,8 +69,8 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     throw new System.Exception("Device already exists");
                 }
             }
-            // ClearAll, RemoveAll*, RemovePhone and RemoveRadio do not set this flag, so IsDirty
-            // reports only additions since the last Load or Save.
+            // Additions and removals set this flag, so IsDirty reports any change since the last
+            // Load or Save.
             m_bDirty = true;
             m_lstMobilePhones.Add(Phone);
         }
@@ -107,16 +107,19 @@ namespace ALRINOR.Zeno.GNSS.Realtime
         {
             m_lstMobilePhones.Clear();
             m_lstRadios.Clear();
+            m_bDirty = true;
         }
 
         public void RemoveAllPhones()
         {
             m_lstMobilePhones.Clear();
+            m_bDirty = true;
         }
 
         public void RemoveAllRadios()
         {
             m_lstRadios.Clear();
+            m_bDirty = true;
         }
 
         public int NumberOfPhones
@@ -220,7 +223,10 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 
             // Only the first match is removed; AddPhone prevents duplicate IDs.
             if (mp != null)
+            {
                 m_lstMobilePhones.Remove(mp);
+                m_bDirty = true;
+            }
         }
 
         public void RemoveRadio(Guid Id)
@@ -236,7 +242,10 @@ namespace ALRINOR.Zeno.GNSS.Realtime
             }
 
             if (radio != null)
+            {
                 m_lstRadios.Remove(radio);
+                m_bDirty = true;
+            }
         }
     }
 }
