@@ -508,7 +508,8 @@ namespace ALRINOR.Zeno.GNSS
         private void btnSearch_Click(object sender, EventArgs e)
         {
             // Tab 0 is Bluetooth; any other tab searches cable ports.
-            m_eConnType = (tbcAntennas.SelectedIndex == 0) ? AntennaManager.AntennaConnectionType.Bluetooth : AntennaManager.AntennaConnectionType.ComPort;
+            if (!m_bSearching)
+                m_eConnType = (tbcAntennas.SelectedIndex == 0) ? AntennaManager.AntennaConnectionType.Bluetooth : AntennaManager.AntennaConnectionType.ComPort;
 
             ToggleSearchStatus();
         }
