@@ -419,6 +419,11 @@ namespace ALRINOR.Zeno
                     // its keys does not change the result.
                     foreach (QualityGateTypes eType in m_dicQualityGates.Keys)
                     {
+                        if (pos == null)
+                        {
+                            bLimitsOK = false;
+                            break;
+                        }
                         switch (eType)
                         {
                             case QualityGateTypes.PDOP:
