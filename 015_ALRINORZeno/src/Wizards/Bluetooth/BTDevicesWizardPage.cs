@@ -453,7 +453,13 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
             try
             {
                 // Both lists are filled and cleared together, so one index is valid for both. A
-                // SelectedIndex of -1 throws and is ignored, and the previous selection is kept.
+                // SelectedIndex of -1 clears the current selection.
+                if (lbxBTDevices.SelectedIndex < 0)
+                {
+                    m_btDevice = null;
+                    return;
+                }
+
                 if (lbxBTDevices.Items.Count <= 0)
                     return;
 
@@ -523,6 +529,13 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                     btDevice.RemovePairedDevice();
                 }
                 m_lstBtDevices.RemoveAt(index);
+
+                if (m_arrPairedBTDevices != null)
+                {
+                    List<BluetoothDevice> lstPaired = new List<BluetoothDevice>(m_arrPairedBTDevices);
+                    lstPaired.RemoveAll(delegate(BluetoothDevice b) { return b.Address == btDevice.Address; });
+                    m_arrPairedBTDevices = lstPaired.ToArray();
+                }
             }
             catch (Exception)
             {
