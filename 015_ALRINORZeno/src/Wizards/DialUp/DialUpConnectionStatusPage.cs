@@ -104,8 +104,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 			{
 				Graphics g = e.Graphics;
 				// All four boxes share this one flag. Each update method sets it and then calls
-				// Refresh at once, so the box paints that step's result. Any later repaint draws
-				// whatever the flag holds by then.
+				// Refresh at once, so the box paints that step's result. On any later repaint the
+				// Paint handler first loads that box's own stored result into the flag.
 				Bitmap img = ( m_bProcessSuccess ? ALRINOR.Zeno.SurveyEngines.Resource.ProcessSuccess : ALRINOR.Zeno.SurveyEngines.Resource.ProcessFailed );
 				// The destination size comes from pbxBtConnection, so every box is drawn at that
 				// box's size.
@@ -140,6 +140,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 				{
 					lblBtConnection.Text = ALRINOR.Zeno.SurveyEngines.Resource.StatusTextMobilePhoneConnected;
 				}
+				pbxBtConnection.Tag = m_bProcessSuccess;
 				pbxBtConnection.Visible = true;
 				pbxBtConnection.Refresh();
 				circularProgressBar.Location = pbxRtkSourceConn.Location;
@@ -163,6 +164,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 				{
 					lblRtkSourceConn.Text = ALRINOR.Zeno.SurveyEngines.Resource.StatusTextDialUpServiceConnected;
 				}
+				pbxRtkSourceConn.Tag = m_bProcessSuccess;
 				pbxRtkSourceConn.Visible = true;
 				pbxRtkSourceConn.Refresh();
                 circularProgressBar.Location = pbxGnssPosition.Location;
@@ -199,6 +201,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 				{
 					lblGnssPosition.Text = ALRINOR.Zeno.SurveyEngines.Resource.StatusTextPositionAcquired ;
 				}
+				pbxGnssPosition.Tag = m_bProcessSuccess;
 				pbxGnssPosition.Visible = true;
 				pbxGnssPosition.Refresh();
 				circularProgressBar.Location = pbxRtkCorrection.Location;
@@ -222,6 +225,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 				{
 					lblRtkCorrection.Text = ALRINOR.Zeno.SurveyEngines.Resource.StatusTextReceivingRTKCorrections;
 				}
+				pbxRtkCorrection.Tag = m_bProcessSuccess;
 				pbxRtkCorrection.Visible = true;
 				pbxRtkCorrection.Refresh();
 				// This is the last step, so the spinner is hidden instead of moved.
@@ -329,8 +333,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 
 		/// <summary>
 		/// The handler is removed on the first non-empty data, so the indicator updates once.
-		/// Zero-length data leaves the timer running. The finally block raises completion on every
-		/// call, including the empty ones.
+		/// Zero-length data leaves the timer running. The finally block raises completion only when
+		/// non-empty data has arrived.
 		/// </summary>
 		private void Device_OnCorrectionDataReceived( byte[] Data, int DataLength )
 		{
@@ -359,7 +363,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
             }
             finally
             {
-                if (OnProcessCompleted != null)
+                if (m_bReceivingCorrections && OnProcessCompleted != null)
                     OnProcessCompleted(m_bOverallSuccess);
             }
 		}
@@ -429,21 +433,29 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 
 		private void pbxBtConnection_Paint( object sender, PaintEventArgs e )
 		{
+			if ( pbxBtConnection.Tag is bool )
+				m_bProcessSuccess = (bool)pbxBtConnection.Tag;
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxRtkSourceConn_Paint( object sender, PaintEventArgs e )
 		{
+			if ( pbxRtkSourceConn.Tag is bool )
+				m_bProcessSuccess = (bool)pbxRtkSourceConn.Tag;
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxGnssPosition_Paint( object sender, PaintEventArgs e )
 		{
+			if ( pbxGnssPosition.Tag is bool )
+				m_bProcessSuccess = (bool)pbxGnssPosition.Tag;
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxRtkCorrection_Paint(object sender, PaintEventArgs e )
 		{
+			if ( pbxRtkCorrection.Tag is bool )
+				m_bProcessSuccess = (bool)pbxRtkCorrection.Tag;
 			DrawPictureBoxImage(e);
 		}
 
