@@ -272,6 +272,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 				    else
 				    {
 					    cmbDataRate.SelectedItem = Resource.OptionAutomatic;
+					    this.m_dialUpStation.DataRate = 0;
 				    }
 			    }
 			    else
@@ -507,8 +508,9 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 												MessageBoxDefaultButton.Button1 );
 						return false;
 					}
-					// The user ID and password are required only when Send user ID is checked.
-					if(m_dialUpStation.SendUserID)
+					// The user ID and password are required only when Send user ID is checked and
+					// offered, that is for GPS server sources.
+					if(m_dialUpStation.SendUserID && m_eSourceConnType == RealtimeSourceConnectionType.GPSServer)
 					{
 						if(String.IsNullOrEmpty(m_dialUpStation.UserID))
 						{
