@@ -283,6 +283,7 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 				m_DialUpStationManager.RemoveStation(selectedStation.ID);
 
 				lbxStations.Items.Remove(selectedStation);
+				m_dialUpStation = lbxStations.SelectedItem as DialUpStation;
 			}
 			catch(Exception ex)
 			{
