@@ -183,8 +183,8 @@ namespace ALRINOR.Zeno.Wizards.Internet
 		public IWizard Wizard
 		{
 			// The cast assumes SourceConnection is an InternetConnection and m_rtDevice is set;
-			// both only hold after SetObjects has found a profile and a radio button has changed
-			// since then.
+			// both only hold after SetObjects has found a profile, which applies the currently
+			// selected connection type.
 			get
 			{
 				// At this point we already have a new profile so we should effectively only fill
@@ -262,6 +262,8 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				    // Get the profile
 				    m_rtProfile = (IRealtimeProfile)obj;
                     m_rtDevice = ((IRealtimeProfile)obj).Device;
+                    // Apply the currently selected connection type to the device
+                    this.SetConnectionType();
                     // We are done
 				    break;
 			    }
