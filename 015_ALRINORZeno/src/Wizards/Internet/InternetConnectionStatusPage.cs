@@ -47,12 +47,13 @@ namespace ALRINOR.Zeno.Wizards.Internet
 		private object[] m_arrObjects = null;
 
 		/// <summary>
-		/// m_bProcessSuccess holds the result of the step being shown and picks the icon the paint
-		/// handlers draw. m_bOverallSuccess becomes false on the first failed step and stays false
-		/// until the next run.
+		/// m_bProcessSuccess holds the result of the step being shown and is stored in that step's
+		/// picture box Tag for painting. m_bOverallSuccess becomes false on the first failed step
+		/// and stays false until the next run.
 		/// </summary>
 		private bool m_bProcessSuccess = true;
 		private bool m_bOverallSuccess = true;
+		private bool m_bPaintSuccess = true;
 
 		private MobilePhone m_mobilePhone = null;
 		private IRealtimeDevice m_rtDevice = null;
@@ -441,10 +442,9 @@ namespace ALRINOR.Zeno.Wizards.Internet
 			try
 			{
 				Graphics graObject = e.Graphics;
-				// The icon reflects m_bProcessSuccess at paint time. Each update method sets the
-				// flag and then calls Refresh right away, so the box just revealed shows that
-				// step's result.
-				Bitmap bmp = (m_bProcessSuccess) ? Resource.ProcessSuccess : Resource.ProcessFailed;
+				// The icon reflects m_bPaintSuccess, which each paint handler sets from its own
+				// box's Tag, so every box shows its own step's result.
+				Bitmap bmp = (m_bPaintSuccess) ? Resource.ProcessSuccess : Resource.ProcessFailed;
 
 				graObject.DrawImage(bmp, m_rectImgDestination, 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, m_imgAttributes);
 			}
@@ -474,6 +474,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				}
 
 				this.pbxBtConnection.Visible = true;
+				this.pbxBtConnection.Tag = m_bProcessSuccess;
 				this.pbxBtConnection.Refresh();
 
 				// Each step's update moves the progress indicator on to the next step's row. This
@@ -502,6 +503,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				}
 
 				this.pbxInternetConn.Visible = true;
+				this.pbxInternetConn.Tag = m_bProcessSuccess;
 				this.pbxInternetConn.Refresh();
 
 				this.circularProgressBar.Location = this.pbxRtkSourceConn.Location;
@@ -528,6 +530,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				}
 
 				this.pbxRtkSourceConn.Visible = true;
+				this.pbxRtkSourceConn.Tag = m_bProcessSuccess;
 				this.pbxRtkSourceConn.Refresh();
 
 				this.circularProgressBar.Location = this.pbxGnssPosition.Location;
@@ -569,6 +572,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				}
 
 				this.pbxGnssPosition.Visible = true;
+				this.pbxGnssPosition.Tag = m_bProcessSuccess;
 				this.pbxGnssPosition.Refresh();
 
 				this.circularProgressBar.Location = this.pbxRtkCorrection.Location;
@@ -595,6 +599,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				}
 
 				this.pbxRtkCorrection.Visible = true;
+				this.pbxRtkCorrection.Tag = m_bProcessSuccess;
 				this.pbxRtkCorrection.Refresh();
 
 				// Corrections are the last step, so the progress indicator is hidden rather than
@@ -782,9 +787,9 @@ namespace ALRINOR.Zeno.Wizards.Internet
 			}
 			finally
 			{
-				// Raised on every call of this handler, including zero-length data, with the
-				// overall result so far.
-				if (OnProcessCompleted != null)
+				// Raised only once corrections are received, with the overall result so far.
+				// Zero-length data leaves the timer to report the result.
+				if (m_bReceivingCorrections && OnProcessCompleted != null)
 				{
 					OnProcessCompleted(m_bOverallSuccess);
 				}
@@ -896,26 +901,31 @@ namespace ALRINOR.Zeno.Wizards.Internet
 
 		private void pbxBtConnection_Paint(object sender, PaintEventArgs e)
 		{
+			m_bPaintSuccess = !false.Equals(this.pbxBtConnection.Tag);
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxInternetConn_Paint(object sender, PaintEventArgs e)
 		{
+			m_bPaintSuccess = !false.Equals(this.pbxInternetConn.Tag);
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxRtkSourceConn_Paint(object sender, PaintEventArgs e)
 		{
+			m_bPaintSuccess = !false.Equals(this.pbxRtkSourceConn.Tag);
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxGnssPosition_Paint(object sender, PaintEventArgs e)
 		{
+			m_bPaintSuccess = !false.Equals(this.pbxGnssPosition.Tag);
 			DrawPictureBoxImage(e);
 		}
 
 		private void pbxRtkCorrection_Paint(object sender, PaintEventArgs e)
 		{
+			m_bPaintSuccess = !false.Equals(this.pbxRtkCorrection.Tag);
 			DrawPictureBoxImage(e);
 		}
 
