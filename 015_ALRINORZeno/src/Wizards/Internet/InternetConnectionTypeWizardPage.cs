@@ -149,6 +149,8 @@ namespace ALRINOR.Zeno.Wizards.Internet
                     break;
                 }
             }
+
+            SetConnectionType();
         }
 
         public System.Windows.Forms.Control Parent
