@@ -241,6 +241,14 @@ namespace ALRINOR.Zeno.Wizards.RTKCorrection
                         this.cmbRtkDataFormat.SelectedItem = AppUtilities.GetRTKDataFormatListItem(AppUtilities.BeaconDataFormat);
                     }
 
+                    // The stored antenna is selected after the format, whose handler can change
+                    // the antenna selection. With none stored, or one no longer listed, the
+                    // format's default stays.
+                    string strRefAnt = rconn.RealtimeCorrectionSettings.ReferenceAntennaName;
+                    ListItem lstItemRefAnt = AppUtilities.GetReferenceAntennaListItem(strRefAnt);
+                    if (!string.IsNullOrEmpty(strRefAnt) && this.cmbRefAntenna.Items.Contains(lstItemRefAnt))
+                        this.cmbRefAntenna.SelectedItem = lstItemRefAnt;
+
                     m_strID = rconn.BaseStationID;
                     // A non-empty stored ID ticks the checkbox and turns on the ID field, so the
                     // page reopens in the saved state.
