@@ -488,11 +488,12 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 					{
 						DialUpStationManager dialUpStationManager = 
 							GNSSMeasurementEngine.DialUpStationManager;
-						// A page with no starting name skips this check, so a new station's name
-						// is not tested for uniqueness here. An unchanged name is also skipped, so
-						// a station is never reported as clashing with itself.
-						if(!String.IsNullOrEmpty(m_strNameBeforeEdit) 
-							&& (m_strNameBeforeEdit != m_dialUpStation.Name) 
+						// A new station is tested until this page has added it; an existing one
+						// only when renamed, so a station is never reported as clashing with
+						// itself.
+						if((String.IsNullOrEmpty(m_strNameBeforeEdit)
+								? dialUpStationManager.QueryStation(m_dialUpStation.ID) == null
+								: m_strNameBeforeEdit != m_dialUpStation.Name) 
 							&& (dialUpStationManager.IsStationNameUnique(m_dialUpStation.Name) == false))
 						{
 							MessageBox.Show(Resource.MsgStationExists, Resource.CapGNSSSettings,

@@ -12,7 +12,8 @@ namespace ALRINOR.Zeno.Wizards.RTKServers
         private object[] m_arrObjects = null;
         /// <summary>
         /// Name the server had when Server was assigned. It stays null for a new page, so
-        /// Deactivate runs its uniqueness check only when an existing server is renamed.
+        /// Deactivate runs its uniqueness check for a new server not yet added, or a renamed
+        /// existing one.
         /// </summary>
         private string m_strNameBeforeEdit;
 
@@ -186,8 +187,9 @@ namespace ALRINOR.Zeno.Wizards.RTKServers
 
                     RealtimeDataServerManager rtDataServerManager = GNSSMeasurementEngine.RealtimeDataServerManager;
 
-                    // A server keeping its own name is not checked against itself.
-                    if (!string.IsNullOrEmpty(m_strNameBeforeEdit))
+                    // A server keeping its own name, or a new one this page has already added, is
+                    // not checked against itself.
+                    if (string.IsNullOrEmpty(m_strNameBeforeEdit) ? rtDataServerManager.QueryServer(m_rtDataServer.ID) == null : m_strNameBeforeEdit != m_rtDataServer.Name)
                     {
                         if (m_strNameBeforeEdit != m_rtDataServer.Name)
                         {
