@@ -11,7 +11,7 @@ namespace ALRINOR.Zeno.Wizards.RTKServers
     {
         /// <summary>
         /// Drives HasWizard and Wizard, and follows whichever server was last added, edited or
-        /// selected, even if that server is not the selected one.
+        /// selected, which is also the selected one.
         /// </summary>
         private bool m_bUserNtrip;
         private object[] m_arrObjects;
@@ -53,11 +53,11 @@ namespace ALRINOR.Zeno.Wizards.RTKServers
                 dialog.Text = ALRINOR.Zeno.SurveyEngines.Resource.RealtimeServerProperties;
                 if (dialog.Run() == DialogResult.OK)
                 {
-                    // The new server is appended but not selected, so m_rtDataServer keeps the
-                    // previous selection.
+                    // The new server is appended and selected, so m_rtDataServer follows it.
                     RealtimeDataServer server = detailsPage.Server;
                     m_ServerManager.AddServer(server);
                     lbxServers.Items.Add(server);
+                    lbxServers.SelectedItem = server;
                     m_bUserNtrip = server.UseNTRIP;
                 }
             }
@@ -113,6 +113,11 @@ namespace ALRINOR.Zeno.Wizards.RTKServers
                 // list.
                 m_ServerManager.RemoveServer(server.ID);
                 lbxServers.Items.Remove(server);
+                if (lbxServers.SelectedIndex < 0)
+                {
+                    m_rtDataServer = null;
+                    m_bUserNtrip = false;
+                }
             }
             catch (Exception)
             {
