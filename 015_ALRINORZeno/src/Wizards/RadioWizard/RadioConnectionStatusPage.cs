@@ -29,6 +29,11 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
         private IRealtimeDevice                                                 m_rtDevice;
         private IRealtimeProfile                                                m_rtProfile;
         private bool                                                            m_bReceivingCorrections = false;
+        private bool                                                            m_bDeviceConnectionSuccess = false;
+        private bool                                                            m_bGnssPositionSuccess = false;
+        private bool                                                            m_bRtkCorrectionSuccess = false;
+        private bool                                                            m_bPaintSuccess = false;
+        private int                                                             m_nCompletionReported = 0;
         private System.Threading.Timer                                          m_timer;
         /// <summary>
         /// Timeout in milliseconds for the first correction data, 30 x 1000 = 30000. It is passed
@@ -98,6 +103,10 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
         {
             try
             {
+                // Only the first of the timer and the correction handler reports completion.
+                if (Interlocked.Exchange(ref m_nCompletionReported, 1) != 0)
+                    return;
+
                 // stop timer process;
                 m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 
@@ -127,11 +136,9 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
             {
                 Graphics g = e.Graphics;
 
-                // One flag serves all three picture boxes. Each box must therefore be repainted by
-                // Refresh() right after its Update* method sets m_bProcessSuccess, before the next
-                // step changes it. A later repaint of an earlier box shows the latest step's
-                // result.
-                Bitmap imgToDraw = (m_bProcessSuccess) ? Resource.ProcessSuccess
+                // Each paint handler sets m_bPaintSuccess from the result stored for its own box,
+                // so a later repaint of an earlier box still shows that box's result.
+                Bitmap imgToDraw = (m_bPaintSuccess) ? Resource.ProcessSuccess
                                                              : Resource.ProcessFailed;
                 
                 g.DrawImage(imgToDraw, m_rectImgDestination,
@@ -158,9 +165,10 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                 else
                     lblDeviceConnection.Text = Resource.StatusTextRadioConnected;
 
+                m_bDeviceConnectionSuccess = bSuccess;
                 pbxDeviceConnection.Visible = true;
-                // Refresh paints synchronously, so this box is drawn with the m_bProcessSuccess
-                // value just set here.
+                // Refresh paints synchronously, so this box is drawn with the result just set
+                // here.
                 pbxDeviceConnection.Refresh();
                 
                 // move the circular progress to the GNSS position status
@@ -196,6 +204,7 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                 else
                     lblGnssPosition.Text = Resource.StatusTextPositionAcquired;
                 
+                m_bGnssPositionSuccess = m_bProcessSuccess;
                 pbxGnssPosition.Visible = true;
                 pbxGnssPosition.Refresh();
 
@@ -223,6 +232,7 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                     lblRtkCorrection.Text = Resource.StatusTextReceivingRTKCorrections;
 
                 // set status indicator                
+                m_bRtkCorrectionSuccess = m_bProcessSuccess;
                 pbxRtkCorrection.Visible = true;
                 pbxRtkCorrection.Refresh();
                 circularProgressBar.Visible = false;
@@ -295,10 +305,12 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                 // start timer
                 m_timer.Change(c_nTimerInterval,-1);
 
-                // Flags are reset here because earlier attempts on this page may have left them
-                // false.
+                // Flags are reset here because earlier attempts on this page may have changed
+                // them.
                 m_bOverallSuccess = true;
                 m_bProcessSuccess = true;
+                m_bReceivingCorrections = false;
+                m_nCompletionReported = 0;
 
                 // connect to radio
                 m_rtDevice.Connect();
@@ -324,16 +336,18 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
 
         private void Device_OnCorrectionDataReceived(byte[] Data, int DataLength)
         {
+            bool bCompleted = false;
             try
             {
                 // Any non-empty chunk counts as success. An empty notification leaves the
-                // subscription and timer running, and the finally block still raises
-                // OnProcessCompleted with the current overall result.
+                // subscription and timer running and reports nothing.
                 m_bReceivingCorrections = DataLength > 0;
 
 
-                if (m_bReceivingCorrections)
+                if (m_bReceivingCorrections && Interlocked.CompareExchange(ref m_nCompletionReported, 1, 0) == 0)
                 {
+                    bCompleted = true;
+
                     // unsubscribe correction received event
                     ((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
 
@@ -353,9 +367,9 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
             }
             finally
             {
-                // This runs for every notification, so OnProcessCompleted can fire more than once
-                // per attempt and can also fire after TimerTick has already reported.
-                if (OnProcessCompleted != null)
+                // Completion is reported once per attempt, and only by the notification that
+                // confirmed corrections before TimerTick reported.
+                if (bCompleted && OnProcessCompleted != null)
                     OnProcessCompleted(m_bOverallSuccess);
             }
         }
@@ -407,14 +421,17 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
 
         private void pbxDeviceConnection_Paint(object sender, PaintEventArgs e)
         {
+            m_bPaintSuccess = m_bDeviceConnectionSuccess;
             DrawPictureBoxImage(e);
         }
         private void pbxGnssPosition_Paint(object sender, PaintEventArgs e)
         {
+            m_bPaintSuccess = m_bGnssPositionSuccess;
             DrawPictureBoxImage(e);
         }
         private void pbxRtkCorrection_Paint(object sender, PaintEventArgs e)
         {
+            m_bPaintSuccess = m_bRtkCorrectionSuccess;
             DrawPictureBoxImage(e);
         }
 
