@@ -173,8 +173,12 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                             this.m_eRadioDevType = rc.DeviceType;
                             // This needs GetRadioDeviceTypeListItem to return an item the list box
                             // counts as equal to the one added in the constructor. Otherwise the
-                            // selection does not change.
+                            // selection is cleared and the type from the profile is kept.
                             this.lbxRadioDevices.SelectedItem = AppUtilities.GetRadioDeviceTypeListItem(rc.DeviceType);
+                            if (null == this.lbxRadioDevices.SelectedItem || AppUtilities.GetRadioDeviceTypeEnumValue((EnumListItem)this.lbxRadioDevices.SelectedItem) != rc.DeviceType)
+                            {
+                                this.lbxRadioDevices.SelectedIndex = -1;
+                            }
                         }
                     }
 
@@ -194,9 +198,12 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
             {
                 try
                 {
-                    // The type is read again from the list here rather than trusted from the
-                    // field, so a missed SelectedIndexChanged cannot leave a stale value.
-                    this.m_eRadioDevType = AppUtilities.GetRadioDeviceTypeEnumValue(((EnumListItem)(this.lbxRadioDevices.SelectedItem)));
+                    // When an item is selected, the type is read again from the list here rather
+                    // than trusted from the field, so a missed SelectedIndexChanged cannot leave a stale value.
+                    if (null != this.lbxRadioDevices.SelectedItem)
+                    {
+                        this.m_eRadioDevType = AppUtilities.GetRadioDeviceTypeEnumValue(((EnumListItem)(this.lbxRadioDevices.SelectedItem)));
+                    }
 
                     if (this.m_eRadioDevType == RadioDeviceType.Satel)
                     {
