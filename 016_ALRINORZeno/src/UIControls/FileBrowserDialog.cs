@@ -570,7 +570,7 @@ namespace ALRINOR.Zeno.UIControls
 					else if (m_eBrowserMode == BrowserMode.Save)
 					{
 						// need to have file name when save
-						if (string.IsNullOrEmpty(FileName))
+						if (string.IsNullOrEmpty(tbxFileName.Text))
 						{
 							e.Cancel = true;
 						}
