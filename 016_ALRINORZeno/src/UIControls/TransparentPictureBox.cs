@@ -18,7 +18,7 @@ namespace ALRINOR.Zeno.UIControls
         private bool m_bPushed = false;
         private Bitmap m_bmpImage = null;
         /// <summary>
-        /// Created once at the first paint's client size and not recreated on resize.
+        /// Created at the client size and recreated when the client size changes.
         /// </summary>
         private Bitmap m_bmpOffScreen = null;
         private Bitmap m_bmpDisabledImg = null;
@@ -70,8 +70,10 @@ namespace ALRINOR.Zeno.UIControls
         protected override void OnPaint(PaintEventArgs e)
         {
             //Set backgroud image for m_bmpOffScreen
-            if (m_bmpOffScreen == null)
+            if (m_bmpOffScreen == null || m_bmpOffScreen.Size != ClientSize)
             {
+                if (m_bmpOffScreen != null)
+                    m_bmpOffScreen.Dispose();
                 // Sized to the client area; drawing happens off screen, then one blit avoids
                 // flicker.
                 m_bmpOffScreen = new Bitmap(ClientSize.Width, ClientSize.Height);
@@ -134,6 +136,8 @@ namespace ALRINOR.Zeno.UIControls
 
                 catch { }
             }
+
+            graphics.Dispose();
 
             // perform the normal painting
             base.OnPaint(e);
