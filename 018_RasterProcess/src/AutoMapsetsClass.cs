@@ -33,10 +33,9 @@ namespace RasterProcess
             XmlDocument xmlDoc = new XmlDocument();
             XmlDocumentFragment frag = xmlDoc.CreateDocumentFragment();
 
-            // The set name is spliced into the markup unescaped, so a name holding a quote or
-            // angle bracket makes this assignment throw.
+            // The set name is escaped before it is spliced into the markup.
             frag.InnerXml = "<?xml version='1.0' encoding='utf-8' standalone='yes'?><Mapsets><Mapset Name='" +
-                mapsetName + "'><Zone Value =''/><Thresholds><Upper Value =''/><Lower Value =''/></Thresholds>" +
+                System.Security.SecurityElement.Escape(mapsetName) + "'><Zone Value =''/><Thresholds><Upper Value =''/><Lower Value =''/></Thresholds>" +
                 "<Extent><Top Value =''/><Left Value =''/><Bottom Value =''/><Right Value =''/></Extent></Mapset></Mapsets>";
 
             xmlDoc.AppendChild(frag);
@@ -87,7 +86,7 @@ namespace RasterProcess
                 throw (new Exception(autoMapsetFilePath + " is not a Mapsets XML file."));
 
             // Remove any previous data for current mapset file.
-            string mapsetNode = "Mapset[@Name='" + setFileName + "']";
+            string mapsetNode = "Mapset[@Name=\"" + setFileName + "\"]";
 
             // Every record for this name is removed before one new record is added, so repeated
             // calls leave a single record and the entry moves to the end.
@@ -103,7 +102,7 @@ namespace RasterProcess
             // values like "0,5".
             sb.AppendFormat("<Mapset Name='{0}'><Zone Value='{1}'/><Thresholds><Upper Value='{2}'/><Lower Value='{3}'/></Thresholds>" +
                     "<Extent><Top Value='{4}'/><Left Value='{5}'/><Bottom Value='{6}'/><Right Value='{7}'/></Extent></Mapset>",
-                    setFileName, zone, upperThreshold, lowerThreshold, top, left, bottom, right);
+                    System.Security.SecurityElement.Escape(setFileName), zone, upperThreshold, lowerThreshold, top, left, bottom, right);
 
             frag.InnerXml = sb.ToString();
 
