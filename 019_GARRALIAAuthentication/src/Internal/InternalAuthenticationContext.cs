@@ -3,6 +3,7 @@ using System.Data.Entity.Validation;
 using System.Data.Common;
 using System.Linq;
 using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
 using GARRALIA.Authentication.Models;
 using GARRALIA.Util;
 
@@ -12,10 +13,18 @@ namespace GARRALIA.Authentication.Internal
     /// Entity Framework context for users, roles and login requests; every table and column name
     /// passes through the database type's naming convention.
     /// </summary>
-    public class InternalAuthenticationContext : DbContext
+    public class InternalAuthenticationContext : DbContext, IDbModelCacheKeyProvider
     {
         private DatabaseType _dbType;
         private string _defaultSchema = "";
+
+        /// <summary>
+        /// Keys the cached model by database type and schema, so each combination builds its own model.
+        /// </summary>
+        public string CacheKey
+        {
+            get { return _dbType + "|" + (_defaultSchema ?? ""); }
+        }
 
         /// <summary>
         /// The context owns the connection, so disposing the context also disposes the passed
