@@ -681,7 +681,7 @@ namespace GARRALIA.Authentication.Internal
         {
             using (var db = GetDatabase())
             {
-                return GetInternalUsers(db).Any(it =>  it.UserName.Equals(username, StringComparison.CurrentCultureIgnoreCase));
+                return GetInternalUsers(db).Any(it =>  it.UserName.ToLower() == username.ToLower());
             }
         }
 
@@ -689,7 +689,7 @@ namespace GARRALIA.Authentication.Internal
         {
             using (var db = GetDatabase())
             {
-                return GetInternalRoles(db).Any(it => it.Name.Equals(rolename, StringComparison.CurrentCultureIgnoreCase));
+                return GetInternalRoles(db).Any(it => it.Name.ToLower() == rolename.ToLower());
             }
         }
 
