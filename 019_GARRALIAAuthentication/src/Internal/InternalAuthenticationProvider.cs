@@ -604,7 +604,7 @@ namespace GARRALIA.Authentication.Internal
 
             foreach (var chars in userName.ToLower().Reverse())
             {
-                result.InsertAt(2, chars);
+                result.InsertAt(Math.Min(2, result.Length), chars);
             }
 
             return Sha1(result);

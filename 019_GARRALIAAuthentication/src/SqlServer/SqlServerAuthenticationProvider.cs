@@ -122,7 +122,7 @@ namespace GARRALIA.Authentication.SqlServer
                 var newUser = new User
                 {
                     Login = username.ToLower(),
-                    PasswordHash = GetHash(password, username),
+                    PasswordHash = GetHash(password, username.ToLower()),
                     Active = true,
                     Locked = false
                 };
@@ -238,11 +238,13 @@ namespace GARRALIA.Authentication.SqlServer
                 if (user == null)
                     return false;
 
-                if (user.Locked)
+                if (user.Locked || !user.Active)
                     return false;
 
-                var result = user.PasswordHash == GetHash(password, username);
+                var result = user.PasswordHash == GetHash(password, username.ToLower()) || user.PasswordHash == GetHash(password, username);
                 user.LoginRequests.Add(new LoginRequest { Successful = result, Timestamp = DateTime.Now });
+                if (!result && user.LoginRequests.OrderByDescending(r => r.Timestamp).TakeWhile(r => !r.Successful).Count() >= _maxFailedLoginAttempts)
+                    user.Locked = true;
 
                 //commit the login attempt
                 db.SaveChanges();
@@ -265,7 +267,7 @@ namespace GARRALIA.Authentication.SqlServer
                 {
                     if (!PasswordMeetsComplexityRequirements(password))
                         throw new System.Exception("Invalid password, does not meet complexity requirements.");
-                    user.PasswordHash = GetHash(password, username);
+                    user.PasswordHash = GetHash(password, username.ToLower());
                 }
 
                 #region capture additional user info
@@ -348,7 +350,7 @@ namespace GARRALIA.Authentication.SqlServer
         {
             var combinedPassword = password.Copy(); //so we don't update the existing password
             foreach (var c in userName.Reverse())
-                combinedPassword.InsertAt(2, c); //insert the chars of the username into the password so we should have a very unique hashed result for a password
+                combinedPassword.InsertAt(Math.Min(2, combinedPassword.Length), c); //insert the chars of the username into the password so we should have a very unique hashed result for a password
             return Sha1(combinedPassword);
         }
 
