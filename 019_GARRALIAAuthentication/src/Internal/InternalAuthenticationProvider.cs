@@ -544,12 +544,12 @@ namespace GARRALIA.Authentication.Internal
 
                     if (additionalUserInfo.ContainsKey("Active"))
                     {
-                        eu.Active = additionalUserInfo["Active"] == "True" ? "Y" : "N";
+                        eu.Active = string.Equals(additionalUserInfo["Active"], "True", StringComparison.OrdinalIgnoreCase) ? "Y" : "N";
                     }
 
                     if (additionalUserInfo.ContainsKey("Locked"))
                     {
-                        eu.Locked = additionalUserInfo["Locked"] == "True" ? "Y" : "N";
+                        eu.Locked = string.Equals(additionalUserInfo["Locked"], "True", StringComparison.OrdinalIgnoreCase) ? "Y" : "N";
                     }
                 }
 

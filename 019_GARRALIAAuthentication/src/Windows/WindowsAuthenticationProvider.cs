@@ -217,13 +217,13 @@ namespace GARRALIA.Authentication.Windows
                         }
                         if (additionalUserInfo.ContainsKey("Active"))
                         {
-                            // Database rows hold Active and Locked as "Y"/"N". Only the exact text
-                            // "True" gives "Y"; "true" or any other value gives "N".
-                            dbUser.Active = additionalUserInfo["Active"] == "True" ? "Y" : "N";
+                            // Database rows hold Active and Locked as "Y"/"N". The text "True" in
+                            // any case gives "Y"; any other value gives "N".
+                            dbUser.Active = string.Equals(additionalUserInfo["Active"], "True", StringComparison.OrdinalIgnoreCase) ? "Y" : "N";
                         }
                         if (additionalUserInfo.ContainsKey("Locked"))
                         {
-                            dbUser.Locked = additionalUserInfo["Locked"] == "True" ? "Y" : "N";
+                            dbUser.Locked = string.Equals(additionalUserInfo["Locked"], "True", StringComparison.OrdinalIgnoreCase) ? "Y" : "N";
                         }
                     }
                     db.SaveChanges();
@@ -296,7 +296,7 @@ namespace GARRALIA.Authentication.Windows
                 {
                     var iLocalUser = AuthObjectConverter.converter(dbUser);
                     // The Active and Locked text built here is read back by UpdateUser, which maps
-                    // only the exact text "True" to "Y".
+                    // the text "True", in any case, to "Y".
                     var ret = new Dictionary<string, string>
                         {
                             {"DisplayName", iLocalUser.DisplayName},
@@ -438,7 +438,7 @@ namespace GARRALIA.Authentication.Windows
                     var winRoleString = Enum.GetName(typeof(AuthenticationType), AuthenticationType.Windows);
                     // A name not stored as a Windows-type role returns false without any directory
                     // query.
-                    var role = db.Roles.FirstOrDefault(r => r.AuthenticationType == winRoleString && r.Name == rolename);
+                    var role = db.Roles.FirstOrDefault(r => r.AuthenticationType == winRoleString && r.Name == rolename.ToLower());
                     if (role == null)
                     {
                         return false;
@@ -571,7 +571,7 @@ namespace GARRALIA.Authentication.Windows
         {
             using (var db = GetDatabase())
             {
-                var userDB = GetWindowsUsers(db).Any(it => it.UserName.Equals(username, StringComparison.CurrentCultureIgnoreCase));
+                var userDB = GetWindowsUsers(db).Any(it => it.UserName.ToLower() == username.ToLower());
                 if (!userDB)
                 {
                     return false;
@@ -596,7 +596,7 @@ namespace GARRALIA.Authentication.Windows
             using (var db = GetDatabase())
             {
                 //do internal role check first
-                var role = db.Roles.Any(it => it.Name.Equals(rolename, StringComparison.CurrentCultureIgnoreCase));
+                var role = db.Roles.Any(it => it.Name.ToLower() == rolename.ToLower());
                 if (role)
                 {
                     return true;
