@@ -1191,7 +1191,7 @@ namespace GARRALIA.DataInterchange.Base
 
 					#region 32 -> 8
 					case AttributeTypeConversion.Int32ToInt8:
-						return typeof(sbyte);
+						return typeof(byte);
 					#endregion
 
 					#region numeric to 16
