@@ -224,7 +224,7 @@ namespace GARRALIA.DataInterchange.Base
 					_isAttachmentTable = value;
 					if (value && this.AttachmentConfig == null)
 						this.AttachmentConfig = new AttachmentConfiguration();
-					else _attachmentConfiguration = null;
+					else if (!value) _attachmentConfiguration = null;
 				}
 			}
 
@@ -1183,9 +1183,10 @@ namespace GARRALIA.DataInterchange.Base
 									for (int num = 0; num < Int32.MaxValue; num++)
 									{
 										string newFilename = filenameBase + ((num == 0) ? "" : "_" + num) + extValue;
-										string filePath = Path.Combine(AttachmentConfig.RootFileSystemFolder, newFilename);
+										string filePath = Path.Combine(AttachmentConfig.RootFileSystemFolder, Path.GetFileName(newFilename));
 										if (File.Exists(filePath)) continue;  // If the file exists, set up the next filename, and try again.
-										row.AddMidaLiaValue(this.Attributes[AttachmentConfig.FilePathAttribute], filePath);
+										if (!String.IsNullOrEmpty(AttachmentConfig.FilePathAttribute))
+											row.AddMidaLiaValue(this.Attributes[AttachmentConfig.FilePathAttribute], filePath);
 										File.WriteAllBytes(filePath, attachment);
 										row_result = new RecordMergeResult(Database.QueryName, QueryName, "File System Blob", "n/a", "n/a", RecordMergeType.Update, "BLOB exported successfully. File: " + filePath);
 										break;
