@@ -9,6 +9,7 @@ using System.Xml;
 using System.IO;
 using GARRALIA.DataInterchange.Base;
 using System.Drawing.Imaging;
+using System.Globalization;
 
 namespace GARRALIA.DataInterchange.Base
 {
@@ -143,7 +144,8 @@ namespace GARRALIA.DataInterchange.Base
 				{
 					foreach (string sFileName in Directory.GetFiles(this.Path, "*" + sType))
 					{
-						if (File.Exists(RasterLayer.GetWorldFileName(sFileName)))
+						if (File.Exists(RasterLayer.GetWorldFileName(sFileName)) &&
+							System.IO.Path.GetExtension(sFileName).Equals(sType, StringComparison.OrdinalIgnoreCase))
 						{
 							lRet.Add(new TableListItem(System.IO.Path.GetFileName(sFileName)));
 						}
@@ -341,8 +343,8 @@ namespace GARRALIA.DataInterchange.Base
 				var lines = System.IO.File.ReadAllLines(RasterLayer.GetWorldFileName(this._fileName));
 
 				// Lines 4 and 5 of a world file hold the coordinates of the top-left pixel.
-				var dTopLeftLL = double.Parse(lines[4]);
-				var dTopLeftNN = double.Parse(lines[5]);
+				var dTopLeftLL = double.Parse(lines[4], CultureInfo.InvariantCulture);
+				var dTopLeftNN = double.Parse(lines[5], CultureInfo.InvariantCulture);
 
 				using (var image = new Bitmap(this._fileName))
 				{
@@ -358,9 +360,8 @@ namespace GARRALIA.DataInterchange.Base
 					var iTotal = (int)((dImageWidth / 1200d + 1d) * (dImageHeight / 1200d + 1d));
 					var iCurr = 0;
 
-					// TILE_SIZE drives the loop. The tileSize parameter appears only in the width
-					// clamp below, so the two values must match for edge tiles to be cut
-					// correctly.
+					// TILE_SIZE drives the loop and the edge clamps below; the tileSize parameter is
+					// not read.
 					for (var x = 0; x * TILE_SIZE < dImageWidth; x++)
 					{
 						int iWidth = TILE_SIZE;
@@ -368,7 +369,7 @@ namespace GARRALIA.DataInterchange.Base
 						// width of 2500 with tiles of 1200 leaves a final tile 100 pixels wide.
 						if (x * TILE_SIZE + iWidth > dImageWidth)
 						{
-							iWidth -= (int)((x * tileSize + iWidth) - dImageWidth);
+							iWidth -= (int)((x * TILE_SIZE + iWidth) - dImageWidth);
 						}
 						for (var y = 0; y * TILE_SIZE < dImageHeight; y++)
 						{
@@ -397,14 +398,13 @@ namespace GARRALIA.DataInterchange.Base
 							var sWorldFile = RasterLayer.GetWorldFileName(outFileName);
 
 
-							// The offset is in pixels rather than map units, so these coordinates
-							// are only correct when MetersPerPixel is 1.
-							var dTop = dTopLeftNN - (y * TILE_SIZE);
-							var dLeft = dTopLeftLL + (x * TILE_SIZE);
+							// The pixel offset is scaled by MetersPerPixel to give map units.
+							var dTop = dTopLeftNN - (y * TILE_SIZE * this.MetersPerPixel);
+							var dLeft = dTopLeftLL + (x * TILE_SIZE * this.MetersPerPixel);
 
 							// The rotation terms are written as zero. The Y scale is the negated
 							// resolution because rows run downward.
-							var tmp = String.Format("{0}\r\n0.00000000000000\r\n0.00000000000000\r\n-{0}\r\n{1}\r\n{2}\r\n", this.MetersPerPixel, dLeft, dTop);
+							var tmp = String.Format(CultureInfo.InvariantCulture, "{0}\r\n0.00000000000000\r\n0.00000000000000\r\n-{0}\r\n{1}\r\n{2}\r\n", this.MetersPerPixel, dLeft, dTop);
 
 
 							System.IO.File.WriteAllText(sWorldFile, tmp);
@@ -425,7 +425,7 @@ namespace GARRALIA.DataInterchange.Base
 					var lines = System.IO.File.ReadAllLines(RasterLayer.GetWorldFileName(this._fileName));
 					// Line 0 of the world file is the X pixel size. The file is read again on
 					// every call.
-					return double.Parse(lines[0]);
+					return double.Parse(lines[0], CultureInfo.InvariantCulture);
 				}
 			}
 		}
