@@ -96,9 +96,9 @@ namespace GARRALIA.DataInterchange.Base {
                     foreach (XmlNode node in _transferDef.SavedData.SelectNodes(FormsLibrary.XML_ELEMENT_NAME)) {
                         if (node is XmlElement) {
                             // Saved libraries hold base64 text, so each one is decoded and parsed
-                            // only to read its name; this comparison is case-sensitive.
+                            // only to read its name; this comparison is case-insensitive.
                             FormsLibrary fl = new FormsLibrary(CustomConversions.Base64StringToString(node.InnerText));
-                            if (fl.Name == formsLibraryName) {
+                            if (fl.Name.Equals(formsLibraryName, StringComparison.CurrentCultureIgnoreCase)) {
                                 node.ParentNode.RemoveChild(node);
                             }
                         }
@@ -111,7 +111,7 @@ namespace GARRALIA.DataInterchange.Base {
                         DatabaseRole.XML_ELEMENT_NAME,
                         TableRole.XML_ELEMENT_NAME,
                         FormsLibrary.XML_ELEMENT_NAME,
-                        formsLibraryName);
+                        flToRemove.Name);
 
                     foreach (XmlNode node in _transferDef.SavedData.SelectNodes(buildXPath))
                         node.ParentNode.RemoveChild(node);
