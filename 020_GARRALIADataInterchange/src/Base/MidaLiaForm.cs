@@ -28,9 +28,9 @@ namespace GARRALIA.DataInterchange.Base {
         public override bool Equals(object obj) {
             if (obj == null) return false;
             if (!(obj is MidaLiaForm)) return false;
-            // Equality only compares the owning library, so any two forms from the same library
-            // count as equal whatever their names.
+            // Equality compares the owning library and the index within that library.
             if (this.FormsLibrary != ((MidaLiaForm)obj).FormsLibrary) return false;
+            if (this.Index != ((MidaLiaForm)obj).Index) return false;
             return true;
         }
 
