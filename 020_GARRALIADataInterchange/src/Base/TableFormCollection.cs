@@ -33,6 +33,7 @@ namespace GARRALIA.DataInterchange.Base {
         internal TableFormCollection Clone(TableRole newRole) {
             TableFormCollection clone = new TableFormCollection(newRole);
             clone._formsLibrary = _formsLibrary;
+            if (_formsLibrary != null) _formsLibrary.FormsLibraryChanged += clone._changeEventHandler;
             foreach (string s in _formNames) clone._formNames.Add(s);
             clone._defaultFormName = _defaultFormName;
             return clone;
