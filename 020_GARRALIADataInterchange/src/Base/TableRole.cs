@@ -446,7 +446,7 @@ namespace GARRALIA.DataInterchange.Base
                         {
                             var ss = attrib.Value.Split(new[] {';'});
                             for (int i = 0; i < ss.Length && i < GeoDbConstants.MAX_SUMMARY_ATTRIBUTES; i++)
-                                SummaryAttributeWidths[i] = float.Parse(ss[i]);
+                                SummaryAttributeWidths[i] = ss[i].Length == 0 ? 0 : float.Parse(ss[i]);
                         }
                         catch
                         {
