@@ -798,12 +798,13 @@ namespace GARRALIA.DataInterchange.Base
                     // Only the first %Key% placeholder found is replaced. For example,
                     // "Area_%district%" with district=North becomes "Area_North". If nothing
                     // matches, or the result is empty, the raw name is linked.
+                    if( args.FilterValues != null )
                     foreach( StringKeyValuePair kp in args.FilterValues )
                     {
                         string pattern = string.Format( "%{0}%", kp.Key );
-                        if( linkedProject.Contains( pattern ) )
+                        if( linkedProject.IndexOf( pattern, StringComparison.OrdinalIgnoreCase ) >= 0 )
                         {
-                            linkedProjectName = linkedProject.Replace( pattern, kp.Value );
+                            linkedProjectName = System.Text.RegularExpressions.Regex.Replace( linkedProject, System.Text.RegularExpressions.Regex.Escape( pattern ), m => kp.Value, System.Text.RegularExpressions.RegexOptions.IgnoreCase );
                             break;
                         }
                     }
@@ -1885,7 +1886,8 @@ namespace GARRALIA.DataInterchange.Base
                 //Update table names xml
                 foreach (XmlNode xmlTableName in fromDbNode.SelectNodes("TableList/TableListItem"))
                 {
-                    if (xmlTableName.Attributes["Name"].Value.StartsWith(fromSchema, StringComparison.CurrentCultureIgnoreCase))
+                    if ((string.IsNullOrEmpty(fromSchema) && !xmlTableName.Attributes["Name"].Value.Contains(".")) ||
+                            (!string.IsNullOrEmpty(fromSchema) && xmlTableName.Attributes["Name"].Value.StartsWith(fromSchema, StringComparison.CurrentCultureIgnoreCase)))
                     {
                         xmlTableName.Attributes["Name"].Value = toSchema + xmlTableName.Attributes["Name"].Value.Substring(fromSchema.Length);
                         debugInfo += "\r\nIncluded table: " + xmlTableName.Attributes["Name"].Value;
@@ -1894,7 +1896,7 @@ namespace GARRALIA.DataInterchange.Base
                 foreach (XmlNode xmlTableSettings in fromDbNode.SelectNodes("Table"))
                 {
                     if ((string.IsNullOrEmpty(fromSchema) && !xmlTableSettings.Attributes["Name"].Value.Contains(".")) ||
-                            (xmlTableSettings.Attributes["Name"].Value.StartsWith(fromSchema, StringComparison.CurrentCultureIgnoreCase)))
+                            (!string.IsNullOrEmpty(fromSchema) && xmlTableSettings.Attributes["Name"].Value.StartsWith(fromSchema, StringComparison.CurrentCultureIgnoreCase)))
                     {
                         xmlTableSettings.Attributes["Name"].Value = toSchema + xmlTableSettings.Attributes["Name"].Value.Substring(fromSchema.Length);
                         debugInfo += "\r\nCopied settings to table: " + xmlTableSettings.Attributes["Name"].Value;
@@ -2666,6 +2668,7 @@ namespace GARRALIA.DataInterchange.Base
                 this.LlWgs84Extents = llWgs84Extents;
                 this.SelectedKeys = selectedKeys;
                 this.FilterValues = new Dictionary<string, string>(StringComparer.CurrentCultureIgnoreCase);
+                if (filterValues != null)
                 foreach (var filter in filterValues)
                 {
                     if (!FilterValues.ContainsKey(filter.Key))
