@@ -45,7 +45,7 @@ namespace GARRALIA.DataInterchange {
             // MetersPerPixel of -1 means no layer has been added yet, so the first layer sets the
             // resolution.
             if (_imageSet.MetersPerPixel == -1) _imageSet.MetersPerPixel = rasterLayer.MetersPerPixel;
-            else if ((_imageSet.MetersPerPixel - rasterLayer.MetersPerPixel) / rasterLayer.MetersPerPixel > .1)
+            else if (System.Math.Abs(_imageSet.MetersPerPixel - rasterLayer.MetersPerPixel) / rasterLayer.MetersPerPixel > .1)
                 throw new InvalidOperationException(string.Format("Cannot add layer {0} to imageset.  Previous layer(s) have pixel resolution of {1} m/p and {0} has {2}",
                     rasterLayer.Name, _imageSet.MetersPerPixel, rasterLayer.MetersPerPixel));
 
