@@ -355,11 +355,21 @@ namespace GARRALIA.DataInterchange
 
 			string dbName = null;
 
+			if (sameDatabase)
+			{
+				foreach (string sourceName in fqSourceTableNames)
+				{
+					dbName = sourceName.Remove(sourceName.IndexOf('.'));
+					break;
+				}
+			}
+
 			SortedList<string, object> names = new SortedList<string, object>();
 
 			foreach (Database db in TransferDef.ExportDatabases)
 			{
-				// The first export database is taken as the reference. Only its tables also get
+				// The source tables' database is taken as the reference, or the first export
+				// database when there are no source tables. Only its tables also get
 				// the "*.table" form, which is added only when the sources share one database.
 				if(sameDatabase && dbName == null)
 				{
