@@ -31,7 +31,7 @@ namespace GARRALIA.DataInterchange
         #endregion
         public void Write(TransferSet preSelectedKeys, IDictionary<String, String> filterValues, GARRALIA.Project.TransferDefExportType exportType, String outputFileName, bool forceDiscrete)
         {
-            this.Write(preSelectedKeys, outputFileName, null, filterValues, exportType, true);
+            this.Write(preSelectedKeys, outputFileName, null, filterValues, exportType, forceDiscrete);
         }
         public void Write(TransferSet preSelectedKeys, String outputFileName, GARRALIA.GeoDb.Rectangle llwgs84aoi, IDictionary<string, string> filterValues, GARRALIA.Project.TransferDefExportType exportType)
         {
@@ -165,13 +165,14 @@ namespace GARRALIA.DataInterchange
                                     {
                                         try
                                         {
+                                            string midaLiaType = att.MidaLiaDataType.ToString();
                                             xmloutput.WriteStartElement("Attribute");
                                             xmloutput.WriteAttributeString("Name", att.CPName);
                                             if (att.Alias != null && att.Alias.Length > 0)
                                             {
                                                 xmloutput.WriteAttributeString("FriendlyName", att.Alias);
                                             }
-                                            xmloutput.WriteAttributeString("Type", att.MidaLiaDataType.ToString());
+                                            xmloutput.WriteAttributeString("Type", midaLiaType);
 
                                             xmloutput.WriteAttributeString("Length", att.Length.ToString());
                                             xmloutput.WriteAttributeString("Decimal", att.DecimalLength.ToString());
