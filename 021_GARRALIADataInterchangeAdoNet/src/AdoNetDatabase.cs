@@ -718,12 +718,16 @@ namespace GARRALIA.DataInterchange.AdoNet {
                     command.Parameters.Add(param);
                 }
                 
-                DbDataReader r = command.ExecuteReader();
-                while (r.Read()) {
-                    ttl.AddKeyValue(r.GetValue(0));
-                }
-                if (revert) {
-                    conn.Close();
+                try {
+                    using (DbDataReader r = command.ExecuteReader()) {
+                        while (r.Read()) {
+                            ttl.AddKeyValue(r.GetValue(0));
+                        }
+                    }
+                } finally {
+                    if (revert) {
+                        conn.Close();
+                    }
                 }
             }
             #endregion
