@@ -270,6 +270,9 @@ namespace GARRALIA.DataInterchange.AdoNet
                                 odr = (OleDbDataReader)adapter.SelectCommand.ExecuteReader();
                                 vSchemaTable = odr.GetSchemaTable();
                             } finally {
+                                if (odr != null) {
+                                    odr.Close();
+                                }
                                 if (wasClosed) {
                                     ((OleDbDatabase)_database)._connection.Close();
                                 }
@@ -300,7 +303,7 @@ namespace GARRALIA.DataInterchange.AdoNet
                         attribute.Length = column.MaxLength;
                     }                        
                    
-                    if (column.DefaultValue != null) {
+                    if (column.DefaultValue != null && column.DefaultValue != DBNull.Value) {
                         
                         if (column.DefaultValue.GetType( ) == typeof(DateTime)) {                                
                             attribute.DefaultValue = GARRALIAConvert.SystemDateTimeToMidaLiaXMLISODate((DateTime?)column.DefaultValue);
