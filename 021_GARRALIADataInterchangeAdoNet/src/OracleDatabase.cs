@@ -492,11 +492,11 @@ namespace GARRALIA.DataInterchange.AdoNet
 					{
 						Oconn.Open();
 
-						// The dictionary side is upper-cased, so only an all-uppercase Name
-						// matches. If the table has several geometry columns, ExecuteScalar
+						// Both the dictionary side and Name are upper-cased before comparing.
+						// If the table has several geometry columns, ExecuteScalar
 						// returns the SRID of the first row.
 						var odCmd = new Oracle.DataAccess.Client.OracleCommand(@"SELECT SRID FROM ALL_SDO_GEOM_METADATA WHERE UPPER(OWNER || '.' || TABLE_NAME) = :tableName", Oconn);
-						odCmd.Parameters.Add(new Oracle.DataAccess.Client.OracleParameter(@":tableName", Name));
+						odCmd.Parameters.Add(new Oracle.DataAccess.Client.OracleParameter(@":tableName", Name.ToUpperInvariant()));
 						object oResult = odCmd.ExecuteScalar();
 
 						if (oResult == null || oResult is DBNull)
