@@ -217,16 +217,17 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
                 ElemArray = (new ElemArrayFactory()).CreateArray(feature.NumParts * 3) as decimal[];
                 for (int i = 0; i < feature.NumParts; i++)
                 {
-                    // This stores the part's first point index as the offset. Each call to
-                    // ElementInfo wraps the same _elemArray, so the writes land in ElemArray.
-                    ElementInfo.OrdinateOffset(i, (feature.GetPointIndex(i, 0)));
-                    ElementInfo.SDO_Interpretation(i, 1);
+                    // This stores the position of the part's first ordinate as the offset (the setter
+                    // makes it 1-based) in the part's triplet. Each call to ElementInfo wraps the same
+                    // _elemArray, so the writes land in ElemArray.
+                    ElementInfo.OrdinateOffset(i * 3, (feature.GetPointIndex(i, 0) * numDimensions));
+                    ElementInfo.SDO_Interpretation(i * 3, 1);
                     if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.PointCluster) == (GeoDbTableType)GeoDbGeometryType.PointCluster || (feature.Type & (GeoDbTableType)GeoDbGeometryType.Point) == (GeoDbTableType)GeoDbGeometryType.Point)
-                        ElementInfo.SDO_EType(i, SdoEType.Point);
+                        ElementInfo.SDO_EType(i * 3, SdoEType.Point);
                     if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Line) == (GeoDbTableType)GeoDbGeometryType.Line)
-                        ElementInfo.SDO_EType(i, SdoEType.Line);
+                        ElementInfo.SDO_EType(i * 3, SdoEType.Line);
                     if ((feature.Type & (GeoDbTableType)GeoDbGeometryType.Polygon) == (GeoDbTableType)GeoDbGeometryType.Polygon)
-                        ElementInfo.SDO_EType(i, SdoEType.Polygon);
+                        ElementInfo.SDO_EType(i * 3, SdoEType.Polygon);
                 }
             }            
         }
@@ -367,7 +368,7 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
             {
                 if (IsNull) return null;
                 if(_elemArray != null)
-                    for (int i = 0; i < ElementInfo.Count; i++)
+                    for (int i = 0; i < ElementInfo.Count * 3; i += 3)
                     {
                         switch (ElementInfo.SDO_EType(i))
                         {
@@ -495,7 +496,7 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
                 return new int[]{0};
             int[] retVal = new int[this.ElementInfo.Count];
             for (int i = 0; i < this.ElementInfo.Count; i++)
-                retVal[i] = (int)this.ElementInfo.OrdinateOffset(i) / this.Dimensions;
+                retVal[i] = (int)this.ElementInfo.OrdinateOffset(i * 3) / this.Dimensions;
             return retVal;
         }
 
@@ -508,7 +509,7 @@ namespace GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes
             if (!CanExportToGeoDb)
                 throw new System.InvalidOperationException("Could not export feature. " + GeoDbExportError);
             if (this.IsNull)
-                return new GARRALIA.GeoDb.Feature(FeatureType, 0);
+                return new GARRALIA.GeoDb.Feature(_gtype.HasValue ? FeatureType : (GARRALIA.GeoDb.GeoDbTableType)GARRALIA.GeoDb.GeoDbGeometryType.Unspecified, 0);
 
             GARRALIA.GeoDb.Feature retVal = new GARRALIA.GeoDb.Feature(FeatureType, NumVerticies);
             double[] xCoords = GetXCoords();
