@@ -344,7 +344,7 @@ namespace GARRALIA.DataInterchange.AdoNet
 
                 // Only the first key column is read, so a composite key marks just one of its
                 // columns as primary. The match on schema and table ignores case.
-                using (SqlCommand cmd = new SqlCommand("SELECT TOP 1 COLUMN_NAME FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE UPPER(TABLE_SCHEMA) = UPPER(@schema) AND UPPER(TABLE_NAME) = UPPER(@table)", (SqlConnection)_database.Connection))
+                using (SqlCommand cmd = new SqlCommand("SELECT TOP 1 k.COLUMN_NAME FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE k INNER JOIN INFORMATION_SCHEMA.TABLE_CONSTRAINTS t ON k.CONSTRAINT_SCHEMA = t.CONSTRAINT_SCHEMA AND k.CONSTRAINT_NAME = t.CONSTRAINT_NAME WHERE t.CONSTRAINT_TYPE = 'PRIMARY KEY' AND UPPER(k.TABLE_SCHEMA) = UPPER(@schema) AND UPPER(k.TABLE_NAME) = UPPER(@table) ORDER BY k.ORDINAL_POSITION", (SqlConnection)_database.Connection))
                 {
                     cmd.Parameters.AddWithValue("@schema", Name.Split('.')[0]);
                     cmd.Parameters.AddWithValue("@table", Name.Split('.')[1]);
