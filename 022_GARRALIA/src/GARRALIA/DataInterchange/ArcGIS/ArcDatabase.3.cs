@@ -141,17 +141,18 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 // An area of interest given in LL/WGS84 limits the export to catalog items that
                 // intersect it. Without one, the filter set earlier through SpatialFilter, or
                 // none, is used.
+                ISpatialFilter spatialFilter = _spatialFilter;
                 if (llWgs84Aoi != null && !llWgs84Aoi.IsNull)
                 {
                     
-                    _spatialFilter = new ESRI.ArcGIS.Geodatabase.SpatialFilter();
-                    _spatialFilter.Geometry = EsriUtil.DiscreteRectangleToEnvelope(llWgs84Aoi);
-                    _spatialFilter.Geometry.SpatialReference = ArcDatabase.LLWgs84;
-                    _spatialFilter.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
+                    spatialFilter = new ESRI.ArcGIS.Geodatabase.SpatialFilter();
+                    spatialFilter.Geometry = EsriUtil.DiscreteRectangleToEnvelope(llWgs84Aoi);
+                    spatialFilter.Geometry.SpatialReference = ArcDatabase.LLWgs84;
+                    spatialFilter.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
                 }
 
                 // ## we only want the cursor once.
-                IFeatureCursor myRasterCatalogOutlinesCursor = _rasterCatalogOutlines.Search(_spatialFilter, true);
+                IFeatureCursor myRasterCatalogOutlinesCursor = _rasterCatalogOutlines.Search(spatialFilter, true);
                 
                 IRasterCatalogItem feature;
                 int numberOfRastersProcessed = 0;
