@@ -199,9 +199,14 @@ namespace GARRALIA.DataInterchange.ArcGIS
                                         // format, so the same spatial transformation is applied as
                                         // on export.
                                         cropFilter.Geometry = ImportGeometry(cropShape.ExportBinary(BinaryFeatureFormat.XYZM, SpatialTransformationToApply), cropTable._esriFeatureClass.ShapeType);
-                                        // The cursor opened for each crop feature replaces the
-                                        // previous one without releasing it; only the last is
-                                        // released in the finally block.
+                                        // The cursor from the previous crop feature is released
+                                        // before the next one is opened; the last is released in
+                                        // the finally block.
+                                        if (cursor != null)
+                                        {
+                                            Marshal.FinalReleaseComObject(cursor);
+                                            cursor = null;
+                                        }
                                         cursor = (ICursor)_esriFeatureClass.Search(cropFilter, true);
 
                                         while ((row = cursor.NextRow()) != null)
