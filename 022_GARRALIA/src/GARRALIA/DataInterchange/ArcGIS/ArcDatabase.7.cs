@@ -1470,7 +1470,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 {
                     byte[] newbuff = new byte[shapeLength];
 
-                    System.Buffer.BlockCopy(shape, 0, newbuff, 0, wantShapeLength);
+                    System.Buffer.BlockCopy(shape, 0, newbuff, 0, Math.Min(shapeLength, wantShapeLength));
                     wantShapeLength = shapeLength;
                     esriShape.ImportFromESRIShape(ref shapeLength, ref newbuff[0]);
                 }
@@ -1910,16 +1910,23 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
                                     // For attachment tables, a null blob is filled from the file
                                     // path when a file exists there. The path and blob are read
-                                    // from the row held by the reader.
+                                    // from the current record.
                                     if (_table.IsAttachmentTable)
                                     {
                                         // ## Determine if file exists
                                         IAttribute filepathAttribute = _table.Attributes[_table.AttachmentConfig.FilePathAttribute];
-                                        string filePath = _transferDefRow.GetMidaLiaString(filepathAttribute);
+                                        string filePath = Convert.ToString(row.get_Value(filepathAttribute.Index));
                                         bool fileExists = File.Exists(filePath);
 
                                         IAttribute blobAttribute = _table.Attributes[_table.AttachmentConfig.BlobAttribute];
-                                        byte[] blob = _transferDefRow.GetMidaLiaValue(blobAttribute) as byte[];
+                                        object blobValue = row.get_Value(blobAttribute.Index);
+                                        byte[] blob = blobValue as byte[];
+                                        if (blobValue is IMemoryBlobStreamVariant)
+                                        {
+                                            object blobData;
+                                            ((IMemoryBlobStreamVariant)blobValue).ExportToVariant(out blobData);
+                                            blob = blobData as byte[];
+                                        }
 
                                         // ## if the blob is empty, read the attachment from the file path
                                         if (  (blob == null || blob.Length == 0) && fileExists )
