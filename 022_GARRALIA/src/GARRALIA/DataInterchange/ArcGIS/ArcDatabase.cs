@@ -1568,7 +1568,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
                 case esriConnectionDBMS.esriDBMS_SQLServer:
 
-                    // The SQL Server form keeps a trailing ", " after the last named argument.
+                    // The SQL Server form passes named arguments, separated by ", ".
                     sql = procedureName + " ";
 
                     foreach (KeyValuePair<string, object> kvp in parameters)
@@ -1578,6 +1578,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                             sql += kvp.Key + " = " + kvp.Value.ToString() + ", ";
                         }
                     }
+                    sql = sql.TrimEnd(" ,".ToCharArray());
 
                     break;
 
