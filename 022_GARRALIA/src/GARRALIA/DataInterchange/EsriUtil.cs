@@ -130,6 +130,11 @@ namespace GARRALIA.DataInterchange
                     {
                         IPoint point1 = (IPoint)geometry1;
                         IPoint point2 = (IPoint)geometry2;
+                        if (point1.IsEmpty)
+                        {
+                            // Both points are empty, since their emptiness matched above.
+                            return true;
+                        }
                         ISpatialReference spatialReference = GetUtmSpatialReference(point1.Y, point1.X);  //ESRI give the geometries spatial references when they read them from the file geodatabase so we need to match that
                         // Both points are projected in place into the UTM zone of the first point,
                         // so the tolerance is measured in metres. The caller's geometries are
