@@ -1217,12 +1217,12 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                             case GeoDbAttributeType.Boolean:
                             case GeoDbAttributeType.Double:
                             case GeoDbAttributeType.Float:
+                            case GeoDbAttributeType.Long:
+                            case GeoDbAttributeType.Short:
                                 queryFilter.WhereClause = this.KeyAttribute.QueryName + " = " + dependantKeyValue.ToString();
                                 break;
                             case GeoDbAttributeType.Char:
-                            case GeoDbAttributeType.Long:
-                            case GeoDbAttributeType.Short:
-                                queryFilter.WhereClause = this.KeyAttribute.QueryName + " = '" + dependantKeyValue.ToString().Substring(0, 1).Replace("'", "''") + "'";
+                                queryFilter.WhereClause = this.KeyAttribute.QueryName + " = '" + dependantKeyValue.ToString().Replace("'", "''") + "'";
                                 break;
                             case GeoDbAttributeType.Date:
                                 queryFilter.WhereClause = this.KeyAttribute.QueryName + " = '" + dependantKeyValue.ToString().Replace("'", "''") + "'";
@@ -1725,7 +1725,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                     if (_table.Type != GeoDbTableType.TABLE)
                     {
                         _transferDefRow.Feature = this.ConvertGeometryToFeature(feature.Geometry);
-                        bool isNullGeometryFeature = _transferDefRow.Feature.IsNull;
+                        bool isNullGeometryFeature = _transferDefRow.Feature == null || _transferDefRow.Feature.IsNull;
                     }
 
                     return true;
