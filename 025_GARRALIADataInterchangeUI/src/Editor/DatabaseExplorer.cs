@@ -562,10 +562,10 @@ namespace GARRALIA.DataInterchangeUI.Editor
                         {
                             foreach (TreeNode tn in dbn.Nodes)
                             {
-                                // This cast assumes every child of a database node is a
-                                // RasterDatasetNode. The casts at 569 likewise assume every child
+                                // Only RasterDatasetNode children of a database node are compared.
+                                // The casts at 569 assume every child
                                 // of the databases node is a DatabaseNode.
-                                if (((RasterDatasetNode)tn).Raster == dbObject)
+                                if (tn is RasterDatasetNode && ((RasterDatasetNode)tn).Raster == dbObject)
                                 {
                                     result = tn;
                                     found = true;
@@ -904,15 +904,21 @@ namespace GARRALIA.DataInterchangeUI.Editor
 
         private void expandAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // This assumes a child node with the text "Databases" exists under TopNode, which is
-            // the first visible node, not necessarily the root.
-            TreeNode databasesNode = _treeView.TopNode.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "Databases");
-            databasesNode.ExpandAll();
+            // The "Databases" node is looked up under the root node; nothing happens if it is absent.
+            if (_treeView.Nodes.Count == 0)
+                return;
+            TreeNode databasesNode = _treeView.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "Databases");
+            if (databasesNode != null)
+                databasesNode.ExpandAll();
         }
 
         private void collapseAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            TreeNode databasesNode = _treeView.TopNode.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "Databases");
+            if (_treeView.Nodes.Count == 0)
+                return;
+            TreeNode databasesNode = _treeView.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "Databases");
+            if (databasesNode == null)
+                return;
             foreach (TreeNode node in databasesNode.Nodes)
             {
                 node.Collapse();
