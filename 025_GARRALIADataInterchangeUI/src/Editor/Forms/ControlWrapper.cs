@@ -1152,7 +1152,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 			{
 				if ( !HeightIsOnGrid )
 				{
-					int iOldValue = this._control.Height + 5;
+					int iOldValue = this._control.Height;
 
 					// Both size steps are tried, and shrinking is chosen only when it is nearer
 					// and the size is above the minimum. Otherwise the control grows.
@@ -1177,7 +1177,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 
 				if ( !WidthIsOnGrid )
 				{
-					int iOldValue = this._control.Width + 5;
+					int iOldValue = this._control.Width;
 
 					IncreaseWidth();
 					int iDifference = this._control.Width - iOldValue;
