@@ -354,10 +354,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
             }
             _outputLibrary.AddForm(formName);
 
-            // Looks up the form by the bare table name, not by formName, so it finds an existing
-            // same-named form; for a new form suffixed "1", "2"... its format tabs would not be
-            // the ones filled here. Null from FirstOrDefault is not checked before GetFormFormat.
-            FormWrapper form = _outputLibrary.Forms.Where(f => f.FormName == _tableRole.FriendlyName).FirstOrDefault();
+            // Looks up the form just added by formName, so a suffixed new form is the one filled
+            // here. Null from FirstOrDefault is not checked before GetFormFormat.
+            FormWrapper form = _outputLibrary.Forms.Where(f => f.FormName == formName).FirstOrDefault();
             FormFormatWrapper formatWrapper = form.GetFormFormat(format);
             if (formatWrapper == null) return;
             
