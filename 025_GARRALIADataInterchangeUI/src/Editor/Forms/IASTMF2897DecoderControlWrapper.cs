@@ -42,6 +42,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     // The grid value is cast to REQUIRED_FIELD, so the wrapper enum's members must
                     // convert to that type.
                     this.m_astmf2897decodercontrol.RequiredField = (REQUIRED_FIELD)e.Value;
+                    dataChanged = true;
                     break;
                 default:
                     break;

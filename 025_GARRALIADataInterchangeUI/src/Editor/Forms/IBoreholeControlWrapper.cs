@@ -44,6 +44,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     // Writes straight to the control; the cast needs the grid value to convert to
                     // REQUIRED_FIELD.
                     _boreholeControl.RequiredField = (REQUIRED_FIELD)e.Value;
+                    dataChanged = true;
                     break;
                 default:
                     break;

@@ -54,6 +54,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 			{
 				case REQUIRED:
 					_externalappControl.RequiredField = (REQUIRED_FIELD)e.Value;
+					dataChanged = true;
 					break;
 				case PCPATH:
 					_externalappControl.ExternalAppPCPath = (string)e.Value;

@@ -48,9 +48,11 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
             {
                 case REQUIRED: 
                     this._rroffsetControl.RequiredField = (REQUIRED_FIELD) e.Value;
+                    dataChanged = true;
                     break;
                 case UNDO_LABEL:
                     this._rroffsetControl.UndoLabel = (string)e.Value;
+                    dataChanged = true;
                     break;
             }
 
