@@ -229,10 +229,10 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 
                         foreach (ITable t in assignedTables)
                         {
-                            // Queried values are checked against the collection's own query, not
-                            // the control's; an aggregate expression that fails gets a function
+                            // Queried values are checked against the control's query; an aggregate
+                            // expression that fails gets a function
                             // error instead.
-                            if (!QueryHelper.IsValidQueryProjectionAttribute(sv.Value, _setValuesControl.SetValues.SQLQuery, t.QualifiedCPName, true))
+                            if (!QueryHelper.IsValidQueryProjectionAttribute(sv.Value, _setValuesControl.SQLQuery, t.QualifiedCPName, true))
                             {
                                 if (QueryHelper.ProjectionAggregateType(sv.Value) != QueryHelper.AggregateType.None)
                                 {
