@@ -58,7 +58,25 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms.PropertyEditors
 
 		private void _okButton_Click(object sender, EventArgs e)
 		{
-			this.DialogResult = DialogResult.OK;
+			// Every row is checked before any form is changed, so a rejected length leaves the
+			// forms untouched and the dialog open.
+			foreach (DataGridViewRow row in this._dataGridView.Rows)
+			{
+				if (String.IsNullOrEmpty((string)row.Cells[0].Value)) continue;
+				if ((sbyte)(GeoDbAttributeType)Enum.Parse(typeof(GeoDbAttributeType), (string)row.Cells[1].Value) == (sbyte)GeoDbAttributeType.Character
+					&& Convert.ToInt32(row.Cells[2].Value) < 1)
+				{
+					string message = "Please enter a length > 0 for the character attribute \"" + (string)row.Cells[0].Value + "\".";
+					message += "\n\nTo prevent runtime errors the length of a temporary " +
+						"character attribute should match the length of the attribute the value is " +
+						"being copied from or sent to.";
+					MessageBox.Show(message,
+						"Invalid Character Attribute Length",
+						MessageBoxButtons.OK,
+						MessageBoxIcon.Asterisk);
+					return;
+				}
+			}
 
 			IDynamicInputForm currentForm = this._unbounds.DynamicInputForm;
 			IDynamicInputForms inputForms = currentForm.DynamicInputForms;
@@ -103,8 +121,8 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms.PropertyEditors
                                     "Invalid Character Attribute Length",
                                     MessageBoxButtons.OK,
                                     MessageBoxIcon.Asterisk);
-                                // Returning here leaves the dialog open, but forms handled before
-                                // this point have already been cleared and partly rebuilt.
+                                // Returning here leaves the dialog open; rows are checked before
+                                // any form is cleared.
                                 return;
                             }
                             unbound.DecimalPlaces = Convert.ToInt32(row.Cells[3].Value);
@@ -118,6 +136,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms.PropertyEditors
                 }
             }
 
+			this.DialogResult = DialogResult.OK;
 			this.Close();
 		}
 
