@@ -192,8 +192,8 @@ namespace GARRALIA.DataInterchangeUI.Editor
 
         public override void RefreshContents()
         {
-            // Assigning the same object again makes the grid re-read every value.
-            propertyGrid1.SelectedObject = propertyGrid1.SelectedObject;
+            // Assigning the same objects again makes the grid re-read every value.
+            propertyGrid1.SelectedObjects = propertyGrid1.SelectedObjects;
         }
 
         #endregion Public Override Methods
