@@ -25,8 +25,11 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
 		{
 			if (context.Instance is IDropDownListProvider && sourceType == typeof(string) && ((IDropDownListProvider)context.Instance).AllowTextEntry(context.PropertyDescriptor.Name))
 				return true;
+			// With several objects selected, Instance is an array; ConvertFrom takes text for it.
+			if (context.Instance is object[] && ((object[])context.Instance).Length > 0 && ((object[])context.Instance)[0] is IDropDownListProvider && sourceType == typeof(string))
+				return true;
 
-			return base.CanConvertTo(context, sourceType);
+			return base.CanConvertFrom(context, sourceType);
 		}
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
