@@ -496,14 +496,14 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
                 string text = "";
                 int lowerBound;
                 // On backspace, the text box has not removed the character yet. The scan starts
-                // one before the caret and uses the current text. For other keys, the character is
+                // two before the caret, skipping that character, and uses the current text. For other keys, the character is
                 // inserted into a copy of the text, so the scan sees what the user is about to
                 // have.
                 if (e.KeyChar == (char)8)
                 {
                     // Backspace
                     text = _queryTextBox.Text;
-                    lowerBound = _queryTextBox.SelectionStart - 1;
+                    lowerBound = _queryTextBox.SelectionStart - 2;
                 }
                 else
                 {
@@ -550,7 +550,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
                     }
                 }
 
-                // If the caret is at index 0 on backspace, lowerBound becomes -1 and the bounds
+                // If the caret is at index 0 or 1 on backspace, lowerBound becomes negative and the bounds
                 // are negative. Indexing text would then throw, so this case returns with no
                 // suggestions.
                 if (lowerBound < 0 || upperBound < 0)
