@@ -384,15 +384,18 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
 		{
 			// Every setting is written back only on OK. Cancel just closes the dialog, leaving the
 			// layer's properties unchanged.
-			_properties.FontName = m_strFontName;
-			if (_defaultSymbol.SelectedItem != null)
+			if (m_bIsPointLayer)
 			{
-				this._properties.DefaultCharacterIndex =
-					((ComboBoxCharacterWrapper)_defaultSymbol.SelectedItem).CharacterIndex;
+				_properties.FontName = m_strFontName;
+				if (_defaultSymbol.SelectedItem != null)
+				{
+					this._properties.DefaultCharacterIndex =
+						((ComboBoxCharacterWrapper)_defaultSymbol.SelectedItem).CharacterIndex;
+				}
+				this._properties.FontSize = Convert.ToDouble(_fontSizeNumericUpDown.Value);
+				this._properties.CharSet = m_iCharSet;
+				this._properties.Threshold = Convert.ToInt32(this._symbolThresholdNumericUpDown.Value);
 			}
-			this._properties.FontSize = Convert.ToDouble(_fontSizeNumericUpDown.Value);
-			this._properties.CharSet = m_iCharSet;
-			this._properties.Threshold = Convert.ToInt32(this._symbolThresholdNumericUpDown.Value);
 			this._properties.SymbolAttribute = (IAttribute)this._symbologyAttributeComboBox.SelectedItem;
 			this._properties.UseCustomSymbolFont = m_bUseCustomFonts;
 			// Links are rebuilt from the grid on OK. Rows missing a key or a preview are dropped,
@@ -565,7 +568,8 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
 						row.Cells[0].Value = this.CreateCustomSymbol(currentSymbol);
 						row.Cells[1].Value = currentKey;
 					}
-
+					form.Dispose();
+					return;
 				}
 			}
 			while (duplicateKey);
