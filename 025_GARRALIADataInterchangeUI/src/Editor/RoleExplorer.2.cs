@@ -362,9 +362,9 @@ namespace GARRALIA.DataInterchangeUI.Editor
 						// silently, even when they are part of the selection.
 						if ( roleTableNode.Role.ParentRole.ParentRole.Name.Equals( "Default" ) ) continue;
 						roleTableNode.Role.ParentRole.Remove( roleTableNode.Role.Table );
-						RefreshContents();
 					}
 				}
+				RefreshContents();
 			} );
 		}
 
@@ -458,7 +458,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
 						else
 						{
 							OptionSetEditor editor = new OptionSetEditor( _parent, node.Role );
-							_openUIEditors.Add( node.Role, editor );
+							_openUIEditors[node.Role] = editor;
 							_parent.ShowForm( editor );
 						}
 					}
