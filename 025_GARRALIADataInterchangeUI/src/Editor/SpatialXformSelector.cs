@@ -29,6 +29,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
             // Default to a cancel result
             DialogResult = DialogResult.Cancel;
             UpdateListBox();
+            UpdateOkStatus();
         }
 
         /// <summary>
@@ -193,7 +194,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
             // _importButton
             // 
             this._importButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this._importButton.Enabled = false;
+            this._importButton.Enabled = true;
             this._importButton.Location = new System.Drawing.Point(671, 3);
             this._importButton.Name = "_importButton";
             this._importButton.Size = new System.Drawing.Size(75, 23);
