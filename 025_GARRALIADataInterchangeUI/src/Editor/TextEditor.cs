@@ -93,6 +93,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
 		public override void RefreshContents() 
 		{
 			// Cleared first so no text from a previous definition stays when none is open now.
+			_textBox.TextChanged -= new System.EventHandler(this._textBox_TextChanged);
 			_textBox.Text = "";
 			_textBox.Enabled = (_parent.TransferDef != null);
 
@@ -110,6 +111,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
 						break;
 				}
 			}
+			_textBox.TextChanged += new System.EventHandler(this._textBox_TextChanged);
 		}
 
 		#endregion // Public Overridden Methods
