@@ -77,7 +77,7 @@ namespace GARRALIA.DataInterchangeUI.Editor
             }
             catch (Exception ex)
             {
-                UiState.SaveStateItem(this, "_validateFormsButton", false.ToString());
+                UiState.SaveStateItem(this, "_validateFormsButton", true.ToString());
             }
 
             string autoValidateString;
@@ -431,13 +431,17 @@ namespace GARRALIA.DataInterchangeUI.Editor
         }
 
         /// <summary>
-        /// Requires _validationResults to be non-null. Every caller shown checks TransferDef first,
-        /// or runs this after Validate has set the results.
+        /// Does nothing while _validationResults is null, for example before any validation has run.
         /// </summary>
         private void RefreshDataGrid()
         {
             lock (_validationLock)
             {
+                if (_validationResults == null)
+                {
+                    return;
+                }
+
                 _displayedValidationResults = new ValidationResult(_validationResults);
 
                 // The counts come from the full results, so they include rows that are hidden by
