@@ -33,6 +33,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
             {
                 _deviceStatusChanged = onRapiDeviceStatusChanged;
                 RapiHook.RapiDeviceStatusChangedEvents.Add(_deviceStatusChanged);
+                Disposed += delegate { RapiHook.RapiDeviceStatusChangedEvents.Remove(_deviceStatusChanged); };
             }
 
             // The original height and Y positions must be captured before anything hides a group
@@ -207,10 +208,10 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                     foreach (string imageset in _selectedImageSetsListBox.SelectedItems)
                         device.RemoveImageSet.Invoke(imageset);
 
-                    // Checked is true for both Checked and Indeterminate states, so a partial
-                    // selection also calls RemoveImagery. This differs from the project branch,
+                    // Only the fully Checked state calls RemoveImagery, so a partial selection
+                    // removes just the selected image sets. This matches the project branch,
                     // which tests CheckState == Checked.
-                    if(_selectDeselectAllImageSets.Checked)
+                    if(_selectDeselectAllImageSets.CheckState == CheckState.Checked)
                         device.RemoveImagery();
                 }
 
