@@ -294,15 +294,22 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                     // selection.
                     this._deviceListView_SelectedIndexChanged(null, null);
                 }
+                _updateRetried = false;
             }
             catch(InvalidOperationException)
             {
                 //This is here if the form is closed while the update data method is waiting for a response 
                 // from a remote device, in most cases, this doesn't matter and is safe to ignore.  See bug #992
-                UpdateDataDelegate d = new UpdateDataDelegate(UpdateData);
-                BeginInvoke(d);
+                if (!_updateRetried && IsHandleCreated && !IsDisposed && !Disposing)
+                {
+                    _updateRetried = true;
+                    UpdateDataDelegate d = new UpdateDataDelegate(UpdateData);
+                    BeginInvoke(d);
+                }
             }
         }
+
+        private bool _updateRetried;
 
         private delegate void UpdateDataDelegate();
 
@@ -371,9 +378,9 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 
                     break;
 
-                // With two rows, delete and automatic post-processing stay available.
+                // With two or more rows, delete and automatic post-processing stay available.
                 // Single-project views are turned off.
-                case 2:
+                default:
                     _deleteProjectButton.Enabled = true;
 
                     _manualPostProcessingGroupBox.Enabled = false;
@@ -821,7 +828,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                     _configurationButton.Enabled = device.IsCurrentlyAccessible;
                     break;
 
-                case 2:
+                default:
                     _removeDeviceButton.Enabled = !_deviceListView.SelectedIndices.Contains(0);
                     _configurationButton.Enabled = false;
                     break;
@@ -1103,6 +1110,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
             {
                 components.Dispose();
             }
+            if (disposing) RapiHook.RapiDeviceStatusChangedEvents.Remove(UpdateData);
             base.Dispose(disposing);
         }
 
