@@ -87,6 +87,23 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
       catch { }
     }
 
+    protected override void OnHandleCreated(EventArgs e)
+    {
+      base.OnHandleCreated(e);
+      if (_deviceStatusChanged != null && !RapiHook.RapiDeviceStatusChangedEvents.Contains(_deviceStatusChanged))
+      {
+        RapiHook.RapiDeviceStatusChangedEvents.Add(_deviceStatusChanged);
+        updateRapiStatus();
+      }
+    }
+
+    protected override void OnHandleDestroyed(EventArgs e)
+    {
+      if (_deviceStatusChanged != null && RapiHook.RapiDeviceStatusChangedEvents.Contains(_deviceStatusChanged))
+        RapiHook.RapiDeviceStatusChangedEvents.Remove(_deviceStatusChanged);
+      base.OnHandleDestroyed(e);
+    }
+
     private delegate void updateRapiStatusDelegate();
 
     /// <summary>
