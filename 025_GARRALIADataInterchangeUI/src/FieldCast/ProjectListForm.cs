@@ -81,6 +81,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
             _projectList = projectList.ToList();
             _configuration = (uint) config;
             _finishUpload = finishUpload;
+            UpdateData();
             SetPermissions();
         }
 
@@ -163,7 +164,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
                 // returned by DeviceList.GetDevices.
                 LVI.SubItems.Add(devices.Contains(p.DownloadedDeviceID) ? devices[p.DownloadedDeviceID].Name : "None");
                 // DateTime.MinValue marks an unset time and is shown as an empty cell.
-                LVI.SubItems.Add(p.DownloadedDateTime == DateTime.MinValue ? "" : p.ExportedDateTime.ToString());
+                LVI.SubItems.Add(p.DownloadedDateTime == DateTime.MinValue ? "" : p.DownloadedDateTime.ToString());
                 LVI.SubItems.Add(p.RetrievedDateTime == DateTime.MinValue ? "" : p.RetrievedDateTime.ToString());
                 _projectListBox.Items.Add(LVI);
             }
