@@ -33,6 +33,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 				// from the shared event list.
 				_deviceStatusChanged = new RapiHook.SimpleDelegate(onRapiDeviceStatusChanged);
 				RapiHook.RapiDeviceStatusChangedEvents.Add(_deviceStatusChanged);
+				Disposed += delegate { RapiHook.RapiDeviceStatusChangedEvents.Remove(_deviceStatusChanged); };
 			}
 
 			// While _isUpdating is set, the checkbox change below does not reload the list. The
@@ -477,6 +478,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 					device.CopyProjectToCache.InvokeAsync(project, instanceID);
 
 					progressBar.ShowDialog();
+					device.CopyProjectToCache.ProgressChanged -= progressBar.UpdateStatus;
 
 					// After a cancel, nothing is merged and the project is not removed from the
 					// device.
