@@ -211,10 +211,13 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 			{
 				try
 				{
-					// Errors while saving the mxd are ignored after the user confirms.
+					// Errors while saving the mxd are shown to the user after they confirm.
 					_application.SaveDocument(null);
 				}
-				catch { }
+				catch (Exception ex)
+				{
+					MessageBox.Show(new WindowWrapper((IntPtr)this._application.hWnd), ExceptionFormatter.Format(ex));
+				}
 			}
 		}
 
