@@ -693,9 +693,12 @@ namespace GARRALIA.FieldCast
                 if (key == null)
                     return OEMType.Unknown;
 
-                // The stored value is unboxed straight to OEMType, so it must be saved with the
-                // enum's own type; a missing value throws here.
-                return (OEMType)key.GetValue("Version", null);
+                // A string value is parsed as an enum name; any other value is unboxed straight to
+                // OEMType, and a missing value throws here.
+                object version = key.GetValue("Version", null);
+                if (version is string)
+                    return (OEMType)Enum.Parse(typeof(OEMType), (string)version);
+                return (OEMType)version;
             }
             set
             {
@@ -716,16 +719,16 @@ namespace GARRALIA.FieldCast
                 if (key == null)
                     return false;
 
-                // Throws if the key exists but Auto Reload is missing or not a DWORD, because the
-                // null or other value cannot be unboxed to uint.
-                return ((uint)key.GetValue("Auto Reload", null) != 0);
+                // The stored DWORD or numeric string is converted to a number; a missing value
+                // reads as zero.
+                return (Convert.ToInt64(key.GetValue("Auto Reload", null)) != 0);
             }
             set
             {
                 RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\GARRALIA\Persistence");
 
-                // Written as uint so the value is stored as a DWORD, which the getter unboxes.
-                key.SetValue("Auto Reload", (uint)(value ? 1 : 0));
+                // Written with the DWord kind so the value is stored as a DWORD.
+                key.SetValue("Auto Reload", (value ? 1 : 0), RegistryValueKind.DWord);
                 
                 key.Close();
             }
@@ -767,10 +770,18 @@ namespace GARRALIA.FieldCast
             // Only the file name of the project registration is passed, but the image registration
             // path is passed in full; empty parts leave extra spaces, and Trim removes them only
             // at the ends.
-            string parameters = Path.GetFileName(projectRegFilePath) + " " + imageRegFilePath + " " + roleName;
+            string parameters = QuoteArgument(Path.GetFileName(projectRegFilePath)) + " " + QuoteArgument(imageRegFilePath) + " " + QuoteArgument(roleName);
 
 
             System.Diagnostics.Process.Start(Configuration.Instance.PcPlatformExe, parameters.Trim());
+        }
+
+        private static string QuoteArgument(string argument)
+        {
+            if (string.IsNullOrEmpty(argument))
+                return argument;
+
+            return "\"" + argument + "\"";
         }
 
         public override bool IsValidFolderPath(string path)
