@@ -78,17 +78,17 @@ namespace GARRALIA.FieldServer
             var qFilter = new QueryFilter();
             qFilter.OutputSpatialReference = WGS_84;
             // A field compared with itself holds for every row that has a value in it, so this
-            // asks for all records in one request with no batching.
+            // asks for all records, fetched in batches by Query.
             qFilter.WhereClause = string.Format("{0} = {0}", tableInfo.OIDPropName);
 
-            var results = (DataObjects)proxy.Query(layerIdInt, "", qFilter, serviceDataOptions, "", 0).Object;
+            var allRecords = featureService.Query(proxy, qFilter.WhereClause, null, null, true);
 
-            if (results.DataObjectArray.Length == 0)
+            if (allRecords.Length == 0)
             {
                 return null;
             }
 
-            var matchingRecords = results.DataObjectArray;
+            var matchingRecords = allRecords;
             return matchingRecords;
         }
 
