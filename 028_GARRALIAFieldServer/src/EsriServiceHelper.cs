@@ -189,7 +189,12 @@ namespace GARRALIA.FieldServer
         {
             int layerId;
             if (!int.TryParse(layerNameOrId, out layerId))
-                return proxy.GetTables(new ESRI.ArcGIS.SOAP.ServerSymbolOutputOptions(), false).FirstOrDefault(table => table.Name == layerNameOrId).ID;
+            {
+                var namedTable = proxy.GetTables(new ESRI.ArcGIS.SOAP.ServerSymbolOutputOptions(), false).FirstOrDefault(table => table.Name == layerNameOrId);
+                if (namedTable == null)
+                    throw new FieldServerException("Layer not found: " + layerNameOrId);
+                return namedTable.ID;
+            }
 
             // A numeric input is returned without checking that the layer exists.
             return layerId;
@@ -322,7 +327,7 @@ namespace GARRALIA.FieldServer
         {
             if (!url.Contains("tokens", StringComparison.CurrentCultureIgnoreCase))
             {
-                url = url.TrimEnd(new char[] { '/' }) + "tokens";
+                url = url.TrimEnd(new char[] { '/' }) + "/tokens";
             }
 
             // The token URL always ends in exactly one slash before posting, so "…/tokens" and
@@ -370,7 +375,7 @@ namespace GARRALIA.FieldServer
         {
             if (!url.Contains("tokens", StringComparison.CurrentCultureIgnoreCase))
             {
-                url = url.TrimEnd(new char[] { '/' }) + "tokens";
+                url = url.TrimEnd(new char[] { '/' }) + "/tokens";
             }
 
             url = url.TrimEnd(new char[] { '/' }) + "/";
