@@ -1,5 +1,6 @@
 using GARRALIA.Util;
 using System.ComponentModel.DataAnnotations;
+using System.Globalization;
 using System.Runtime.Serialization;
 
 
@@ -21,9 +22,9 @@ namespace GARRALIA.FieldServer.MapViewer
 
         public string ToJson()
         {
-            // Gives only the members of a JSON object, without braces. It also uses the current
-            // culture, which would break the JSON wherever decimal commas are used.
-            return string.Format("\"xmin\":{0}, \"ymin\":{1}, \"xmax\":{2}, \"ymax\":{3}", XMin, YMin, XMax, YMax);
+            // Gives only the members of a JSON object, without braces. It uses the invariant
+            // culture, so decimal points are used whatever the current culture is.
+            return string.Format(CultureInfo.InvariantCulture, "\"xmin\":{0}, \"ymin\":{1}, \"xmax\":{2}, \"ymax\":{3}", XMin, YMin, XMax, YMax);
         }
 
         /// <summary>
@@ -41,8 +42,8 @@ namespace GARRALIA.FieldServer.MapViewer
                     return string.Empty;
                 }
                 // Single quotes are doubled to escape them in the SQL-like where clause. Example:
-                // O'Neil gives where=NAME='O''Neil'. The value is not URL-encoded.
-                return string.Format("{0}/query?where={1}='{2}'&f=json", this.FeatureLayerUrl, this.FeatureName.ToUpper(), this.FeatureValue.Replace("'", "''"));
+                // O'Neil gives where=NAME='O''Neil'. The value is then URL-encoded.
+                return string.Format("{0}/query?where={1}='{2}'&f=json", this.FeatureLayerUrl, this.FeatureName.ToUpper(), System.Uri.EscapeDataString(this.FeatureValue.Replace("'", "''")));
             }
         }
 
