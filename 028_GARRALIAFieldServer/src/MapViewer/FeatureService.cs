@@ -218,11 +218,20 @@ namespace GARRALIA.FieldServer.MapViewer
                 if (!string.IsNullOrEmpty(this.ServiceUser) && !string.IsNullOrEmpty(this.ServicePwd))
                 {
                     // The credentials are URL-encoded so that characters such as & or = in them do
-                    // not break the query string.
-                    var tokenRequest = String.Format(this.ServiceInstance + "/tokens?request=gettoken&username={0}&password={1}",
+                    // not break the form-encoded request body.
+                    var tokenRequest = this.ServiceInstance + "/tokens";
+                    var postData = String.Format("request=gettoken&username={0}&password={1}",
                         HttpUtility.UrlEncode(this.ServiceUser),
                         HttpUtility.UrlEncode(this.ServicePwd));
                     var webRequest = (HttpWebRequest)WebRequest.Create(tokenRequest);
+                    webRequest.Method = "POST";
+                    webRequest.ContentType = "application/x-www-form-urlencoded";
+                    var postBytes = System.Text.Encoding.UTF8.GetBytes(postData);
+                    webRequest.ContentLength = postBytes.Length;
+                    using (var requestStream = webRequest.GetRequestStream())
+                    {
+                        requestStream.Write(postBytes, 0, postBytes.Length);
+                    }
                     var response = webRequest.GetResponse();
                     var streamResult = "";
                     using (var stream = response.GetResponseStream())

@@ -147,9 +147,18 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Models.Admin
             if (!string.IsNullOrEmpty(user) && !string.IsNullOrEmpty(password))
             {
                 // The user and password are URL-encoded so that characters such as '&' or '=' do
-                // not break the query string. The credentials travel in the URL of a GET request.
-                string tokenUrlString = string.Format(serviceInstance + @"/tokens?request=gettoken&username={0}&password={1}", HttpUtility.UrlEncode(user), HttpUtility.UrlEncode(password));
+                // not break the form-encoded body of the POST request.
+                string tokenUrlString = serviceInstance + @"/tokens";
+                string postData = string.Format("request=gettoken&username={0}&password={1}", HttpUtility.UrlEncode(user), HttpUtility.UrlEncode(password));
                 var req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(tokenUrlString);
+                req.Method = "POST";
+                req.ContentType = "application/x-www-form-urlencoded";
+                var postBytes = System.Text.Encoding.UTF8.GetBytes(postData);
+                req.ContentLength = postBytes.Length;
+                using (var requestStream = req.GetRequestStream())
+                {
+                    requestStream.Write(postBytes, 0, postBytes.Length);
+                }
                 // The response is not disposed here; only its stream is. Any HTTP error throws to
                 // the caller.
                 System.Net.WebResponse resp = req.GetResponse();
