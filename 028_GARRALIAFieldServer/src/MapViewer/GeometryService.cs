@@ -63,7 +63,7 @@ namespace GARRALIA.FieldServer.MapViewer
         /// Password used to access ESRI Web Services
         /// </summary>
         [XmlIgnore]
-        [DataMember]
+        [IgnoreDataMember]
         public virtual string ServicePwd
         {
             get
