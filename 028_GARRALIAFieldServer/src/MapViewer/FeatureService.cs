@@ -111,7 +111,7 @@ namespace GARRALIA.FieldServer.MapViewer
         /// Only the encrypted form is stored and serialized for XML and JSON. Reading this property
         /// decrypts it on each call, and setting it encrypts the new value.
         /// </summary>
-        [DataMember, XmlIgnore, ScriptIgnore]
+        [IgnoreDataMember, XmlIgnore, ScriptIgnore]
         public virtual string ServicePwd
         {
             get

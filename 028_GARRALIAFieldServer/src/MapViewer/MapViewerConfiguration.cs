@@ -72,7 +72,7 @@ namespace GARRALIA.FieldServer.MapViewer
         /// the encryption helper on each get and set.
         /// </summary>
         [XmlIgnore]
-        [DataMember]
+        [IgnoreDataMember]
         public virtual string ServicePwd
         {
             get
@@ -361,7 +361,7 @@ namespace GARRALIA.FieldServer.MapViewer
         public virtual double ZOrder { get; set; }
 
         [XmlIgnore]
-        [DataMember]
+        [IgnoreDataMember]
         public virtual string ServicePwd
         {
             get
@@ -409,13 +409,22 @@ namespace GARRALIA.FieldServer.MapViewer
                 if (!string.IsNullOrEmpty(this.ServiceUser)
                     && !string.IsNullOrEmpty(this.ServicePwd))
                 {
-                    var url =
+                    var url = this.ServiceInstance + "/tokens?request=gettoken";
+                    var body =
                         string.Format(
-                            this.ServiceInstance + "/tokens?request=gettoken&username={0}&password={1}",
+                            "username={0}&password={1}",
                             HttpUtility.UrlEncode(this.ServiceUser), 
                             HttpUtility.UrlEncode(this.ServicePwd));
 
                     var req = (HttpWebRequest)WebRequest.Create(url);
+                    req.Method = "POST";
+                    req.ContentType = "application/x-www-form-urlencoded";
+                    var bodyBytes = System.Text.Encoding.UTF8.GetBytes(body);
+                    req.ContentLength = bodyBytes.Length;
+                    using (var requestStream = req.GetRequestStream())
+                    {
+                        requestStream.Write(bodyBytes, 0, bodyBytes.Length);
+                    }
                     var resp = req.GetResponse();
                     string token;
                     using (var stream = resp.GetResponseStream())

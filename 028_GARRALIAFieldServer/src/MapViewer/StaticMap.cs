@@ -59,7 +59,7 @@ namespace GARRALIA.FieldServer.MapViewer
         /// <summary>
         /// Password used to access ESRI Web Services
         /// </summary>
-        [DataMember]
+        [IgnoreDataMember]
         [XmlIgnore]
         public virtual string ServicePwd
         {
