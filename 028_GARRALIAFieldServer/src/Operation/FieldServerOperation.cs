@@ -42,6 +42,8 @@ namespace GARRALIA.FieldServer.Operation
                 // PercentComplete is treated as a fraction from 0 to 1. Example: 0.25 becomes 25,
                 // so 75 remains.
                 double percentComplete = PercentComplete * 100;
+                if (percentComplete <= 0)
+                    return TimeSpan.MaxValue;
                 double percentRemaining = 100 - percentComplete;
                 // Example: 10 minutes elapsed at 25% gives 0.4 minutes per percent, and 75 percent
                 // remaining gives 30 minutes.
