@@ -68,7 +68,8 @@ namespace GARRALIA.FieldServer.StateMachine
             {
                 ColumnName = "\"" + this.ColumnName.Trim('"') + "\"",
                 MinimumRangeValue = this.MinimumRangeValue, 
-                MaximumRangeValue = this.MaximumRangeValue 
+                MaximumRangeValue = this.MaximumRangeValue,
+                IncludeExtremes = this.IncludeExtremes
             };
         }
 
