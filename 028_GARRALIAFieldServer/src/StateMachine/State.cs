@@ -122,10 +122,15 @@ namespace GARRALIA.FieldServer.StateMachine
         {
             if (string.IsNullOrWhiteSpace(persistedInfo))
             {
-                return new StateAdditionalConfig();
+                return new StateAdditionalConfig { WorkflowsWithOwnerCanEdit = new List<string>() };
             }
             var ser = new JavaScriptSerializer();
-            return ser.Deserialize<StateAdditionalConfig>(persistedInfo);
+            var config = ser.Deserialize<StateAdditionalConfig>(persistedInfo) ?? new StateAdditionalConfig();
+            if (config.WorkflowsWithOwnerCanEdit == null)
+            {
+                config.WorkflowsWithOwnerCanEdit = new List<string>();
+            }
+            return config;
 
         }
 
