@@ -79,7 +79,7 @@ namespace GARRALIA.FieldServer.StateMachine.TransitionSpecs
         public bool Equals(TransitionSpec other)
         {
             return this.Name == other.Name &&
-                   this.FromState.Equals(other.FromState) &&
+                   object.Equals(this.FromState, other.FromState) &&
                    this.SerializeConfig().Equals(other.SerializeConfig());
         }
 
