@@ -269,8 +269,8 @@ namespace GARRALIA.FieldServer
         public void Save(string filename)
         {
             // Creates any missing folders first, because File.Create fails when the directory is
-            // absent. A bare file name with no folder gives an empty directory name here.
-            if (!Directory.Exists(Path.GetDirectoryName(filename)))
+            // absent. A bare file name with no folder is saved in the current directory.
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(filename)) && !Directory.Exists(Path.GetDirectoryName(filename)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(filename));
             }

@@ -194,7 +194,7 @@ namespace GARRALIA.FieldServer
         /// <param name="filename"></param>
         public void Save(string filename)
         {
-            if (!Directory.Exists(Path.GetDirectoryName(filename)))
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(filename)) && !Directory.Exists(Path.GetDirectoryName(filename)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(filename));
             }

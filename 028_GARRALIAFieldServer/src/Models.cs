@@ -190,7 +190,7 @@ namespace GARRALIA.FieldServer
         /// </summary>
         public void Save(string filename)
         {
-            if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(filename)))
+            if (!string.IsNullOrEmpty(System.IO.Path.GetDirectoryName(filename)) && !System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(filename)))
             {
                 System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filename));
             }

@@ -80,7 +80,7 @@ namespace GARRALIA.FieldServer
         /// </summary>
         public void Save(string filename)
         {
-            if (!Directory.Exists(Path.GetDirectoryName(filename)))
+            if (!string.IsNullOrEmpty(Path.GetDirectoryName(filename)) && !Directory.Exists(Path.GetDirectoryName(filename)))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(filename));
             }
