@@ -128,7 +128,7 @@ namespace GARRALIA.FieldServer.PostProcess
                 }
                 if (CommandLine.ContainsKey("baseProvider"))
                 {
-                    sBaseProvider = CommandLine["baseProvider"];
+                    sBaseProvider = CommandLine["baseProvider"].Trim();
                     // A value of only spaces counts as no base provider.
                     if (string.IsNullOrEmpty(sBaseProvider.Trim()))
                     {
