@@ -1418,7 +1418,10 @@ namespace GARRALIA.FieldServer.Service
                         //clean up the export directory, then move the project container to the valid project cache directory
                         projectController.CleanUpExportDirectory();
 
-                        Directory.Move(Path.Combine(projectController.ProjectCacheDirectory, projectController.Model.ID.ToString()), Configuration.ProjectCachePath);
+                        // The controller's cache directory is normally the project cache itself; the
+                        // project is then already in place and a move onto itself would throw.
+                        if (!String.Equals(projectController.ProjectCacheDirectory, Configuration.ProjectCachePath, StringComparison.OrdinalIgnoreCase))
+                            Directory.Move(Path.Combine(projectController.ProjectCacheDirectory, projectController.Model.ID.ToString()), Path.Combine(Configuration.ProjectCachePath, projectController.Model.ID.ToString()));
                     }
 
                     //Plugin Processing
@@ -1440,6 +1443,7 @@ namespace GARRALIA.FieldServer.Service
                 catch (Exception e)
                 {
                     Logger.LogError("Couldn't process data export. Database communication failed or user canceled download operation.", e);
+                    throw;
                 }
                 finally
                 {
@@ -2121,7 +2125,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
             }
 
             // Queue the project to be post-processed. It will be handled when slots become available.
-            lock (_postProcessingQueue)
+            lock (_postProcessingQueueLock)
             {
                 if (!_postProcessingQueue.Contains(projectId))
                 {
@@ -2154,10 +2158,10 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
                 DateTime currentDate = DateTime.Now;
                 lock (_postProcessingQueueLock)
                 {
-                    DateTime maxAgeDate = currentDate.Subtract(TimeSpan.FromHours(PostProcessingConfiguration.ScheduledPostProcessingMaximumAgeHours));
-                    DateTime minAgeDate = currentDate.Subtract(TimeSpan.FromHours(PostProcessingConfiguration.ScheduledPostProcessingMinimumAgeHours));
+                    DateTime maxAgeDate = currentDate.Subtract(TimeSpan.FromHours(maximumAgeHours));
+                    DateTime minAgeDate = currentDate.Subtract(TimeSpan.FromHours(minimumAgeHours));
 
-                    IEnumerable<Guid> projectsToPost = from project in GetProjects(PostProcessingConfiguration.ScheduledPostProcessingProjectSelectionFilter, null, maxAgeDate, minAgeDate,default(int?), default(int?),false).PageResult
+                    IEnumerable<Guid> projectsToPost = from project in GetProjects(projectSelectionFilter, null, maxAgeDate, minAgeDate,default(int?), default(int?),false).PageResult
                                                        where project.IsMerged && !_postProcessingQueue.Contains(project.ID)
                                                        select project.ID;
 
@@ -2194,7 +2198,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
 
         public void RemoveProjectFromPostProcessingQueue(Guid projectId)
         {
-            lock (_postProcessingQueue)
+            lock (_postProcessingQueueLock)
             {
                 if (_postProcessingQueue.Contains(projectId))
                 {
@@ -2216,7 +2220,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
 
         public void ClearPostProcessingQueue()
         {
-            lock (_postProcessingQueue)
+            lock (_postProcessingQueueLock)
             {
                 _postProcessingQueue.Clear();
             }
@@ -2753,6 +2757,10 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
 
         public string ImportToTableFromDisk(Credential adminCredentials, DataConnection conn, string path)
         {
+            if (!AdminCredentialChecker.ValidateMidaLiaServerAdminCredentials(adminCredentials))
+            {
+                throw new AuthenticationException();
+            }
             var result = "";
 
             string jobId = Guid.NewGuid().ToString();
