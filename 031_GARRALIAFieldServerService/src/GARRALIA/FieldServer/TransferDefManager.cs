@@ -180,7 +180,7 @@ namespace GARRALIA.FieldServer
 						// A reused instance with broken connections is dropped from the tracked
 						// set, which frees one slot, and the call then starts again to load a
 						// fresh instance.
-						_createdTransferDefs.Remove(td);
+						lock (_transferDefs) _createdTransferDefs.Remove(td);
 						return GetTransferDef();
 					}
 					var config = new XmlDocument();
@@ -198,7 +198,7 @@ namespace GARRALIA.FieldServer
 			{
 				// Instances this cache did not create, including untracked ones made when caching
 				// is off, are not pooled.
-				if (!_createdTransferDefs.ContainsKey(tdef)) return;
+				if (!_createdTransferDefs.ContainsKey(tdef)) { tdef.Dispose(); return; }
 				// After disposal the instance is still added to the idle list and the event is
 				// still set, so that waiters wake up and throw.
 				if (_isDisposed) tdef.Dispose();
