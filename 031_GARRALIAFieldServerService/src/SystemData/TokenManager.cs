@@ -329,7 +329,10 @@ namespace GARRALIA.FieldServer.Service.SystemData
                         // The new expiration counts from now, not from the old expiration; 30
                         // gives now plus 30 minutes.
                         tokenInfo.Expiration = DateTime.Now.AddMinutes(expirationMinutesFromNow);
-                        UpdateToken(tokenInfo);
+                        if (!UpdateToken(tokenInfo))
+                        {
+                            throw new UnexpectedException("Unexpected error writing to token store.", null);
+                        }
                     }
                 }
             }
@@ -357,7 +360,10 @@ namespace GARRALIA.FieldServer.Service.SystemData
                 if (tokenInfo != null && tokenInfo.Expiration > DateTime.Now)
                 {
                     tokenInfo.Expiration = DateTime.Now;
-                    UpdateToken(tokenInfo);
+                    if (!UpdateToken(tokenInfo))
+                    {
+                        throw new UnexpectedException("Unexpected error writing to token store.", null);
+                    }
                 }
             }
             catch (FieldServerException)
