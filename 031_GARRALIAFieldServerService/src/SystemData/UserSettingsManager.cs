@@ -67,7 +67,8 @@ namespace GARRALIA.FieldServer.Service.SystemData
 				else
 				{
 					// SetValues copies every scalar value from the converted object onto the
-					// tracked row, including the user name spelled the way the caller passed it.
+					// tracked row, keeping the stored spelling of the user name, which is the key.
+					user1.UserName = existing.UserName;
 					db.Entry(existing).CurrentValues.SetValues(user1);
 				}
 				db.SaveChanges();
