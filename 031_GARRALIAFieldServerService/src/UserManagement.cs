@@ -315,13 +315,13 @@ namespace GARRALIA.FieldServer.Service
 
         public bool IsValidConfiguration()
         {
-            if(this.AuthenticationProvider == null)
-            {
-                return false;
-            }
-
             try
             {
+                if(this.AuthenticationProvider == null)
+                {
+                    return false;
+                }
+
                 return this.AuthenticationProvider.IsValidConfiguration;
             }
             catch(InvalidServerConfigurationException)
@@ -332,12 +332,24 @@ namespace GARRALIA.FieldServer.Service
 
         public string GetConfigurationErrors(Credential adminCredential)
         {
-            if(this.AuthenticationProvider == null)
+            if(!AdminCredentialChecker.ValidateMidaLiaServerAdminCredentials(adminCredential))
             {
-                return "no authentication provider available";
+                throw new AuthenticationException();
             }
 
-            return this.AuthenticationProvider.GetConfigurationErrors();
+            try
+            {
+                if(this.AuthenticationProvider == null)
+                {
+                    return "no authentication provider available";
+                }
+
+                return this.AuthenticationProvider.GetConfigurationErrors();
+            }
+            catch(InvalidServerConfigurationException e)
+            {
+                return e.Message;
+            }
         }
         #endregion
         #region License Validation
@@ -1272,6 +1284,8 @@ namespace GARRALIA.FieldServer.Service
             {
                 this.AuthenticationProvider.RemoveUserFromRole(user, roleName);
             }
+
+            _permissionCache.ClearPermissionCache();
         }
 
         /// <summary>
@@ -1417,6 +1431,8 @@ namespace GARRALIA.FieldServer.Service
             {
                 permissionManager.RemovePermissionFromRole(oldPermission, role);
             });
+
+            _permissionCache.ClearPermissionCache();
         }
 
         public void UpdatePermission(string adminToken, string oldPermission, string newPermission)
@@ -1521,9 +1537,9 @@ namespace GARRALIA.FieldServer.Service
             {
                 throw new AuthorizationException();
             }
-            // The current flag is read for the token's own user, not for settings.Username, and
-            // compared with the new value. Changing it needs toggle_user_email_notifications.
-            var currentSettings = GetUserDefinedSettings(authenticatedUser);
+            // The current flag is read for settings.Username and compared with the new value.
+            // Changing it needs toggle_user_email_notifications.
+            var currentSettings = GetUserDefinedSettings(settings.Username);
             if (currentSettings.EmailAlertsDisabled != settings.EmailAlertsDisabled &&
                 !TokenUserHasPermission(token, "toggle_user_email_notifications"))
             {
