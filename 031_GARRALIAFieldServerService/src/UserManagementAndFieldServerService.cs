@@ -122,7 +122,9 @@ namespace GARRALIA.FieldServer.Service
         {
             lock (_userManagementServiceHostLock)
             {
-                if (_userManagementServiceHost != null)
+                if (_userManagementServiceHost != null && _userManagementServiceHost.State == CommunicationState.Faulted)
+                    _userManagementServiceHost.Abort();
+                else if (_userManagementServiceHost != null)
                     _userManagementServiceHost.Close();
 
                 // Passing an instance to ServiceHost makes it a singleton host, so the service
@@ -169,7 +171,9 @@ namespace GARRALIA.FieldServer.Service
         {
             lock (_fieldServerServiceHostLock)
             {
-                if (_fieldServerServiceHost != null)
+                if (_fieldServerServiceHost != null && _fieldServerServiceHost.State == CommunicationState.Faulted)
+                    _fieldServerServiceHost.Abort();
+                else if (_fieldServerServiceHost != null)
                     _fieldServerServiceHost.Close();
 
                 _fieldServerServiceHost = new ServiceHost(_fieldServer, new Uri(Properties.Settings.Default.ServiceUrl));
@@ -223,7 +227,9 @@ namespace GARRALIA.FieldServer.Service
         {
             lock (_stateMachineServiceHostLock)
             {
-                if (_stateMachineServiceHost != null)
+                if (_stateMachineServiceHost != null && _stateMachineServiceHost.State == CommunicationState.Faulted)
+                    _stateMachineServiceHost.Abort();
+                else if (_stateMachineServiceHost != null)
                     _stateMachineServiceHost.Close();
 
                 _stateMachineServiceHost = new ServiceHost(_stateMachine, new Uri(Properties.Settings.Default.ServiceUrl));
