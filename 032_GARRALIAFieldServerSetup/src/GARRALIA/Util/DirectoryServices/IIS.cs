@@ -140,10 +140,10 @@ namespace GARRALIA.Util.DirectoryServices
 				poolIDType = ( int )appPool.InvokeGet( "AppPoolIdentityType" ); // store it... so we can close
 				switch ( poolIDType )
 				{
-					case 0: // 0 == Microsoft Search service account (LocalService)
-						return new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.LocalServiceSid, null).Translate(typeof(System.Security.Principal.NTAccount)).Value;
-					case 1: // 1 == LocalSystem service account
+					case 0: // 0 == LocalSystem service account
 						return new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.LocalSystemSid, null).Translate(typeof(System.Security.Principal.NTAccount)).Value;
+					case 1: // 1 == Microsoft Search service account (LocalService)
+						return new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.LocalServiceSid, null).Translate(typeof(System.Security.Principal.NTAccount)).Value;
 					case 2: // 2 == NetworkService service account
 						return new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.NetworkServiceSid, null).Translate(typeof(System.Security.Principal.NTAccount)).Value;
 					case 3: // 3 == Configurable user account
