@@ -116,12 +116,10 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                 client = ClientFactory.GetUserManagementClient();
                 config = client.GetConfiguration(credential);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Retries forever, once a second, by recursion, while the service cannot be
-                // reached. Each failed level then continues with config still null.
-                System.Threading.Thread.Sleep(1000);
-                this.CheckTaskStatusImp();
+                // The service cannot be reached; the check continues with config still null.
+                Logger.LogError("Exception in Setup Tool authorization type view " + ex.Message);
             }
             try
             {
@@ -148,8 +146,8 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                 {
                     case "Windows":
                         this.WindowsAuthentication = true;
-                        // This throws when config is null after a failed retry level; that error
-                        // is only logged.
+                        // This throws when config is null because the service could not be
+                        // reached; that error is only logged.
                         if (config.AuthenticationProviderName != "Windows")
                         {
                             this.TaskComplete = false;
