@@ -67,7 +67,7 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                 ChangesHaveErrors = true;
                 ChangeErrors += "Virtual directory is required.\r\n";
             }
-            else if (new System.Text.RegularExpressions.Regex(@"^[A-Za-z0-9_-]").IsMatch(TargetVirtualDirectory))
+            else if (!new System.Text.RegularExpressions.Regex(@"^[/\\]?[A-Za-z0-9_-]+(/[A-Za-z0-9_-]+)*[/\\]?$").IsMatch(TargetVirtualDirectory))
             {
                 ChangesHaveErrors = true;
                 ChangeErrors += "Invalid virtual directory.\r\n";
@@ -463,6 +463,12 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                 xWebConfig.Load(WebAppConfigPath);
                 xWebVDirConfig.Load(PhysicalPath + "/Services/Web.config");
                 var currentAuthMode = xWebConfig.SelectSingleNode(@"/configuration/system.web/authentication");
+                if (currentAuthMode == null)
+                {
+                    TaskComplete = false;
+                    TaskStatus = "Please check \"Authentication mode configuration\" in the Setup Task Pane: No authentication mode defined!";
+                    return;
+                }
                 
                 // Basic authentication is turned off before the mode switch, so it is off whatever
                 // the mode is.
