@@ -278,9 +278,11 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
             // reached.
             TimeSpan timeout = TimeSpan.FromMilliseconds(60000);
 
-            // Stop throws if the service is already stopped, so the restart fails unless the
-            // service is running.
-            controller.Stop();
+            // Stop is only called when the service is not already stopped.
+            if (controller.Status != ServiceControllerStatus.Stopped)
+            {
+                controller.Stop();
+            }
             controller.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
             controller.Start();
             controller.WaitForStatus(ServiceControllerStatus.Running, timeout);
@@ -366,9 +368,20 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 
 		protected void LoadFromDisk()
 		{
-			// Fire-and-forget: any exception in LoadFromDiskImp is not observed and the client is
-			// never closed.
-			new AsyncVoidDelegate(LoadFromDiskImp).BeginInvoke(null, null);
+			// Any exception in LoadFromDiskImp is reported in TaskStatus; the client is never
+			// closed.
+			AsyncVoidDelegate worker = new AsyncVoidDelegate(LoadFromDiskImp);
+			worker.BeginInvoke(ar =>
+			{
+				try
+				{
+					worker.EndInvoke(ar);
+				}
+				catch (Exception e)
+				{
+					TaskStatus = "Unexpected error : " + e.Message;
+				}
+			}, null);
 		}
 
 		protected void LoadFromDiskImp()
