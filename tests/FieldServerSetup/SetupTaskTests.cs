@@ -63,12 +63,12 @@ namespace GARRALIA.Tests.FieldServerSetup
         }
 
         [Fact]
-        public void UserManagementProviderSaveEndsInTheReloadError()
+        public void UserManagementProviderSaveKeepsItsFailure()
         {
             var vm = new UserManagementViewModel { SelectedProvider = "Internal" };
             vm.SaveTask();
-            // The save's own status is replaced by the reload that always follows it.
-            Assert.StartsWith("Unexpected error : ", vm.TaskStatus);
+            // The reload that always follows the save does not hide the save's failure.
+            Assert.StartsWith("Save Failed : ", vm.TaskStatus);
         }
 
         [Fact]

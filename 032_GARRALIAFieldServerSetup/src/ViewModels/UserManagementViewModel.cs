@@ -232,9 +232,11 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 			finally
 			{
 				if (userClient != null) ClientFactory.CloseClient(userClient);
-				// Runs even on failure, so the view is reloaded from the server; it replaces the
-				// save result unless CheckTaskStatusImp leaves TaskStatus non-empty.
+				// Runs even on failure, so the view is reloaded from the server; a failed save
+				// keeps its message after the reload.
+				string saveStatus = TaskStatus;
 				CheckTaskStatusImp();
+				if (saveStatus != null && saveStatus.StartsWith("Save Failed")) TaskStatus = saveStatus;
 			}
 		}
 
@@ -268,9 +270,8 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 				IEnumerable<string> existingAdmins = userClient.GetUsersWithPermission(token, "override_has_all_permissions");
 
 				IEnumerable<StringKeyValuePair> userInfo = new HashSet<StringKeyValuePair>();
-				// Providers other than windows, internal or sqlserver fall through without
-				// creating or promoting anyone, yet still report "User Added"; a null
-				// SelectedProvider throws here.
+				// Providers other than windows, internal or sqlserver are reported as not
+				// supported; a null SelectedProvider throws here.
 				switch (SelectedProvider.ToLower())
 				{
 					case "windows":
@@ -296,6 +297,8 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 
 						userClient.AddPermissionToUser(token, AdminUsername, "override_has_all_permissions");
 						break;
+					default:
+						throw new Exception("Adding administrators is not supported for the selected provider.");
 				}
 
 				if (existingAdmins.Count() > 0)
