@@ -210,17 +210,19 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 
                         TaskComplete = true;
                         TaskStatus = "OK";
+                        return;
                     }
                 }
                 else
                 {
                     TaskComplete = false;
                     TaskStatus = "Non-standard configuration. Cannot verify.";
+                    return;
                 }
                 
                 // Net Tcp Port Sharing Service
                 var tcpService = new ServiceController("NetTcpPortSharing");
-                // This is reached in the shared, dedicated and non-standard cases alike, and its
+                // This is reached only in the shared case, and its
                 // result replaces the status set above.
                 var tcpStart = tcpService.GetServiceStartMode();
 
@@ -255,8 +257,8 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
         }
 
         /// <summary>
-        /// Scans the local endpoints of active TCP connections and returns false at the first one
-        /// using the port.
+        /// Scans the local endpoints of active TCP connections and listeners and returns false at
+        /// the first one using the port.
         /// </summary>
         private bool PortIsAvailable(int port)
         {
@@ -266,6 +268,14 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
             foreach (var connection in connections)
             {
                 if (connection.LocalEndPoint.Port == port)
+                {
+                    return false;
+                }
+            }
+
+            foreach (var listener in ipProp.GetActiveTcpListeners())
+            {
+                if (listener.Port == port)
                 {
                     return false;
                 }
