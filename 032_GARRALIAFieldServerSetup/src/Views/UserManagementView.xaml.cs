@@ -42,6 +42,7 @@ namespace GARRALIA.FieldServer.Setup.Views
         {
             // Only the first added item is read, and it must be a string; the cast throws for any
             // other item type.
+            if (e.AddedItems.Count == 0) return;
             var newValue = (string) e.AddedItems[0];
             if (String.IsNullOrEmpty(newValue)) return;
 
