@@ -194,7 +194,7 @@ namespace GARRALIA.FieldServer.StateMachine
             {
                 // Adding an existing name, in any letter case, returns the stored state unchanged;
                 // ownerCanEdit is then ignored.
-                var dbState = db.States.FirstOrDefault(it => it.NAME.Equals(name, StringComparison.CurrentCultureIgnoreCase));
+                var dbState = db.States.FirstOrDefault(it => it.NAME.ToUpper() == name.ToUpper());
                 if (dbState != null)
                 {
                     return dbState.Convert();
@@ -238,7 +238,7 @@ namespace GARRALIA.FieldServer.StateMachine
                     // The name check is case-insensitive and skips the state itself, so changing
                     // only the letter case of a state's own name is allowed.
                     var duplicateNameState = db.States.FirstOrDefault(st =>
-                        st.NAME.Equals(state.Name, StringComparison.CurrentCultureIgnoreCase));
+                        st.NAME.ToUpper() == state.Name.ToUpper());
                     if (duplicateNameState != null && duplicateNameState.ID != dbState.ID)
                     {
                         throw new FieldServerException(
@@ -279,7 +279,7 @@ namespace GARRALIA.FieldServer.StateMachine
                 {
                     // Check for duplicate
                     var exisitingWorkFlow = db.Workflows.FirstOrDefault(w =>
-                        w.NAME.Equals(name, StringComparison.CurrentCultureIgnoreCase));
+                        w.NAME.ToUpper() == name.ToUpper());
                     if (exisitingWorkFlow != null)
                     {
                         throw new FieldServerException("Work flow with name: " + name + " already exists!");
