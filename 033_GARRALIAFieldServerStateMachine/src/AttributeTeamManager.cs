@@ -105,9 +105,9 @@ namespace GARRALIA.FieldServer.StateMachine
             if (team == null || team.Value == null)
                 return false;
 
-            // The stored value is compared whole against each enabled team name, so a
-            // comma-separated value only matches an enabled name spelled exactly that way.
-            bool toReturn = tmConfig.EnabledTeamNames.Any(teamName => teamName.Equals(team.Value.ToString()));
+            // The stored value is split on commas, as in QueryTeamsForFeature, and each part is
+            // compared against each enabled team name.
+            bool toReturn = team.Value.ToString().Split(new char[] { ',' }).Any(name => tmConfig.EnabledTeamNames.Any(teamName => teamName.Equals(name)));
 
             return toReturn;
         }
