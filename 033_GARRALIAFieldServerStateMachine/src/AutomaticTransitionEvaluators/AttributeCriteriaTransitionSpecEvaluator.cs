@@ -22,12 +22,12 @@ namespace GARRALIA.FieldServer.StateMachine.AutomaticTransitionEvaluators
             FeatureServerProxy proxy = EsriServiceHelper.GetProxy(service);
             var tableObject = EsriServiceHelper.GetLayerInfo(proxy, service.LayerId.ToString());
 
-            // Restricts the spec's clause to this one feature, for example "STATUS='DONE' and
-            // OBJECTID=42". The spec clause is not wrapped in parentheses, so a top-level OR in it
-            // binds more loosely than the OID condition.
+            // Restricts the spec's clause to this one feature, for example "(STATUS='DONE') and
+            // OBJECTID=42". The spec clause is wrapped in parentheses, so a top-level OR in it
+            // cannot bypass the OID condition.
             QueryFilter qf = new QueryFilter()
             {
-                WhereClause = spec.WhereStatement + " and " + tableObject.OIDPropName + "=" + int.Parse(currentFeatureState.OID),
+                WhereClause = "(" + spec.WhereStatement + ") and " + tableObject.OIDPropName + "=" + int.Parse(currentFeatureState.OID),
                 
             };
 
