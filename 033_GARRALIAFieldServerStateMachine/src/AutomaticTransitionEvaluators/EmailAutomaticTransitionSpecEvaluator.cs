@@ -164,7 +164,7 @@ namespace GARRALIA.FieldServer.StateMachine.AutomaticTransitionEvaluators
                 }
                 // The check is "> 0", not ">= 0". A start of 0 cannot occur, because the earliest
                 // pair ends at index 1 and gives a start of 2.
-                if (attributeStartIndex > 0)
+                if (attributeStartIndex > 0 && i < messageText.Length)
                 {
                     var charection = messageText[i];
                     if (charection.Equals('}'))
@@ -254,12 +254,11 @@ namespace GARRALIA.FieldServer.StateMachine.AutomaticTransitionEvaluators
                                             // the record wins.
                                             attributeValue = retrieveAttributeValueFromDB(service, currentFeatureState, attribute);
                                         }
-                                        // Replace acts on every occurrence of the same
-                                        // placeholder, so repeats are resolved in one step.
-                                        // Scanning then resumes from the old start, which lets a
-                                        // substituted value be scanned too.
-                                        messageText = messageText.Replace("{{" + attribute + "}}", attributeValue);
-                                        i = attributeStartIndex;
+                                        // Only this occurrence is replaced; repeats are resolved
+                                        // when the scan reaches them. Scanning then resumes just
+                                        // after the substituted value, so it is not scanned.
+                                        messageText = messageText.Substring(0, attributeStartIndex - 2) + attributeValue + messageText.Substring(attributeEndIndex + 2);
+                                        i = attributeStartIndex - 2 + attributeValue.Length;
                                     }
                                     catch (Exception)
                                     {
