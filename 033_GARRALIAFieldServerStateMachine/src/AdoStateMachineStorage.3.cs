@@ -416,9 +416,8 @@ namespace GARRALIA.FieldServer.StateMachine
 
                     var mapViwerCOnfig = Ioc.Factory.GetOrCreate<IInternalFieldServerService>().GetMapViewerConfiguration();
 
-                    // ToDictionary throws if two feature services share a StaticKey. The catch
-                    // below would then log it and return only the totals.
-                    var featureServiceDictionary = mapViwerCOnfig.FeatureServices.ToDictionary(fs => fs.StaticKey, fs => fs);
+                    // Map layers may share a StaticKey; the first of them is used.
+                    var featureServiceDictionary = mapViwerCOnfig.FeatureServices.GroupBy(fs => fs.StaticKey).Select(g => g.First()).ToDictionary(fs => fs.StaticKey, fs => fs);
                     // Column 0 of the schema table is the column name, captured once before
                     // reading so CustomValues can be built per row.
                     var bvColumns = featureStates.GetSchemaTable().Rows.Cast<DataRow>().Select(dr => dr.ItemArray[0].ToString()).ToList();

@@ -1574,7 +1574,7 @@ namespace GARRALIA.FieldServer.StateMachine
                     archiveFilter = excludeValues.ToList();
                 }
 
-                if (!includeArchive) {
+                if (!includeArchive || !security.TokenUserHasPermission(token, Globals.CAM_ADMINISTRATOR_PERMISSION_NAME)) {
                     archiveFilter.Add(new SingleValueFilter { ColumnName = "STATE_NAME", FilterValue = this._archiveState.Name });
                 }
 
@@ -1945,7 +1945,7 @@ namespace GARRALIA.FieldServer.StateMachine
             var projectServices = this.MapViewerConfiguration.DynamicMaps.Where(dm => dm.Enabled).SelectMany(
                 dm => dm.MapLayers).Where(
                     fs => fs.EnableStateTracking && !String.IsNullOrEmpty(fs.MidaLiaProjectIdColumnName) && !string.IsNullOrEmpty(fs.StaticKey)
-                ).ToList();
+                ).GroupBy(fs => fs.StaticKey).Select(g => g.First()).ToList();
 
             var featureTableByStaticKey =  projectServices.ToDictionary(
                     fs => fs.StaticKey, // dictionary key

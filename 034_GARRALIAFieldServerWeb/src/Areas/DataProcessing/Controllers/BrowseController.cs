@@ -1362,7 +1362,7 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 var mapConfig = fieldServerClient.GetMapViewerConfiguration(token);
 
                 var workflows =
-                    mapConfig.FeatureServices.Select(it => it.StaticKey).ToDictionary(it => it, it => smProxy.GetWorkflowForFeatureService(token, it)).Distinct().ToList();
+                    mapConfig.FeatureServices.Select(it => it.StaticKey).Distinct().ToDictionary(it => it, it => smProxy.GetWorkflowForFeatureService(token, it)).Distinct().ToList();
 
                 var workflow_states_lookup = workflows.Where(lkp => lkp.Value != null)
                     .DistinctBy(lkp => lkp.Value.Name)
