@@ -180,5 +180,24 @@ namespace GARRALIA.Tests.Imagery
             Assert.Equal("5000", mapset.SelectSingleNode("Thresholds/Upper/@Value").Value);
             Assert.Equal(500400.5, double.Parse(mapset.SelectSingleNode("Extent/Right/@Value").Value), 3);
         }
+
+        [Fact]
+        public void AutoMapsets_ForASetNameWithAnAmpersand_AreWrittenWithItsRecord()
+        {
+            string data = Path.Combine(_dir, "data");
+            Directory.CreateDirectory(data);
+            File.WriteAllLines(Path.Combine(data, "Roads & Rivers.set"), new[] { "MAPSET\tRoads & Rivers\t2\t23\t17", "t.jpg\t500000\t4400000\t500100\t4399900\t100\t100" });
+            string file = Path.Combine(_dir, "Roads & Rivers.xml");
+            var auto = new AutoMapsetsClass();
+            auto.CreateEmptyAutoMapsetFile("Roads & Rivers.set", file);
+            auto.AddAutoMapsetFileRecord(file, data, "Roads & Rivers.set", 100, 5000);
+
+            var xml = new System.Xml.XmlDocument();
+            xml.Load(file);
+            var mapset = xml.SelectSingleNode("/Mapsets/Mapset[@Name='Roads & Rivers.set']");
+            Assert.Single(xml.SelectNodes("/Mapsets/Mapset[@Name='Roads & Rivers.set']").Cast<System.Xml.XmlNode>());
+            Assert.Equal("17", mapset.SelectSingleNode("Zone/@Value").Value);
+            Assert.Equal(500100, double.Parse(mapset.SelectSingleNode("Extent/Right/@Value").Value), 3);
+        }
     }
 }
