@@ -77,6 +77,23 @@ namespace GARRALIA.Tests.Imagery
         }
 
         [Fact]
+        public void CreateSet_InTheBackground_StopsWhenTheReprojectionFails()
+        {
+            MapsetConfig config = SourceConfig(SourceDatum.WGS_84);
+            var mapset = new Mapset();
+            int tiles = 0;
+            mapset.FileProgress += (f, i, n) => { };
+            mapset.ProgressInfo += s => { };
+            mapset.ProgressSegment += (s, i, n) => { };
+            mapset.ProgressTile += (s, i, n) => tiles++;
+            mapset.TilingComplete += (g, m, ok) => { };
+            mapset.ReprojectImageEvent += (src, dst, wktSrc, wktDst) => OSGeo.GDAL.CPLErr.CE_Failure;
+
+            Assert.ThrowsAny<Exception>(() => mapset.CreateSet(config, new Extent(), 2, 1, true));
+            Assert.Equal(0, tiles);
+        }
+
+        [Fact]
         public void MapsetConfigWrite_ToANewFile_CreatesTheMapsetsFile()
         {
             string path = Path.Combine(_dir, "New.xml");
