@@ -34,6 +34,11 @@ namespace GARRALIA.Tests.Gnss
         public List<IStationItem> Items = new List<IStationItem>();
     }
 
+    public class CasterList
+    {
+        public List<string> Mountpoints = new List<string>();
+    }
+
     public class XmlFormatterTests
     {
         [Fact]
@@ -72,6 +77,30 @@ namespace GARRALIA.Tests.Gnss
             Assert.Equal("BASE2", second.Name);
             Assert.Equal(-3.5, second.Height);
             Assert.Equal(DayOfWeek.Monday, second.Day);
+        }
+
+        [Fact]
+        public void WritesAndReadsBackAListOfStrings()
+        {
+            CasterList list = new CasterList();
+            list.Mountpoints.Add("RTCM3");
+            list.Mountpoints.Add("VRS_32");
+
+            MemoryStream stm = new MemoryStream();
+            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateWriter(stm)))
+            {
+                fmt.Writer.WriteStartElement("Root");
+                fmt.Serialize("Casters", list);
+                fmt.Writer.WriteEndElement();
+                fmt.Writer.Flush();
+                stm = new MemoryStream(stm.ToArray());
+            }
+
+            CasterList copy;
+            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateReader(stm)))
+                copy = (CasterList)fmt.Deserialize("Casters", new Type[] { typeof(CasterList), typeof(List<string>) });
+
+            Assert.Equal(new[] { "RTCM3", "VRS_32" }, copy.Mountpoints);
         }
     }
 }
