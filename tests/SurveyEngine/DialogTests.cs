@@ -71,6 +71,24 @@ namespace GARRALIA.Tests.SurveyEngine
             }
         }
 
+        /// <summary>
+        /// A new internet profile whose user keeps the default "new connection" choice goes on to
+        /// the connection type page.
+        /// </summary>
+        [Fact]
+        public void InternetSelectPageLeadsNewConnectionToTypePage()
+        {
+            IRealtimeProfile profile = new RealtimeProfileManager(Path.GetTempPath()).CreateProfile();
+            profile.Device = new MobilePhone();
+            using (InternetConnectionSelectWizardPage page = new InternetConnectionSelectWizardPage())
+            {
+                page.SetObjects(new object[] { GNSSMeasurementEngine.Settings, profile });
+                IWizard next = page.Wizard;
+                Assert.IsType<ConnectionTypeWizardPage>(Assert.Single(next.Pages));
+                Assert.IsType<InternetConnectionAPN>(profile.Device.SourceConnection);
+            }
+        }
+
         [Fact]
         public void StatusBarOpens()
         {
