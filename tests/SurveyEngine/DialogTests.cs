@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ALRINOR.Zeno;
+using ALRINOR.Zeno.Connections.Forms;
 using ALRINOR.Zeno.Forms;
 using ALRINOR.Zeno.GNSS;
 using ALRINOR.Zeno.GNSS.Realtime;
@@ -86,6 +87,26 @@ namespace GARRALIA.Tests.SurveyEngine
                 IWizard next = page.Wizard;
                 Assert.IsType<ConnectionTypeWizardPage>(Assert.Single(next.Pages));
                 Assert.IsType<InternetConnectionAPN>(profile.Device.SourceConnection);
+            }
+        }
+
+        /// <summary>
+        /// An APN typed under GPRS survives a switch to dial-up and back on the internet
+        /// connection page.
+        /// </summary>
+        [Fact]
+        public void InternetConnectionPageKeepsApnAcrossKinds()
+        {
+            using (InternetConnectionPropertiesWizardPage page = new InternetConnectionPropertiesWizardPage())
+            {
+                page.SourceConnection = new InternetConnectionDialUp();
+                ((RadioButton)Find(page, "rbtGprs")).Checked = true;
+                Find(page, "tbxApn").Text = "internet";
+                ((RadioButton)Find(page, "rbtDialup")).Checked = true;
+                ((RadioButton)Find(page, "rbtGprs")).Checked = true;
+                InternetConnectionAPN apn = Assert.IsType<InternetConnectionAPN>(page.SourceConnection);
+                Assert.Equal("internet", apn.AccessPointName);
+                Assert.Equal("internet", Find(page, "tbxApn").Text);
             }
         }
 
