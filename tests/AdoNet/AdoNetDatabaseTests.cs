@@ -1,6 +1,8 @@
 using System.Xml;
 using GARRALIA.DataInterchange.AdoNet;
+using GARRALIA.DataInterchange.AdoNet.OracleGeometryTypes;
 using GARRALIA.DataInterchange.Base;
+using GARRALIA.GeoDb;
 using Xunit;
 
 namespace GARRALIA.Tests.AdoNet
@@ -25,6 +27,31 @@ namespace GARRALIA.Tests.AdoNet
             Assert.Equal("AdoDotNet", saved.GetAttribute("Architecture"));
             Assert.Equal("Oracle", saved.GetAttribute("Provider"));
             Assert.Throws<CouldNotOpenConnectionException>(() => AdoNetDatabase.Create(td, saved));
+        }
+
+        /// <summary>
+        /// A two-part line stored as SDO_GEOMETRY: one (1-based ordinate offset, etype, interpretation)
+        /// triplet per part, and the same two parts when it is read back into a feature.
+        /// </summary>
+        [Fact]
+        public void SdoGeometry_OfATwoPartLine_HoldsOneTripletPerPartAndReadsBackBothParts()
+        {
+            using (Feature line = new Feature(GeoDbTableType.Polyline))
+            {
+                line.AddVertex(0, new Point(0, 0, 0, 0));
+                line.AddVertex(0, new Point(1, 0, 0, 0));
+                line.AddPart(new Point(5, 5, 0, 0));
+                line.AddVertex(1, new Point(6, 5, 0, 0));
+
+                var sdo = new SdoGeometry(line, null);
+                Assert.Equal(new decimal[] { 1, 2, 1, 5, 2, 1 }, sdo.ElemArray);
+                using (Feature back = sdo.ExportFeature(null))
+                {
+                    Assert.Equal(2, back.NumParts);
+                    Assert.Equal(4, back.NumPoints);
+                    Assert.Equal(5, back.GetX(1, 0));
+                }
+            }
         }
     }
 }
