@@ -68,5 +68,14 @@ namespace GARRALIA.Tests.FieldServer
             Assert.Contains("at least 6", ex.Message);
             Assert.False(provider.UserExists("carol"));
         }
+
+        [Fact]
+        public void RoleExistsAnswersWhateverTheCase()
+        {
+            var provider = Provider();
+            provider.CreateRole("Editors", AuthenticationType.Internal);
+            Assert.True(provider.RoleExists("EDITORS"));
+            Assert.False(provider.RoleExists("viewers"));
+        }
     }
 }
