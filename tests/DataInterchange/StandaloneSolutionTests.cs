@@ -105,5 +105,26 @@ namespace GARRALIA.Tests.DataInterchange
             Assert.Equal("Imagery: Path=" + Path.Combine(_dir, "Gone"), asked);
             Assert.Equal("Path=" + Path.Combine(_dir, "Imagery"), td.Databases["Imagery"].ConnectionString);
         }
+
+        [Fact]
+        public void FolderRaster_ChoppedIntoTiles_PlacesEachTileByTheResolution()
+        {
+            // 1300 x 10 pixels at 0.5 m per pixel: two tiles across, the second 1200 pixels = 600 m east.
+            string imagery = Path.Combine(_dir, "Imagery"), tiles = Path.Combine(_dir, "Tiles");
+            Directory.CreateDirectory(tiles);
+            using (var bmp = new System.Drawing.Bitmap(1300, 10))
+                bmp.Save(Path.Combine(imagery, "ortho.jpg"), System.Drawing.Imaging.ImageFormat.Jpeg);
+            File.WriteAllText(Path.Combine(imagery, "ortho.jgw"), "0.5\n0\n0\n-0.5\n1000\n2000\n");
+            string csn = Path.Combine(_dir, "Ortho.csn");
+            File.WriteAllText(csn, "<TransferDefinition Version=\"3.2.0.1\" ProjectName=\"Field\"><Database Name=\"Imagery\" ConnectionString=\"Path=" + imagery +
+                "\" Architecture=\"XML\" Provider=\"Default\" TransferConfiguration=\"Export\"><RasterLayer Name=\"ortho.jpg\" CPName=\"Ortho\" Transfer=\"True\" /></Database></TransferDefinition>");
+
+            var layer = (Database.RasterLayer)Open(csn, null).Databases["Imagery"].RasterLayers["ortho.jpg"];
+            Guid id = Guid.NewGuid();
+            layer.ChopAndExport.InvokeAsync(new ChopAndExportArgs(tiles, null, 0), id);
+            layer.ChopAndExport.EndInvokeAsync(id);
+
+            Assert.Equal(new[] { "0.5", "0.00000000000000", "0.00000000000000", "-0.5", "1600", "2000" }, File.ReadAllLines(Path.Combine(tiles, "ortho.jpg-x1y0.jgw")));
+        }
     }
 }
