@@ -54,5 +54,21 @@ namespace GARRALIA.Tests.DataInterchange
                 Directory.Delete(Path.Combine(Configuration.Instance.ProjectCacheDirectory, model.ID.ToString()), true);
             }
         }
+
+        [Fact]
+        public void SelectedData_WithoutFilterValues_ExportsToGeoDbProject()
+        {
+            StaticTransferDef td = Field.NewSolution("Field");
+
+            ProjectModel model = td.ExportToProject.Invoke(new SelectionCriteria
+            {
+                ExportedProjectName = "Valves export",
+                Username = "crew1",
+                SelectedKeys = new List<SelectedKeyInfo>(),
+            });
+
+            Assert.True(Directory.Exists(new ProjectController(model).GetDirectory(GeoDbProjectDirectory.Export)));
+            Directory.Delete(Path.Combine(Configuration.Instance.ProjectCacheDirectory, model.ID.ToString()), true);
+        }
     }
 }
