@@ -215,6 +215,29 @@ namespace GARRALIA.Tests.StudioFieldCast
         }
 
         [Fact]
+        public void CleanDevice_OneOfTwoImageSetsSelected_RemovesOnlyThatOne()
+        {
+            var handheld = RapiDevice.GetAttached(d => { d.Name = "Handheld"; return true; });
+            foreach (string name in new[] { "North", "South" })
+            {
+                var set = new ImageSet(name) { IsValid = true };
+                File.WriteAllText(Path.Combine(set.Path, "Master.set"), name);
+                handheld.PutImageSet.Invoke(set);
+            }
+
+            using (var clean = new CleanDeviceForm())
+            {
+                clean.Show();
+                Get<CheckBox>(clean, "_cleanImageryCheckBox").Checked = true;
+                ListBox sets = Get<ListBox>(clean, "_selectedImageSetsListBox");
+                sets.SetSelected(sets.Items.IndexOf("North"), true);
+                ImageryTestKit.Click(clean, "_okButton_Click");
+            }
+            Assert.Contains("Clean complete.", _messages);
+            Assert.Equal(new[] { "South" }, handheld.ImageSets);
+        }
+
+        [Fact]
         public void DownloadToDevice_Imagery_ReachesTheHandheldAndThePcAsAnImageSet()
         {
             // A solution of one folder (raster) database whose image goes to the field as an image set of its CPName.
