@@ -83,9 +83,6 @@ namespace GARRALIA.Tests.StudioFieldCast
         {
             _answer.Dispose();
             _editor.Dispose();
-            // The forms leave their device-status handlers in the static list (only their finalizers, which that
-            // list keeps from running, would remove them).
-            RapiHook.RapiDeviceStatusChangedEvents.RemoveAll(d => d.Target is Form);
             Directory.Delete(_dir, true);
             // Unplugged, so that the next test's handheld is seen as another device.
             if (RapiHook.IsInitialized)
@@ -269,6 +266,18 @@ namespace GARRALIA.Tests.StudioFieldCast
             foreach (string tool in new[] { "&Download To Device...", "&Upload From Device...", "Device Project &Status...", "&Clean Device..." })
                 Tool(tool).PerformClick();
             Assert.Equal(4, shown.Count(f => f.IsDisposed));
+        }
+
+        [Fact]
+        public void ToolsForms_Closed_LeaveNoDeviceStatusHandler()
+        {
+            var shown = new List<Form>();
+            foreach (Type form in new[] { typeof(DownloadForm), typeof(UploadProjectForm), typeof(DeviceProjectStatusForm), typeof(CleanDeviceForm) })
+                _drive[form] = f => { shown.Add(f); f.Close(); };
+            foreach (string tool in new[] { "&Download To Device...", "&Upload From Device...", "Device Project &Status...", "&Clean Device..." })
+                Tool(tool).PerformClick();
+            Assert.Equal(4, shown.Count);
+            Assert.DoesNotContain(RapiHook.RapiDeviceStatusChangedEvents, d => shown.Contains(d.Target));
         }
 
         [Fact]
