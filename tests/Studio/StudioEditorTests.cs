@@ -199,6 +199,19 @@ namespace GARRALIA.Tests.Studio
         }
 
         [Fact]
+        public void Notes_KeptWhenThePanelRefreshes()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                editor.TransferDef.Notes = "survey in May";
+                TextEditor notes = new TextEditor(editor, TextEditor.TextEditorType.Notes);
+                notes.RefreshContents();
+                Assert.Equal("survey in May", editor.TransferDef.Notes);
+                Assert.Equal("survey in May", notes.Controls.OfType<TextBox>().Single().Text);
+            }
+        }
+
+        [Fact]
         public void Form_DesignedWithAControlAndPreviewed()
         {
             using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
