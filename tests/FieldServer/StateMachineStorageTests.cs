@@ -61,5 +61,15 @@ namespace GARRALIA.Tests.FieldServer
             Assert.Equal("Draft", byName.State.Name);
             Assert.Null(_storage.SetFeatureState("poles", "6", new State { Name = "Unknown" }, "alice", null, Guid.NewGuid(), "alice", null));
         }
+
+        [Fact]
+        public void StateStoredWithoutConfigLetsNoOwnerEditInAWorkflow()
+        {
+            // state_config may be NULL, as for a state row added by hand.
+            using (var db = _storage.GetDatabase())
+                db.Database.ExecuteSqlCommand("INSERT INTO cp_state (id, name) VALUES ({0}, {1})", Guid.NewGuid(), "Draft");
+            var draft = _storage.GetStates().Single();
+            Assert.False(draft.OwnerCanEditForWorkflow(new Workflow { Name = "Inspection" }));
+        }
     }
 }
