@@ -132,5 +132,25 @@ namespace GARRALIA.Tests.FieldServerService
             Assert.Equal(PostProcessingStatus.Unprocessed, project.PostProcessingStatus);
             Assert.Contains("LICENSE_UNAVAILABLE", project.PostProcessMessage);
         }
+
+        [Fact]
+        public void PostProcessingRequest_SelectsByTheAgesItGives()
+        {
+            var fs = ClientFactory.GetFieldServerClient();
+            string token = PublishForFieldUser(fs, "fred");
+            fs.MergeProject(token, BuildCrpc("fred", out Guid projectId)).Single();
+
+            // Merged just now, so younger than the scheduled run's minimum age of 24 hours.
+            fs.PostProcessProjects(Admin, new List<StringKeyValuePair>(), 0, 1);
+
+            ProjectModelLite project = null;
+            for (var deadline = DateTime.Now.AddSeconds(60); DateTime.Now < deadline; Thread.Sleep(1000))
+            {
+                project = fs.GetProject(Admin, projectId, false);
+                if (project.PostProcessedDateTime != DateTime.MinValue)
+                    break;
+            }
+            Assert.Contains("LICENSE_UNAVAILABLE", project.PostProcessMessage);
+        }
     }
 }
