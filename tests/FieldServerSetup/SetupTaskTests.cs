@@ -117,6 +117,28 @@ namespace GARRALIA.Tests.FieldServerSetup
         }
 
         [Fact]
+        public void AuthorizationModeCheckEndsWhenTheServiceIsDown()
+        {
+            // The web site's web.config, in FieldServer.Web beside the bin folder.
+            var root = Path.Combine(Path.GetTempPath(), "fss-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "FieldServer.Web"));
+            File.WriteAllText(Path.Combine(root, "FieldServer.Web", "web.config"),
+                "<configuration><system.web><authentication mode=\"Forms\"><forms loginUrl=\"~/Account/LogOn\"/></authentication></system.web></configuration>");
+            Configuration.Instance.BinFolder = Path.Combine(root, "bin");
+            try
+            {
+                var vm = new AuthorizationModeViewModel();
+                CheckUntil(vm, () => vm.TaskStatus == "Configured for Forms authentication");
+                Assert.True(vm.TaskComplete);
+            }
+            finally
+            {
+                Configuration.Instance.BinFolder = null;
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void SupportPackageFailsWhenTheServiceIsDown()
         {
             var vm = new SupportPackageViewModel { OutputPath = Path.GetTempPath() };
