@@ -62,6 +62,22 @@ namespace GARRALIA.Tests.FieldServerService
         }
 
         [Fact]
+        public void ClearedRole_NoLongerGrantsItsPermission()
+        {
+            var um = Client();
+            um.CreateUser(Admin, "gina", "Secret#123", null);
+            um.CreateRole(Admin, "inspectors", AuthenticationType.Internal);
+            um.AddUserToRole(Admin, "gina", "inspectors");
+            um.AddPermissionToRole(Admin, "inspectors", UserManagerPermissions.ACCESS);
+            string token = um.GetToken(new Credential("gina", "Secret#123"), 30);
+            Assert.True(um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS));
+
+            um.RemoveAllUsersAndPermissionsFromRole(Admin, "inspectors");
+
+            Assert.False(um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS));
+        }
+
+        [Fact]
         public void TrustedTokens_NeedTheTrustKey()
         {
             var um = Client();
