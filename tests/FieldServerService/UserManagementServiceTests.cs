@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using GARRALIA.Util;
 using GARRALIA.FieldServer;
+using GARRALIA.FieldServer.MapViewer;
 using Xunit;
 
 namespace GARRALIA.Tests.FieldServerService
@@ -75,6 +77,23 @@ namespace GARRALIA.Tests.FieldServerService
             um.RemoveAllUsersAndPermissionsFromRole(Admin, "inspectors");
 
             Assert.False(um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS));
+        }
+
+        [Fact]
+        public void UserNamedWithCapitals_SavesTheirSettings()
+        {
+            var um = Client();
+            um.CreateUser(Admin, "Frank", "Secret#123", null);
+            um.AddPermissionToUser(Admin, "Frank", UserManagerPermissions.ACCESS);
+            string token = um.GetToken(new Credential("Frank", "Secret#123"), 30);
+
+            um.UpdateUserDefinedSettings(token, new UserSettings
+            {
+                Username = "Frank",
+                LayerVisibility = new List<LayerVisibilityConfig> { new LayerVisibilityConfig { staticKey = "poles", layerIsVisible = false } },
+            });
+
+            Assert.False(um.GetUserDefinedSettings(token, "Frank").LayerVisibility.Single().layerIsVisible);
         }
 
         [Fact]
