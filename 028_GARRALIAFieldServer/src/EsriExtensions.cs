@@ -63,20 +63,12 @@ namespace GARRALIA.FieldServer
         /// </summary>
         public static DataObject[] GetAllRecords(this FeatureService featureService, FeatureServerProxy proxy = null)
         {
-            var serviceDataOptions = new ServiceDataOptions()
-            {
-                TransportType = esriTransportType.esriTransportTypeEmbedded,
-                Format = "Native"
-            };
-
             if (proxy == null)
                 proxy = EsriServiceHelper.GetProxy(featureService);
 
-            var layerIdInt = featureService.GetLayerId(proxy);
             var tableInfo = featureService.GetTableInfo(proxy);
 
             var qFilter = new QueryFilter();
-            qFilter.OutputSpatialReference = WGS_84;
             // A field compared with itself holds for every row that has a value in it, so this
             // asks for all records, fetched in batches by Query.
             qFilter.WhereClause = string.Format("{0} = {0}", tableInfo.OIDPropName);
@@ -88,8 +80,7 @@ namespace GARRALIA.FieldServer
                 return null;
             }
 
-            var matchingRecords = allRecords;
-            return matchingRecords;
+            return allRecords;
         }
 
         public static DataObject[] Query(this FeatureService featureService, FeatureServerProxy proxy = null, string whereClause = "", int[] oids = null, IEnumerable<string> subFields = null, bool returnGeometry = false)

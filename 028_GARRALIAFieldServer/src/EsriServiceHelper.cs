@@ -323,6 +323,22 @@ namespace GARRALIA.FieldServer
             return proxy;
         }
 
+        /// <summary>
+        /// Sends the request as a POST whose form-encoded body is the given text, so that
+        /// credentials travel in the body rather than in the URL.
+        /// </summary>
+        public static void WriteFormPOST(HttpWebRequest request, string body)
+        {
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            var bodyBytes = System.Text.Encoding.UTF8.GetBytes(body);
+            request.ContentLength = bodyBytes.Length;
+            using (var requestStream = request.GetRequestStream())
+            {
+                requestStream.Write(bodyBytes, 0, bodyBytes.Length);
+            }
+        }
+
         public static string GetNewTokenWithPOST(string url, string username, string password)
         {
             if (!url.Contains("tokens", StringComparison.CurrentCultureIgnoreCase))

@@ -417,7 +417,7 @@ namespace GARRALIA.FieldServer.StateMachine
                     var mapViwerCOnfig = Ioc.Factory.GetOrCreate<IInternalFieldServerService>().GetMapViewerConfiguration();
 
                     // Map layers may share a StaticKey; the first of them is used.
-                    var featureServiceDictionary = mapViwerCOnfig.FeatureServices.GroupBy(fs => fs.StaticKey).Select(g => g.First()).ToDictionary(fs => fs.StaticKey, fs => fs);
+                    var featureServiceDictionary = mapViwerCOnfig.FeatureServices.DistinctBy(fs => fs.StaticKey).ToDictionary(fs => fs.StaticKey, fs => fs);
                     // Column 0 of the schema table is the column name, captured once before
                     // reading so CustomValues can be built per row.
                     var bvColumns = featureStates.GetSchemaTable().Rows.Cast<DataRow>().Select(dr => dr.ItemArray[0].ToString()).ToList();

@@ -1945,7 +1945,7 @@ namespace GARRALIA.FieldServer.StateMachine
             var projectServices = this.MapViewerConfiguration.DynamicMaps.Where(dm => dm.Enabled).SelectMany(
                 dm => dm.MapLayers).Where(
                     fs => fs.EnableStateTracking && !String.IsNullOrEmpty(fs.MidaLiaProjectIdColumnName) && !string.IsNullOrEmpty(fs.StaticKey)
-                ).GroupBy(fs => fs.StaticKey).Select(g => g.First()).ToList();
+                ).DistinctBy(fs => fs.StaticKey).ToList();
 
             var featureTableByStaticKey =  projectServices.ToDictionary(
                     fs => fs.StaticKey, // dictionary key

@@ -224,14 +224,7 @@ namespace GARRALIA.FieldServer.MapViewer
                         HttpUtility.UrlEncode(this.ServiceUser),
                         HttpUtility.UrlEncode(this.ServicePwd));
                     var webRequest = (HttpWebRequest)WebRequest.Create(tokenRequest);
-                    webRequest.Method = "POST";
-                    webRequest.ContentType = "application/x-www-form-urlencoded";
-                    var postBytes = System.Text.Encoding.UTF8.GetBytes(postData);
-                    webRequest.ContentLength = postBytes.Length;
-                    using (var requestStream = webRequest.GetRequestStream())
-                    {
-                        requestStream.Write(postBytes, 0, postBytes.Length);
-                    }
+                    EsriServiceHelper.WriteFormPOST(webRequest, postData);
                     var response = webRequest.GetResponse();
                     var streamResult = "";
                     using (var stream = response.GetResponseStream())

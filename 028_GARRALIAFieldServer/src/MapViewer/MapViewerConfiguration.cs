@@ -417,14 +417,7 @@ namespace GARRALIA.FieldServer.MapViewer
                             HttpUtility.UrlEncode(this.ServicePwd));
 
                     var req = (HttpWebRequest)WebRequest.Create(url);
-                    req.Method = "POST";
-                    req.ContentType = "application/x-www-form-urlencoded";
-                    var bodyBytes = System.Text.Encoding.UTF8.GetBytes(body);
-                    req.ContentLength = bodyBytes.Length;
-                    using (var requestStream = req.GetRequestStream())
-                    {
-                        requestStream.Write(bodyBytes, 0, bodyBytes.Length);
-                    }
+                    EsriServiceHelper.WriteFormPOST(req, body);
                     var resp = req.GetResponse();
                     string token;
                     using (var stream = resp.GetResponseStream())

@@ -176,7 +176,7 @@ namespace GARRALIA.FieldServer.Web.Services.WCF
                 // ToDictionary throws if two permitted maps share a StaticKey. Layers across all
                 // permitted maps may share one; the first of them is used.
                 var dictMaps = config.DynamicMaps.Where(dm => umClient.TokenUserHasPermission(token, FieldServerPermissions.GetMapServicePermissionName(dm))).ToDictionary(it => it.StaticKey, it => it);
-                var dictLayers = dictMaps.SelectMany(dm => dm.Value.MapLayers).GroupBy(it => it.StaticKey).Select(g => g.First()).ToDictionary(it => it.StaticKey, it => it);
+                var dictLayers = dictMaps.SelectMany(dm => dm.Value.MapLayers).DistinctBy(it => it.StaticKey).ToDictionary(it => it.StaticKey, it => it);
 
                 // Turns the SOAP endpoint into its REST form, e.g.
                 // ".../arcgis/services/Roads/MapServer" becomes

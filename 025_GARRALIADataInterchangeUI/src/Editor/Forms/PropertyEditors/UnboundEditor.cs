@@ -110,21 +110,6 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms.PropertyEditors
 							// to the names of GeoDbAttributeType.
 							unbound.Type = (sbyte)(GeoDbAttributeType)Enum.Parse(typeof(GeoDbAttributeType), (string)row.Cells[1].Value);
                             unbound.FieldLength = Convert.ToInt32(row.Cells[2].Value);
-                            if (unbound.Type == (sbyte)GeoDbAttributeType.Character
-                                && unbound.FieldLength < 1)
-                            {
-                                string message = "Please enter a length > 0 for the character attribute \"" + unbound.Name + "\".";
-                                message += "\n\nTo prevent runtime errors the length of a temporary " +
-                                    "character attribute should match the length of the attribute the value is " +
-                                    "being copied from or sent to.";
-                                MessageBox.Show(message,
-                                    "Invalid Character Attribute Length",
-                                    MessageBoxButtons.OK,
-                                    MessageBoxIcon.Asterisk);
-                                // Returning here leaves the dialog open; rows are checked before
-                                // any form is cleared.
-                                return;
-                            }
                             unbound.DecimalPlaces = Convert.ToInt32(row.Cells[3].Value);
                             unbound.EnableDefaultValue = Convert.ToBoolean(row.Cells[4].Value);
                             if (row.Cells[5].Value !=null)

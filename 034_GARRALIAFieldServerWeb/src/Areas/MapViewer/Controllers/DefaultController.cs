@@ -572,7 +572,7 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
 					SpatialRel = ESRI.ArcGIS.SOAP.esriSpatialRelEnum.esriSpatialRelIntersects
 				};
 
-				var featuresSupportingSpatialFilter = (from fs in config.FeatureServices where fs.EnableStateTracking && fs.IsSpatial select fs).GroupBy(fs => fs.StaticKey).Select(g => g.First()).ToList();
+				var featuresSupportingSpatialFilter = (from fs in config.FeatureServices where fs.EnableStateTracking && fs.IsSpatial select fs).DistinctBy(fs => fs.StaticKey).ToList();
 
 				//Because ToDictionary didn't capture exceptions that happened in the lambda
 				//this query keeps any exceptions we see for

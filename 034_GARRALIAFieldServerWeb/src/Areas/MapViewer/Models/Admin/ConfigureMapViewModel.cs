@@ -151,14 +151,7 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Models.Admin
                 string tokenUrlString = serviceInstance + @"/tokens";
                 string postData = string.Format("request=gettoken&username={0}&password={1}", HttpUtility.UrlEncode(user), HttpUtility.UrlEncode(password));
                 var req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(tokenUrlString);
-                req.Method = "POST";
-                req.ContentType = "application/x-www-form-urlencoded";
-                var postBytes = System.Text.Encoding.UTF8.GetBytes(postData);
-                req.ContentLength = postBytes.Length;
-                using (var requestStream = req.GetRequestStream())
-                {
-                    requestStream.Write(postBytes, 0, postBytes.Length);
-                }
+                EsriServiceHelper.WriteFormPOST(req, postData);
                 // The response is not disposed here; only its stream is. Any HTTP error throws to
                 // the caller.
                 System.Net.WebResponse resp = req.GetResponse();
