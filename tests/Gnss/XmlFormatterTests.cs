@@ -41,6 +41,22 @@ namespace GARRALIA.Tests.Gnss
 
     public class XmlFormatterTests
     {
+        /// <summary>Writes the value under the tag, then reads it back with the given types.</summary>
+        private static object RoundTrip(string strTag, object value, params Type[] types)
+        {
+            MemoryStream stm = new MemoryStream();
+            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateWriter(stm)))
+            {
+                fmt.Writer.WriteStartElement("Root");
+                fmt.Serialize(strTag, value);
+                fmt.Writer.WriteEndElement();
+                fmt.Writer.Flush();
+                stm = new MemoryStream(stm.ToArray());
+            }
+            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateReader(stm)))
+                return fmt.Deserialize(strTag, types);
+        }
+
         [Fact]
         public void WritesAndReadsBackAnObjectGraph()
         {
@@ -53,19 +69,7 @@ namespace GARRALIA.Tests.Gnss
             set.Items.Add(set.Favourite);
             set.Items.Add(new StationItem("BASE2", -3.5, DayOfWeek.Monday));
 
-            MemoryStream stm = new MemoryStream();
-            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateWriter(stm)))
-            {
-                fmt.Writer.WriteStartElement("Root");
-                fmt.Serialize("Stations", set);
-                fmt.Writer.WriteEndElement();
-                fmt.Writer.Flush();
-                stm = new MemoryStream(stm.ToArray());
-            }
-
-            StationSet copy;
-            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateReader(stm)))
-                copy = (StationSet)fmt.Deserialize("Stations", new Type[] { typeof(StationSet), typeof(StationItem), typeof(List<IStationItem>) });
+            StationSet copy = (StationSet)RoundTrip("Stations", set, typeof(StationSet), typeof(StationItem), typeof(List<IStationItem>));
 
             Assert.Equal(set.Id, copy.Id);
             Assert.Equal("caster.example:2101", copy.Caster);
@@ -86,19 +90,7 @@ namespace GARRALIA.Tests.Gnss
             list.Mountpoints.Add("RTCM3");
             list.Mountpoints.Add("VRS_32");
 
-            MemoryStream stm = new MemoryStream();
-            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateWriter(stm)))
-            {
-                fmt.Writer.WriteStartElement("Root");
-                fmt.Serialize("Casters", list);
-                fmt.Writer.WriteEndElement();
-                fmt.Writer.Flush();
-                stm = new MemoryStream(stm.ToArray());
-            }
-
-            CasterList copy;
-            using (XmlFormatter fmt = new XmlFormatter(XmlFormatter.CreateReader(stm)))
-                copy = (CasterList)fmt.Deserialize("Casters", new Type[] { typeof(CasterList), typeof(List<string>) });
+            CasterList copy = (CasterList)RoundTrip("Casters", list, typeof(CasterList), typeof(List<string>));
 
             Assert.Equal(new[] { "RTCM3", "VRS_32" }, copy.Mountpoints);
         }

@@ -54,11 +54,7 @@ namespace GARRALIA.Tests.Imagery
             MapsetConfig config = SourceConfig(SourceDatum.WGS_84);
             var mapset = new Mapset();
             int tiles = 0;
-            mapset.FileProgress += (f, i, n) => { };
-            mapset.ProgressInfo += s => { };
-            mapset.ProgressSegment += (s, i, n) => { };
             mapset.ProgressTile += (s, i, n) => tiles++;
-            mapset.TilingComplete += (g, m, ok) => { };
             mapset.CreateSet(config, new Extent(), 2, 1);
 
             string folder = Path.Combine(_dir, "GARRALIAImagery", "Single");
@@ -82,11 +78,7 @@ namespace GARRALIA.Tests.Imagery
             MapsetConfig config = SourceConfig(SourceDatum.WGS_84);
             var mapset = new Mapset();
             int tiles = 0;
-            mapset.FileProgress += (f, i, n) => { };
-            mapset.ProgressInfo += s => { };
-            mapset.ProgressSegment += (s, i, n) => { };
             mapset.ProgressTile += (s, i, n) => tiles++;
-            mapset.TilingComplete += (g, m, ok) => { };
             mapset.ReprojectImageEvent += (src, dst, wktSrc, wktDst) => OSGeo.GDAL.CPLErr.CE_Failure;
 
             Assert.ThrowsAny<Exception>(() => mapset.CreateSet(config, new Extent(), 2, 1, true));

@@ -266,17 +266,7 @@ namespace GARRALIA.Tests.StudioFieldCast
             foreach (string tool in new[] { "&Download To Device...", "&Upload From Device...", "Device Project &Status...", "&Clean Device..." })
                 Tool(tool).PerformClick();
             Assert.Equal(4, shown.Count(f => f.IsDisposed));
-        }
-
-        [Fact]
-        public void ToolsForms_Closed_LeaveNoDeviceStatusHandler()
-        {
-            var shown = new List<Form>();
-            foreach (Type form in new[] { typeof(DownloadForm), typeof(UploadProjectForm), typeof(DeviceProjectStatusForm), typeof(CleanDeviceForm) })
-                _drive[form] = f => { shown.Add(f); f.Close(); };
-            foreach (string tool in new[] { "&Download To Device...", "&Upload From Device...", "Device Project &Status...", "&Clean Device..." })
-                Tool(tool).PerformClick();
-            Assert.Equal(4, shown.Count);
+            // Nor do they leave their device-status handlers behind.
             Assert.DoesNotContain(RapiHook.RapiDeviceStatusChangedEvents, d => shown.Contains(d.Target));
         }
 
