@@ -167,7 +167,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
             // The submit button's value picks the operation; the form must post an "action" field
             // or ToLower throws.
             string formAction = Request.Form["action"].ToLower();
-            // Names are lower-cased before comparing with the granted lists, so the Contains
+            // Names are lower-cased before comparing with the granted lists, so the add
             // checks only match entries that are already lower-case.
             string userToAdd = string.IsNullOrEmpty(model.userToAdd) ? "" : model.userToAdd.ToLower();
             string roleToAdd = string.IsNullOrEmpty(model.roleToAdd) ? "" : model.roleToAdd.ToLower();
@@ -196,9 +196,9 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
                         // the server until "save".
                         return View(model);
                     case "remove user":
-                        if (!string.IsNullOrWhiteSpace(userToAdd) && model.GrantedToUsers.Contains(userToAdd))
+                        if (!string.IsNullOrWhiteSpace(userToAdd) && model.GrantedToUsers.Contains(userToAdd, StringComparer.CurrentCultureIgnoreCase))
                         {
-                            model.GrantedToUsers.Remove(userToAdd);
+                            model.GrantedToUsers.Remove(model.GrantedToUsers.First(u => string.Equals(u, userToAdd, StringComparison.CurrentCultureIgnoreCase)));
                         }
                         return View(model);
                     case "add role":
@@ -216,9 +216,9 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
                         }
                         return View(model);
                     case "remove role":
-                        if (!string.IsNullOrWhiteSpace(roleToAdd) && model.GrantedToRoles.Contains(roleToAdd))
+                        if (!string.IsNullOrWhiteSpace(roleToAdd) && model.GrantedToRoles.Contains(roleToAdd, StringComparer.CurrentCultureIgnoreCase))
                         {
-                            model.GrantedToRoles.Remove(roleToAdd);
+                            model.GrantedToRoles.Remove(model.GrantedToRoles.First(r => string.Equals(r, roleToAdd, StringComparison.CurrentCultureIgnoreCase)));
                         }
                         return View(model);
                     case "save":
