@@ -13,7 +13,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
     [Authorize]
     public class RoleController : BaseController
     {
-        public static Regex AlphaNumeric = new Regex(@"[0-9a-zA-Z_]+");
+        public static Regex AlphaNumeric = new Regex(@"^[0-9a-zA-Z_]+$");
 
         private ActionResult DefaultAction
         {
@@ -69,7 +69,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
                 return View(roleModel);
             }
 
-            if (!AlphaNumeric.IsMatch(roleModel.RoleName))
+            if (roleModel.RoleType != AuthenticationType.Windows && !AlphaNumeric.IsMatch(roleModel.RoleName))
             {
                 this.AlertError("Please enter a role name with only letters and numbers");
                 return View(roleModel);
