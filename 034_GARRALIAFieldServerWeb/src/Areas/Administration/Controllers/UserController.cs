@@ -6,6 +6,7 @@ using GARRALIA.FieldServer.Web.Services;
 using GARRALIA.Util;
 using System;
 using System.Linq;
+using System.Web;
 using System.Web.Mvc;
 using System.Web.Script.Serialization;
 using System.Text.RegularExpressions;
@@ -88,6 +89,8 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
                             }
                         }
                     }
+                    this.AlertError(errors);
+                    return Create();
                 }
 
             if (userInfo.scanEmailFromAuthProvider)
@@ -198,6 +201,8 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
                             }
                         }
                     }
+                    this.AlertError(errors);
+                    return Edit(userInfo.Username);
                 }
 
 
@@ -286,14 +291,14 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
 
                 service.RemoveUser(Session.GetMidaLiaToken(), id);
 
-                this.AlertSuccess(String.Format("User <strong>{0}</strong> successfully deleted.", id));
+                this.AlertSuccess(String.Format("User <strong>{0}</strong> successfully deleted.", HttpUtility.HtmlEncode(id)));
 
                 return RedirectToAction("UsersRolesPermissions", "Default");
             }
             catch (Exception)
             {
 
-                this.AlertError(String.Format("Could not delete the user <strong>{0}</strong>, please try again.", id));
+                this.AlertError(String.Format("Could not delete the user <strong>{0}</strong>, please try again.", HttpUtility.HtmlEncode(id)));
 
                 return RedirectToAction("UsersRolesPermissions", "Default");
             }
