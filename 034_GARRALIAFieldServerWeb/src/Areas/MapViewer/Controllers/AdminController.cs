@@ -1365,11 +1365,9 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
                 var stream = new MemoryStream();
                 using (var writer = System.Xml.XmlWriter.Create(stream, setting))
                 {
-                    // The serializer writes straight to the response body, not to the writer or
-                    // the memory stream; the stream handed to File stays empty and at position
-                    // zero.
-                    xmlSerializer.WriteObject(Response.OutputStream, map);
+                    xmlSerializer.WriteObject(writer, map);
                 }
+                stream.Position = 0;
 
                 return this.File(stream, "application/xml", string.Format("{0}.xml", map.DisplayName));
             }

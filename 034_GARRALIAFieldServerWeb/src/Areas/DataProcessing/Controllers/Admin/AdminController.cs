@@ -1223,8 +1223,9 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers.Admin
                 MemoryStream myMemoryStream = new MemoryStream();
                 using (XmlWriter w = XmlWriter.Create(myMemoryStream, ws))
                 {
-                    serializer.WriteObject(Response.OutputStream, workflows);
+                    serializer.WriteObject(w, workflows);
                 }
+                myMemoryStream.Position = 0;
 
                 // The download file name is the workflow name with ".xml" added. For example,
                 // "Inspection" becomes "Inspection.xml".
