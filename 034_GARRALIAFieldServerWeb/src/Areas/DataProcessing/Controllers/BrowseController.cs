@@ -1009,20 +1009,20 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
 						
 						if(!string.IsNullOrEmpty(worker))						
 						{
-							results.Add(String.Format("<a href=\"{0}\">{1}</a>", linkHrefWorker, it.User));
+							results.Add(String.Format("<a href=\"{0}\">{1}</a>", linkHrefWorker, HttpUtility.HtmlEncode(it.User)));
 						}
 						else
 						{
-							results.Add(it.User);
+							results.Add(HttpUtility.HtmlEncode(it.User));
 						}
 						
 						if(!string.IsNullOrEmpty(emailAddress))						
 						{
-							results.Add(String.Format("<a href=\"{0}\">{1}</a>", linkHrefOwner, it.Owner));
+							results.Add(String.Format("<a href=\"{0}\">{1}</a>", linkHrefOwner, HttpUtility.HtmlEncode(it.Owner)));
 						}
 						else
 						{
-							results.Add(it.Owner);
+							results.Add(HttpUtility.HtmlEncode(it.Owner));
 						}
 						
 
@@ -1031,7 +1031,7 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                             var indexValue = 
                             it.CustomValues.ContainsKey(i) ? it.CustomValues[i] : "";
                             var indexString = indexValue == null ? "" : indexValue.ToString();
-                            results.Add(indexString);
+                            results.Add(HttpUtility.HtmlEncode(indexString));
                         }
 
                         results.Add(it.SerializedTeamInfo == null ? null : it.SerializedTeamInfo.Trim(new char[] { ',' }));
@@ -1159,7 +1159,7 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                     var r = bundle.GroupBy(the => the.Owner)
                         .Select(f =>
                     {
-                        return String.Format(template, f.Count(), f.Key);
+                        return String.Format(template, f.Count(), HttpUtility.HtmlEncode(f.Key));
                     })
                         .Aggregate((a, b) => a + b);
 
