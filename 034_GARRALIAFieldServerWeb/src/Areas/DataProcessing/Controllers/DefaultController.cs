@@ -84,7 +84,7 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
             {
                 if (fs == null)
                 {
-                    this.AlertWarning(string.Format("Feature Service: <strong>{0}</strong> is missing from configuration or is disabled. Please check the <strong>Map and Esri Service Administration</strong> page and ensure that service exists", staticKey));
+                    this.AlertWarning(string.Format("Feature Service: <strong>{0}</strong> is missing from configuration or is disabled. Please check the <strong>Map and Esri Service Administration</strong> page and ensure that service exists", HttpUtility.HtmlEncode(staticKey)));
                 }
 
                 return View(model);
@@ -660,6 +660,16 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 featurejsondata.DataObjectArray = EsriExtensions.Query(fs, featureServer, query, null);
 
                 DataObject default_oid_data = featurejsondata.DataObjectArray[0];
+                if (specifiedRelatedOid || !string.IsNullOrEmpty(model.RelatedStaticKey))
+                {
+                    FeatureService parentFs = fieldserver.GetFeatureService(token, staticKey);
+                    AttachmentConfiguration relatedInfo = fieldserver.GetAttachmentInfo(token, parentFs);
+                    DataObject parentRecord = EsriExtensions.GetRecordByOID(parentFs, null, Int32.Parse(oid));
+                    if (fs.StaticKey != relatedInfo.AttachmentTableStaticKey || !IsAttachmentOfFeature(default_oid_data, parentRecord, parentFs, relatedInfo))
+                    {
+                        throw new Exception("This feature cannot be edited.");
+                    }
+                }
                 #endregion
                 #endregion
 
@@ -785,6 +795,23 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 ClientFactory.CloseClient(fieldserver);
             }
 
+        }
+
+        /// <summary>
+        /// Returns whether the attachment record is related to the given feature record
+        /// </summary>
+        private static bool IsAttachmentOfFeature(DataObject attachment, DataObject feature, FeatureService fs, AttachmentConfiguration attInfo)
+        {
+            if (attachment == null || feature == null)
+            {
+                return false;
+            }
+            var key = feature.Properties.PropertyArray.FirstOrDefault(p => p.Key.Equals(fs.PrimaryKey, StringComparison.CurrentCultureIgnoreCase));
+            var related = attachment.Properties.PropertyArray.FirstOrDefault(p => p.Key.Equals(attInfo.RelatedPrimaryKeyColumn, StringComparison.CurrentCultureIgnoreCase));
+            Guid keyGuid, relatedGuid;
+            return key != null && related != null && key.Value != null && related.Value != null
+                && Guid.TryParse(key.Value.ToString(), out keyGuid) && Guid.TryParse(related.Value.ToString(), out relatedGuid)
+                && keyGuid == relatedGuid;
         }
 
         /// <summary>
@@ -1539,6 +1566,11 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 mimes.Add(".jpeg");
 
 
+                if (!IsAttachmentOfFeature(attachment, EsriExtensions.GetRecordByOID(fs, null, Int32.Parse(oid)), fs, attachmentInfo))
+                {
+                    return null;
+                }
+
                 string extension = "";
                 string filename = "";
                 foreach (PropertySetProperty prop in attachment.Properties.PropertyArray)
@@ -1721,10 +1753,8 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                     throw new Exception("Attachment byte[] was null. Double check that this file is a jpeg or a png.");
                 }
                 Image image;
-                using (var ms = new System.IO.MemoryStream(attBytes))
-                {
-                    image = Image.FromStream(ms);
-                }
+                var sourceStream = new System.IO.MemoryStream(attBytes);
+                image = Image.FromStream(sourceStream);
                 ImageFormat format = image.RawFormat;
                 RotateFlipType flipType = RotateFlipType.RotateNoneFlipNone;
                 string rotateFlipName = "Rotate" + angle + "FlipNone";
@@ -1765,6 +1795,11 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
 
                     #endregion
 
+
+                    if (!IsAttachmentOfFeature(EsriExtensions.GetRecordByOID(attachmentFs, featureServer, Int32.Parse(attoid)), EsriExtensions.GetRecordByOID(fs, null, Int32.Parse(oid)), fs, attInfo))
+                    {
+                        throw new Exception("This attachment cannot be edited.");
+                    }
 
                     string query = string.Format("{1} = {0}", tableInfo.OIDPropName, Int32.Parse(attoid));
                     List<string> outfields = new List<string>() { tableInfo.OIDPropName, attInfo.AttachmentBlobColumn };
