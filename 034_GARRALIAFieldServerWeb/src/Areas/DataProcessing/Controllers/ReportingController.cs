@@ -72,19 +72,19 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
             SingleValueFilter featureServiceFilter = null;
             List<SingleValueFilter> svf = new List<SingleValueFilter>();
 
-            if (!string.IsNullOrEmpty(selectedFeatureType))
-            {
-                // The selected layer name is turned into its static key, and results are filtered
-                // on TRACKED_FEATURE_NAME by that key.
-                staticKey = fieldServerClient.GetMapViewerConfiguration(this.Session.GetMidaLiaToken()).
-                    AllFeatureServices.FirstOrDefault(it => it.LayerName == selectedFeatureType).StaticKey;
-
-                featureServiceFilter = new SingleValueFilter() { ColumnName = "TRACKED_FEATURE_NAME", FilterValue = staticKey };
-                svf.Add(featureServiceFilter);
-            }
-
             try
             {
+                if (!string.IsNullOrEmpty(selectedFeatureType))
+                {
+                    // The selected layer name is turned into its static key, and results are filtered
+                    // on TRACKED_FEATURE_NAME by that key.
+                    staticKey = fieldServerClient.GetMapViewerConfiguration(this.Session.GetMidaLiaToken()).
+                        AllFeatureServices.FirstOrDefault(it => it.LayerName == selectedFeatureType).StaticKey;
+
+                    featureServiceFilter = new SingleValueFilter() { ColumnName = "TRACKED_FEATURE_NAME", FilterValue = staticKey };
+                    svf.Add(featureServiceFilter);
+                }
+
                 string token = this.Session.GetMidaLiaToken();
                 // Only page 1 is requested, with a page size of 10000000, so all visible feature
                 // states come back in one call.
@@ -104,12 +104,12 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                     }.ToArray()).ToList();
 
                 // These are the DataTables reply fields: sEcho is echoed back, iTotalRecords
-                // counts all state groups, and iTotalDisplayRecords counts the rows on this page.
+                // counts all state groups, and iTotalDisplayRecords counts all state groups too.
                 return Json(new
                 {
                     sEcho = param.sEcho,
                     iTotalRecords = data.Count(),
-                    iTotalDisplayRecords = filteredData.Count(),
+                    iTotalDisplayRecords = data.Count(),
                     aaData = result
                 }, JsonRequestBehavior.AllowGet);
             }
@@ -174,22 +174,22 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 svf.Add(featureServiceFilter);
             }
 
-            if (!string.IsNullOrEmpty(fromDate))
-            {
-                // DateTime.Parse uses the server culture, and text that cannot be parsed throws
-                // before the try block.
-                minFilterDate = DateTime.Parse(fromDate);
-            }
-
-            if (!string.IsNullOrEmpty(toDate))
-            {
-                // The end date is also used as the end of a feature's last state, so it caps the
-                // time counted for open states.
-                maxFilterDate = DateTime.Parse(toDate);
-            }
-
             try
             {
+                if (!string.IsNullOrEmpty(fromDate))
+                {
+                    // DateTime.Parse uses the server culture, and text that cannot be parsed throws
+                    // into the catch block below.
+                    minFilterDate = DateTime.Parse(fromDate);
+                }
+
+                if (!string.IsNullOrEmpty(toDate))
+                {
+                    // The end date is also used as the end of a feature's last state, so it caps the
+                    // time counted for open states.
+                    maxFilterDate = DateTime.Parse(toDate);
+                }
+
                 string token = this.Session.GetMidaLiaToken();
                 IEnumerable<FeatureState> states = new List<FeatureState>();
 
@@ -309,7 +309,7 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 {
                     sEcho = param.sEcho,
                     iTotalRecords = data.Count(),
-                    iTotalDisplayRecords = filteredData.Count(),
+                    iTotalDisplayRecords = data.Count(),
                     aaData = result
                 }, JsonRequestBehavior.AllowGet);
             }
