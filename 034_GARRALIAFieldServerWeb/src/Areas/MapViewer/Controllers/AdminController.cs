@@ -1525,9 +1525,8 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
                 }
 
                 // Keys are grouped as written, case-sensitive, so "Parcel" and "PARCEL" count as
-                // different keys. Layers with no static key are grouped together too, so two or
-                // more layers without a key also fail here.
-                var dupStaticKeyInFeatureService = model.DynamicMapService.MapLayers.GroupBy(fs => fs.StaticKey).Any(group => group.Count() > 1);
+                // different keys. Layers with no static key are left out of this check.
+                var dupStaticKeyInFeatureService = model.DynamicMapService.MapLayers.Where(fs => !string.IsNullOrEmpty(fs.StaticKey)).GroupBy(fs => fs.StaticKey).Any(group => group.Count() > 1);
                 if (dupStaticKeyInFeatureService)
                 {
                     throw new Exception("Static Key must be unique across all feature services.");
@@ -1535,7 +1534,7 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
 
                 // now check static keys that might be in use in other map services
                 var unavailableKeys = mapViewerConfig.DynamicMaps.Where(d => d.Id != model.DynamicMapService.Id)
-                                            .SelectMany(its => its.MapLayers).Where(it => model.DynamicMapService.MapLayers.Any(thing => thing.StaticKey == it.StaticKey));
+                                            .SelectMany(its => its.MapLayers).Where(it => !string.IsNullOrEmpty(it.StaticKey) && model.DynamicMapService.MapLayers.Any(thing => thing.StaticKey == it.StaticKey));
 
                 if (unavailableKeys != null && (unavailableKeys.Count() > 0))
                 {
@@ -1741,14 +1740,17 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
                         if (mapSvcToPing != null)
                         {
                             mapSvc = new DynamicMapServiceViewModel(mapSvcToPing);
-                            // Unlike the save paths, the token is not appended here; TokenString
-                            // is only used to choose between "?" and "&".
-                            svcUrl = string.IsNullOrEmpty(mapSvc.TokenString) ? mapSvc.ServiceUrl + "?f=json" : mapSvc.ServiceUrl + "&f=json";
+                            // As in the save paths, the token (each read fetches a new one) is
+                            // appended as is when present, and "&f=json" then follows it;
+                            // otherwise "?f=json" starts the query.
+                            var token = mapSvc.TokenString;
+                            svcUrl = string.IsNullOrEmpty(token) ? mapSvc.ServiceUrl + "?f=json" : mapSvc.ServiceUrl + token + "&f=json";
                         }
                         else
                         {
                             staticSvc = new StaticMapServiceViewModel(staticSvcToPing);
-                            svcUrl = string.IsNullOrEmpty(staticSvc.TokenString) ? staticSvc.ServiceUrl + "?f=json" : staticSvc.ServiceUrl + "&f=json";
+                            var token = staticSvc.TokenString;
+                            svcUrl = string.IsNullOrEmpty(token) ? staticSvc.ServiceUrl + "?f=json" : staticSvc.ServiceUrl + token + "&f=json";
                         }
 
                         var response = WebFetch.GetWebRequest(svcUrl);
