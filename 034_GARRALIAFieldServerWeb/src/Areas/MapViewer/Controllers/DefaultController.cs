@@ -286,10 +286,10 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
 					//back up if the admin didn't set it
 					CustomExtent c = new CustomExtent()
 					{
-						XMin = -2915650.65044604,
-						XMax = -19900569.8316339,
-						YMin = 12397337.251716,
-						YMax = 656609.70711655
+						XMin = -19900569.8316339,
+						XMax = -2915650.65044604,
+						YMin = 656609.70711655,
+						YMax = 12397337.251716
 					};
 					model.InitialMapExtent = c;
 				}
@@ -436,6 +436,11 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
 				}
 
 				#endregion extra stuff
+
+				if (config.InitialBaseMapUrl == null)
+				{
+					return;
+				}
 
 				//we need everything normalized from here on out
 				string checkInitalBaseMapUrl = config.InitialBaseMapUrl;
