@@ -720,7 +720,7 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
 				if (project.MergeResult != null)
 				{
 					projectVm.MergeErrorData = project.MergeResult.ErrorDataXml;
-					projectVm.MergeLog = project.MergeResult.ToString();
+					projectVm.MergeLog = project.MergeResult.Log;
 					projectVm.MergeMessage = project.MergeResult.Message;
 					projectVm.NumberOfFeaturesMerged = project.MergeResult.NumRecordsMerged;
 					projectVm.NumberOfRecords = project.MergeResult.NumRecords;

@@ -138,7 +138,7 @@ namespace GARRALIA.FieldServer.Web.Areas.MapViewer.Controllers
             if (project.MergeResult != null)
             {
                 result.MergeErrorData = project.MergeResult.ErrorDataXml;
-                result.MergeLog = project.MergeResult.ToString();
+                result.MergeLog = project.MergeResult.Log;
                 result.MergeMessage = project.MergeResult.Message;
                 result.NumberOfFeaturesMerged = project.MergeResult.NumRecordsMerged;
                 result.NumberOfRecords = project.MergeResult.NumRecords;
