@@ -163,7 +163,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers
             var stateMachineClient = ClientFactory.GetStateMachineClient();
             try
             {
-                var midaLiaToken = Extensions.GetMidaLiaToken(Session);
+                var midaLiaToken = token;
                 var canView = stateMachineClient.CanViewFeature(midaLiaToken, staticKey, oid);
                 return Json(new CanViewResponse<bool>(canView), JsonRequestBehavior.AllowGet);
             }
