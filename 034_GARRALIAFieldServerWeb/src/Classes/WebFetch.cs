@@ -42,6 +42,8 @@ namespace GARRALIA.FieldServer.Web.Classes
 
             string tempString = null;
             int count = 0;
+            Decoder decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buf.Length)];
 
             // Reads until Read returns 0, the end of the stream, in chunks of at most 8192 bytes.
             do
@@ -49,8 +51,8 @@ namespace GARRALIA.FieldServer.Web.Classes
                 count = respStream.Read(buf, 0, buf.Length);
                 if (count != 0)
                 {
-                    // Each chunk is decoded as ASCII on its own.
-                    tempString = Encoding.ASCII.GetString(buf, 0, count);
+                    // Each chunk is decoded as UTF-8; the decoder carries split characters over to the next chunk.
+                    tempString = new string(chars, 0, decoder.GetChars(buf, 0, count, chars, 0));
                     text.Append(tempString);
                 }
             }
