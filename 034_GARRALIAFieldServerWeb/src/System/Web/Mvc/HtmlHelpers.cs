@@ -70,7 +70,7 @@ namespace System.Web.Mvc
             string deleteButton = string.IsNullOrEmpty(deleteAction) ? "" : string.Format(deletebuttonTemplate, urlHelper.Action(deleteAction, controller, new { Area = area, Id = objectId }), "Delete Row", "icon-trash", btnStyle);
             string printButton = string.IsNullOrEmpty(printAction) ? "" : string.Format(printbuttonTemplate, urlHelper.Action(printAction, controller, new { Area = area, Id = objectId }), "Print Row", "icon-print", btnStyle);
 
-            if (string.IsNullOrEmpty(editButton + infoButton + deleteButton))
+            if (string.IsNullOrEmpty(editButton + infoButton + deleteButton + printButton))
             {
                 return MvcHtmlString.Create("");
             }
@@ -107,7 +107,7 @@ namespace System.Web.Mvc
             if (showConfirm) { buttonTemplate = buttonTemplateConfirmation; } else { buttonTemplate = buttonTemplateNormal; }
             
             // Templates for buttons
-            string customButton = string.IsNullOrEmpty(action) ? "" : string.Format(buttonTemplate, urlHelper.Action(action, controller, new { Area = area, Id = objectId }), buttonClass, tooltip, iconClass, textSuffix, confirmMessage);
+            string customButton = string.IsNullOrEmpty(action) ? "" : string.Format(buttonTemplate, urlHelper.Action(action, controller, new { Area = area, Id = objectId }), buttonClass, HttpUtility.HtmlEncode(tooltip), iconClass, textSuffix, HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(confirmMessage)));
             // customButton is empty only when action is null or empty. No action therefore means
             // no markup at all, not an empty button group.
             if (string.IsNullOrEmpty(customButton))
@@ -131,7 +131,7 @@ namespace System.Web.Mvc
 
             // Token joins Id as a route value. When the matched route has no segment for it,
             // Url.Action appends it to the query string in URL-encoded form.
-            string customButton = string.IsNullOrEmpty(action) ? "" : string.Format(buttonTemplate, urlHelper.Action(action, controller, new { Area = area, Id = objectId.ToString(), Token = token }), buttonClass, tooltip, iconClass, textSuffix);
+            string customButton = string.IsNullOrEmpty(action) ? "" : string.Format(buttonTemplate, urlHelper.Action(action, controller, new { Area = area, Id = objectId.ToString(), Token = token }), buttonClass, HttpUtility.HtmlEncode(tooltip), iconClass, textSuffix);
             if (string.IsNullOrEmpty(customButton))
             {
                 return MvcHtmlString.Create("");
@@ -144,7 +144,7 @@ namespace System.Web.Mvc
 
         public static MvcHtmlString TableRowDisabledButton(this HtmlHelper helper, string tooltip = "", string iconClass = "icon-remove")
         {
-            return MvcHtmlString.Create("<div class='btn disabled enable-tooltips' rel='tooltip' title='" + tooltip + "'><i class='" + iconClass + "'></i></div>");
+            return MvcHtmlString.Create("<div class='btn disabled enable-tooltips' rel='tooltip' title='" + HttpUtility.HtmlEncode(tooltip) + "'><i class='" + iconClass + "'></i></div>");
         }
         #endregion
 
@@ -1773,8 +1773,8 @@ namespace System.Web.Mvc
             var value = "<div class=\"control-group\">" + Label(html, LabelText, new { @class="control-label" }, isRequired).ToHtmlString() +
                             "<div class=\"controls\"><div class=\"input-append\">" + html.TextBox(NameBase + counterStart, null, new {id= NameBase + counterStart, @class = "input-small timepicker" }).ToHtmlString() +
                             "<button type=\"button\" class=\"btn timepicker_button_trigger\"><i class=\"icon-time icon-black\"></i></button></div>" +
-                            "<button id=\"multi-input-" + NameBase + "\" name=\"" + "multi-input-" + NameBase + "\" type=\"button\" class=\"clear btn btn-info\">" +
-                            "<i class=\"icon-plus icon-white\" onclick=\"" + "addNewFileUpload_" + NameBase + "()\"></i>" + buttonValue + "</button></div></div>" +
+                            "<button id=\"multi-input-" + NameBase + "\" name=\"" + "multi-input-" + NameBase + "\" type=\"button\" class=\"clear btn btn-info\" onclick=\"" + "addNewFileUpload_" + NameBase + "()\">" +
+                            "<i class=\"icon-plus icon-white\"></i>" + buttonValue + "</button></div></div>" +
                             "<script type=\"text/javascript\">var fileUploadCount = " + counterStart + ";" +
                             "function " + "addNewFileUpload_" + NameBase + "() {fileUploadCount++;" +
                             "$(\"#" + "multi-input-" + NameBase + "\").before(\"<input type='text' value='' id='" + NameBase + "\" + fileUploadCount + \"' name='" + NameBase + "\" + fileUploadCount + \"' class='timepicker hasTimepicker'><br />\")}</script>";
@@ -1950,7 +1950,7 @@ namespace System.Web.Mvc
             tagInput.Attributes.Add("id", controlId);
             tagInput.Attributes.Add("name", controlId);
             tagInput.Attributes.Add("rows", rows.ToString());
-            tagInput.Attributes.Add("value", controlValue);
+            tagInput.SetInnerText(controlValue);
 
             tagControlsDiv.InnerHtml = tagInput.ToString(TagRenderMode.Normal);
 
