@@ -176,9 +176,16 @@ namespace GARRALIA.FieldServer.Web.Client {
                         }
                         catch ( IOException ) {
                             RaiseFileProgress( state, string.Format( "Downloading data ({0} of {1} kb).\nUnstable connection, reconnecting...", totalBytesToCopy / 1024, fileSize / 1024 ), ( int )( totalBytesToCopy * 100d / fileSize ) );
+                            // Pause a bit for the network conditions to get better
+                            Thread.Sleep( 1000 );
                         }
-                        catch ( System.Net.WebException ) {
+                        catch ( System.Net.WebException webEx ) {
+                            // An error answer from the server is reported instead of retried.
+                            if ( webEx.Status == WebExceptionStatus.ProtocolError )
+                                throw;
                             RaiseFileProgress( state, string.Format( "Downloading data ({0} of {1} kb).\nUnstable connection, reconnecting...", totalBytesToCopy / 1024, fileSize / 1024  ), ( int )( totalBytesToCopy * 100d / fileSize ) );
+                            // Pause a bit for the network conditions to get better
+                            Thread.Sleep( 1000 );
                         }
                     }
 
