@@ -1,6 +1,6 @@
 // Stand-in for the native GeoDB engine (which is not served): its memory allocator.
-// The wrapper narrows native pointers to 32 bits (DbTable(int), Project(IntPtr).ToInt32(), the
-// string slots of XformSpec), as the 32-bit engine allowed. On a 64-bit Linux process this
+// The wrapper narrows native pointers to 32 bits (DbTable(int), the string slots of XformSpec),
+// as the 32-bit engine allowed. On a 64-bit Linux process this
 // allocator therefore takes its blocks from memory mapped below 2 GB (mmap MAP_32BIT).
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,7 @@ namespace GARRALIA.GeoDb
     unsafe public partial class Project : IDisposable
     {
         /// <summary>
-        /// Native project pointer. It is checked for null only in the constructors.
+        /// Native project pointer. It is checked for null in the constructors and in Dispose.
         /// </summary>
         unsafe private global::Project* _project;
 
@@ -19,8 +19,8 @@ namespace GARRALIA.GeoDb
         public Project(IntPtr project)
         {
             if (project == IntPtr.Zero) throw new ArgumentNullException( "Project cannot be null.");
-            // ToInt32 throws OverflowException when a 64-bit address does not fit in 32 bits.
-            _project = (global::Project*)project.ToInt32();
+            // ToPointer keeps the full address in both 32-bit and 64-bit processes.
+            _project = (global::Project*)project.ToPointer();
         }
 
         unsafe public IntPtr NativePtr
@@ -187,7 +187,11 @@ namespace GARRALIA.GeoDb
         {
             // Disposing the project does not call Close. _CloseProject and _Dispose are separate
             // native calls.
-            _Dispose( _project ); 
+            if (_project != null)
+            {
+                _Dispose( _project ); 
+                _project = null;
+            }
         }
 
         public void Dispose()
