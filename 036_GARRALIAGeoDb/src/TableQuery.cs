@@ -72,7 +72,11 @@ namespace GARRALIA.GeoDb
         /// </summary>
         unsafe protected virtual void Dispose(bool disposing)
         {
-            _ReleaseAPIObject(_query);
+            if (_query != null)
+            {
+                _ReleaseAPIObject(_query);
+                _query = null;
+            }
         }
 
         public void Dispose()
