@@ -31,6 +31,8 @@ namespace GARRALIA.GeoDb
 		/// </summary>
 		private unsafe void ReleaseSpec()
 		{
+			if( _spec == null )
+				return;
 			uint custDefn = (uint)(*(int*)(_spec));
 			if( custDefn != 0 )
 			{
