@@ -23,6 +23,14 @@ namespace GARRALIA.Imagery
 		
 		public static void ReprojectToUTMWGS84(SourceDatum sourcedatum, ref int iZone, ref double dblLat, ref double dblLong)
 		{
+			ReprojectToUTMWGS84(sourcedatum, ref iZone, ref dblLat, ref dblLong, iZone);
+		}
+
+		/// <summary>
+		/// iTargetZone 0 takes the zone holding the point, for a lat/long source.
+		/// </summary>
+		private static void ReprojectToUTMWGS84(SourceDatum sourcedatum, ref int iZone, ref double dblLat, ref double dblLong, int iTargetZone)
+		{
 			// A WGS 84 source with a UTM zone already matches the target, so the point is left
 			// unchanged. Zone 0 means lat/long, and that always goes through the transform.
 			if ( (sourcedatum == SourceDatum.WGS_84) && (iZone != 0) )
@@ -31,14 +39,18 @@ namespace GARRALIA.Imagery
 			}
 
 			SpatialReference sr_Original = new SpatialReference("");
-			// The source and target differ only by datum, and both use the same zone. A datum with
-			// no case in Proj4String gives an empty string here.
+			// The target is UTM in the given zone, or in the zone holding the point when the source is
+			// lat/long. A datum with no case in Proj4String gives an empty string here.
 			sr_Original.ImportFromProj4(Proj4String(sourcedatum, iZone));
 			string sr_original_string = "";
 			sr_Original.ExportToWkt(out sr_original_string);
 
+			if (iTargetZone == 0)
+			{
+				iTargetZone = (int)Math.Floor((dblLong + 180.0) / 6.0) + 1;
+			}
 			SpatialReference sr_UTMWGS84 = new SpatialReference("");
-			sr_UTMWGS84.ImportFromProj4(Proj4String(SourceDatum.WGS_84, iZone));
+			sr_UTMWGS84.ImportFromProj4(Proj4String(SourceDatum.WGS_84, iTargetZone));
 			string sr_utmwgs84_string = "";
 			sr_UTMWGS84.ExportToWkt(out sr_utmwgs84_string);
 
@@ -49,17 +61,20 @@ namespace GARRALIA.Imagery
 			ct.TransformPoint(point1, dblLong, dblLat, 0);
 			dblLat = point1[1];
 			dblLong = point1[0];
+			iZone = iTargetZone;
 		}
 		
 		/// <summary>
-		/// Only the top-left and bottom-right corners are transformed, each as its own point.
+		/// Only the top-left and bottom-right corners are transformed, each as its own point, both
+		/// into the zone of the top-left one.
 		/// </summary>
 		public static void ReprojectToUTMWGS84(SourceDatum sourcedatum, ref int iZone, ref Extent extent)
 		{
+			int iSourceZone = iZone;
 			//Top Left
 			ReprojectToUTMWGS84(sourcedatum, ref iZone, ref extent.dblTop, ref extent.dblLeft);
 			//Bottom Right
-			ReprojectToUTMWGS84(sourcedatum, ref iZone, ref extent.dblBottom, ref extent.dblRight);
+			ReprojectToUTMWGS84(sourcedatum, ref iSourceZone, ref extent.dblBottom, ref extent.dblRight, iZone);
 		}
 		
 		/// <summary>
