@@ -223,7 +223,7 @@ namespace GARRALIA.Imagery
           info[counter].strMapsetName,
           uiSamplingRatio,
           uiNumLayers,
-          this.SegmentFromIndex(mapsetconfig.GroupSegmentation, counter));
+          this.SegmentFromIndex(MapsetGroupSegmentationWithBounds, counter));
 
         // In group mode, every segment starts from the group thresholds, which SetThresholds then
         // narrows for the sampling ratio.
@@ -280,7 +280,7 @@ namespace GARRALIA.Imagery
         string strOutputImageProjection = "";
         if (mapsetconfig.Zone == 0)
         {
-          strOutputImageProjection = "+proj=UTM +datum=WGS84 +no_defs";
+          strOutputImageProjection = "+proj=latlong +datum=WGS84 +no_defs";
         }
         else
         {
@@ -329,8 +329,8 @@ namespace GARRALIA.Imagery
         }
 
         Extent extentImage = new Extent();
-        // In single mode, this check stops the whole file loop with break at the first image
-        // outside the clip extent, so later files are not processed.
+        // In single mode, an image outside the clip extent is skipped and the loop moves on to
+        // the next file.
         if ((bSingleMapset == true) &&
             (this.ImageIntersectsClipExtent(
               aTransformOutput[0],
@@ -343,7 +343,8 @@ namespace GARRALIA.Imagery
               info[0].extentClip,
               ref extentImage) == false))
         {
-          break;
+          datasetSource.Dispose();
+          continue;
         }
 
         ColorTable colortable = null;
@@ -465,7 +466,7 @@ namespace GARRALIA.Imagery
         {
           this.ProgressSegment?.Invoke(
             this.SegmentName(
-              info[counter].mapsetconfig.GroupSegmentation,
+              MapsetGroupSegmentationWithBounds,
               counter,
               uiSamplingRatio),
             counter,
@@ -505,15 +506,20 @@ namespace GARRALIA.Imagery
         ++iFilesWritten;
       }
 
-      // The group bounds are the union of the extents of all created segments. Segment 0 supplies
-      // the starting value even when it was not created.
+      // The group bounds are the union of the extents of all created segments. The first created
+      // segment supplies the starting value.
       Extent extentGroupBounds = new Extent();
       if (v > 0)
       {
-        extentGroupBounds.dblBottom = info[0].mapsetconfig.Extent.dblBottom;
-        extentGroupBounds.dblLeft = info[0].mapsetconfig.Extent.dblLeft;
-        extentGroupBounds.dblRight = info[0].mapsetconfig.Extent.dblRight;
-        extentGroupBounds.dblTop = info[0].mapsetconfig.Extent.dblTop;
+        Int32 iFirstCreated = 0;
+        while ((iFirstCreated < v - 1) && (info[iFirstCreated].bCreated == false))
+        {
+          ++iFirstCreated;
+        }
+        extentGroupBounds.dblBottom = info[iFirstCreated].mapsetconfig.Extent.dblBottom;
+        extentGroupBounds.dblLeft = info[iFirstCreated].mapsetconfig.Extent.dblLeft;
+        extentGroupBounds.dblRight = info[iFirstCreated].mapsetconfig.Extent.dblRight;
+        extentGroupBounds.dblTop = info[iFirstCreated].mapsetconfig.Extent.dblTop;
 
         DateTime completiondatetime = System.DateTime.Now;
         for (counter = 0; counter < v; ++counter)
