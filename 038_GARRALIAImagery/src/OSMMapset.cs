@@ -293,10 +293,9 @@ namespace GARRALIA.Imagery
                                 iMIPHeightPixels = (int)(-1 * rectfUTM.Height / dblMetersPerPixel);
                                 if (iMIPHeightPixels == 0)
                                 {
-                                    // The row is abandoned. This ends the outer loop only if a
-                                    // column clip already set bYDone.
-                                    bXDone = bYDone;
-                                    continue;
+                                    // The row is abandoned and the outer loop ends.
+                                    bXDone = true;
+                                    break;
                                 }
                                 bXDone = true;
                             }
@@ -621,7 +620,7 @@ namespace GARRALIA.Imagery
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
