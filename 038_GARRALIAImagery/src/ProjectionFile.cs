@@ -78,8 +78,9 @@ namespace GARRALIA.Imagery
 						}
 
 						// The datum name is the text before "Zone" in the first comma-separated
-						// field; if that field has no "Zone", Substring gets -1 and throws.
-						string strDatumText = strDatum.Substring( 0, strDatum.IndexOf( "Zone" ) );
+						// field; if that field has no "Zone", the whole field is used.
+						int iZoneIdx = strDatum.IndexOf( "Zone" );
+						string strDatumText = iZoneIdx >= 0 ? strDatum.Substring( 0, iZoneIdx ) : strDatum;
 
 						if ( strDatumText.Length > 0 )
 						{
@@ -121,7 +122,7 @@ namespace GARRALIA.Imagery
 							m_sourcedatum = SourceDatum.Unknown;
 						}
 
-						string strZone = strDatum.Substring( strDatum.IndexOf( "Zone" ) );
+						string strZone = iZoneIdx >= 0 ? strDatum.Substring( iZoneIdx ) : "";
 						if ( strZone.Length > 0 )
 						{
 							//	Find the first number
