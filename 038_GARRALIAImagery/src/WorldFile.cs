@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 
 
 namespace GARRALIA.Imagery
@@ -98,32 +99,32 @@ namespace GARRALIA.Imagery
 				//	Read pixel X size
 				//---------------------------------------------------------
 				strReadStr = reader.ReadLine();
-				m_dblPixelSizeX = System.Convert.ToDouble( strReadStr );
+				m_dblPixelSizeX = System.Convert.ToDouble( strReadStr, CultureInfo.InvariantCulture );
 
 				//	Read Rotation Row
 				//---------------------------------------------------------
 				strReadStr = reader.ReadLine();
-				m_dblRotationRow = System.Convert.ToDouble( strReadStr );
+				m_dblRotationRow = System.Convert.ToDouble( strReadStr, CultureInfo.InvariantCulture );
 
 				//	Read Rotation Column
 				//---------------------------------------------------------
 				strReadStr = reader.ReadLine();
-				m_dblRotationColumn = System.Convert.ToDouble( strReadStr );
+				m_dblRotationColumn = System.Convert.ToDouble( strReadStr, CultureInfo.InvariantCulture );
 
 				//	Read pixel Y size
 				//---------------------------------------------------------
 				strReadStr = reader.ReadLine();
-				m_dblPixelSizeY = System.Convert.ToDouble( strReadStr );
+				m_dblPixelSizeY = System.Convert.ToDouble( strReadStr, CultureInfo.InvariantCulture );
 
 				//	Read Lon
 				//---------------------------------------------------------
 				strReadStr = reader.ReadLine();
-				m_dblLong = System.Convert.ToDouble( strReadStr );
+				m_dblLong = System.Convert.ToDouble( strReadStr, CultureInfo.InvariantCulture );
 
 				//	Read Lat
 				//---------------------------------------------------------
 				strReadStr = reader.ReadLine();
-				m_dblLat = System.Convert.ToDouble( strReadStr );
+				m_dblLat = System.Convert.ToDouble( strReadStr, CultureInfo.InvariantCulture );
 			}
 
 			if ( m_dblPixelSizeX == 0 || 
@@ -182,32 +183,32 @@ namespace GARRALIA.Imagery
 			{
 				//	Write pixel X size
 				//---------------------------------------------------------
-				strReadStr = string.Format( "{0:0.000000}", dblPixelWidth );
+				strReadStr = string.Format( CultureInfo.InvariantCulture, "{0:0.000000}", dblPixelWidth );
 				writer.WriteLine( strReadStr );
 
 				//	Write Rotation Row
 				//---------------------------------------------------------
-				strReadStr = string.Format( "{0:0.00000}", 0 );
+				strReadStr = string.Format( CultureInfo.InvariantCulture, "{0:0.00000}", 0 );
 				writer.WriteLine( strReadStr );
 
 				//	Write Rotation Column
 				//---------------------------------------------------------
-				strReadStr = string.Format( "{0:0.00000}", 0 );
+				strReadStr = string.Format( CultureInfo.InvariantCulture, "{0:0.00000}", 0 );
 				writer.WriteLine( strReadStr );
 
 				//	Write pixel Y size
 				//---------------------------------------------------------
-				strReadStr = string.Format( "{0:0.000000}", dblPixelHeight );
+				strReadStr = string.Format( CultureInfo.InvariantCulture, "{0:0.000000}", dblPixelHeight );
 				writer.WriteLine( strReadStr );
 
 				//	Write Lon
 				//---------------------------------------------------------
-				strReadStr = string.Format( "{0:0.000000}", dblLong );
+				strReadStr = string.Format( CultureInfo.InvariantCulture, "{0:0.000000}", dblLong );
 				writer.WriteLine( strReadStr );
 
 				//	Write Lat
 				//---------------------------------------------------------
-				strReadStr = string.Format( "{0:0.000000}", dblLat );
+				strReadStr = string.Format( CultureInfo.InvariantCulture, "{0:0.000000}", dblLat );
 				writer.WriteLine( strReadStr );
 
 				writer.Flush();
