@@ -180,7 +180,7 @@ namespace GARRALIA.FieldServer.PostProcess
                 PostProcessingSettings settings;
                 if (File.Exists(sPostProcessingSettingsFile))
                 {
-                    settings = PostProcessingSettings.Load(sPostProcessingSettingsFile);
+                    settings = PostProcessingSettings.Load(sPostProcessingSettingsFile) ?? new PostProcessingSettings();
                 }
                 else
                 {

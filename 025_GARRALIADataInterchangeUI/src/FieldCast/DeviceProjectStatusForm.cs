@@ -70,7 +70,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
             InitializeComponent();
 
             _transferDef = transferDef;
-            _postProcessingSettings = PostProcessingSettings.GetSettings();
+            _postProcessingSettings = PostProcessingSettings.GetSettings() ?? new PostProcessingSettings();
 
             _projectList = new SortableBindingList<ProjectModel>(ProjectModel.LoadCache(-1));
             _projectsView.ColumnAdded += _projectsView_ColumnAdded;

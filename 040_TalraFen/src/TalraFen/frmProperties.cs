@@ -134,7 +134,7 @@ namespace TalraFen
         /// </summary>
         public PostProcessingSettings GetSettings()
         {
-            PostProcessingSettings settings = PostProcessingSettings.GetSettings();
+            PostProcessingSettings settings = PostProcessingSettings.GetSettings() ?? new PostProcessingSettings();
 
             settings.BaseDataLocalFolder = m_strBaseDataLocalFolder;
 

@@ -77,7 +77,11 @@ namespace GARRALIA.PostProcessing
             PostProcessingArgs args = new PostProcessingArgs();
             // Saved settings are copied first. The caller's project, flag and group name are
             // assigned after CopyTo so that they win.
-            PostProcessingSettings.GetSettings().CopyTo(args);
+            PostProcessingSettings settings = PostProcessingSettings.GetSettings();
+            if (settings != null)
+            {
+                settings.CopyTo(args);
+            }
             args.Project = project;
             args.ResetModifiedFlagsB4PP = resetModifiedflags;
             args.BaseStationGroupName = baseStationGroupName;
