@@ -187,8 +187,9 @@ namespace TalraFen
         
         void fpp_Project(string strProject)
         {
-            // Forwards the form's notification. It throws if nothing subscribed to Project.
-            Project(strProject);
+            // Forwards the form's notification. Nothing is raised if nothing subscribed to Project.
+            AutoPostProcess_ProjectDelegate handler = Project;
+            if (handler != null) { handler(strProject); }
         }        
     }
 }
