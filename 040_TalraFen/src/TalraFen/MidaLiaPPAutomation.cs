@@ -23,8 +23,7 @@ namespace TalraFen
         private const string TABLE_EXT = ".gdt";
 
         /// <summary>
-        /// Raised only when searching downloaded projects. A null subscriber throws when the dialog
-        /// reports a project.
+        /// Raised only when searching downloaded projects, and only when a client has subscribed.
         /// </summary>
         public event MidaLiaPPAutomation_ProjectDelegate Project;
         
@@ -192,7 +191,7 @@ namespace TalraFen
                     break;
                     
                 case FILE_SEARCH_LOCATION.SEARCH_DOWNLOADED_PROJECTS:
-                    Project(strProject);
+                    if (Project != null) { Project(strProject); }
                     break;
                     
                 case FILE_SEARCH_LOCATION.SEARCH_UPLOADS:
@@ -380,6 +379,8 @@ namespace TalraFen
                 string[] strFiles = System.IO.Directory.GetFiles(strSSFFilePath);
 
                 bool blRetVal = false;
+                CorrectionFiles cfsPrevious = m_correction_files;
+                m_correction_files = new CorrectionFiles();
                 
                 foreach (string strFile in strFiles)
                 {
@@ -390,19 +391,21 @@ namespace TalraFen
                         
                         // A matching entry whose file changed on disk is reset to UNPROCESSED
                         // before the list is rebuilt.
-                        for (int i = 0; i < m_correction_files.Count; i++)
+                        bool blKnown = false;
+                        POST_PROCESSING_STATUS status = POST_PROCESSING_STATUS.UNPROCESSED;
+                        for (int i = 0; i < cfsPrevious.Count; i++)
                         {
-                            cf = m_correction_files.CorrectionFile(i);
+                            cf = cfsPrevious.CorrectionFile(i);
                             if ((cf.Project == strProjectName) && (cf.Device == "Local Machine") && (cf.Path == strPath))
                             {
                                 if (cf.DateModified != dtFile) { cf.Status = POST_PROCESSING_STATUS.UNPROCESSED; }
+                                status = cf.Status;
+                                blKnown = true;
                                 blRetVal = true;
                             }
                         }
                         
-                        // The list is cleared for every .ssf file, so only the last file found
-                        // remains as an entry.
-                        m_correction_files.DeleteAll();
+                        // Every .ssf file found gets an entry, keeping the status of its earlier entry.
 
                         if (m_correction_files.AddNewCorrectionFile(ref cf))
                         {
@@ -412,6 +415,7 @@ namespace TalraFen
                             cf.DateModified = dtFile;
                             cf.PostProcess = true;
                             cf.BaseFile = m_project.PPBaseDataSrc;
+                            if (blKnown) { cf.Status = status; }
                             blRetVal = true;
                         }
                     }
@@ -448,7 +452,7 @@ namespace TalraFen
         }
         
         /// <summary>
-        /// Walks Uploads\&lt;device&gt;\&lt;project&gt;\$$$PPData\ and adds one entry per .ssf
+        /// Walks Uploads\&lt;device&gt;\&lt;project&gt;\PPData\Trimble\ and adds one entry per .ssf
         /// file. A project without that folder throws, which ends the whole search with the error
         /// dialog.
         /// </summary>
@@ -467,7 +471,7 @@ namespace TalraFen
                     string[] strProjects = System.IO.Directory.GetDirectories(strDevice);
                     foreach (string strProject in strProjects)
                     {
-                        string strSSFFilePath = strProject + @"\$$$PPData\";
+                        string strSSFFilePath = strProject + @"\PPData\Trimble\";
 
                         string strProjectName = strProject.Substring(strProject.LastIndexOf('\\') + 1);
                         string filePath = strSSFFilePath + strProjectName + SSF_EXT;
