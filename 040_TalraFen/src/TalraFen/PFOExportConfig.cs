@@ -137,9 +137,9 @@ namespace TalraFen
 			UserKey = UserKey.CreateSubKey("Coordinate System");
 			using (RegistryKey HKLM = Registry.CurrentUser.OpenSubKey(EXPORT_SUBKEY, true))
 			{
-				// Throws if "Setup Count" is absent or not a DWORD; the count is kept in step with
-				// the subkey just created.
-				Int32 iSetupCount = (Int32)HKLM.GetValue("Setup Count");
+				// An absent "Setup Count" is taken as zero; throws if it is not a DWORD. The count
+				// is kept in step with the subkey just created.
+				Int32 iSetupCount = (Int32)HKLM.GetValue("Setup Count", 0);
 				iSetupCount++;
 				HKLM.SetValue("Setup Count", iSetupCount, RegistryValueKind.DWord);
 			}
