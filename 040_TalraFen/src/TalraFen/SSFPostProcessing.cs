@@ -630,7 +630,7 @@ namespace TalraFen
 
             List<string> sources = new List<string>();
 
-            foreach (BaseProvider baseprovider in m_baseprovidergrouparray)
+            foreach (BaseProviderGroup baseprovider in m_baseprovidergrouparray)
             {
                 sources.Add(baseprovider.Name);
             }
@@ -1779,6 +1779,10 @@ namespace TalraFen
                     m_correctionfile.AddToLog("Could not find base data after " + iNumSingleBaseStationRetries + " retries");
                     m_correctionfile.AddToLog("Please check base data source configuration and/or retry post-processing later.");
                     m_correctionfile.Status = POST_PROCESSING_STATUS.BASE_DATA_ERROR;
+                    return false;
+                }
+                if (!bSuccess)
+                {
                     return false;
                 }
 
