@@ -20,6 +20,8 @@ namespace TalraFen
         {
             // Required for Windows Form Designer support
             InitializeComponent();
+            // Create the window handle on the constructing (UI) thread so InvokeRequired is reliable
+            CreateHandle();
         }
 
         /// <summary>
