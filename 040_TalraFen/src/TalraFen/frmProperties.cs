@@ -332,10 +332,11 @@ namespace TalraFen
                 errorProvider1.SetError(textBoxHStarGroup, "Value Required");
                 return;
             }
-            // Unlike the accuracy fields, this parse has no try/catch, so non-numeric text such as
-            // "4a" throws out of the click handler instead of showing the message. The same holds
-            // for the retries, distance and integrity fields below.
-            int iResult = Convert.ToInt32(this.textBoxHStarGroup.Text);
+            // Non-numeric text such as "4a" is treated as an out-of-range value, so the message
+            // below is shown. The same holds for the retries, distance and integrity fields below.
+            int iResult;
+            if (!int.TryParse(this.textBoxHStarGroup.Text, out iResult))
+                iResult = 0;
             // A group needs at least one base station; 0 or a negative count is rejected.
             if (iResult < 1)
             {
@@ -355,7 +356,8 @@ namespace TalraFen
                 errorProvider1.SetError(textBoxSingleBaseRetries, "Value Required");
                 return;
             }
-            iResult = Convert.ToInt32(this.textBoxSingleBaseRetries.Text);
+            if (!int.TryParse(this.textBoxSingleBaseRetries.Text, out iResult))
+                iResult = -1;
             // Zero retries is allowed, meaning a single attempt; only negative counts are
             // rejected.
             if (iResult < 0)
@@ -376,7 +378,8 @@ namespace TalraFen
                 errorProvider1.SetError(textBoxMaxDistance, "Value Required");
                 return;
             }
-            dblResult = Convert.ToDouble(this.textBoxMaxDistance.Text);
+            if (!double.TryParse(this.textBoxMaxDistance.Text, out dblResult))
+                dblResult = -1.0;
             // Distance may be exactly zero; only negatives are rejected. It is shown in kilometres
             // by the label next to the box and displayed with no decimals on load, so 12.6 is
             // redisplayed as 13.
@@ -399,7 +402,8 @@ namespace TalraFen
                 return;
             }
 
-            dblResult = Convert.ToDouble(this.textBoxMinIntegrity.Text);
+            if (!double.TryParse(this.textBoxMinIntegrity.Text, out dblResult))
+                dblResult = -1.0;
             // The accepted range is 0.0 up to but not including 100.0, so 100 itself is rejected
             // even though the message says "between 0.0 and 100.0".
             if (dblResult < 0.0 || dblResult >= 100.0) 
