@@ -134,11 +134,11 @@ namespace GARRALIA.Project
         /// <summary>
         /// The relative path of a .ssf in a .gdb folder structure, possibly with a .g00, .g01, etc. extension.
         /// </summary>
-        private string SsfRelativePath { get { return @"PPData\" + (String.IsNullOrEmpty(Model.CPName) ? Model.Name : Model.CPName); } }
+        private string SsfRelativePath { get { return "PPData" + Path.DirectorySeparatorChar + (String.IsNullOrEmpty(Model.CPName) ? Model.Name : Model.CPName); } }
         /// <summary>
         /// The relative path of a .ssf in a .gdb folder structure, possibly with a .g00, .g01, etc. extension.
         /// </summary>
-        private string OldSsfRelativePath { get { return @"PPData\Trimble\" + (String.IsNullOrEmpty(Model.CPName) ? Model.Name : Model.CPName); } }
+        private string OldSsfRelativePath { get { return "PPData" + Path.DirectorySeparatorChar + "Trimble" + Path.DirectorySeparatorChar + (String.IsNullOrEmpty(Model.CPName) ? Model.Name : Model.CPName); } }
         public string ProjectDefinitionPath { get { return RootPath + "Project.xml"; } }
 
 
@@ -257,7 +257,7 @@ namespace GARRALIA.Project
             if (!IsPostProcessable) return;
             // this finds the SSF regardless of .SSF, .gXX, PPData\Trimble\ or PPData
             string filepath = GeoDbRetrievalRootPath + SSFDirectory;
-            string[] filenames = Directory.GetFiles(filepath);
+            string[] filenames = Directory.Exists(filepath) ? Directory.GetFiles(filepath) : new string[0];
             string extension = ".ssf";
             // The wanted source extension follows the target name: ".m00" targets copy a .m00
             // file, all others a .ssf.
@@ -281,9 +281,9 @@ namespace GARRALIA.Project
 
         public string GetRetrievedDeviceInfo()
         {
-            // The leading slash makes Path.Combine treat the second part as rooted and drop the
-            // Retrieve directory.
-            string deviceInfoPath = Path.Combine(GetDirectory(GeoDbProjectDirectory.Retrieve), @"/$$/DeviceInfo.json");
+            // The second part is relative, so Path.Combine places it under the Retrieve
+            // directory.
+            string deviceInfoPath = Path.Combine(GetDirectory(GeoDbProjectDirectory.Retrieve), @"$$/DeviceInfo.json");
             if(File.Exists(deviceInfoPath))
             {
                 return File.ReadAllText(deviceInfoPath);
@@ -309,7 +309,7 @@ namespace GARRALIA.Project
         {
             // this finds the SSF regardless of .SSF, .gXX, PPData\Trimble\ or PPData
             string filepath = GeoDbRetrievalRootPath + SSFDirectory;
-            string[] filenames = Directory.GetFiles(filepath);
+            string[] filenames = Directory.Exists(filepath) ? Directory.GetFiles(filepath) : new string[0];
             foreach (string filename in filenames)
             {
                 if (filename.EndsWith(".ssf"))
