@@ -56,13 +56,13 @@ namespace GARRALIA.Project {
 					xmlDocument.Load(xmlFilePath);
 					return xmlDocument;
 				} catch (Exception) {
-					// A file that fails to load yields null, and FromXml is then called with null,
-					// so enumeration throws there instead of skipping the entry.
+					// A file that fails to load yields null, and that entry is skipped before
+					// FromXml is called.
 					return null;
 				}
 
 			});
-			var projectsEnumerable = xmlDocuments.Select(doc => { return FromXml(doc); });
+			var projectsEnumerable = xmlDocuments.Where(doc => doc != null).Select(doc => { return FromXml(doc); });
 			return projectsEnumerable;
 		}
 
