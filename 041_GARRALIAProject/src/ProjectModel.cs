@@ -64,11 +64,11 @@ namespace GARRALIA.Project
                 results = results.Where(i => IncludeInResult(filters, fromDateTime, toDateTime, i));
             }
 
-            // Each pass re-sorts the whole sequence with OrderBy rather than ThenBy, so the last
-            // valid sort definition becomes the primary key. LINQ ordering is stable, which leaves
-            // earlier definitions acting only as tie-breakers, in reverse of the list order.
+            // The first valid sort definition becomes the primary key; each later one is applied
+            // with ThenBy as a tie-breaker, in list order.
             if (sortOrder != null)
             {
+                IOrderedEnumerable<ProjectModel> ordered = null;
                 foreach (SortDefinition sortProperty in sortOrder)
                 {
                     // Unknown property names are skipped silently instead of throwing, so Single()
@@ -81,10 +81,16 @@ namespace GARRALIA.Project
                                 // sortProperty is the foreach variable, captured by the lambda; in
                                 // C# 5 and later each iteration gets its own copy, so the deferred
                                 // sort reads the right property name.
-                                results = results.OrderBy(c => ProjectProperty(c, sortProperty.PropertyName));
+                                ordered = ordered == null
+                                    ? results.OrderBy(c => ProjectProperty(c, sortProperty.PropertyName))
+                                    : ordered.ThenBy(c => ProjectProperty(c, sortProperty.PropertyName));
+                                results = ordered;
                                 break;
                             case SortDirection.Descending:
-                                results = results.OrderByDescending(c => ProjectProperty(c, sortProperty.PropertyName));
+                                ordered = ordered == null
+                                    ? results.OrderByDescending(c => ProjectProperty(c, sortProperty.PropertyName))
+                                    : ordered.ThenByDescending(c => ProjectProperty(c, sortProperty.PropertyName));
+                                results = ordered;
                                 break;
                         }
                     }
