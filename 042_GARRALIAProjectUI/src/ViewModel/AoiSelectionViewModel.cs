@@ -46,6 +46,13 @@ namespace GARRALIA.Project.UI.ViewModel
                 if (Model != null &&
                    Model.IsPresetAoi)
                 {
+                    if (Model.InitialAoi == null)
+                    {
+                        AllPropertiesValid = false;
+                        Error = "An area must be selected";
+                        return;
+                    }
+
                     // Setting SelectedAoi calls Validate again, which then runs the envelope
                     // bounds check.
                     SelectedAoi = Model.InitialAoi;
