@@ -38,7 +38,12 @@ namespace GARRALIA.Project.UI.ViewModel {
                     if (Model.IsPresetAoi ) {
                         // Setting SelectedAoi runs Validate again, which then takes the bounds
                         // check with the preset envelope.
-                        SelectedAoi = Model.InitialAoi;
+                        if (Model.InitialAoi != null) {
+                            SelectedAoi = Model.InitialAoi;
+                        } else {
+                            AllPropertiesValid = false;
+                            Error = "An area must be selected";
+                        }
                         //otherwise, we need to find the initial aoi
                     } else if (Model.IsUserAoi ) {
                         //if the selected value is null, then we're sunk
