@@ -106,7 +106,7 @@ namespace GARRALIA.Raster
     [GuidAttribute("38212EEE-374D-4bc9-8250-92F8C610E7EE")]
     public class Raster: IRaster
     {
-        public event Raster_ProgressDelegate Progress;
+        public event Raster_ProgressDelegate Progress = delegate { };
 
         #region Public Methods
         /// <summary>
@@ -263,9 +263,6 @@ namespace GARRALIA.Raster
                         Progress(msg, 0, 0);
                     return(RASTER_HRESULTS.E_PATH_NOT_FOUND);
                 }
-                // give up the memory reserved by this object
-                u_MapSetGen.Dispose();
-
                 if (bShowProgress)
                     ufrProgress.Progress = "Loading Image File...";
                 else
@@ -449,6 +446,8 @@ namespace GARRALIA.Raster
                         #endregion
                     } // y loop
                 } // x loop
+                // give up the memory reserved by this object
+                u_MapSetGen.Dispose();
                 bitmapIn.Dispose();
                 return(RASTER_HRESULTS.S_OK);
             }
