@@ -37,9 +37,10 @@ namespace GARRALIA.Util.Async
             _methodWrapper = wrapper;
             _asyncOp = asyncOp;
 
-            // The wrapper's event keeps a reference to every handle it creates, until the wrapper
-            // itself is unreachable.
-            wrapper.CancelFired += new AsyncMethodWrapper<RESULT_TYPE, ARGUMENT_TYPE>.CancelledEventHandler(wrapper_CancelFired);
+            // The wrapper's event keeps a reference to each asynchronous handle until its method
+            // returns.
+            if (asyncOp != null)
+                wrapper.CancelFired += new AsyncMethodWrapper<RESULT_TYPE, ARGUMENT_TYPE>.CancelledEventHandler(wrapper_CancelFired);
         }
 
         void wrapper_CancelFired(Guid instanceID)
@@ -382,6 +383,15 @@ namespace GARRALIA.Util.Async
         #endregion
 
         #region Internal Thread Invocation
+        private void RemoveCancelSubscriptions(object target)
+        {
+            CancelledEventHandler subscribers = CancelFired;
+            if (subscribers == null) return;
+            foreach (Delegate d in subscribers.GetInvocationList())
+                if (d.Target == target)
+                    CancelFired -= (CancelledEventHandler)d;
+        }
+
         //internal worker method
         private MethodCompleteEventArgs AsyncWorker(ARGUMENT_TYPE args, AsyncOperation asyncOp)
         {
@@ -393,9 +403,10 @@ namespace GARRALIA.Util.Async
 
              
                 //Invoke the synchronous call
+                AsyncMethodWrapperHandle<RESULT_TYPE, ARGUMENT_TYPE> handle = null;
                 try{
 
-                    AsyncMethodWrapperHandle<RESULT_TYPE, ARGUMENT_TYPE> handle =
+                    handle =
                             new AsyncMethodWrapperHandle<RESULT_TYPE, ARGUMENT_TYPE>(this, asyncOp);
                     currentResult = _method(handle, args);
                     // The call counts as cancelled only if Cancel ran before the method returned.
@@ -404,6 +415,11 @@ namespace GARRALIA.Util.Async
                 }catch(Exception e){
 
                     currentError = e;
+
+                }finally{
+
+                    if (handle != null)
+                        RemoveCancelSubscriptions(handle);
 
                 }
 
