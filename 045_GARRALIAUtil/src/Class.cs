@@ -100,7 +100,7 @@ namespace GARRALIA.Util
             if (setState.Length == 0)
             {
                 //set property
-                string setStr = alteration.Substring(alteration.LastIndexOf('=')).Trim(" =".ToCharArray());
+                string setStr = alteration.Substring(alteration.IndexOf('=')).Trim(" =".ToCharArray());
                 object setValue;
                 try
                 {
