@@ -649,13 +649,13 @@ namespace GARRALIA.Util
 
         /// <summary>
         /// Probes only the Bin and ArcGIS folders, not ArcSDE. Empty entries from the split or a
-        /// null field resolve against the current directory. The first match wins.
+        /// null field are skipped. The first match wins.
         /// </summary>
         private Assembly ResolveAssembly(Object sender, ResolveEventArgs args)
         {
             string filename = args.Name.Split(',')[0] + ".dll";
 
-            foreach (string directory in (_binSearchPath + ";" + _arcGisPath + ";").Split(';'))
+            foreach (string directory in (_binSearchPath + ";" + _arcGisPath + ";").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 if (File.Exists(Path.Combine(directory, filename)))
                     return Assembly.LoadFrom(Path.Combine(directory, filename));
 
