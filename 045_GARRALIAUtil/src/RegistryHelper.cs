@@ -41,7 +41,7 @@ namespace GARRALIA.Util
 		}
 
 		[DllImport("advapi32.dll", CharSet = CharSet.Auto)]
-		public static extern int RegOpenKeyEx(IntPtr hKey, string subKey, int ulOptions, int samDesired, out int phkResult);
+		public static extern int RegOpenKeyEx(IntPtr hKey, string subKey, int ulOptions, int samDesired, out IntPtr phkResult);
 
 		public RegistryKey _openSubKey(RegistryKey parentKey, string subKeyName, bool writable, RegWow64Options options)
 		{
@@ -50,7 +50,7 @@ namespace GARRALIA.Util
 			if (parentKey == null || _getRegistryKeyHandle(parentKey) == IntPtr.Zero)
 				return null;
 
-			int result;
+			IntPtr result;
 
 			int access = (int)RegistryRights.ReadKey;
 			// Write access replaces read access; the two are not combined.
@@ -65,7 +65,7 @@ namespace GARRALIA.Util
 
 			// ownsHandle true makes the returned RegistryKey close the native handle when it is
 			// disposed.
-			RegistryKey key = _pointerToRegistryKey((IntPtr)result, writable, true);
+			RegistryKey key = _pointerToRegistryKey(result, writable, true);
 
 			return key;
 
