@@ -102,7 +102,6 @@ namespace GARRALIA.Util {
                 BeginInvoke(d);
             } else {
                 try {
-                    System.Threading.Thread.Sleep(5000);
                     base.Show();
                 } catch (System.InvalidOperationException) {
                     _VoidDelegate d = new _VoidDelegate(Show);
