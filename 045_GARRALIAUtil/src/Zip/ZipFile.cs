@@ -119,6 +119,7 @@ namespace GARRALIA.Util.Zip
             byte[] buffer = new byte[4096];
             ZipWriter writer = new ZipWriter(_path);
 
+            bool completed = false;
             try
             {
                 // first, lets copy over the old file.
@@ -160,18 +161,27 @@ namespace GARRALIA.Util.Zip
                     }
                     stream.Close();
                 }
+                completed = true;
             }
             finally
             {
-                // The writer and reader are closed before the "~" copy is deleted, whether or not
-                // the copy loop finished.
+                // The writer and reader are closed first; the "~" copy is then deleted on success or
+                // moved back over the partial archive on failure.
                 writer.Close();
                 if (reader != null)
                 {
                     reader.Close();
                 }
                 if (File.Exists(_path + "~"))
-                    File.Delete(_path + "~");
+                {
+                    if (completed)
+                        File.Delete(_path + "~");
+                    else
+                    {
+                        File.Delete(_path);
+                        File.Move(_path + "~", _path);
+                    }
+                }
             }
         }
 
@@ -196,6 +206,7 @@ namespace GARRALIA.Util.Zip
             byte[] buffer = new byte[4096];
             ZipWriter writer = new ZipWriter(_path);
 
+            bool completed = false;
             try
             {
                 // first, lets copy over the old file.
@@ -224,6 +235,7 @@ namespace GARRALIA.Util.Zip
                 {
                     writer.Write(buffer, 0, nBytes);
                 }
+                completed = true;
             }
             finally
             {
@@ -233,7 +245,15 @@ namespace GARRALIA.Util.Zip
                     reader.Close();
                 }
                 if (File.Exists(_path + "~"))
-                    File.Delete(_path + "~");
+                {
+                    if (completed)
+                        File.Delete(_path + "~");
+                    else
+                    {
+                        File.Delete(_path);
+                        File.Move(_path + "~", _path);
+                    }
+                }
             }
         }
 
@@ -257,6 +277,7 @@ namespace GARRALIA.Util.Zip
             byte[] buffer = new byte[4096];
             ZipWriter writer = new ZipWriter(_path);
 
+            bool completed = false;
             try
             {
                 // first, lets copy over the old file.
@@ -282,6 +303,7 @@ namespace GARRALIA.Util.Zip
 
                 // now write the file to the zip file.
                 writer.Write(file, 0, file.Length);
+                completed = true;
             }
             finally
             {
@@ -291,7 +313,15 @@ namespace GARRALIA.Util.Zip
                     reader.Close();
                 }
                 if (File.Exists(_path + "~"))
-                    File.Delete(_path + "~");
+                {
+                    if (completed)
+                        File.Delete(_path + "~");
+                    else
+                    {
+                        File.Delete(_path);
+                        File.Move(_path + "~", _path);
+                    }
+                }
             }
         }
 
@@ -501,6 +531,7 @@ namespace GARRALIA.Util.Zip
             reader = new ZipReader(_path + "~");
 
             int nBytes;
+            bool completed = false;
             byte[] buffer = new byte[4096];
             ZipWriter writer = new ZipWriter(_path);
 
@@ -524,6 +555,7 @@ namespace GARRALIA.Util.Zip
                         }
                     }
                 }
+                completed = true;
             }
             finally
             {
@@ -533,7 +565,15 @@ namespace GARRALIA.Util.Zip
                     reader.Close();
                 }
                 if (File.Exists(_path + "~"))
-                    File.Delete(_path + "~");
+                {
+                    if (completed)
+                        File.Delete(_path + "~");
+                    else
+                    {
+                        File.Delete(_path);
+                        File.Move(_path + "~", _path);
+                    }
+                }
             }
         }
     }
