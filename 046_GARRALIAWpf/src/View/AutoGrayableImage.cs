@@ -26,12 +26,12 @@ namespace GARRALIA.Wpf.View
             var value = Convert.ToBoolean(args.NewValue);
 
             if (image == null) return;
-            // Disabling expects Source to be a URI-loaded image, and enabling expects the
-            // FormatConvertedBitmap set here, so a Source changed while disabled breaks the cast
-            // on re-enable.
+            // Disabling grays Source only when it is a bitmap, and enabling unwraps only the
+            // FormatConvertedBitmap set here; any other Source is kept as it is.
             if (!value)
             {
-                var baseImage = new BitmapImage(new Uri(image.Source.ToString()));
+                var baseImage = image.Source as BitmapSource;
+                if (baseImage == null) return;
 
                 // convert BitmapImage - BitmapSource - FormatConvertedBitmap to allow map the image to opacity mask
                 image.Source = new FormatConvertedBitmap(baseImage, PixelFormats.Gray32Float, null, 0);
@@ -43,7 +43,8 @@ namespace GARRALIA.Wpf.View
             else
             {
                 // Unwraps the converter to get back the colour bitmap it was built from.
-                image.Source = ((FormatConvertedBitmap)image.Source).Source;
+                var converted = image.Source as FormatConvertedBitmap;
+                if (converted != null) image.Source = converted.Source;
                 image.OpacityMask = null;
             }
         }
