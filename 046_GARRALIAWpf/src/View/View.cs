@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using GARRALIA.Wpf.ViewModel;
 
 namespace GARRALIA.Wpf.View
@@ -20,21 +21,26 @@ namespace GARRALIA.Wpf.View
 
         public View()
         {
-            // The style and trigger are built, but the trigger is never added to the style, so
-            // only the bare TextBox style is registered under this key.
+            // The style and its error trigger are built and registered under this key.
             Style errorHandlerStyle = new Style(typeof(TextBox));
             
             var highlightError = new Trigger
             {
                 Property = Validation.HasErrorProperty,
-                Value = "true"
+                Value = true
             };
             
             highlightError.Setters.Add(new Setter
             {
                 Property = ToolTipProperty,
-                Value = "{Binding RelativeSource={RelativeSource Self}, Path=ViewModel.Validation.Errors)[0].ErrorContent}"
+                Value = new Binding
+                {
+                    RelativeSource = RelativeSource.Self,
+                    Path = new PropertyPath("(0)[0].ErrorContent", Validation.ErrorsProperty)
+                }
             });
+
+            errorHandlerStyle.Triggers.Add(highlightError);
 
             Resources.Add("ErrorNotificationStyle", errorHandlerStyle);
             
