@@ -31,24 +31,27 @@ namespace GARRALIA.Wpf.View
 
         public static View CreateViewForViewModel(IViewModel viewModel)
         {
+            // A copy taken under the lock, so no lock is held while waiting on the dispatcher below.
+            Dictionary<Type, Type> registry;
             lock(_registryLock)
+                registry = new Dictionary<Type, Type>(_registry);
             {
                 // With no exact match, the nearest registered base class of the view model is
                 // used, walking up until Object has been checked.
-                if (!_registry.ContainsKey(viewModel.GetType()))
+                if (!registry.ContainsKey(viewModel.GetType()))
                 {
                     Type baseType = viewModel.GetType();
 
                     while ((baseType = baseType.BaseType) != null)
                     {
-                        if (_registry.ContainsKey(baseType))
+                        if (registry.ContainsKey(baseType))
                         {
                             View returnView = null;
                             // Views are UI elements, so they are created and wired on the
                             // application dispatcher, while the caller waits for the result.
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                                 {
-                                    returnView = (View)Activator.CreateInstance(_registry[baseType]);
+                                    returnView = (View)Activator.CreateInstance(registry[baseType]);
                                     returnView.ViewModel = viewModel;
                                 }));
                             return returnView;
@@ -62,7 +65,7 @@ namespace GARRALIA.Wpf.View
                 View view = null;
                 DispatcherHunter.Dispatcher.Invoke(new Action
                     (() => {
-                        view = (View) Activator.CreateInstance(_registry[viewModel.GetType()]);
+                        view = (View) Activator.CreateInstance(registry[viewModel.GetType()]);
                         view.ViewModel = viewModel;
                     }));
                 return view;
