@@ -46,12 +46,13 @@ namespace GARRALIA.Wpf.ViewModel
         public bool PreviousEnabled
         {
             get { return _previousEnabled; }
-            // Unlike NextEnabled, this raises on every set and does not refresh PreviousCommand,
-            // so bound buttons may keep a stale enabled state.
+            // Unlike NextEnabled, this raises on every set and refreshes PreviousCommand once created.
             set
             {
                 _previousEnabled = value;
                 RaisePropertyChanged("PreviousEnabled");
+                if (_previousCommandDelegate != null)
+                    _previousCommandDelegate.RaiseCanExecuteChanged();
             }
         }
 
