@@ -194,7 +194,7 @@ namespace GalsaTor {
         /// </summary>
         [DispId(7)]
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void TableDataForms([In] [ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [MarshalAs(UnmanagedType.Interface), In] ref DataForms ppidataforms);
+        void TableDataForms([In] [ComAliasName("stdole.OLE_HANDLE")] int oh_pdbtable, [MarshalAs(UnmanagedType.Interface), In, Out] ref DataForms ppidataforms);
         
         /// <summary>
         /// Both strings are by reference, so the handler fills in the key attribute and its value
@@ -202,7 +202,7 @@ namespace GalsaTor {
         /// </summary>
         [DispId(8)]
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void GetKey([MarshalAs(UnmanagedType.BStr), In] ref string pbstrAttribute, [MarshalAs(UnmanagedType.BStr), In] ref string pbstrValue, [In] int lNewRecord);
+        void GetKey([MarshalAs(UnmanagedType.BStr), In, Out] ref string pbstrAttribute, [MarshalAs(UnmanagedType.BStr), In, Out] ref string pbstrValue, [In] int lNewRecord);
     }
 
     /// <summary>
