@@ -180,8 +180,31 @@ namespace GalsaTor
 
         public void Dispose()
         {
-            // Only suppresses finalization. It does not unadvise any remaining sinks or release
-            // the connection point.
+            // Unadvises any remaining sinks and releases the connection point, as tlbimp's provider
+            // does (a failing Unadvise is ignored), then suppresses finalization.
+            Monitor.Enter(this);
+            try
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    int num1 = this.m_aEventSinkHelpers.Count;
+                    for (int num2 = 0; num2 < num1; num2++)
+                    {
+                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
+                        this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                Monitor.Exit(this);
+            }
             GC.SuppressFinalize(this);
         }
 
