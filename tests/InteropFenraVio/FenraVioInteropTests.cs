@@ -36,7 +36,7 @@ namespace GARRALIA.Tests.InteropFenraVio
 
         // The event provider tlbimp writes for GalsaTor._IInputFormCtrlEvents: each subscription
         // advises its own sink on the control's connection point, the sink forwards the call to the
-        // handler, and removing the handler unadvises that sink's cookie.
+        // handler, and removing the handler or disposing the provider unadvises that sink's cookie.
         [Fact]
         public void InputFormCtrlEventsReachTheHandlerUntilItIsRemoved()
         {
@@ -63,6 +63,13 @@ namespace GARRALIA.Tests.InteropFenraVio
             left.DataChanged(7, "DEPTH", 4);
             Assert.Equal(2, seen.Count);
             ((IDisposable)provider).Dispose();   // unadvises the sinks still held
+            Assert.Empty(point.Sinks);
+
+            // GalsaTor's own provider (InputFormCtrlClass's events) does the same on Dispose.
+            object galsaTor = Activator.CreateInstance(typeof(GalsaTor.InputFormCtrl).Assembly.GetType("GalsaTor._IInputFormCtrlEvents_EventProvider"), new object[] { new FakeContainer(point) });
+            ((GalsaTor._IInputFormCtrlEvents_Event)galsaTor).TabChanged += index => seen.Add("tab " + index);
+            Assert.Single(point.Sinks);
+            ((IDisposable)galsaTor).Dispose();
             Assert.Empty(point.Sinks);
         }
 
