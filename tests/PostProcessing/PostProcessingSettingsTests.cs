@@ -55,6 +55,8 @@ namespace GARRALIA.Tests.PostProcessing
             // A damaged file is reported as no settings rather than thrown.
             File.WriteAllText(Path.Combine(dir, "PostProcessingSettings.xml"), "<PostProcessingSettings MaxDistance=");
             Assert.Null(PostProcessingSettings.GetSettings());
+            // Post-processing then starts from the default settings.
+            Assert.Equal(200.0, PostProcessingArgs.Create(new ProjectModel("Survey", dir), true, "WAAS").MaxDistance);
         }
 
         [Fact]
