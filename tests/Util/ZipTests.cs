@@ -61,5 +61,22 @@ namespace GARRALIA.Tests.Util
             source.CleanUp();
             work.CleanUp();
         }
+
+        [Fact]
+        public void AddingFileInUse_LeavesArchiveAsItWas()
+        {
+            TempDir source = MakeFolder(), work = new TempDir();
+            var zip = new ZipFile(work.Path + "pack.zip");
+            zip.AddToZip(Encoding.UTF8.GetBytes("1.0"), "container.ini");
+            string inUse = Path.Combine(source.Path, "a.txt");
+
+            using (new FileStream(inUse, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.Throws<IOException>(() => zip.AddToZip(inUse));
+
+            Assert.Equal(new[] { "container.ini" }, zip.EntryNames);
+            Assert.Equal("1.0", Encoding.UTF8.GetString(zip.GetEntry("container.ini")));
+            source.CleanUp();
+            work.CleanUp();
+        }
     }
 }
