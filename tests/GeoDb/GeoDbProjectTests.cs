@@ -112,6 +112,12 @@ namespace GARRALIA.Tests.GeoDb
             modified.Include_Modified();
             Assert.Equal(1, modified.NumResults);
             Assert.Equal(0, modified.EntryNum(0));
+            // Disposing a query twice leaves a query made in between working.
+            modified.Dispose();
+            TableQuery again = new TableQuery(poles);
+            modified.Dispose();
+            again.Include_Modified();
+            Assert.Equal(1, again.NumResults);
 
             SearchHelper search = new SearchHelper(project) { CurrentLat = 45.0, CurrentLong = -117.0 };
             search.SetSearchDistanceInFeet(500);

@@ -26,6 +26,8 @@ namespace GARRALIA.Tests.GeoDb
             Assert.Equal(44.0, back.Y, 8);
             copy.Dispose();
             spec.Dispose();
+            // A second Dispose does nothing.
+            spec.Dispose();
         }
 
         [Fact]
