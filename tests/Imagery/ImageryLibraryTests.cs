@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using GARRALIA.Imagery;
 using RasterProcess;
@@ -86,6 +88,28 @@ namespace GARRALIA.Tests.Imagery
         }
 
         [Fact]
+        public void CreateGroupSet_NineAtRatio2_StoresAndReportsTheSegmentsItNames()
+        {
+            MapsetConfig config = SourceConfig(SourceDatum.WGS_84);
+            config.Group = "G";
+            config.GroupSegmentation = MapsetGroupSegmentation.Nine;
+            var mapset = new Mapset();
+            var reported = new System.Collections.Generic.List<string>();
+            mapset.ProgressSegment += (name, i, n) => reported.Add(name);
+            mapset.CreateGroupSet(config, new Extent(), 2, 1);
+
+            Assert.Equal(new[] { "NE_2", "SE_2", "SW_2", "NW_2" }, reported.Distinct());
+            string[] written = Directory.GetFiles(Path.Combine(_dir, "GARRALIAImagery", "Mapsets"), "G_*.xml");
+            Assert.NotEmpty(written);
+            foreach (string xml in written)
+            {
+                var segment = new MapsetConfig();
+                segment.Read(xml);
+                Assert.Equal(segment.MapsetName, "G_" + segment.Segment + "_2");
+            }
+        }
+
+        [Fact]
         public void MapsetConfigWrite_ToANewFile_CreatesTheMapsetsFile()
         {
             string path = Path.Combine(_dir, "New.xml");
@@ -122,6 +146,36 @@ namespace GARRALIA.Tests.Imagery
             lat = 4400000; east = 500000;
             GDALUtil.ReprojectToUTMWGS84(SourceDatum.WGS_84, ref zone, ref lat, ref east);
             Assert.Equal(500000, east);
+
+            // Lat/long (zone 0) goes into the UTM zone of the top-left corner (81W: 17), for both corners.
+            var extent = new Extent { dblLeft = -81, dblTop = 40, dblRight = -77, dblBottom = 39 };
+            zone = 0;
+            GDALUtil.ReprojectToUTMWGS84(SourceDatum.WGS_84, ref zone, ref extent);
+            Assert.Equal(17, zone);
+            Assert.Equal(500000, extent.dblLeft, 3);
+            Assert.InRange(extent.dblRight, 800000, 900000);
+        }
+
+        [Fact]
+        public void WorldFile_UnderACommaDecimalCulture_ReadsAndWritesDotDecimals()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string path = Path.Combine(_dir, "a.tfw");
+                File.WriteAllLines(path, new[] { "0.5", "0", "0", "-0.5", "500000.25", "4400000.75" });
+                var file = new WorldFile();
+                file.Read(path);
+                Assert.Equal(0.5, file.PixelSizeX);
+                Assert.Equal(500000.25, file.Long);
+                file.Write(path, 4400000.75, 500000.25, 0.5, -0.5);
+                Assert.Equal("0.500000", File.ReadAllLines(path)[0]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
