@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GARRALIA.Project;
 using Xunit;
 
@@ -70,6 +71,33 @@ namespace GARRALIA.Tests.Projects
             Assert.True(model.IsPostProcessed);
             Assert.Equal(PostProcessingStatus.ManualComplete, model.PostProcessingStatus);
             Assert.Equal("Complete", model.ProjectStatus);
+        }
+
+        [Fact]
+        public void SsfUnderPPData_IsExported_WithoutPPDataFolder()
+        {
+            var cache = NewCache();
+            var controller = new ProjectController(new ProjectModel("Survey", cache), cache);
+            var ppData = Path.Combine(controller.GetDirectory(GeoDbProjectDirectory.Retrieve), "PPData");
+            Directory.CreateDirectory(ppData);
+            File.WriteAllText(Path.Combine(ppData, "Survey.ssf"), "raw");
+            File.WriteAllText(Path.Combine(ppData, "Survey.mer"), "");
+
+            var target = Path.Combine(cache, "export.ssf");
+            controller.ExportSSF(target);
+            Assert.Equal("raw", File.ReadAllText(target));
+        }
+
+        [Fact]
+        public void DeferredCacheLoad_SkipsAnUnreadableProjectFile()
+        {
+            var cache = NewCache();
+            var model = new ProjectModel("Survey", cache) { Name = "Survey" };
+            new ProjectController(model, cache).Save();
+            var broken = Directory.CreateDirectory(Path.Combine(cache, Guid.NewGuid().ToString()));
+            File.WriteAllText(Path.Combine(broken.FullName, "Project.xml"), "<Project");
+
+            Assert.Equal(new[] { model.ID }, ProjectModel.LoadCacheDeferred(cache).Select(p => p.ID));
         }
     }
 }
