@@ -88,6 +88,10 @@ namespace GARRALIA.Tests.FieldServerWeb
             Assert.Equal(302, role.Status);
             Assert.Contains("editors", _site.Get("/Administration/Role").Body);
             Assert.Contains("editors", ClientFactory.GetUserManagementClient().GetRoles(Key));
+            // A role name holds letters, digits and underscores only.
+            Assert.Contains("only letters and numbers", Submit(_site, "/Administration/Role/Create", "/Administration/Role/Create",
+                new Dictionary<string, string> { { "RoleName", "field crew" } }).Body);
+            Assert.DoesNotContain("field crew", ClientFactory.GetUserManagementClient().GetRoles(Key));
         }
 
         [Fact]
