@@ -120,7 +120,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             var map = new DynamicMap { Id = Guid.NewGuid(), DisplayName = "Network", StaticKey = "NETWORK", ServiceInstance = "http://127.0.0.1:6080/arcgis", ServiceName = "Network", ReturnIdentifyResults = true, MapLayers = { layer } };
             config.DynamicMaps.Add(map);
             fs.SetMapViewerConfiguration(Key, config);
-            MakeUser("featureadmin", "CAM_ADMINISTRATOR", UserManagerPermissions.ADMINISTRATOR, UserManagerPermissions.ACCESS,
+            MakeUser("featureadmin", "CAM_ADMINISTRATOR", "CAM_METRICS", UserManagerPermissions.ADMINISTRATOR, UserManagerPermissions.ACCESS,
                 FieldServerPermissions.GetMapServiceAttributesPermissionName(map, EsriServicePermission.ViewAttributes));
             LogOn(_site, "featureadmin");
 
@@ -132,6 +132,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             var token = ClientFactory.GetUserManagementClient().GetToken(new Credential("featureadmin", "Secret#123"), 60);
             var web = new ChannelFactory<IMidaLiaWebService>(new BasicHttpBinding(), _site.Url + "/Services/WCF/MidaLiaWebService.svc").CreateChannel();
             web.IntializeFeature(token, "POLES", "17", "created in the field", Guid.NewGuid(), null, null);
+            web.IntializeFeature(token, "POLES", "18", "archived", Guid.NewGuid(), null, ClientFactory.GetStateMachineClient().GetStates(Key).Single(st => st.Name == "Archived"));
 
             Assert.Equal(200, _site.Get("/DataProcessing/Browse").Status);
             // The browse list reads the state machine's feature cache, which syncs after 5 s without writes.
@@ -139,6 +140,8 @@ namespace GARRALIA.Tests.FieldServerWeb
             for (int i = 0; i < 30 && (rows == null || !rows.Body.Contains("Poles")); i++, System.Threading.Thread.Sleep(1000))
                 rows = _site.Get("/DataProcessing/Browse/BrowseFeaturesAjaxHandler?sEcho=1&iDisplayStart=0&iDisplayLength=10");
             Assert.Contains("Poles", rows.Body);
+            // The aging report's table pages through every state group (Uploaded and Archived).
+            Assert.Contains("\"iTotalRecords\":2,\"iTotalDisplayRecords\":2", _site.Get("/DataProcessing/Reporting/AgingDetailAjaxHandler?sEcho=1&iDisplayStart=0&iDisplayLength=1").Body);
             var details = _site.Get("/DataProcessing/Default/FeatureDetails?staticKey=POLES&oid=17");
             Assert.Contains("Uploaded", details.Body);
 
