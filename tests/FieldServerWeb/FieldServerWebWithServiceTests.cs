@@ -73,6 +73,16 @@ namespace GARRALIA.Tests.FieldServerWeb
         }
 
         [Fact]
+        public void MapViewer_WithoutAnInitialExtent_OpensOnTheDefaultArea()
+        {
+            MakeUser("viewer", UserManagerPermissions.ACCESS);
+            LogOn(_site, "viewer");
+            var extent = Regex.Match(_site.Get("/MapViewer/Default").Body, "<dt>InitialMapExtent</dt><dd>xmin:([^,]+), ymin:([^,]+), xmax:([^,]+), ymax:([^<]+)</dd>").Groups;
+            Assert.True(double.Parse(extent[1].Value) < double.Parse(extent[3].Value));
+            Assert.True(double.Parse(extent[2].Value) < double.Parse(extent[4].Value));
+        }
+
+        [Fact]
         public void Administration_CreatesUserAndRole()
         {
             MakeUser("useradmin", UserManagerPermissions.ADMINISTRATOR);
