@@ -144,6 +144,8 @@ namespace GARRALIA.Tests.FieldServerWeb
             Assert.Contains("\"iTotalRecords\":2,\"iTotalDisplayRecords\":2", _site.Get("/DataProcessing/Reporting/AgingDetailAjaxHandler?sEcho=1&iDisplayStart=0&iDisplayLength=1").Body);
             var details = _site.Get("/DataProcessing/Default/FeatureDetails?staticKey=POLES&oid=17");
             Assert.Contains("Uploaded", details.Body);
+            // A REST client asks with the user's token and no session of its own.
+            Assert.Equal("{\"CanView\":true}", new WebClient().DownloadString(_site.Url + "/Rest/Token/TokenUserCanViewFeature?staticKey=POLES&oid=17&token=" + WebUtility.UrlEncode(token)));
 
             // A workflow whose owner may move features on to Reviewed, given to the layer on its page.
             var sm = ClientFactory.GetStateMachineClient();
