@@ -43,7 +43,7 @@ namespace GARRALIA.Util.Async
                 wrapper.CancelFired += new AsyncMethodWrapper<RESULT_TYPE, ARGUMENT_TYPE>.CancelledEventHandler(wrapper_CancelFired);
         }
 
-        void wrapper_CancelFired(Guid instanceID)
+        internal void wrapper_CancelFired(Guid instanceID)
         {
             // CancelFired is raised for every instance, so each handle filters for its own
             // instance ID.
@@ -383,15 +383,6 @@ namespace GARRALIA.Util.Async
         #endregion
 
         #region Internal Thread Invocation
-        private void RemoveCancelSubscriptions(object target)
-        {
-            CancelledEventHandler subscribers = CancelFired;
-            if (subscribers == null) return;
-            foreach (Delegate d in subscribers.GetInvocationList())
-                if (d.Target == target)
-                    CancelFired -= (CancelledEventHandler)d;
-        }
-
         //internal worker method
         private MethodCompleteEventArgs AsyncWorker(ARGUMENT_TYPE args, AsyncOperation asyncOp)
         {
@@ -419,7 +410,7 @@ namespace GARRALIA.Util.Async
                 }finally{
 
                     if (handle != null)
-                        RemoveCancelSubscriptions(handle);
+                        CancelFired -= handle.wrapper_CancelFired;
 
                 }
 

@@ -165,23 +165,13 @@ namespace GARRALIA.Util.Zip
             }
             finally
             {
-                // The writer and reader are closed first; the "~" copy is then deleted on success or
-                // moved back over the partial archive on failure.
+                // The writer and reader are closed before the "~" copy is dealt with.
                 writer.Close();
                 if (reader != null)
                 {
                     reader.Close();
                 }
-                if (File.Exists(_path + "~"))
-                {
-                    if (completed)
-                        File.Delete(_path + "~");
-                    else
-                    {
-                        File.Delete(_path);
-                        File.Move(_path + "~", _path);
-                    }
-                }
+                EndUpdate(completed);
             }
         }
 
@@ -244,16 +234,7 @@ namespace GARRALIA.Util.Zip
                 {
                     reader.Close();
                 }
-                if (File.Exists(_path + "~"))
-                {
-                    if (completed)
-                        File.Delete(_path + "~");
-                    else
-                    {
-                        File.Delete(_path);
-                        File.Move(_path + "~", _path);
-                    }
-                }
+                EndUpdate(completed);
             }
         }
 
@@ -312,16 +293,24 @@ namespace GARRALIA.Util.Zip
                 {
                     reader.Close();
                 }
-                if (File.Exists(_path + "~"))
-                {
-                    if (completed)
-                        File.Delete(_path + "~");
-                    else
-                    {
-                        File.Delete(_path);
-                        File.Move(_path + "~", _path);
-                    }
-                }
+                EndUpdate(completed);
+            }
+        }
+
+        /// <summary>
+        /// Ends an update of an existing archive: the "~" copy is deleted once the update completed,
+        /// or moved back over the partial archive when it failed.
+        /// </summary>
+        private void EndUpdate(bool completed)
+        {
+            if (!File.Exists(_path + "~"))
+                return;
+            if (completed)
+                File.Delete(_path + "~");
+            else
+            {
+                File.Delete(_path);
+                File.Move(_path + "~", _path);
             }
         }
 
@@ -564,16 +553,7 @@ namespace GARRALIA.Util.Zip
                 {
                     reader.Close();
                 }
-                if (File.Exists(_path + "~"))
-                {
-                    if (completed)
-                        File.Delete(_path + "~");
-                    else
-                    {
-                        File.Delete(_path);
-                        File.Move(_path + "~", _path);
-                    }
-                }
+                EndUpdate(completed);
             }
         }
     }
