@@ -33,8 +33,8 @@ namespace GARRALIA.Tests.DataInterchange
             {
                 ExportedProjectName = "Valves export",
                 Username = "crew1",
+                // No filter values are given: the export takes the selection without filtering.
                 SelectedKeys = new List<SelectedKeyInfo>(),
-                FilterValues = new List<StringKeyValuePair>(),
             });
 
             var controller = new ProjectController(model);
@@ -53,22 +53,6 @@ namespace GARRALIA.Tests.DataInterchange
             {
                 Directory.Delete(Path.Combine(Configuration.Instance.ProjectCacheDirectory, model.ID.ToString()), true);
             }
-        }
-
-        [Fact]
-        public void SelectedData_WithoutFilterValues_ExportsToGeoDbProject()
-        {
-            StaticTransferDef td = Field.NewSolution("Field");
-
-            ProjectModel model = td.ExportToProject.Invoke(new SelectionCriteria
-            {
-                ExportedProjectName = "Valves export",
-                Username = "crew1",
-                SelectedKeys = new List<SelectedKeyInfo>(),
-            });
-
-            Assert.True(Directory.Exists(new ProjectController(model).GetDirectory(GeoDbProjectDirectory.Export)));
-            Directory.Delete(Path.Combine(Configuration.Instance.ProjectCacheDirectory, model.ID.ToString()), true);
         }
     }
 }

@@ -61,21 +61,12 @@ namespace GARRALIA.Tests.FieldServerService
 
             um.RemoveUserFromRole(Admin, "bob", "surveyors");
             Assert.False(um.TokenUserIsInRole(token, "surveyors"));
-        }
 
-        [Fact]
-        public void ClearedRole_NoLongerGrantsItsPermission()
-        {
-            var um = Client();
-            um.CreateUser(Admin, "gina", "Secret#123", null);
-            um.CreateRole(Admin, "inspectors", AuthenticationType.Internal);
-            um.AddUserToRole(Admin, "gina", "inspectors");
-            um.AddPermissionToRole(Admin, "inspectors", UserManagerPermissions.ACCESS);
-            string token = um.GetToken(new Credential("gina", "Secret#123"), 30);
+            // A cleared role no longer grants its permission to its former members.
+            um.AddUserToRole(Admin, "bob", "surveyors");
+            um.AddPermissionToRole(Admin, "surveyors", UserManagerPermissions.ACCESS);
             Assert.True(um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS));
-
-            um.RemoveAllUsersAndPermissionsFromRole(Admin, "inspectors");
-
+            um.RemoveAllUsersAndPermissionsFromRole(Admin, "surveyors");
             Assert.False(um.TokenUserHasPermission(token, UserManagerPermissions.ACCESS));
         }
 

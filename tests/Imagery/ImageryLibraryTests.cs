@@ -105,7 +105,7 @@ namespace GARRALIA.Tests.Imagery
             {
                 var segment = new MapsetConfig();
                 segment.Read(xml);
-                Assert.Equal(segment.MapsetName, "G_" + segment.Segment + "_2");
+                Assert.Equal("G_" + segment.Segment + "_2", segment.MapsetName);
             }
         }
 
