@@ -40,8 +40,8 @@ namespace GARRALIA.Tests.FieldServerSetup
         public void LicenceKeyIsRefusedUnlessValid()
         {
             var vm = new LicenseConfigurationViewModel { OrganizationName = "Example Org", MobileServerLicenseNumber = "ABCD-EFGH-1234" };
-            CheckUntil(vm, () => vm.TaskStatus == "Invalid license code");
-            Assert.False(vm.TaskComplete);
+            // A check clears TaskComplete while it runs, so the wait holds out for the answer of a finished one.
+            CheckUntil(vm, () => vm.TaskStatus == "Invalid license code" && vm.TaskComplete == false);
             Assert.Equal(-1, vm.User_Limit);
             Assert.Null(vm.Product);
         }
