@@ -299,7 +299,7 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
             catch(InvalidOperationException)
             {
                 //This is here if the form is closed while the update data method is waiting for a response 
-                // from a remote device, in most cases, this doesn't matter and is safe to ignore.  See bug #992
+                // from a remote device, in most cases, this doesn't matter and is safe to ignore.
                 if (!_updateRetried && IsHandleCreated && !IsDisposed && !Disposing)
                 {
                     _updateRetried = true;
