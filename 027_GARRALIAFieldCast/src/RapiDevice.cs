@@ -64,22 +64,22 @@ namespace GARRALIA.FieldCast
                 {
                     WrapInRapi(() =>
                     {
-                        TempDir tD = new TempDir();
+                        TempDir tempDir = new TempDir();
                         // A device without the config file is treated as unconfigured, and
                         // Guid.Empty is returned.
                         if (RapiHook.Rapi.DeviceFileExists(DEVICE_CONFIG_PATH + CONFIG_FILE_NAME))
                         {
-                            RapiHook.Rapi.CopyFileFromDevice(tD.Path + CONFIG_FILE_NAME, DEVICE_CONFIG_PATH + CONFIG_FILE_NAME);
+                            RapiHook.Rapi.CopyFileFromDevice(tempDir.Path + CONFIG_FILE_NAME, DEVICE_CONFIG_PATH + CONFIG_FILE_NAME);
                         }
 
-                        if (File.Exists(tD.Path + CONFIG_FILE_NAME))
+                        if (File.Exists(tempDir.Path + CONFIG_FILE_NAME))
                         {
-                            Device device = RapiDevice.LoadFromFile(tD + CONFIG_FILE_NAME);
+                            Device device = RapiDevice.LoadFromFile(tempDir + CONFIG_FILE_NAME);
                             // The ID is set before Save, because Save writes back to the device
                             // only when this ID matches the attached one.
                             _attachedDeviceID = device.DeviceID;
                             device.Save();
-                            tD.Persist();
+                            tempDir.Persist();
                         }
                         else
                         {
@@ -580,8 +580,8 @@ namespace GARRALIA.FieldCast
                     this.CopyFolderFromDevice(null, null, tempDir.Path, ApplicationDataLocation + this._deviceInfo.DirectoryImagesetsRegistration);
                     foreach (string f in Directory.GetFiles(tempDir.Path))
                     {
-                        string s = File.ReadAllText(f);
-                        if (s.StartsWith(this.ImageFilesLocation))
+                        string contents = File.ReadAllText(f);
+                        if (contents.StartsWith(this.ImageFilesLocation))
                         {
                             imageSets.Add(Path.GetFileNameWithoutExtension(f));
                         }
@@ -1126,13 +1126,13 @@ namespace GARRALIA.FieldCast
 
                 if (previousExceptions.Count > 0)
                 {
-                    string s = "Exception(s) while cleaning device.\r\n";
+                    string message = "Exception(s) while cleaning device.\r\n";
                     foreach (Exception e in previousExceptions)
                     {
-                        s += ExceptionFormatter.Format(e);
+                        message += ExceptionFormatter.Format(e);
                     }
 
-                    throw new Exception(s);
+                    throw new Exception(message);
                 }
             });
 
@@ -1290,23 +1290,23 @@ namespace GARRALIA.FieldCast
                 string[] folders = Directory.GetDirectories(localFolderPath);
                 foreach (string folder in folders)
                 {
-                    string[] b = folder.Split(Path.DirectorySeparatorChar);
-                    this.CopyFolderToDevice(progressDelegate, isCancelledDelegate, folder, remoteFolderPath + b[b.Length - 1], progressTotal, ref localCurrentProgress, filesToSkip);
+                    string[] folderParts = folder.Split(Path.DirectorySeparatorChar);
+                    this.CopyFolderToDevice(progressDelegate, isCancelledDelegate, folder, remoteFolderPath + folderParts[folderParts.Length - 1], progressTotal, ref localCurrentProgress, filesToSkip);
                 }
 
                 string[] files = Directory.GetFiles(localFolderPath);
                 foreach (string file in files)
                 {
-                    string[] a = file.Split(Path.DirectorySeparatorChar);
+                    string[] fileParts = file.Split(Path.DirectorySeparatorChar);
                     if (filesToSkip == null ||
-                       (filesToSkip != null && !filesToSkip.Contains(a[a.Length - 1].ToUpper())))
+                       (filesToSkip != null && !filesToSkip.Contains(fileParts[fileParts.Length - 1].ToUpper())))
                     {
                         if (progressDelegate != null)
                         {
                             // Each file adds one to the count. With the default total of 100 the
                             // percentage equals the file count, and it goes past 100 when more
                             // than 100 files are copied.
-                            progressDelegate("Copying " + a[a.Length - 1], ++localCurrentProgress * 100 / progressTotal);
+                            progressDelegate("Copying " + fileParts[fileParts.Length - 1], ++localCurrentProgress * 100 / progressTotal);
                         }
 
                         if (isCancelledDelegate != null && isCancelledDelegate())
@@ -1316,7 +1316,7 @@ namespace GARRALIA.FieldCast
                             break;
                         }
 
-                        string remotePath = remoteFolderPath + a[a.Length - 1];
+                        string remotePath = remoteFolderPath + fileParts[fileParts.Length - 1];
                         // Overwrite failures on existing files are ignored. Failures on new files
                         // are thrown.
                         if (RapiHook.Rapi.DeviceFileExists(remotePath))
@@ -1417,7 +1417,7 @@ namespace GARRALIA.FieldCast
 
                         string[] thisDirList = DirPropRapi.FileName.Split('\\');
                         string fileName = thisDirList[thisDirList.Length - 1];
-                        string s = localFolderPath + Path.DirectorySeparatorChar + fileName;
+                        string localPath = localFolderPath + Path.DirectorySeparatorChar + fileName;
                         if (progressDelegate != null)
                         {
                             // Directories count toward progress too.
@@ -1431,12 +1431,12 @@ namespace GARRALIA.FieldCast
 
                         if ((DirPropRapi.FileAttributes & OpenNETCF.Desktop.Communication.RAPIFileAttributes.Directory) == OpenNETCF.Desktop.Communication.RAPIFileAttributes.Directory)
                         {
-                            Directory.CreateDirectory(s);
-                            this.CopyFolderFromDevice(progressDelegate, isCancelledDelegate, s, remoteFolderPath + "\\" + DirPropRapi.FileName, progressTotal, ref localCurrentProgress);
+                            Directory.CreateDirectory(localPath);
+                            this.CopyFolderFromDevice(progressDelegate, isCancelledDelegate, localPath, remoteFolderPath + "\\" + DirPropRapi.FileName, progressTotal, ref localCurrentProgress);
                         }
                         else
                         {
-                            RapiHook.Rapi.CopyFileFromDevice(s, remoteFolderPath + "\\" + DirPropRapi.FileName, true);
+                            RapiHook.Rapi.CopyFileFromDevice(localPath, remoteFolderPath + "\\" + DirPropRapi.FileName, true);
                         }
                     }
                 }
@@ -1664,28 +1664,28 @@ namespace GARRALIA.FieldCast
         {
             // Runs at most numTimesToTry times, with at least one attempt and a 200 ms pause after
             // each failure. It returns whether any attempt succeeded.
-            bool b = false;
-            int i = 0;
+            bool succeeded = false;
+            int attempts = 0;
             do
             {
                 try
                 {
-                    ++i;
+                    ++attempts;
                     deleg();
-                    b = true;
+                    succeeded = true;
                 }
                 catch (Exception e)
                 {
-                    if (numTimesToTry == i)
+                    if (numTimesToTry == attempts)
                     {
                         Logger.LogError("Rapi - try and ignore catch failed max # of times.", e);
                     }
 
                     System.Threading.Thread.Sleep(200);
                 }
-            } while (!b && numTimesToTry > i);
+            } while (!succeeded && numTimesToTry > attempts);
 
-            return b;
+            return succeeded;
         }
 
         public override void RemoveAllProjects()
@@ -1883,15 +1883,15 @@ namespace GARRALIA.FieldCast
         {
             get
             {
-                string s = null;
+                string projectName = null;
                 WrapInRapi(() =>
                 {
                     CERegistryKey key = CERegistry.CurrentUser.CreateSubKey(@"\Software\GARRALIA\Persistence");
-                    s = (string)key.GetValue("Project Name", null);
+                    projectName = (string)key.GetValue("Project Name", null);
                     key.Close();
                 });
 
-                return s;
+                return projectName;
             }
 
             set
@@ -1961,14 +1961,14 @@ namespace GARRALIA.FieldCast
         {
             get
             {
-                UInt32 flag = 0;
+                UInt32 autoReload = 0;
                 WrapInRapi(() =>
                 {
-                    flag = (UInt32)CERegistry.CurrentUser.GetValue(@"\Software\GARRALIA\Persistence\Auto Reload", null);
+                    autoReload = (UInt32)CERegistry.CurrentUser.GetValue(@"\Software\GARRALIA\Persistence\Auto Reload", null);
                 });
 
                 // Any non-zero value counts as on.
-                return flag != 0;
+                return autoReload != 0;
             }
 
             set
@@ -1999,16 +1999,16 @@ namespace GARRALIA.FieldCast
                     string buildInfoPathLocal = temp.Path + "Build.txt";
                     RapiHook.Rapi.CopyFileFromDevice(buildInfoPathLocal, buildInfoPathOnDevice, true);
                     string buildNumber = File.ReadAllText(buildInfoPathLocal).Trim();
-                    string[] Strings = buildNumber.Split('.');
+                    string[] parts = buildNumber.Split('.');
                     // "1234" gives 1234 and "4.2.1234" gives 1234. Any other number of
                     // dot-separated parts leaves -1.
-                    if (Strings.Length == 1)
+                    if (parts.Length == 1)
                     {
-                        ret = Convert.ToInt32(Strings[0]);
+                        ret = Convert.ToInt32(parts[0]);
                     }
-                    else if (Strings.Length == 3)
+                    else if (parts.Length == 3)
                     {
-                        ret = Convert.ToInt32(Strings[2]);
+                        ret = Convert.ToInt32(parts[2]);
                     }
                     else
                     {
@@ -2088,9 +2088,9 @@ namespace GARRALIA.FieldCast
                     {
                         if (SpaceString.Length > 0)
                         {
-                            string[] Strings = SpaceString.Split('|');
-                            int thisFreeSpace = Convert.ToInt32(Strings[0]);
-                            string thisLocation = Strings[1].Trim();
+                            string[] parts = SpaceString.Split('|');
+                            int thisFreeSpace = Convert.ToInt32(parts[0]);
+                            string thisLocation = parts[1].Trim();
 
                             if (thisLocation.ToUpper() == deviceLocation.ToUpper())
                             {
