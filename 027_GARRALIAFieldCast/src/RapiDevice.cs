@@ -305,8 +305,7 @@ namespace GARRALIA.FieldCast
                 // The trailing slash is trimmed and the leading one stripped from the subfolder.
                 // Path.Combine would drop the first part if the second were rooted. For example
                 // "\Program Files\" gives "\Program Files\GARRALIA\MidaLiaCE\".
-                string l = this._programFilesLocation.TrimEnd('\\');
-                return Path.Combine(l, PROGRAM_FILES_SUBDIR.TrimStart('\\'));
+                return Path.Combine(this._programFilesLocation.TrimEnd('\\'), PROGRAM_FILES_SUBDIR.TrimStart('\\'));
             }
         }
 
