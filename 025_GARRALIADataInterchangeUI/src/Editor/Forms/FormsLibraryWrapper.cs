@@ -48,9 +48,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 			tempDir.Persist();
 
 			// Create and load a new forms library object.
-			FormsLibrary formsLibrary = new FormsLibrary(formsLibraryText);
-
-			return formsLibrary;
+			return new FormsLibrary(formsLibraryText);
 		}
 		#endregion // Static Methods
 

@@ -798,8 +798,7 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyWrappers
                     {
                         foreach (AttributeTypeConversion t in _attrs[0].ValidTypeConversions)
                         {
-                            object o = t;
-                            list.Add(o);
+                            list.Add(t);
                         }
                     }
                     break;
