@@ -336,12 +336,12 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 					changed = _indexingControl.LabelButtons != (bool)e.Value;
 
 					//the button label control changes the min height in the dll when this is changed. That way labeled buttons can use a different height control.
-					var h = _control.MinHeight;
+					var oldMinHeight = _control.MinHeight;
 
 					_indexingControl.LabelButtons = (bool)e.Value;
 
 					//We need to change the height of the control to match the new min height.
-					_control.Height += (short)(_control.MinHeight - h);
+					_control.Height += (short)(_control.MinHeight - oldMinHeight);
 
 					//This always needs a value to fit on the button. Default to 'add...'
 					_indexingControl.CreateLabel = "Add...";
@@ -543,14 +543,14 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
 						// gives an empty list, so the drop-down still opens.
 						var commonAttributes = QueryHelper.FindCommonAttributeNames(QueryHelper.FindTables(_indexingControl.TableAttributes.DBaseTableName.Trim(), AssignedTables));
 
-						var foo = new List<object>();
+						var attributeNames = new List<object>();
 
 						foreach (var attr in commonAttributes)
 						{
-							foo.Add(attr);
+							attributeNames.Add(attr);
 						}
 
-						return foo.ToArray();
+						return attributeNames.ToArray();
 					}
 					catch
 					{
