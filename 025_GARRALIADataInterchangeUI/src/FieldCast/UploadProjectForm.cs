@@ -386,17 +386,17 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 							+ "would you like to save these records to a file?", MESSAGE_BOX_TITLE,
 							MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 						{
-							var dialog2 = new System.Windows.Forms.SaveFileDialog();
-							dialog2.InitialDirectory = UiState.GetStateItem(this, "ExportErrorRecordsInitalDir");
-							dialog2.Title = "Please select a place to save the data";
-							dialog2.Filter = "Xml file (*.xml)|*.xml";
-							dialog2.ValidateNames = true;
-							dialog2.AddExtension = true;
-							if (dialog2.ShowDialog(this) == DialogResult.OK)
+							var errorRecordsDialog = new System.Windows.Forms.SaveFileDialog();
+							errorRecordsDialog.InitialDirectory = UiState.GetStateItem(this, "ExportErrorRecordsInitalDir");
+							errorRecordsDialog.Title = "Please select a place to save the data";
+							errorRecordsDialog.Filter = "Xml file (*.xml)|*.xml";
+							errorRecordsDialog.ValidateNames = true;
+							errorRecordsDialog.AddExtension = true;
+							if (errorRecordsDialog.ShowDialog(this) == DialogResult.OK)
 							{
-								UiState.SaveStateItem(this, "ExportErrorRecordsInitalDir", Path.GetDirectoryName(dialog2.FileName));
-								File.WriteAllText(dialog2.FileName, mergeResult.ErrorDataXml);
-								System.Diagnostics.Process.Start(dialog2.FileName);
+								UiState.SaveStateItem(this, "ExportErrorRecordsInitalDir", Path.GetDirectoryName(errorRecordsDialog.FileName));
+								File.WriteAllText(errorRecordsDialog.FileName, mergeResult.ErrorDataXml);
+								System.Diagnostics.Process.Start(errorRecordsDialog.FileName);
 							}
 						}
 					}
@@ -537,17 +537,17 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 								+ "would you like to save these records to a file?", MESSAGE_BOX_TITLE,
 								MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
 							{
-								var dialog2 = new System.Windows.Forms.SaveFileDialog();
-								dialog2.InitialDirectory = UiState.GetStateItem(this, "ExportErrorRecordsInitalDir");
-								dialog2.Title = "Please select a place to save the data";
-								dialog2.Filter = "Xml file (*.xml)|*.xml";
-								dialog2.ValidateNames = true;
-								dialog2.AddExtension = true;
-								if (dialog2.ShowDialog(this) == DialogResult.OK)
+								var errorRecordsDialog = new System.Windows.Forms.SaveFileDialog();
+								errorRecordsDialog.InitialDirectory = UiState.GetStateItem(this, "ExportErrorRecordsInitalDir");
+								errorRecordsDialog.Title = "Please select a place to save the data";
+								errorRecordsDialog.Filter = "Xml file (*.xml)|*.xml";
+								errorRecordsDialog.ValidateNames = true;
+								errorRecordsDialog.AddExtension = true;
+								if (errorRecordsDialog.ShowDialog(this) == DialogResult.OK)
 								{
-									UiState.SaveStateItem(this, "ExportErrorRecordsInitalDir", Path.GetDirectoryName(dialog2.FileName));
-									File.WriteAllText(dialog2.FileName, mergeResult.ErrorDataXml);
-									System.Diagnostics.Process.Start(dialog2.FileName);
+									UiState.SaveStateItem(this, "ExportErrorRecordsInitalDir", Path.GetDirectoryName(errorRecordsDialog.FileName));
+									File.WriteAllText(errorRecordsDialog.FileName, mergeResult.ErrorDataXml);
+									System.Diagnostics.Process.Start(errorRecordsDialog.FileName);
 								}
 							}
 						}
