@@ -16,10 +16,10 @@ namespace GARRALIA.Project.UI.Views
         public SelectionCriteriaView()
         {
             InitializeComponent();
-            PropertyChanged += DownloadProjectSelectionView_PropertyChanged;
+            PropertyChanged += SelectionCriteriaView_PropertyChanged;
         }
 
-        private void DownloadProjectSelectionView_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void SelectionCriteriaView_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "ViewModel")
             {
