@@ -512,29 +512,14 @@ namespace MidaLia.UniversalDataForms
                 CloseForm(ref bCancelClose, item.TablePointer, item.RecordId, SUMMARY_DIALOG_EXIT.GOTO);
             }
 
-            int hwndMapPtr = -1;
             // Pointers are cut down to int for the COM call, which only holds on a 32-bit process.
-            hwndMapPtr = (int)this._hwndMapPtr;
-
-            int hMapPtr = -1;
-            hMapPtr = (int)this._hMapPtr;
-
-            int llTopLeftPtr = -1;
-            llTopLeftPtr = (int)this._llTopLeftPtr;
-
-            int _originalTableInt = -1;
-            _originalTableInt = (int)this._originalTable;
-
-            int _originalRecordInt = -1;
-            _originalRecordInt = (int)this._originalRecord;
-
             m_formutil.SelectAndCenterFeature(
-                hwndMapPtr,
-                hMapPtr,
-                llTopLeftPtr,
+                (int)this._hwndMapPtr,
+                (int)this._hMapPtr,
+                (int)this._llTopLeftPtr,
                 this._zoom,
-                _originalTableInt,
-                _originalRecordInt,
+                (int)this._originalTable,
+                this._originalRecord,
                 (int)item.TablePointer,
                 item.RecordId);
             // The window stays open if a handler asked to cancel; otherwise Window_Closing does
