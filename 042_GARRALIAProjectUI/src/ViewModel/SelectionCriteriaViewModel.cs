@@ -35,7 +35,7 @@ namespace GARRALIA.Project.UI.ViewModel
                     FilterTemplate aoiFilterTemplate = value.FilterTemplates.Where(f => f is AoiFilterTemplate).FirstOrDefault();
                     if (aoiFilterTemplate == null)
                         aoiFilterTemplate = new AoiFilterTemplate();
-                    projectSelectionCriteriaViewModels.Add((IFilterViewModel)new AoiSelectionViewModel
+                    projectSelectionCriteriaViewModels.Add(new AoiSelectionViewModel
                     {
                         Model = ((AoiFilterTemplate)aoiFilterTemplate),
                     });
@@ -54,7 +54,7 @@ namespace GARRALIA.Project.UI.ViewModel
                     {
                         // A required value with no template falls back to a plain text box that
                         // uses the name as prompt and placeholder.
-                        projectSelectionCriteriaViewModels.Add((IFilterViewModel)(object)ViewModelFactory.CreateViewModelForModel((object)new TextBoxFilterModel()
+                        projectSelectionCriteriaViewModels.Add((IFilterViewModel)ViewModelFactory.CreateViewModelForModel(new TextBoxFilterModel()
                         {
                             Prompt = filter,
                             FilterPlaceholderName = filter,
