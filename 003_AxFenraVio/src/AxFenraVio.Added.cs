@@ -1,5 +1,5 @@
 // Added: the AxImp wrappers the repo lacks: AxTextCtrl and AxFormTabCtrl (their multicasters are in
-// AxFenraVio.cs and AxFenraVio.3.cs) and the multicaster of AxComboBoxCtrl (AxFenraVio.2.cs). Each
+// AxFenraVio.cs and AxSummaryCtrlAndFormTabMulticaster.cs) and the multicaster of AxComboBoxCtrl (AxSetValuesAndComboBoxCtrls.cs). Each
 // wraps the members of the control's default interface and raises GalsaTor._IInputFormCtrlEvents.
 namespace AxFenraVio
 {

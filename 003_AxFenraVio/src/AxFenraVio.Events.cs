@@ -1,5 +1,5 @@
 // Added: the event-argument classes AxImp writes for GalsaTor._IInputFormCtrlEvents (the delegates that
-// carry them are in AxFenraVio.4.cs). Each holds the event's parameters as fields; by-ref parameters
+// carry them are in AxNarrativeCtrlAndEventDelegates.cs). Each holds the event's parameters as fields; by-ref parameters
 // are read back by the multicasters after the handlers ran.
 namespace AxFenraVio
 {
