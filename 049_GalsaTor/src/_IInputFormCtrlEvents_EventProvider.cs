@@ -51,16 +51,16 @@ namespace GalsaTor
                 {
                     this.Init();
                 }
-                _IInputFormCtrlEvents_SinkHelper helper1 = new _IInputFormCtrlEvents_SinkHelper();
-                int num1 = 0;
+                _IInputFormCtrlEvents_SinkHelper helper = new _IInputFormCtrlEvents_SinkHelper();
+                int cookie = 0;
                 // Advise must succeed before the helper is stored. If it throws, nothing is added,
                 // and the finally block still releases the lock.
-                this.m_ConnectionPoint.Advise(helper1, out num1);
-                helper1.m_dwCookie = num1;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
                 // A helper carries only one delegate, so a remove can match at most this one
                 // subscription.
-                helper1.m_DataChangedDelegate = handler;
-                this.m_aEventSinkHelpers.Add(helper1);
+                helper.m_DataChangedDelegate = handler;
+                this.m_aEventSinkHelpers.Add(helper);
             }
             finally
             {
@@ -77,12 +77,12 @@ namespace GalsaTor
                 {
                     this.Init();
                 }
-                _IInputFormCtrlEvents_SinkHelper helper1 = new _IInputFormCtrlEvents_SinkHelper();
-                int num1 = 0;
-                this.m_ConnectionPoint.Advise(helper1, out num1);
-                helper1.m_dwCookie = num1;
-                helper1.m_GetParentInputFormDelegate = handler;
-                this.m_aEventSinkHelpers.Add(helper1);
+                _IInputFormCtrlEvents_SinkHelper helper = new _IInputFormCtrlEvents_SinkHelper();
+                int cookie = 0;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
+                helper.m_GetParentInputFormDelegate = handler;
+                this.m_aEventSinkHelpers.Add(helper);
             }
             finally
             {
@@ -99,12 +99,12 @@ namespace GalsaTor
                 {
                     this.Init();
                 }
-                _IInputFormCtrlEvents_SinkHelper helper1 = new _IInputFormCtrlEvents_SinkHelper();
-                int num1 = 0;
-                this.m_ConnectionPoint.Advise(helper1, out num1);
-                helper1.m_dwCookie = num1;
-                helper1.m_InputCtrlStartOffsetMeasurementDelegate = handler;
-                this.m_aEventSinkHelpers.Add(helper1);
+                _IInputFormCtrlEvents_SinkHelper helper = new _IInputFormCtrlEvents_SinkHelper();
+                int cookie = 0;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
+                helper.m_InputCtrlStartOffsetMeasurementDelegate = handler;
+                this.m_aEventSinkHelpers.Add(helper);
             }
             finally
             {
@@ -121,12 +121,12 @@ namespace GalsaTor
                 {
                     this.Init();
                 }
-                _IInputFormCtrlEvents_SinkHelper helper1 = new _IInputFormCtrlEvents_SinkHelper();
-                int num1 = 0;
-                this.m_ConnectionPoint.Advise(helper1, out num1);
-                helper1.m_dwCookie = num1;
-                helper1.m_InputCtrlStartSpatialEditDelegate = handler;
-                this.m_aEventSinkHelpers.Add(helper1);
+                _IInputFormCtrlEvents_SinkHelper helper = new _IInputFormCtrlEvents_SinkHelper();
+                int cookie = 0;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
+                helper.m_InputCtrlStartSpatialEditDelegate = handler;
+                this.m_aEventSinkHelpers.Add(helper);
             }
             finally
             {
@@ -143,12 +143,12 @@ namespace GalsaTor
                 {
                     this.Init();
                 }
-                _IInputFormCtrlEvents_SinkHelper helper1 = new _IInputFormCtrlEvents_SinkHelper();
-                int num1 = 0;
-                this.m_ConnectionPoint.Advise(helper1, out num1);
-                helper1.m_dwCookie = num1;
-                helper1.m_OKDataDelegate = handler;
-                this.m_aEventSinkHelpers.Add(helper1);
+                _IInputFormCtrlEvents_SinkHelper helper = new _IInputFormCtrlEvents_SinkHelper();
+                int cookie = 0;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
+                helper.m_OKDataDelegate = handler;
+                this.m_aEventSinkHelpers.Add(helper);
             }
             finally
             {
@@ -165,12 +165,12 @@ namespace GalsaTor
                 {
                     this.Init();
                 }
-                _IInputFormCtrlEvents_SinkHelper helper1 = new _IInputFormCtrlEvents_SinkHelper();
-                int num1 = 0;
-                this.m_ConnectionPoint.Advise(helper1, out num1);
-                helper1.m_dwCookie = num1;
-                helper1.m_TabChangedDelegate = handler;
-                this.m_aEventSinkHelpers.Add(helper1);
+                _IInputFormCtrlEvents_SinkHelper helper = new _IInputFormCtrlEvents_SinkHelper();
+                int cookie = 0;
+                this.m_ConnectionPoint.Advise(helper, out cookie);
+                helper.m_dwCookie = cookie;
+                helper.m_TabChangedDelegate = handler;
+                this.m_aEventSinkHelpers.Add(helper);
             }
             finally
             {
@@ -187,11 +187,11 @@ namespace GalsaTor
             {
                 if (this.m_ConnectionPoint != null)
                 {
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
-                        this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                        this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                     }
                     Marshal.ReleaseComObject(this.m_ConnectionPoint);
                     this.m_ConnectionPoint = null;
@@ -214,14 +214,14 @@ namespace GalsaTor
         /// </summary>
         private void Init()
         {
-            IConnectionPoint point1 = null;
-            Guid guid1 = new Guid(new byte[] { 
+            IConnectionPoint connectionPoint = null;
+            Guid eventsInterfaceId = new Guid(new byte[] { 
                 0xf6, 0xbc, 0xba, 0x3a, 0x6c, 0xb7, 0xa9, 70, 0xb2, 0x86, 0x95, 0xd5, 0x45, 0x90, 0x3e, 0xf3
              });
             // The GUID has to match the native control's outgoing event interface. Otherwise no
             // connection point is found.
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref guid1, out point1);
-            this.m_ConnectionPoint = (IConnectionPoint) point1;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint);
+            this.m_ConnectionPoint = (IConnectionPoint) connectionPoint;
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -234,22 +234,22 @@ namespace GalsaTor
                 {
                     // The count is taken before removal. The loop never runs past the removal,
                     // because it breaks immediately after it.
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
                         // Delegate equality picks the first helper registered with an equal
                         // handler. Adding the same handler twice needs two removes.
-                        if (((helper1.m_DataChangedDelegate != null) && helper1.m_DataChangedDelegate.Equals(handler)))
+                        if (((helper.m_DataChangedDelegate != null) && helper.m_DataChangedDelegate.Equals(handler)))
                         {
                             // The helper is removed from the list before Unadvise. If Unadvise
                             // throws, the entry is already gone.
-                            this.m_aEventSinkHelpers.RemoveAt(num2);
-                            this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
+                            this.m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             // A pre-removal count of 1 means the list is now empty. The connection
                             // point is then released and both fields are nulled, so a later add
                             // reconnects through Init.
-                            if (num1 <= 1)
+                            if (count <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -273,15 +273,15 @@ namespace GalsaTor
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
-                        if (((helper1.m_GetParentInputFormDelegate != null) && helper1.m_GetParentInputFormDelegate.Equals(handler)))
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                        if (((helper.m_GetParentInputFormDelegate != null) && helper.m_GetParentInputFormDelegate.Equals(handler)))
                         {
-                            this.m_aEventSinkHelpers.RemoveAt(num2);
-                            this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 <= 1)
+                            this.m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -305,15 +305,15 @@ namespace GalsaTor
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
-                        if (((helper1.m_InputCtrlStartOffsetMeasurementDelegate != null) && helper1.m_InputCtrlStartOffsetMeasurementDelegate.Equals(handler)))
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                        if (((helper.m_InputCtrlStartOffsetMeasurementDelegate != null) && helper.m_InputCtrlStartOffsetMeasurementDelegate.Equals(handler)))
                         {
-                            this.m_aEventSinkHelpers.RemoveAt(num2);
-                            this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 <= 1)
+                            this.m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -337,15 +337,15 @@ namespace GalsaTor
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
-                        if (((helper1.m_InputCtrlStartSpatialEditDelegate != null) && helper1.m_InputCtrlStartSpatialEditDelegate.Equals(handler)))
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                        if (((helper.m_InputCtrlStartSpatialEditDelegate != null) && helper.m_InputCtrlStartSpatialEditDelegate.Equals(handler)))
                         {
-                            this.m_aEventSinkHelpers.RemoveAt(num2);
-                            this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 <= 1)
+                            this.m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -369,15 +369,15 @@ namespace GalsaTor
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
-                        if (((helper1.m_OKDataDelegate != null) && helper1.m_OKDataDelegate.Equals(handler)))
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                        if (((helper.m_OKDataDelegate != null) && helper.m_OKDataDelegate.Equals(handler)))
                         {
-                            this.m_aEventSinkHelpers.RemoveAt(num2);
-                            this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 <= 1)
+                            this.m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
@@ -401,15 +401,15 @@ namespace GalsaTor
             {
                 if (this.m_aEventSinkHelpers != null)
                 {
-                    int num1 = this.m_aEventSinkHelpers.Count;
-                    for (int num2 = 0; num2 < num1; num2++)
+                    int count = this.m_aEventSinkHelpers.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        _IInputFormCtrlEvents_SinkHelper helper1 = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[num2];
-                        if (((helper1.m_TabChangedDelegate != null) && helper1.m_TabChangedDelegate.Equals(handler)))
+                        _IInputFormCtrlEvents_SinkHelper helper = (_IInputFormCtrlEvents_SinkHelper) this.m_aEventSinkHelpers[i];
+                        if (((helper.m_TabChangedDelegate != null) && helper.m_TabChangedDelegate.Equals(handler)))
                         {
-                            this.m_aEventSinkHelpers.RemoveAt(num2);
-                            this.m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 <= 1)
+                            this.m_aEventSinkHelpers.RemoveAt(i);
+                            this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count <= 1)
                             {
                                 Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                 this.m_ConnectionPoint = null;
