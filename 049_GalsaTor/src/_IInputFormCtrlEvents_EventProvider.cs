@@ -221,7 +221,7 @@ namespace GalsaTor
             // The GUID has to match the native control's outgoing event interface. Otherwise no
             // connection point is found.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint);
-            this.m_ConnectionPoint = (IConnectionPoint) connectionPoint;
+            this.m_ConnectionPoint = connectionPoint;
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
