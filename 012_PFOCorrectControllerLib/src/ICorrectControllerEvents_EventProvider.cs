@@ -53,28 +53,28 @@ namespace PFOCorrectControllerLib
             {
                 // Monitor.Enter with a ref flag so the finally releases the lock only if it was
                 // actually taken.
-                bool flag2 = false;
+                bool lockTaken = false;
                 try
                 {
-                    Monitor.Enter(this, ref flag2);
+                    Monitor.Enter(this, ref lockTaken);
                     // The connection point is null both before the first subscription and after the
                     // last sink is removed, so Init restores it.
                     if (m_ConnectionPoint == null)
                     {
                         Init();
                     }
-                    ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
+                    ICorrectControllerEvents_SinkHelper sinkHelper = new ICorrectControllerEvents_SinkHelper();
                     int dwCookie = 0;
                     // Advise runs before the handler is stored; if it throws, no sink is added to the
                     // list.
-                    m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
-                    ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
-                    ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate = value;
-                    m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
+                    m_ConnectionPoint.Advise(sinkHelper, out dwCookie);
+                    sinkHelper.m_dwCookie = dwCookie;
+                    sinkHelper.m_OnProgressDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHelper);
                 }
                 finally
                 {
-                    if (flag2)
+                    if (lockTaken)
                     {
                         Monitor.Exit(this);
                     }
@@ -84,10 +84,10 @@ namespace PFOCorrectControllerLib
             // added twice needs two removes.
             remove
             {
-                bool flag = false;
+                bool lockTaken = false;
                 try
                 {
-                    Monitor.Enter(this, ref flag);
+                    Monitor.Enter(this, ref lockTaken);
                     if (m_aEventSinkHelpers != null)
                     {
                         int count = m_aEventSinkHelpers.Count;
@@ -98,11 +98,11 @@ namespace PFOCorrectControllerLib
                         {
                             while (i < count)
                             {
-                                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
-                                if (ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnProgressDelegate.Equals(value))
+                                ICorrectControllerEvents_SinkHelper sinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
+                                if (sinkHelper.m_OnProgressDelegate != null && sinkHelper.m_OnProgressDelegate.Equals(value))
                                 {
                                     m_aEventSinkHelpers.RemoveAt(i);
-                                    m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
+                                    m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                     // count is taken before RemoveAt, so 1 means the removed sink was
                                     // the last one and the connection point is released.
                                     if (count <= 1)
@@ -122,7 +122,7 @@ namespace PFOCorrectControllerLib
                 }
                 finally
                 {
-                    if (flag)
+                    if (lockTaken)
                     {
                         Monitor.Exit(this);
                     }
@@ -138,24 +138,24 @@ namespace PFOCorrectControllerLib
         {
             add
             {
-                bool flag2 = false;
+                bool lockTaken = false;
                 try
                 {
-                    Monitor.Enter(this, ref flag2);
+                    Monitor.Enter(this, ref lockTaken);
                     if (m_ConnectionPoint == null)
                     {
                         Init();
                     }
-                    ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = new ICorrectControllerEvents_SinkHelper();
+                    ICorrectControllerEvents_SinkHelper sinkHelper = new ICorrectControllerEvents_SinkHelper();
                     int dwCookie = 0;
-                    m_ConnectionPoint.Advise(ICorrectControllerEvents_SinkHelper, out dwCookie);
-                    ICorrectControllerEvents_SinkHelper.m_dwCookie = dwCookie;
-                    ICorrectControllerEvents_SinkHelper.m_OnLogDelegate = value;
-                    m_aEventSinkHelpers.Add(ICorrectControllerEvents_SinkHelper);
+                    m_ConnectionPoint.Advise(sinkHelper, out dwCookie);
+                    sinkHelper.m_dwCookie = dwCookie;
+                    sinkHelper.m_OnLogDelegate = value;
+                    m_aEventSinkHelpers.Add(sinkHelper);
                 }
                 finally
                 {
-                    if (flag2)
+                    if (lockTaken)
                     {
                         Monitor.Exit(this);
                     }
@@ -165,10 +165,10 @@ namespace PFOCorrectControllerLib
             // delegate are skipped.
             remove
             {
-                bool flag = false;
+                bool lockTaken = false;
                 try
                 {
-                    Monitor.Enter(this, ref flag);
+                    Monitor.Enter(this, ref lockTaken);
                     if (m_aEventSinkHelpers != null)
                     {
                         int count = m_aEventSinkHelpers.Count;
@@ -177,11 +177,11 @@ namespace PFOCorrectControllerLib
                         {
                             while (i < count)
                             {
-                                ICorrectControllerEvents_SinkHelper ICorrectControllerEvents_SinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
-                                if (ICorrectControllerEvents_SinkHelper.m_OnLogDelegate != null && ICorrectControllerEvents_SinkHelper.m_OnLogDelegate.Equals(value))
+                                ICorrectControllerEvents_SinkHelper sinkHelper = (ICorrectControllerEvents_SinkHelper)m_aEventSinkHelpers[i];
+                                if (sinkHelper.m_OnLogDelegate != null && sinkHelper.m_OnLogDelegate.Equals(value))
                                 {
                                     m_aEventSinkHelpers.RemoveAt(i);
-                                    m_ConnectionPoint.Unadvise(ICorrectControllerEvents_SinkHelper.m_dwCookie);
+                                    m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                     if (count <= 1)
                                     {
                                         Marshal.ReleaseComObject(m_ConnectionPoint);
@@ -197,7 +197,7 @@ namespace PFOCorrectControllerLib
                 }
                 finally
                 {
-                    if (flag)
+                    if (lockTaken)
                     {
                         Monitor.Exit(this);
                     }
