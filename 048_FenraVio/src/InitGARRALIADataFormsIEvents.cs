@@ -15,15 +15,15 @@ namespace FenraVio
 
 		private void Init()
 		{
-			IConnectionPoint pOutConnectionPoint = null;
+			IConnectionPoint connectionPoint = null;
 			// This is the interface ID of the outgoing event interface that FindConnectionPoint is
 			// asked for. The same bytes must match the source interface that the component
 			// exposes.
-			Guid outConnectionPoint = new System.Guid(new byte[]{(byte)0x88, (byte)0xe9, (byte)0xb8, (byte)0x2b, (byte)0x2c, (byte)0xde, (byte)0xcc, (byte)0x4e, (byte)0xba, (byte)0x56, (byte)0xc0, (byte)0xd7, (byte)0xdf, (byte)0xcf, (byte)0x84, (byte)0x05});
+			Guid eventsInterfaceId = new System.Guid(new byte[]{(byte)0x88, (byte)0xe9, (byte)0xb8, (byte)0x2b, (byte)0x2c, (byte)0xde, (byte)0xcc, (byte)0x4e, (byte)0xba, (byte)0x56, (byte)0xc0, (byte)0xd7, (byte)0xdf, (byte)0xcf, (byte)0x84, (byte)0x05});
 			// FindConnectionPoint returns its result through the out parameter. If the container
 			// does not support this interface, the call fails before any field is changed.
-			m_ConnectionPointContainer.FindConnectionPoint(ref outConnectionPoint, out pOutConnectionPoint); 
-			m_ConnectionPoint = (IConnectionPoint) pOutConnectionPoint;
+			m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint); 
+			m_ConnectionPoint = (IConnectionPoint) connectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 
@@ -405,12 +405,12 @@ namespace FenraVio
 			}
 		}
 
-		public _IDataFormsEvents_EventProvider(Object rclsid)
+		public _IDataFormsEvents_EventProvider(Object container)
 		{
 			// The cast requires the source object to implement IConnectionPointContainer; any
 			// other object throws InvalidCastException here. Nothing is advised until the first
 			// handler is added.
-			m_ConnectionPointContainer = (IConnectionPointContainer)rclsid;
+			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
         public void Dispose()
         {
@@ -444,23 +444,23 @@ namespace FenraVio
 
 		private void Init()
 		{
-			IConnectionPoint pOutConnectionPoint = null;
+			IConnectionPoint connectionPoint = null;
 			// This is the interface ID of the dynamic input forms event interface, used in the
 			// same way as in the data forms provider.
-			Guid outConnectionPoint = new System.Guid(new byte[]{
+			Guid eventsInterfaceId = new System.Guid(new byte[]{
 				(byte)0x58, (byte)0x9d, (byte)0xaa, (byte)0xce, (byte)0x61, (byte)0x9e, (byte)0x8e, (byte)0x4a, 
 				(byte)0x99, (byte)0x16, (byte)0x63, (byte)0x13, (byte)0x0D, (byte)0xF5, (byte)0x4A, (byte)0xA4});
-			m_ConnectionPointContainer.FindConnectionPoint(ref outConnectionPoint, out pOutConnectionPoint); 
-			m_ConnectionPoint = (IConnectionPoint) pOutConnectionPoint;
+			m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint); 
+			m_ConnectionPoint = (IConnectionPoint) connectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 		/// <summary>
 		/// This provider only stores the container. Its Init is the only code in this class that
 		/// looks up the connection point.
 		/// </summary>
-		public _IDynamicInputFormsEvents_EventProvider(Object rclsid)
+		public _IDynamicInputFormsEvents_EventProvider(Object container)
 		{
-			m_ConnectionPointContainer = (IConnectionPointContainer)rclsid;
+			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
         public void Dispose()
         {
@@ -484,51 +484,51 @@ namespace FenraVio
 		public _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler m_InputCtrlStartOffsetMeasurementDelegate;
 		public Int32 m_dwCookie;
 
-		public void DataChanged(int lFieldId, string pValue, int pValueAct)
+		public void DataChanged(int ohTable, string bstrDatabaseField, int lRecordIndex)
 		{
 			if (null != this.m_DataChangedDelegate)
-				this.m_DataChangedDelegate( lFieldId,  pValue,  pValueAct);
+				this.m_DataChangedDelegate( ohTable,  bstrDatabaseField,  lRecordIndex);
 		}
 
 		/// <summary>
 		/// The flag is passed by reference, so a handler can change the value the control reads
 		/// back. With no handler the flag is returned unchanged.
 		/// </summary>
-		public void OKData(ref bool pOKFlag)
+		public void OKData(ref bool pbInvalidArg)
 		{
 			if (null != this.m_OKDataDelegate)
-				this.m_OKDataDelegate( ref pOKFlag);
+				this.m_OKDataDelegate( ref pbInvalidArg);
 		}
 
-		public void TabChanged(short flag)
+		public void TabChanged(short sIndex)
 		{
 			if (null != this.m_TabChangedDelegate)
-				this.m_TabChangedDelegate( flag);
+				this.m_TabChangedDelegate( sIndex);
 		}
 
 		/// <summary>
 		/// With no handler the reference comes back exactly as the caller passed it in.
 		/// </summary>
-		public void GetParentInputForm(ref InputForm pInputForm)
+		public void GetParentInputForm(ref InputForm ppiinputform)
 		{
 			if (null != this.m_GetParentInputFormDelegate)
-				this.m_GetParentInputFormDelegate( ref pInputForm);
+				this.m_GetParentInputFormDelegate( ref ppiinputform);
 		}
 
 		/// <summary>
 		/// The callback object is handed on unchanged. A handler that ignores it leaves the control
 		/// without any reply through that callback.
 		/// </summary>
-		public void InputCtrlStartSpatialEdit(bool Modal, bool Synchronisation, int ObjectClassCode, int ViewId, Measure MinScale, object Extent, IInputFormCtrlCallback pInputFroCtrlCallback)
+		public void InputCtrlStartSpatialEdit(bool bOffsetInsert, bool bCableLocInsert, int oh_pdbtable, int lRecordIndex, Measure pimeasure, object piunkCableLocPoint, IInputFormCtrlCallback piinputformctrlcallback)
 		{
 			if (null != this.m_InputCtrlStartSpatialEditDelegate)
-				this.m_InputCtrlStartSpatialEditDelegate( Modal,  Synchronisation,  ObjectClassCode,  ViewId,  MinScale,  Extent,  pInputFroCtrlCallback);
+				this.m_InputCtrlStartSpatialEditDelegate( bOffsetInsert,  bCableLocInsert,  oh_pdbtable,  lRecordIndex,  pimeasure,  piunkCableLocPoint,  piinputformctrlcallback);
 		}
 
-		public void InputCtrlStartOffsetMeasurement(int FieldId, IInputFormCtrlCallback pInputFroCtrlCallback)
+		public void InputCtrlStartOffsetMeasurement(int lMeasurementType, IInputFormCtrlCallback piinputformctrlcallback)
 		{
 			if (null != this.m_InputCtrlStartOffsetMeasurementDelegate)
-				this.m_InputCtrlStartOffsetMeasurementDelegate( FieldId,  pInputFroCtrlCallback);
+				this.m_InputCtrlStartOffsetMeasurementDelegate( lMeasurementType,  piinputformctrlcallback);
 		}
 
 		/// <summary>
