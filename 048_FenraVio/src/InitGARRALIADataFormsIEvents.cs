@@ -19,11 +19,11 @@ namespace FenraVio
 			// This is the interface ID of the outgoing event interface that FindConnectionPoint is
 			// asked for. The same bytes must match the source interface that the component
 			// exposes.
-			Guid eventsInterfaceId = new System.Guid(new byte[]{(byte)0x88, (byte)0xe9, (byte)0xb8, (byte)0x2b, (byte)0x2c, (byte)0xde, (byte)0xcc, (byte)0x4e, (byte)0xba, (byte)0x56, (byte)0xc0, (byte)0xd7, (byte)0xdf, (byte)0xcf, (byte)0x84, (byte)0x05});
+			Guid eventsInterfaceId = new System.Guid(new byte[]{0x88, 0xe9, 0xb8, 0x2b, 0x2c, 0xde, 0xcc, 0x4e, 0xba, 0x56, 0xc0, 0xd7, 0xdf, 0xcf, 0x84, 0x05});
 			// FindConnectionPoint returns its result through the out parameter. If the container
 			// does not support this interface, the call fails before any field is changed.
 			m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint); 
-			m_ConnectionPoint = (IConnectionPoint) connectionPoint;
+			m_ConnectionPoint = connectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 
@@ -448,10 +448,10 @@ namespace FenraVio
 			// This is the interface ID of the dynamic input forms event interface, used in the
 			// same way as in the data forms provider.
 			Guid eventsInterfaceId = new System.Guid(new byte[]{
-				(byte)0x58, (byte)0x9d, (byte)0xaa, (byte)0xce, (byte)0x61, (byte)0x9e, (byte)0x8e, (byte)0x4a, 
-				(byte)0x99, (byte)0x16, (byte)0x63, (byte)0x13, (byte)0x0D, (byte)0xF5, (byte)0x4A, (byte)0xA4});
+				0x58, 0x9d, 0xaa, 0xce, 0x61, 0x9e, 0x8e, 0x4a, 
+				0x99, 0x16, 0x63, 0x13, 0x0D, 0xF5, 0x4A, 0xA4});
 			m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out connectionPoint); 
-			m_ConnectionPoint = (IConnectionPoint) connectionPoint;
+			m_ConnectionPoint = connectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 		/// <summary>
