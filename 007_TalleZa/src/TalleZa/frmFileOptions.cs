@@ -142,11 +142,11 @@ namespace TalleZa
                 // The list is filled in code, so it is given the form's font.
                 this.comboBoxGNSSDriver.Font = this.Font;
 
-                foreach (string str2 in files)
+                foreach (string file in files)
                 {
-                    string str3 = str2.Substring(str2.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
-                    str3 = str3.Substring(0, str3.LastIndexOf("."));
-                    this.comboBoxGNSSDriver.Items.Add(str3);
+                    string driverName = file.Substring(file.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
+                    driverName = driverName.Substring(0, driverName.LastIndexOf("."));
+                    this.comboBoxGNSSDriver.Items.Add(driverName);
                 }
 
                 // The list is DropDownList, so setting Text only selects an entry that already
