@@ -313,7 +313,7 @@ namespace TalleZa
             {
                 IOptions options = (IOptions)this.m_globaldata.Options;
                 IEditingOptions editingOptions = options.EditingOptions;
-                bool lockAdminMode = (bool)editingOptions.LockAdminMode;
+                bool lockAdminMode = editingOptions.LockAdminMode;
                 if (this.radioButtonAdministrator.Checked)
                 {
                     // Admin mode needs its own password when locked. A correct entry clears the
@@ -353,7 +353,7 @@ namespace TalleZa
                 // The general password is asked only when both the editing lock and the
                 // protect-all option are set. A failed entry restores the mode the dialog opened
                 // with.
-                if ((editingOptions.LockEditingOptions && (bool)editingOptions.PWProtectAllLockOptions && 
+                if ((editingOptions.LockEditingOptions && editingOptions.PWProtectAllLockOptions && 
                      !editingOptions.DoModalPassword((int)this.Handle)) ) 
                 {
                     this.m_bInternalUpdate = true;
