@@ -27,18 +27,18 @@ namespace AxFenraVio
 		public virtual void DataChanged(int ohTable, string bstrDatabaseField, int lRecordIndex)
 		{
 			// The callback arguments are passed through unchanged, and the sender is the wrapper.
-			_IInputFormCtrlEvents_DataChangedEvent _IInputFormCtrlEvents_DataChangedEvent = new _IInputFormCtrlEvents_DataChangedEvent(ohTable, bstrDatabaseField, lRecordIndex);
-			this.parent.RaiseOnDataChanged(this.parent, _IInputFormCtrlEvents_DataChangedEvent);
+			_IInputFormCtrlEvents_DataChangedEvent e = new _IInputFormCtrlEvents_DataChangedEvent(ohTable, bstrDatabaseField, lRecordIndex);
+			this.parent.RaiseOnDataChanged(this.parent, e);
 		}
 
 		public virtual void OKData(ref bool pbInvalidArg)
 		{
-			_IInputFormCtrlEvents_OKDataEvent _IInputFormCtrlEvents_OKDataEvent = new _IInputFormCtrlEvents_OKDataEvent(pbInvalidArg);
-			this.parent.RaiseOnOKData(this.parent, _IInputFormCtrlEvents_OKDataEvent);
+			_IInputFormCtrlEvents_OKDataEvent e = new _IInputFormCtrlEvents_OKDataEvent(pbInvalidArg);
+			this.parent.RaiseOnOKData(this.parent, e);
 			// The handlers may have changed pbInvalidArg on the event object, so the value is
 			// copied back into the ref parameter after they run. Without this copy-back, a
 			// handler's verdict would never reach the control.
-			pbInvalidArg = _IInputFormCtrlEvents_OKDataEvent.pbInvalidArg;
+			pbInvalidArg = e.pbInvalidArg;
 		}
 
 		public virtual void TabChanged(short sIndex)
@@ -49,12 +49,12 @@ namespace AxFenraVio
 
 		public virtual void GetParentInputForm(ref InputForm ppiinputform)
 		{
-			_IInputFormCtrlEvents_GetParentInputFormEvent _IInputFormCtrlEvents_GetParentInputFormEvent = new _IInputFormCtrlEvents_GetParentInputFormEvent(ppiinputform);
-			this.parent.RaiseOnGetParentInputForm(this.parent, _IInputFormCtrlEvents_GetParentInputFormEvent);
+			_IInputFormCtrlEvents_GetParentInputFormEvent e = new _IInputFormCtrlEvents_GetParentInputFormEvent(ppiinputform);
+			this.parent.RaiseOnGetParentInputForm(this.parent, e);
 			// The handlers may supply or replace the form on the event object, so the value is
 			// written back into the ref parameter. Without this copy-back, the control would
 			// receive the form reference it passed in.
-			ppiinputform = _IInputFormCtrlEvents_GetParentInputFormEvent.ppiinputform;
+			ppiinputform = e.ppiinputform;
 		}
 
 		public virtual void InputCtrlStartSpatialEdit(bool bOffsetInsert, bool bCableLocInsert, int oh_pdbtable, int lRecordIndex, Measure pimeasure, object piunkCableLocPoint, IInputFormCtrlCallback piinputformctrlcallback)
@@ -118,30 +118,30 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_DataChangedEventHandler _IInputFormCtrlEvents_DataChangedEventHandler = this.DataChangedEvent, _IInputFormCtrlEvents_DataChangedEventHandler2;
+				_IInputFormCtrlEvents_DataChangedEventHandler current = this.DataChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_DataChangedEventHandler2 = _IInputFormCtrlEvents_DataChangedEventHandler;
+					snapshot = current;
 					// This is a lock-free compare-and-swap loop. It combines value into the
 					// snapshot and publishes the result only if the field still holds that
 					// snapshot. If another thread changed the field in between, the loop retries
 					// with the newer list, so concurrent subscriptions are not lost.
-					_IInputFormCtrlEvents_DataChangedEventHandler = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Combine(_IInputFormCtrlEvents_DataChangedEventHandler2, (value)), _IInputFormCtrlEvents_DataChangedEventHandler2);
+					current = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_DataChangedEventHandler != (object) _IInputFormCtrlEvents_DataChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_DataChangedEventHandler _IInputFormCtrlEvents_DataChangedEventHandler = this.DataChangedEvent, _IInputFormCtrlEvents_DataChangedEventHandler2;
+				_IInputFormCtrlEvents_DataChangedEventHandler current = this.DataChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_DataChangedEventHandler2 = _IInputFormCtrlEvents_DataChangedEventHandler;
+					snapshot = current;
 					// This is the same compare-and-swap retry as the add accessor, using
 					// Delegate.Remove instead. Removing a handler that was never added leaves the
 					// list unchanged, and removing the last handler sets the field back to null.
-					_IInputFormCtrlEvents_DataChangedEventHandler = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Remove(_IInputFormCtrlEvents_DataChangedEventHandler2, (value)), _IInputFormCtrlEvents_DataChangedEventHandler2);
+					current = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_DataChangedEventHandler != (object) _IInputFormCtrlEvents_DataChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -151,23 +151,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_OKDataEventHandler _IInputFormCtrlEvents_OKDataEventHandler = this.OKDataEvent, _IInputFormCtrlEvents_OKDataEventHandler2;
+				_IInputFormCtrlEvents_OKDataEventHandler current = this.OKDataEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_OKDataEventHandler2 = _IInputFormCtrlEvents_OKDataEventHandler;
-					_IInputFormCtrlEvents_OKDataEventHandler = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Combine(_IInputFormCtrlEvents_OKDataEventHandler2, (value)), _IInputFormCtrlEvents_OKDataEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_OKDataEventHandler != (object) _IInputFormCtrlEvents_OKDataEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_OKDataEventHandler _IInputFormCtrlEvents_OKDataEventHandler = this.OKDataEvent, _IInputFormCtrlEvents_OKDataEventHandler2;
+				_IInputFormCtrlEvents_OKDataEventHandler current = this.OKDataEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_OKDataEventHandler2 = _IInputFormCtrlEvents_OKDataEventHandler;
-					_IInputFormCtrlEvents_OKDataEventHandler = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Remove(_IInputFormCtrlEvents_OKDataEventHandler2, (value)), _IInputFormCtrlEvents_OKDataEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_OKDataEventHandler != (object) _IInputFormCtrlEvents_OKDataEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -177,23 +177,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_TabChangedEventHandler _IInputFormCtrlEvents_TabChangedEventHandler = this.TabChangedEvent, _IInputFormCtrlEvents_TabChangedEventHandler2;
+				_IInputFormCtrlEvents_TabChangedEventHandler current = this.TabChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_TabChangedEventHandler2 = _IInputFormCtrlEvents_TabChangedEventHandler;
-					_IInputFormCtrlEvents_TabChangedEventHandler = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Combine(_IInputFormCtrlEvents_TabChangedEventHandler2, (value)), _IInputFormCtrlEvents_TabChangedEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_TabChangedEventHandler != (object) _IInputFormCtrlEvents_TabChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_TabChangedEventHandler _IInputFormCtrlEvents_TabChangedEventHandler = this.TabChangedEvent, _IInputFormCtrlEvents_TabChangedEventHandler2;
+				_IInputFormCtrlEvents_TabChangedEventHandler current = this.TabChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_TabChangedEventHandler2 = _IInputFormCtrlEvents_TabChangedEventHandler;
-					_IInputFormCtrlEvents_TabChangedEventHandler = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Remove(_IInputFormCtrlEvents_TabChangedEventHandler2, (value)), _IInputFormCtrlEvents_TabChangedEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_TabChangedEventHandler != (object) _IInputFormCtrlEvents_TabChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -203,23 +203,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_GetParentInputFormEventHandler _IInputFormCtrlEvents_GetParentInputFormEventHandler = this.GetParentInputFormEvent, _IInputFormCtrlEvents_GetParentInputFormEventHandler2;
+				_IInputFormCtrlEvents_GetParentInputFormEventHandler current = this.GetParentInputFormEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler2 = _IInputFormCtrlEvents_GetParentInputFormEventHandler;
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Combine(_IInputFormCtrlEvents_GetParentInputFormEventHandler2, (value)), _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_GetParentInputFormEventHandler != (object) _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_GetParentInputFormEventHandler _IInputFormCtrlEvents_GetParentInputFormEventHandler = this.GetParentInputFormEvent, _IInputFormCtrlEvents_GetParentInputFormEventHandler2;
+				_IInputFormCtrlEvents_GetParentInputFormEventHandler current = this.GetParentInputFormEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler2 = _IInputFormCtrlEvents_GetParentInputFormEventHandler;
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Remove(_IInputFormCtrlEvents_GetParentInputFormEventHandler2, (value)), _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_GetParentInputFormEventHandler != (object) _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -229,23 +229,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = this.InputCtrlStartSpatialEditEvent, _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler current = this.InputCtrlStartSpatialEditEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Combine(_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = this.InputCtrlStartSpatialEditEvent, _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler current = this.InputCtrlStartSpatialEditEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Remove(_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -255,23 +255,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = this.InputCtrlStartOffsetMeasurementEvent, _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler current = this.InputCtrlStartOffsetMeasurementEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Combine(_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = this.InputCtrlStartOffsetMeasurementEvent, _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler current = this.InputCtrlStartOffsetMeasurementEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Remove(_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -399,18 +399,18 @@ namespace AxFenraVio
 
 		public virtual void DataChanged(int ohTable, string bstrDatabaseField, int lRecordIndex)
 		{
-			_IInputFormCtrlEvents_DataChangedEvent _IInputFormCtrlEvents_DataChangedEvent = new _IInputFormCtrlEvents_DataChangedEvent(ohTable, bstrDatabaseField, lRecordIndex);
-			this.parent.RaiseOnDataChanged(this.parent, _IInputFormCtrlEvents_DataChangedEvent);
+			_IInputFormCtrlEvents_DataChangedEvent e = new _IInputFormCtrlEvents_DataChangedEvent(ohTable, bstrDatabaseField, lRecordIndex);
+			this.parent.RaiseOnDataChanged(this.parent, e);
 		}
 
 		public virtual void OKData(ref bool pbInvalidArg)
 		{
-			_IInputFormCtrlEvents_OKDataEvent _IInputFormCtrlEvents_OKDataEvent = new _IInputFormCtrlEvents_OKDataEvent(pbInvalidArg);
-			this.parent.RaiseOnOKData(this.parent, _IInputFormCtrlEvents_OKDataEvent);
+			_IInputFormCtrlEvents_OKDataEvent e = new _IInputFormCtrlEvents_OKDataEvent(pbInvalidArg);
+			this.parent.RaiseOnOKData(this.parent, e);
 			// The handlers may have changed pbInvalidArg on the event object, and this copy-back
 			// is the only path by which their verdict reaches the ActiveX control. If several
 			// handlers are attached, only the value left by the last one is returned.
-			pbInvalidArg = _IInputFormCtrlEvents_OKDataEvent.pbInvalidArg;
+			pbInvalidArg = e.pbInvalidArg;
 		}
 
 		public virtual void TabChanged(short sIndex)
@@ -421,12 +421,12 @@ namespace AxFenraVio
 
 		public virtual void GetParentInputForm(ref InputForm ppiinputform)
 		{
-			_IInputFormCtrlEvents_GetParentInputFormEvent _IInputFormCtrlEvents_GetParentInputFormEvent = new _IInputFormCtrlEvents_GetParentInputFormEvent(ppiinputform);
-			this.parent.RaiseOnGetParentInputForm(this.parent, _IInputFormCtrlEvents_GetParentInputFormEvent);
+			_IInputFormCtrlEvents_GetParentInputFormEvent e = new _IInputFormCtrlEvents_GetParentInputFormEvent(ppiinputform);
+			this.parent.RaiseOnGetParentInputForm(this.parent, e);
 			// The handlers may supply or replace ppiinputform on the event object, and the control
 			// sees that result only through this copy-back. With no handler attached, the control
 			// receives the reference it passed in.
-			ppiinputform = _IInputFormCtrlEvents_GetParentInputFormEvent.ppiinputform;
+			ppiinputform = e.ppiinputform;
 		}
 
 		public virtual void InputCtrlStartSpatialEdit(bool bOffsetInsert, bool bCableLocInsert, int oh_pdbtable, int lRecordIndex, Measure pimeasure, object piunkCableLocPoint, IInputFormCtrlCallback piinputformctrlcallback)
@@ -485,28 +485,28 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_DataChangedEventHandler _IInputFormCtrlEvents_DataChangedEventHandler = this.DataChangedEvent, _IInputFormCtrlEvents_DataChangedEventHandler2;
+				_IInputFormCtrlEvents_DataChangedEventHandler current = this.DataChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_DataChangedEventHandler2 = _IInputFormCtrlEvents_DataChangedEventHandler;
+					snapshot = current;
 					// This compare-and-swap retries until the combined list is published over an
 					// unchanged snapshot, so a subscription is not lost when another thread
 					// subscribes at the same time.
-					_IInputFormCtrlEvents_DataChangedEventHandler = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Combine(_IInputFormCtrlEvents_DataChangedEventHandler2, (value)), _IInputFormCtrlEvents_DataChangedEventHandler2);
+					current = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_DataChangedEventHandler != (object) _IInputFormCtrlEvents_DataChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_DataChangedEventHandler _IInputFormCtrlEvents_DataChangedEventHandler = this.DataChangedEvent, _IInputFormCtrlEvents_DataChangedEventHandler2;
+				_IInputFormCtrlEvents_DataChangedEventHandler current = this.DataChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_DataChangedEventHandler2 = _IInputFormCtrlEvents_DataChangedEventHandler;
+					snapshot = current;
 					// This compare-and-swap removes the handler with the same retry rule as the
 					// add accessor. A handler that was never added leaves the list as it is.
-					_IInputFormCtrlEvents_DataChangedEventHandler = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Remove(_IInputFormCtrlEvents_DataChangedEventHandler2, (value)), _IInputFormCtrlEvents_DataChangedEventHandler2);
+					current = Interlocked.CompareExchange(ref DataChangedEvent, (_IInputFormCtrlEvents_DataChangedEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_DataChangedEventHandler != (object) _IInputFormCtrlEvents_DataChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -516,23 +516,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_OKDataEventHandler _IInputFormCtrlEvents_OKDataEventHandler = this.OKDataEvent, _IInputFormCtrlEvents_OKDataEventHandler2;
+				_IInputFormCtrlEvents_OKDataEventHandler current = this.OKDataEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_OKDataEventHandler2 = _IInputFormCtrlEvents_OKDataEventHandler;
-					_IInputFormCtrlEvents_OKDataEventHandler = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Combine(_IInputFormCtrlEvents_OKDataEventHandler2, (value)), _IInputFormCtrlEvents_OKDataEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_OKDataEventHandler != (object) _IInputFormCtrlEvents_OKDataEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_OKDataEventHandler _IInputFormCtrlEvents_OKDataEventHandler = this.OKDataEvent, _IInputFormCtrlEvents_OKDataEventHandler2;
+				_IInputFormCtrlEvents_OKDataEventHandler current = this.OKDataEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_OKDataEventHandler2 = _IInputFormCtrlEvents_OKDataEventHandler;
-					_IInputFormCtrlEvents_OKDataEventHandler = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Remove(_IInputFormCtrlEvents_OKDataEventHandler2, (value)), _IInputFormCtrlEvents_OKDataEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref OKDataEvent, (_IInputFormCtrlEvents_OKDataEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_OKDataEventHandler != (object) _IInputFormCtrlEvents_OKDataEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -542,23 +542,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_TabChangedEventHandler _IInputFormCtrlEvents_TabChangedEventHandler = this.TabChangedEvent, _IInputFormCtrlEvents_TabChangedEventHandler2;
+				_IInputFormCtrlEvents_TabChangedEventHandler current = this.TabChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_TabChangedEventHandler2 = _IInputFormCtrlEvents_TabChangedEventHandler;
-					_IInputFormCtrlEvents_TabChangedEventHandler = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Combine(_IInputFormCtrlEvents_TabChangedEventHandler2, (value)), _IInputFormCtrlEvents_TabChangedEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_TabChangedEventHandler != (object) _IInputFormCtrlEvents_TabChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_TabChangedEventHandler _IInputFormCtrlEvents_TabChangedEventHandler = this.TabChangedEvent, _IInputFormCtrlEvents_TabChangedEventHandler2;
+				_IInputFormCtrlEvents_TabChangedEventHandler current = this.TabChangedEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_TabChangedEventHandler2 = _IInputFormCtrlEvents_TabChangedEventHandler;
-					_IInputFormCtrlEvents_TabChangedEventHandler = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Remove(_IInputFormCtrlEvents_TabChangedEventHandler2, (value)), _IInputFormCtrlEvents_TabChangedEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref TabChangedEvent, (_IInputFormCtrlEvents_TabChangedEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_TabChangedEventHandler != (object) _IInputFormCtrlEvents_TabChangedEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -568,23 +568,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_GetParentInputFormEventHandler _IInputFormCtrlEvents_GetParentInputFormEventHandler = this.GetParentInputFormEvent, _IInputFormCtrlEvents_GetParentInputFormEventHandler2;
+				_IInputFormCtrlEvents_GetParentInputFormEventHandler current = this.GetParentInputFormEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler2 = _IInputFormCtrlEvents_GetParentInputFormEventHandler;
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Combine(_IInputFormCtrlEvents_GetParentInputFormEventHandler2, (value)), _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_GetParentInputFormEventHandler != (object) _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_GetParentInputFormEventHandler _IInputFormCtrlEvents_GetParentInputFormEventHandler = this.GetParentInputFormEvent, _IInputFormCtrlEvents_GetParentInputFormEventHandler2;
+				_IInputFormCtrlEvents_GetParentInputFormEventHandler current = this.GetParentInputFormEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler2 = _IInputFormCtrlEvents_GetParentInputFormEventHandler;
-					_IInputFormCtrlEvents_GetParentInputFormEventHandler = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Remove(_IInputFormCtrlEvents_GetParentInputFormEventHandler2, (value)), _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref GetParentInputFormEvent, (_IInputFormCtrlEvents_GetParentInputFormEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_GetParentInputFormEventHandler != (object) _IInputFormCtrlEvents_GetParentInputFormEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -594,23 +594,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = this.InputCtrlStartSpatialEditEvent, _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler current = this.InputCtrlStartSpatialEditEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Combine(_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = this.InputCtrlStartSpatialEditEvent, _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler current = this.InputCtrlStartSpatialEditEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Remove(_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartSpatialEditEvent, (_IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartSpatialEditEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
@@ -620,23 +620,23 @@ namespace AxFenraVio
 		{
 			add
 			{
-				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = this.InputCtrlStartOffsetMeasurementEvent, _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler current = this.InputCtrlStartOffsetMeasurementEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Combine(_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Combine(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 			remove
 			{
-				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = this.InputCtrlStartOffsetMeasurementEvent, _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2;
+				_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler current = this.InputCtrlStartOffsetMeasurementEvent, snapshot;
 				do
 				{
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2 = _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler;
-					_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Remove(_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2, (value)), _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+					snapshot = current;
+					current = Interlocked.CompareExchange(ref InputCtrlStartOffsetMeasurementEvent, (_IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler) Delegate.Remove(snapshot, (value)), snapshot);
 				}
-				while ((object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler != (object) _IInputFormCtrlEvents_InputCtrlStartOffsetMeasurementEventHandler2);
+				while ((object) current != (object) snapshot);
 			}
 		}
 
