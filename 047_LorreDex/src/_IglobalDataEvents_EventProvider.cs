@@ -21,7 +21,7 @@ namespace LorreDex
 			IConnectionPoint tempConnectionPoint = null;
 			Guid IID__IGlobalDataEvents = new Guid("A6869F16-2365-419D-B768-70A47F9D5D27");
 			m_ConnectionPointContainer.FindConnectionPoint(ref IID__IGlobalDataEvents, out tempConnectionPoint);
-			m_ConnectionPoint = (IConnectionPoint)tempConnectionPoint;
+			m_ConnectionPoint = tempConnectionPoint;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 

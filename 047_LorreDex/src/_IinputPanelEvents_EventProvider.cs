@@ -19,7 +19,7 @@ namespace LorreDex
 			// FindConnectionPoint finds no connection point.
 			Guid IID__IInputPanelEvents = new Guid("FDC254DD-078A-4338-A82E-6C4C5009D2AD");
 			m_ConnectionPointContainer.FindConnectionPoint(ref IID__IInputPanelEvents, out tempConnectionPoint);
-			m_ConnectionPoint = (IConnectionPoint)tempConnectionPoint;
+			m_ConnectionPoint = tempConnectionPoint;
 			// The sink list is created together with the connection point, so both are null or
 			// both set.
 			m_aEventSinkHelpers = new ArrayList();
