@@ -72,7 +72,7 @@ namespace DralaRix {
 			// point.
 			Guid IID__IGPSEvents = new Guid(new byte[] { 102, 242, 48, 76, 211, 151, 253, 73, 160, 162, 50, 214, 223, 7, 195, 32 });
 			((IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(ref IID__IGPSEvents, out cp);
-			m_ConnectionPoint = (IConnectionPoint)cp;
+			m_ConnectionPoint = cp;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 
@@ -267,7 +267,7 @@ namespace DralaRix {
 			// object, or FindConnectionPoint throws.
 			Guid IID__IGPSOptionsEvents = new Guid(new byte[] { 27, 238, 241, 173, 125, 65, 145, 79, 137, 168, 188, 250, 34, 209, 211, 169 });
 			((IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(ref IID__IGPSOptionsEvents, out cp);
-			m_ConnectionPoint = (IConnectionPoint)cp;
+			m_ConnectionPoint = cp;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 
