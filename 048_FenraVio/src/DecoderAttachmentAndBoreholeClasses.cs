@@ -87,7 +87,7 @@ namespace FenraVio
 			Guid tmp_guid = new Guid(new byte[] { 246,188,186,58,108,183,169,70,178,134,149,213,69,144,62,243});
 			// This fails if the container does not expose this event interface.
 			m_ConnectionPointContainer.FindConnectionPoint(ref tmp_guid, out pConnectionPoint);
-			m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pConnectionPoint;
+			m_ConnectionPoint = pConnectionPoint;
 			// A new list is created here on every Init, so entries from before a full release are
 			// never reused.
 			m_aEventSinkHelpers = new ArrayList();

@@ -52,7 +52,7 @@ namespace FenraVio
             // The out value is already typed as IConnectionPoint, so this cast does not convert
             // anything. If FindConnectionPoint throws, the connection point stays null and no list
             // is created.
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             // Init replaces the list with a fresh one. It is only called while the connection
             // point is null, so no advised sinks are lost.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -116,7 +116,7 @@ namespace FenraVio
                         208,
                         94});
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -173,7 +173,7 @@ namespace FenraVio
                         248,
                         239});
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -230,7 +230,7 @@ namespace FenraVio
                         17,
                         133});
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -287,7 +287,7 @@ namespace FenraVio
                         14,
                         8});
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -408,7 +408,7 @@ namespace FenraVio
                         183,
                         145});
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
