@@ -183,7 +183,7 @@ namespace DiffCorr
             // connection point is set.
             Guid tmpIID = new Guid(new byte[] { 0x8b, 0x47, 0x6d, 0x63, 0x4f, 0xb8, 0xfa, 0x40, 0x92, 0, 0x34, 0x1b, 0x62, 0x3c, 0, 0xfd });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmpConnectionPoint;
+            m_ConnectionPoint = tmpConnectionPoint;
             // The list is created together with the connection point, so the two are null or
             // non-null as a pair.
             m_aEventSinkHelpers = new ArrayList();
@@ -348,7 +348,7 @@ namespace DiffCorr
             // if the container has no such interface.
             Guid tmpIID = new Guid(new byte[] { 0xda, 0xce, 0xbd, 0x3a, 0xc6, 0xfe, 0xbd, 0x4a, 0x9b, 0xbc, 0x46, 0x90, 0xa2, 0x1e, 0xad, 0x44 });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmpConnectionPoint;
+            m_ConnectionPoint = tmpConnectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
         public ICorrectProcessorEvents_EventProvider(Object connectionPointContainerObject)
@@ -509,7 +509,7 @@ namespace DiffCorr
             // if the container has no such interface.
             Guid tmpIID = new Guid(new byte[] { 0x13, 0x77, 0xc1, 0x32, 0x76, 0x30, 0x58, 0x42, 0x91, 0xa7, 0x3b, 0x46, 0x71, 0x0f, 0x59, 0xaf });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpIID, out tmpConnectionPoint);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmpConnectionPoint;
+            m_ConnectionPoint = tmpConnectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
         public IBaseProviderManagerEvents_EventProvider(Object connectionPointContainerObject)
