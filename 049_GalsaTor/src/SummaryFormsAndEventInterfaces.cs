@@ -34,8 +34,8 @@ namespace GalsaTor {
     /// </summary>
     [ComImport, ComSourceInterfaces("GalsaTor._IDataFormsEvents\0\0")]
     [Guid("3323E58B-589E-410A-9C77-2C09E562FEF9")]
-    [TypeLibType(((short)(2)))]
-    [ClassInterface(((short)(0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     public partial class MultilayerSummaryFormClass : IMultilayerSummaryForm, MultilayerSummaryForm, _IDataFormsEvents_Event {
         
         // Dispatch ID: 1
@@ -104,8 +104,8 @@ namespace GalsaTor {
     /// </summary>
     [ComImport, ComSourceInterfaces("GalsaTor._IDataFormsEvents\0\0")]
     [Guid("B922FCA2-2777-4647-8D05-9BD72489BEB9")]
-    [TypeLibType(((short)(2)))]
-    [ClassInterface(((short)(0)))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     public partial class SummaryFormClass : ISummaryForm, SummaryForm, _IDataFormsEvents_Event, IAOISelectionCallback {
         
         // Dispatch ID: 1
@@ -156,7 +156,7 @@ namespace GalsaTor {
     /// </summary>
     [ComImport]
     [Guid("2BB8E988-DE2C-4ECC-BA56-C0D7DFCF8405")]
-    [InterfaceType(((short)(2)))]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeLibType(0x1000)]
     public interface _IDataFormsEvents {
         
@@ -211,7 +211,7 @@ namespace GalsaTor {
     /// </summary>
     [ComImport]
     [Guid("3ABABCF6-B76C-46A9-B286-95D545903EF3")]
-    [InterfaceType(((short)(2)))]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeLibType(0x1000)]
     public interface _IInputFormCtrlEvents {
         
