@@ -130,14 +130,14 @@ namespace TalleZa
             }
             else
             {
-                long num = 0L;
+                long engineResult = 0L;
                 if (this.m_wndproc != null)
                 {
                     // WParam is cut to 16 bits and the handle and LParam to 32 bits. Higher bits
                     // never reach the engine.
-                    num = this.m_wndproc.WndProc((int)m.HWnd, (uint)m.Msg, (ushort)m.WParam, (int)m.LParam);
+                    engineResult = this.m_wndproc.WndProc((int)m.HWnd, (uint)m.Msg, (ushort)m.WParam, (int)m.LParam);
                 }
-                if (num != 0L)
+                if (engineResult != 0L)
                 {
                     base.WndProc(ref m);
                 }
