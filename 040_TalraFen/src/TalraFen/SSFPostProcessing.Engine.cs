@@ -250,8 +250,8 @@ namespace TalraFen
                 }
                 else
                 {
-                    uint n = 0, notNeeded = 0, unprocessed = 0, outOfTolerance = 0, done = 0, d = 0, b1 = 0, b2 = 0, b3 = 0, b4 = 0, b5 = 0, b6 = 0;
-                    m_postprocessvertexes.VertexStatusSummary(ref n, ref notNeeded, ref unprocessed, ref outOfTolerance, ref done, ref b1, ref b2, ref b3, ref b4, ref b5, ref b6, ref d);
+                    uint n = 0, notNeeded = 0, unprocessed = 0, outOfTolerance = 0, done = 0, deletedCount = 0, to15cm = 0, to50cm = 0, to100cm = 0, to2m = 0, to5m = 0, over5m = 0;
+                    m_postprocessvertexes.VertexStatusSummary(ref n, ref notNeeded, ref unprocessed, ref outOfTolerance, ref done, ref to15cm, ref to50cm, ref to100cm, ref to2m, ref to5m, ref over5m, ref deletedCount);
                     m_correctionfile.Status = outOfTolerance > 0 ? POST_PROCESSING_STATUS.OUT_OF_TOLERANCE
                         : unprocessed == 0 ? POST_PROCESSING_STATUS.FINAL_COMPLETE
                         : done == 0 ? POST_PROCESSING_STATUS.UNPROCESSED : POST_PROCESSING_STATUS.PARTIAL;

@@ -1813,7 +1813,7 @@ namespace TalraFen
         {
             bBaseError = false;
             SessionSegmentSetBuilder pSessionSegmentSetBuilder = null;
-            SessionSegmentSet psessionSegmentSetRover1 = null;
+            SessionSegmentSet psessionSegmentSetRover = null;
             BaseProviderManager pBaseProviderManager = null;
             BaseProviderSet baseproviderset = null;
 
@@ -1833,8 +1833,8 @@ namespace TalraFen
                 tgaBaseCarrierType basecarriertype = default(tgaBaseCarrierType);
                 bool bOneHertzComplete = false;
                 bool bBaseRead = false;
-                psessionSegmentSetRover1 = new SessionSegmentSet();
-                pSessionSegmentSetBuilder.BuildSet(psessionSegmentSetRover1, ref basecarriertype, ref bOneHertzComplete, ref bBaseRead);
+                psessionSegmentSetRover = new SessionSegmentSet();
+                pSessionSegmentSetBuilder.BuildSet(psessionSegmentSetRover, ref basecarriertype, ref bOneHertzComplete, ref bBaseRead);
                 // bBaseRead false means BuildSet could not read the data. This is reported as base
                 // data that is not yet available, but it is not flagged as bBaseError, so it is
                 // not retried.
@@ -1895,7 +1895,7 @@ namespace TalraFen
 
                     string strCompCanonLocalBaseDir = strPFODirPersonal + @"Base";
 
-                    BaseDataSet psessionSegmentSetBaseStationBase = InternetSearchForSingleBaseProcessing( baseproviderset[0], psessionSegmentSetRover1, strCompCanonLocalBaseDir);
+                    BaseDataSet psessionSegmentSetBaseStationBase = InternetSearchForSingleBaseProcessing( baseproviderset[0], psessionSegmentSetRover, strCompCanonLocalBaseDir);
                     if (psessionSegmentSetBaseStationBase == null)
                     {
                         bBaseFilesCompleted = false;
@@ -1914,7 +1914,7 @@ namespace TalraFen
                     {
                         #region Diff Correct
                         m_progress_step = PROGRESS_STEP.DIFF_CORRECTING;
-                        bBaseFilesCompleted = CorrectForSingleBaseProcessing(baseproviderset[0], psessionSegmentSetRover1,
+                        bBaseFilesCompleted = CorrectForSingleBaseProcessing(baseproviderset[0], psessionSegmentSetRover,
                                 psessionSegmentSetBaseStationBase, tgaCorrectProcessingMethod.tgaCorrectSingleBaseStation,
                                 m_correctionfile.Directory);
 
@@ -1992,9 +1992,9 @@ namespace TalraFen
                 {
                     ReleaseComObject(pSessionSegmentSetBuilder);
                 }
-                if(psessionSegmentSetRover1!=null)
+                if(psessionSegmentSetRover!=null)
                 {
-                    ReleaseComObject(psessionSegmentSetRover1);
+                    ReleaseComObject(psessionSegmentSetRover);
                 }
                 if(pBaseProviderManager!=null)
                 {
@@ -2235,17 +2235,17 @@ namespace TalraFen
             SessionSegmentSetBuilder pSessionSegmentSetBuilder = new SessionSegmentSetBuilder();
             pSessionSegmentSetBuilder.AddSSFFile(roverFilePath);
 
-            SessionSegmentSet psessionSegmentSetRover1 = new SessionSegmentSet();
+            SessionSegmentSet psessionSegmentSetRover = new SessionSegmentSet();
 
             // Maximum "Gap" time in seconds.
             pSessionSegmentSetBuilder.MaximumGapTime = (int)(7200);
 
             tgaBaseCarrierType basecarriertype = default(tgaBaseCarrierType);
-            bool b1 = false, b2 = false;
+            bool bHasHStarData = false, bTimePeriodsValid = false;
 
-            pSessionSegmentSetBuilder.BuildSet(psessionSegmentSetRover1, ref basecarriertype, ref b1, ref b2);
+            pSessionSegmentSetBuilder.BuildSet(psessionSegmentSetRover, ref basecarriertype, ref bHasHStarData, ref bTimePeriodsValid);
 
-            return psessionSegmentSetRover1;
+            return psessionSegmentSetRover;
         }
 
 

@@ -416,9 +416,9 @@ public class PostProcessor
                 db.Save();
 
                 for (int i = 0; i < db.NumDatabases; i++) {
-                    DBase db1 = db.GetDatabase(i);
-                    for (int j = 0; j < db1.NumTables; j++) {
-                        DbTable tbl = db1.GetTable(j);
+                    DBase database = db.GetDatabase(i);
+                    for (int j = 0; j < database.NumTables; j++) {
+                        DbTable tbl = database.GetTable(j);
                         // Metadata tables are saved with AllowCBNAdd cleared, and the flag is then
                         // restored in memory only, without another save.
                         if (tbl.Name == TableNames.METADATA) {
@@ -588,41 +588,41 @@ public class PostProcessor
                 0,
                 ref numDeleted,
                 ref numVertices);
-            PostProcessingStatus status2 = PostProcessingStatus.UnexpectedError;
+            PostProcessingStatus processingStatus = PostProcessingStatus.UnexpectedError;
             string message;
             bool bSuccess;
             switch(status) {
             case PP_STATUS.PP_3D_CORRECTION_LAYER_REQUIRED:
                 message = "This data requires the corrected shape file to have 3-d data.  Please re-export your corrected data with the coordinates set to XYZ.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.Unprocessed;
+                processingStatus = PostProcessingStatus.Unprocessed;
                 break;
             case PP_STATUS.PP_INVALID_PROJECTION:
             case PP_STATUS.PP_INVALID_DATUM:
             case PP_STATUS.PP_INVALID_ZONE:
                 message = "Unexpected, pdz post-processing error.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.Unprocessed;
+                processingStatus = PostProcessingStatus.Unprocessed;
                 break;
             case PP_STATUS.PP_UNEXPECTED_ERROR:
                 message = "Unexpected error while post-processing.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.UnexpectedError;
+                processingStatus = PostProcessingStatus.UnexpectedError;
                 break;
             case PP_STATUS.PP_CORRECTION_LAYER_MISSING:
                 message = "Correction layer missing.";
                 bSuccess = false;
-                status2 = PostProcessingStatus.ProjectMissingCorrectionDataError;
+                processingStatus = PostProcessingStatus.ProjectMissingCorrectionDataError;
                 break;
             case PP_STATUS.PP_SUCCESS:
                 message = string.Format("Post-processing complete, {0} vertexes processed.", numVertices);
                 bSuccess = true;
-                status2 = PostProcessingStatus.ManualComplete;
+                processingStatus = PostProcessingStatus.ManualComplete;
                 break;
             default:
                 message = "Unknown processing status: " + status;
                 bSuccess = false;
-                status2 = PostProcessingStatus.UnexpectedError;
+                processingStatus = PostProcessingStatus.UnexpectedError;
                 break;
             }
 
@@ -639,7 +639,7 @@ public class PostProcessor
                 Convert.ToUInt32(numDeleted),
                 message,
                 null,
-                status2);
+                processingStatus);
         }
         finally {
             if (db != null) {
