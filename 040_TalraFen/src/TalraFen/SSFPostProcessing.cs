@@ -2238,7 +2238,7 @@ namespace TalraFen
             SessionSegmentSet psessionSegmentSetRover = new SessionSegmentSet();
 
             // Maximum "Gap" time in seconds.
-            pSessionSegmentSetBuilder.MaximumGapTime = (int)(7200);
+            pSessionSegmentSetBuilder.MaximumGapTime = 7200;
 
             tgaBaseCarrierType basecarriertype = default(tgaBaseCarrierType);
             bool bHasHStarData = false, bTimePeriodsValid = false;

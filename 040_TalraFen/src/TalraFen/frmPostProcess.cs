@@ -609,7 +609,7 @@ namespace TalraFen
 				else if (columnheader == columnHeaderStartTime ||
 						columnheader == columnHeaderStopTime)
 				{
-					columnheader.Width = (int)(1.5 * (float)iColumnWidth);
+					columnheader.Width = (int)(1.5 * iColumnWidth);
 				}
 				else
 				{

@@ -109,8 +109,7 @@ public class PostProcessor
                                                       "",
                                                       null);
             }
-            string[] _base_providers = _baseProviderGroupPostProcessing.BaseDataSources();
-            return _base_providers;
+            return _baseProviderGroupPostProcessing.BaseDataSources();
         }
     }
 
