@@ -776,8 +776,7 @@ namespace GARRALIA.Imagery
         (int)geodbdatum,
         mapsetinfo.mapsetconfig.Zone) != 0)
       {
-        System.Exception ex_PDZ = new Exception("Invalid Mapset PDZ");
-        throw ex_PDZ;
+        throw new Exception("Invalid Mapset PDZ");
       }
 
       UInt32 uiTileHeightActual = uiTileHeight;

@@ -161,7 +161,7 @@ namespace GARRALIA.Imagery
                 if (iMaxTileSize == 0) return;
                 // Base resolution at the maximum zoom. For example, a tile that fits 150 m across
                 // and is 256 pixels wide gives about 0.586 m per pixel.
-                double dblMetersPerPixel = (double)iMaxTileSize / (double)(iImageWidth);
+                double dblMetersPerPixel = (double)iMaxTileSize / iImageWidth;
 
                 RectangleF rectfProjExtentMax = new RectangleF();
                 // The same inscribed-rectangle fit applied to the whole requested extent. Its
@@ -248,8 +248,7 @@ namespace GARRALIA.Imagery
                     // are appended.
                     if (msif.SetAppendToMapSetPDZ(2, 23, info.iZone) != 0)
                     {
-                        Exception x1 = new Exception("Invalid Mapset PDZ");
-                        throw x1;
+                        throw new Exception("Invalid Mapset PDZ");
                     }
 
                     //Calculate the section of input mosaic required to be processed 
@@ -463,7 +462,7 @@ namespace GARRALIA.Imagery
         /// </summary>
         int LowerThreshold(int iZoom)
         {
-            int iThreshold = (int)((double)MinimumThreshold * Math.Pow(2, TileGenerator.MaxZoom - iZoom));
+            int iThreshold = (int)(MinimumThreshold * Math.Pow(2, TileGenerator.MaxZoom - iZoom));
             return iThreshold;
         }
 
@@ -566,11 +565,11 @@ namespace GARRALIA.Imagery
                 double dblLongitudeRight = TileGenerator.GetLongitude(iXIndexTopLeftImage + iXTilesInMosaic, iZoom);
                 int iMosaicWidth = datasetMosaic.RasterXSize;
                 int iMosaicHeight = datasetMosaic.RasterYSize;
-                double dblLatPerPixel = (dblLatitudeTop - dblLatitudeBottom) / (double)iMosaicHeight;
+                double dblLatPerPixel = (dblLatitudeTop - dblLatitudeBottom) / iMosaicHeight;
                 // This comes out negative because left is less than right, and it is negated again
                 // below to give a positive pixel width. Latitude is spread evenly per pixel, which
                 // is an approximation over the mosaic.
-                double dblLongPerPixel = (dblLongitudeLeft - dblLongitudeRight) / (double)iMosaicWidth;
+                double dblLongPerPixel = (dblLongitudeLeft - dblLongitudeRight) / iMosaicWidth;
                 adfTileGeoTransform[0] = dblLongitudeLeft;
                 adfTileGeoTransform[1] = dblLongPerPixel * -1.0;
                 adfTileGeoTransform[2] = 0.0;
@@ -789,7 +788,7 @@ namespace GARRALIA.Imagery
             CoordinateTransformation ct = new CoordinateTransformation(SpatialReferenceWGS84LL, SpatialReferenceWGS84UTM(iZone));
             double[] adfPT = new double[3];
             // GDAL/OSR here takes longitude first, then latitude.
-            ct.TransformPoint(adfPT, (double)fltLong, (double)fltLat, 0.0);
+            ct.TransformPoint(adfPT, fltLong, fltLat, 0.0);
             PointF pointOut = new PointF((float)adfPT[0], (float)adfPT[1]);
             return pointOut;
         }
