@@ -246,7 +246,7 @@ namespace GARRALIA.Imagery
                     // A non-zero result means the projection/datum/zone setup was rejected. It is
                     // raised as an exception so MapsetError reports it and no files for the level
                     // are appended.
-                    if (msif.SetAppendToMapSetPDZ(2, 23, info.iZone) != 0)
+                    if (msif.SetAppendToMapSetPDZ((int)GARRALIA.GeoDb.GeoDbProjection.Universal_Transverse_Mercator, (int)GARRALIA.GeoDb.GeoDbDatum.World_Geodetic_System_1984, info.iZone) != 0)
                     {
                         throw new Exception("Invalid Mapset PDZ");
                     }
