@@ -55,12 +55,12 @@ namespace GARRALIA.Imagery
 			sr_UTMWGS84.ExportToWkt(out sr_utmwgs84_string);
 
 			CoordinateTransformation ct = new CoordinateTransformation(sr_Original, sr_UTMWGS84);
-			double[] point1 = new double[3];
+			double[] point = new double[3];
 			// TransformPoint takes x then y, so longitude goes first. The results replace the ref
 			// arguments, which then hold target coordinates rather than degrees.
-			ct.TransformPoint(point1, dblLong, dblLat, 0);
-			dblLat = point1[1];
-			dblLong = point1[0];
+			ct.TransformPoint(point, dblLong, dblLat, 0);
+			dblLat = point[1];
+			dblLong = point[0];
 			iZone = iTargetZone;
 		}
 		

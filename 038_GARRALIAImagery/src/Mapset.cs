@@ -1733,9 +1733,9 @@ namespace GARRALIA.Imagery
     /// This callback is passed to GDAL ReprojectImage as its progress function.
     /// </summary>
     private static Int32 GdalProgressCallback(
-      double p1,
-      IntPtr p2,
-      IntPtr p3)
+      double complete,
+      IntPtr message,
+      IntPtr data)
     {
       return -1;
     }

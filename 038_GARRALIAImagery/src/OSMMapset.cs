@@ -526,7 +526,7 @@ namespace GARRALIA.Imagery
         /// GDAL treats a zero return as a request to abort, so this non-zero value lets the
         /// reprojection always run to completion.
         /// </summary>
-        private static int GdalProgressCallback(double p1, IntPtr p2, IntPtr p3)
+        private static int GdalProgressCallback(double complete, IntPtr message, IntPtr data)
         {
             return -1;
         }
