@@ -161,8 +161,8 @@ namespace GARRALIA.Imagery.Application
               if ( iLevelIndex < 0 ) continue;
 
               string strLevel = strMapsetName.Substring( iLevelIndex + 1 );
-              string strLevel2 = strLevel.Substring( 0, strLevel.LastIndexOf( "." ) );
-              int iLevel = Convert.ToInt32( strLevel2 );
+              string strLevelNumber = strLevel.Substring( 0, strLevel.LastIndexOf( "." ) );
+              int iLevel = Convert.ToInt32( strLevelNumber );
               if ( iLevel < 0 ) continue;
 
               // An underscore in the first position leaves an empty name, which never matches a
