@@ -402,8 +402,7 @@ namespace GARRALIA.Imagery.Application
                     // empty image cell.
                     return null;
                 }
-                Bitmap ret = new Bitmap(imageStream);
-                return ret;
+                return new Bitmap(imageStream);
             }
         }
 
