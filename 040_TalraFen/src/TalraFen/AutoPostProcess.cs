@@ -46,7 +46,7 @@ namespace TalraFen
                     string strSoftwareLib = "";
                     string fullPath = "";
 
-                    bool rScript = false;
+                    bool bDllFound = false;
 
                     if (!_isInstalled)
                     {
@@ -60,16 +60,16 @@ namespace TalraFen
 
                             fullPath = strSoftwareLib + @"\" + GARRALIA_POSTPORCESSING_AUTOMATION_DLL;
                             if (File.Exists(fullPath))
-                            { rScript = true; break; }
+                            { bDllFound = true; break; }
                         }
 
-                        if (!rScript)
+                        if (!bDllFound)
                         {
                             fullPath = GARRALIA_POSTPORCESSING_AUTOMATION_DLL;
                         }
 
                         // if installed in process directory, update path
-                        if (rScript)
+                        if (bDllFound)
                         {
                             string oldPath = Environment.GetEnvironmentVariable("Path");
                             // The containment test avoids adding the same folder to PATH on
