@@ -26,15 +26,15 @@ namespace GARRALIA.GeoDb
 
         private static OEM_VERSION _oem;
         private static bool _oemInitialized;
-        public static void bos(OEM_VERSION version) { _oem = version; _oemInitialized = true; }
-        public static int bor() { return _oemInitialized ? 1 : 0; }
-        public static int boq() { return (int)_oem; }
-        public static char* bop() { return NativeHeap.Str(_oem + " Mobile"); }
-        public static char* boo() { return NativeHeap.Str(_oem.ToString()); }
-        public static char* bon() { return NativeHeap.Str(_oem.ToString()); }
+        public static void SetOEMVersion(OEM_VERSION version) { _oem = version; _oemInitialized = true; }
+        public static int IsOEMInitialized() { return _oemInitialized ? 1 : 0; }
+        public static int GetOEMVersion() { return (int)_oem; }
+        public static char* GetOEMMobileName() { return NativeHeap.Str(_oem + " Mobile"); }
+        public static char* GetOEMCorporateName() { return NativeHeap.Str(_oem.ToString()); }
+        public static char* GetOEMShortName() { return NativeHeap.Str(_oem.ToString()); }
 
         /// <summary>Constructs the symbology of a database (given by its native pointer) in place.</summary>
-        public static CSymbology* bou(CSymbology* memory, int dbase)
+        public static CSymbology* ConstructSymbology(CSymbology* memory, int dbase)
         {
             EngSymbology symbology = new EngSymbology(memory);
             symbology.Database = EngObject.Of<EngDatabase>((void*)dbase);

@@ -68,7 +68,7 @@ namespace GARRALIA.GeoDb {
             // teardown throws.
             if (disposing) {
                 try {
-                    this.bpe();
+                    this.ReleaseNative();
                 }
                 finally {
                     base.Dispose(true);
@@ -92,15 +92,15 @@ namespace GARRALIA.GeoDb {
         public void Initialize(OEMVersion oemversion) {
             switch (oemversion) {
                 case OEMVersion.MidaLia: {
-                    Module1.bos((OEM_VERSION)OEMVersion.MidaLia);
+                    Module1.SetOEMVersion((OEM_VERSION)OEMVersion.MidaLia);
                     break;
                 }
                 case OEMVersion.Alrinor: {
-                    Module1.bos((OEM_VERSION)OEMVersion.Alrinor);
+                    Module1.SetOEMVersion((OEM_VERSION)OEMVersion.Alrinor);
                     break;
                 }
                 default: {
-                    Module1.bos((OEM_VERSION)OEMVersion.MidaLia);
+                    Module1.SetOEMVersion((OEM_VERSION)OEMVersion.MidaLia);
                     break;
                 }
             }
@@ -112,13 +112,13 @@ namespace GARRALIA.GeoDb {
         public bool Initialized {
             [return: MarshalAs(UnmanagedType.U1)]
             get {
-                return Module1.bor() != 0;
+                return Module1.IsOEMInitialized() != 0;
             }
         }
 
         public OEMVersion Version {
             get {
-                return ((OEMVersion)Module1.boq());
+                return ((OEMVersion)Module1.GetOEMVersion());
             }
         }
 
@@ -128,19 +128,19 @@ namespace GARRALIA.GeoDb {
         /// </summary>
         unsafe public string MobileName {
             get {
-                return new string(Module1.bop());
+                return new string(Module1.GetOEMMobileName());
             }
         }
 
         unsafe public string CorporateName {
             get {
-                return new string(Module1.boo());
+                return new string(Module1.GetOEMCorporateName());
             }
         }
 
         unsafe public string ShortName {
             get {
-                return new string(Module1.bon());
+                return new string(Module1.GetOEMShortName());
             }
         }
     }
@@ -160,7 +160,7 @@ namespace GARRALIA.GeoDb {
                 if (allocated != null) {
                     // The database handle is narrowed to int here, so the value of ipDbase has to
                     // fit in 32 bits for this call.
-                    symbology = Module1.bou(allocated, ((int)ipDbase));
+                    symbology = Module1.ConstructSymbology(allocated, ((int)ipDbase));
                 }
                 else {
                     symbology = (CSymbology*)0;
@@ -186,7 +186,7 @@ namespace GARRALIA.GeoDb {
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
             if (disposing) {
-                this.bpf();
+                this.ReleaseNative();
             }
         }
         

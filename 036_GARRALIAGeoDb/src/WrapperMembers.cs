@@ -669,7 +669,7 @@ namespace GARRALIA.GeoDb
             get { return EngObject.Of<EngSymbology>(_symbology); }
         }
 
-        private void bpf()
+        private void ReleaseNative()
         {
             if (_symbology == null) return;
             Engine.Unregister();
@@ -686,7 +686,7 @@ namespace GARRALIA.GeoDb
 
     public partial class DbTableTemp
     {
-        private void bpe()
+        private void ReleaseNative()
         {
         }
     }
