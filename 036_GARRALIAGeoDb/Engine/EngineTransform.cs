@@ -132,7 +132,7 @@ namespace GARRALIA.GeoDb
             }
             if (to.Utm)
             {
-                if (to.Zone == 0) to.Zone = Module1.CalculateZone(lon);
+                if (to.Zone == 0) to.Zone = NativeEngine.CalculateZone(lon);
                 UtmForward(to, lat, lon, out p[0], out p[1]);
             }
             else

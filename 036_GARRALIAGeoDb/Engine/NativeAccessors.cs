@@ -1,5 +1,5 @@
 // Stand-in for the native GeoDB engine (which is not served): the native accessors the wrapper
-// classes call (_Name, _Flags, _NumTables, ...) and the Module1 entry points, answered from the
+// classes call (_Name, _Flags, _NumTables, ...) and the NativeEngine entry points, answered from the
 // in-memory engine objects (EngineModel.cs). Setters return an HRESULT (0 = S_OK).
 using System;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Text;
 
 namespace GARRALIA.GeoDb
 {
-    internal static unsafe class Module1
+    internal static unsafe class NativeEngine
     {
         public static void* @new(uint size) { return NativeHeap.Alloc(size); }
         public static void delete(void* p) { NativeHeap.Free(p); }

@@ -97,7 +97,7 @@ namespace GARRALIA.GeoDb
             }
         }
 
-        /// <summary>A low-memory copy of s that Module1.free releases (XformSpec string slots).</summary>
+        /// <summary>A low-memory copy of s that NativeEngine.free releases (XformSpec string slots).</summary>
         public static char* LowStr(string s)
         {
             char* p = (char*)Alloc((uint)((s.Length + 1) * 2));

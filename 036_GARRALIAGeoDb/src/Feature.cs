@@ -20,7 +20,7 @@ namespace GARRALIA.GeoDb
 		{
 			// Raw memory is allocated first and then constructed in place; if construction throws,
 			// the finally block frees the raw block so it does not leak.
-			CGeoDBFeature* memory = (CGeoDBFeature*)Module1.FeatureNew(4u);
+			CGeoDBFeature* memory = (CGeoDBFeature*)NativeEngine.FeatureNew(4u);
 			bool constructed = false;
 			try
 			{
@@ -33,14 +33,14 @@ namespace GARRALIA.GeoDb
 			{
 				if (!constructed)
 				{
-					Module1.FeatureDelete((void*)memory);
+					NativeEngine.FeatureDelete((void*)memory);
 				}
 			}
 		}
 		
 		public unsafe Feature(GeoDbTableType type)
 		{
-			CGeoDBFeature* memory = (CGeoDBFeature*)Module1.FeatureNew(4u);
+			CGeoDBFeature* memory = (CGeoDBFeature*)NativeEngine.FeatureNew(4u);
 			bool constructed = false;
 			try
 			{
@@ -52,14 +52,14 @@ namespace GARRALIA.GeoDb
 			{
 				if (!constructed)
 				{
-					Module1.FeatureDelete((void*)memory);
+					NativeEngine.FeatureDelete((void*)memory);
 				}
 			}
 		}
 		
 		public unsafe Feature(Feature feature)
 		{
-			CGeoDBFeature* memory = (CGeoDBFeature*)Module1.FeatureNew(4u);
+			CGeoDBFeature* memory = (CGeoDBFeature*)NativeEngine.FeatureNew(4u);
 			bool constructed = false;
 			try
 			{
@@ -73,14 +73,14 @@ namespace GARRALIA.GeoDb
 			{
 				if (!constructed)
 				{
-					Module1.FeatureDelete((void*)memory);
+					NativeEngine.FeatureDelete((void*)memory);
 				}
 			}
 		}
 
 		internal unsafe Feature(CGeoDBFeature* feature)
 		{
-			CGeoDBFeature* memory = (CGeoDBFeature*)Module1.FeatureNew(4u);
+			CGeoDBFeature* memory = (CGeoDBFeature*)NativeEngine.FeatureNew(4u);
 			bool constructed = false;
 			try
 			{
@@ -94,7 +94,7 @@ namespace GARRALIA.GeoDb
 			{
 				if (!constructed)
 				{
-					Module1.FeatureDelete((void*)memory);
+					NativeEngine.FeatureDelete((void*)memory);
 				}
 			}
 		}

@@ -92,15 +92,15 @@ namespace GARRALIA.GeoDb {
         public void Initialize(OEMVersion oemversion) {
             switch (oemversion) {
                 case OEMVersion.MidaLia: {
-                    Module1.SetOEMVersion((OEM_VERSION)OEMVersion.MidaLia);
+                    NativeEngine.SetOEMVersion((OEM_VERSION)OEMVersion.MidaLia);
                     break;
                 }
                 case OEMVersion.Alrinor: {
-                    Module1.SetOEMVersion((OEM_VERSION)OEMVersion.Alrinor);
+                    NativeEngine.SetOEMVersion((OEM_VERSION)OEMVersion.Alrinor);
                     break;
                 }
                 default: {
-                    Module1.SetOEMVersion((OEM_VERSION)OEMVersion.MidaLia);
+                    NativeEngine.SetOEMVersion((OEM_VERSION)OEMVersion.MidaLia);
                     break;
                 }
             }
@@ -112,13 +112,13 @@ namespace GARRALIA.GeoDb {
         public bool Initialized {
             [return: MarshalAs(UnmanagedType.U1)]
             get {
-                return Module1.IsOEMInitialized() != 0;
+                return NativeEngine.IsOEMInitialized() != 0;
             }
         }
 
         public OEMVersion Version {
             get {
-                return ((OEMVersion)Module1.GetOEMVersion());
+                return ((OEMVersion)NativeEngine.GetOEMVersion());
             }
         }
 
@@ -128,19 +128,19 @@ namespace GARRALIA.GeoDb {
         /// </summary>
         unsafe public string MobileName {
             get {
-                return new string(Module1.GetOEMMobileName());
+                return new string(NativeEngine.GetOEMMobileName());
             }
         }
 
         unsafe public string CorporateName {
             get {
-                return new string(Module1.GetOEMCorporateName());
+                return new string(NativeEngine.GetOEMCorporateName());
             }
         }
 
         unsafe public string ShortName {
             get {
-                return new string(Module1.GetOEMShortName());
+                return new string(NativeEngine.GetOEMShortName());
             }
         }
     }
@@ -154,13 +154,13 @@ namespace GARRALIA.GeoDb {
             // constructor call throws, constructed stays false and the finally block frees the raw
             // memory so it does not leak. If allocation returns null, the wrapper keeps a null
             // pointer instead of throwing.
-            CSymbology* allocated = (CSymbology*)Module1.@new(0x5b8);
+            CSymbology* allocated = (CSymbology*)NativeEngine.@new(0x5b8);
             bool constructed = false;
             try {
                 if (allocated != null) {
                     // The database handle is narrowed to int here, so the value of ipDbase has to
                     // fit in 32 bits for this call.
-                    symbology = Module1.ConstructSymbology(allocated, ((int)ipDbase));
+                    symbology = NativeEngine.ConstructSymbology(allocated, ((int)ipDbase));
                 }
                 else {
                     symbology = (CSymbology*)0;
@@ -169,7 +169,7 @@ namespace GARRALIA.GeoDb {
             }
             finally {
                 if (!constructed) {
-                    Module1.delete(allocated);
+                    NativeEngine.delete(allocated);
                 }
             }
             this._symbology = symbology;
@@ -302,11 +302,11 @@ namespace GARRALIA.GeoDb {
         public static short CalculateZone(Rectangle rect) {
             // The zone is computed from the longitude of the rectangle's horizontal midpoint. For
             // example, X values -120 and -114 give -117.
-            return Module1.CalculateZone((rect.UpperLeft.X + rect.LowerRight.X) * 0.5);
+            return NativeEngine.CalculateZone((rect.UpperLeft.X + rect.LowerRight.X) * 0.5);
         }
         
         public static short CalculateZone(double longitude) {
-            return Module1.CalculateZone(longitude);
+            return NativeEngine.CalculateZone(longitude);
         }
         
         /// <summary>
@@ -314,7 +314,7 @@ namespace GARRALIA.GeoDb {
         /// engine's negative error codes.
         /// </summary>
         public static KeyCompatability KeyTypesAreCompatible(GeoDbAttributeType sourceType, int sourceLength, int sourceDecimal, GeoDbAttributeType targetType, int targetLength, int targetDecimal) {
-            return ((KeyCompatability)Module1.KeyTypesAreCompatible(((GeoDBAttributeType)sourceType), sourceLength, sourceDecimal, ((GeoDBAttributeType)targetType), targetLength, targetDecimal));
+            return ((KeyCompatability)NativeEngine.KeyTypesAreCompatible(((GeoDBAttributeType)sourceType), sourceLength, sourceDecimal, ((GeoDBAttributeType)targetType), targetLength, targetDecimal));
         }
         
         /// <summary>
@@ -322,11 +322,11 @@ namespace GARRALIA.GeoDb {
         /// GeoDbMeasureUnits, because it casts the number directly.
         /// </summary>
         public static double ConvertToMeters(MeasureUnit units, double dblLength) {
-            return Module1.ConvertMeasureToMeters(((GeoDbMeasureUnits)units), dblLength);
+            return NativeEngine.ConvertMeasureToMeters(((GeoDbMeasureUnits)units), dblLength);
         }
         
         public static double ConvertInMetersTo(MeasureUnit units, double dblLength) {
-            return Module1.ConvertMeasureInMetersTo(((GeoDbMeasureUnits)units), dblLength);
+            return NativeEngine.ConvertMeasureInMetersTo(((GeoDbMeasureUnits)units), dblLength);
         }
         
         public Util() : base() {

@@ -385,7 +385,7 @@ namespace GARRALIA.GeoDb
         {
             if (_feature != null)
             {
-                Module1.FeatureDelete(_feature);
+                NativeEngine.FeatureDelete(_feature);
                 _feature = null;
             }
         }
@@ -606,7 +606,7 @@ namespace GARRALIA.GeoDb
     {
         public XformSpec()
         {
-            _spec = (global::XformSpec*)Module1.@new(64);
+            _spec = (global::XformSpec*)NativeEngine.@new(64);
         }
 
         private void SetProj4CustDefn(string value)
@@ -623,7 +623,7 @@ namespace GARRALIA.GeoDb
         private void SetSlot(int offset, string value)
         {
             int* slot = (int*)((byte*)_spec + offset);
-            if (*slot != 0) Module1.free((void*)(uint)*slot);
+            if (*slot != 0) NativeEngine.free((void*)(uint)*slot);
             *slot = string.IsNullOrEmpty(value) ? 0 : (int)NativeHeap.LowStr(value);
         }
     }
@@ -673,7 +673,7 @@ namespace GARRALIA.GeoDb
         {
             if (_symbology == null) return;
             Engine.Unregister();
-            Module1.delete(_symbology);
+            NativeEngine.delete(_symbology);
             _symbology = null;
         }
 

@@ -36,10 +36,10 @@ namespace GARRALIA.GeoDb
 			uint custDefn = (uint)(*(int*)(_spec));
 			if( custDefn != 0 )
 			{
-				Module1.free((void*)custDefn);
+				NativeEngine.free((void*)custDefn);
 			}
 			*((int*)(_spec)) = 0;
-			Module1.delete((void*)(_spec));
+			NativeEngine.delete((void*)(_spec));
 			_spec = null;
 		}
 		
