@@ -1,7 +1,7 @@
 namespace GARRALIA.DorraNor
 {
 	// Used to determine what buttons to display on the message box
-	public enum DorraNorOptions
+	public enum MessageBoxOptions
 	{
 		Ok                               = 0x00000000,  // 0
         OkCancel                         = 0x00000001,  // 1
@@ -26,7 +26,7 @@ namespace GARRALIA.DorraNor
 	}
 
 	// Used to tell the caller what button the user clicked
-	public enum DorraNorResult
+	public enum MessageBoxResult
 	{
 		/// <summary>
 		/// These values match the Win32 button IDs, so the native result can be cast straight to
