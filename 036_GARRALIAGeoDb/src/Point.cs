@@ -25,8 +25,8 @@ namespace GARRALIA.GeoDb
 		{
 			_x = *((double*)(point));
 			_y = *((double*)((byte*)point + 8));
-			_z = (double)0;
-			_m = (double)0;    
+			_z = 0;
+			_m = 0;    
 		}
 		
 		/// <summary>
@@ -128,7 +128,7 @@ namespace GARRALIA.GeoDb
 			{
 				// True only when all four values are exactly zero, so a point at the origin with
 				// no Z or M also counts as null.
-				return (((int)(((_m == (double)0) && (_z == (double)0) && (_x == (double)0) && (_y == (double)0))?1:0) == 1)?1:0) != 0;
+				return _m == 0 && _z == 0 && _x == 0 && _y == 0;
 			}
 		}
 		#endregion

@@ -159,7 +159,7 @@ namespace GARRALIA.GeoDb
 			[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 			get
 			{
-				return (((int)((_lowerRight.IsNull && _upperLeft.IsNull)?1:0) == 1)?1:0) != 0;
+				return _lowerRight.IsNull && _upperLeft.IsNull;
 			}
 		}
 		#endregion
