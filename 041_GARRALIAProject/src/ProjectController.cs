@@ -355,8 +355,7 @@ namespace GARRALIA.Project
         {
             get
             {
-                var val = PPType != PostProcessingType.None;
-                return val;
+                return PPType != PostProcessingType.None;
             }
         }
 
