@@ -250,13 +250,13 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private byte ComputeCMRChecksum(byte[] byMsg, int nIndex)
     {
-      byte num = (byte) 0;
+      byte bySum = (byte) 0;
       // Byte 3 of the frame holds the data length N, and the data starts at byte 4, so the sum
       // stops just before byte 4 + N.
-      int index1 = 4 + (int) byMsg[nIndex + 3];
-      for (int index2 = 1; index2 < index1; ++index2)
-        num += byMsg[nIndex + index2];
-      return num;
+      int nChecksumIndex = 4 + (int) byMsg[nIndex + 3];
+      for (int nByte = 1; nByte < nChecksumIndex; ++nByte)
+        bySum += byMsg[nIndex + nByte];
+      return bySum;
     }
 
     /// <summary>
@@ -280,18 +280,18 @@ namespace ALRINOR.Zeno.GNSS.Devices
               break;
             // Whole frame length. For N = 10 the frame is 16 bytes, with the checksum at +14 and
             // ETX at +15. A length byte can hold at most 255, so this never goes above 261.
-            int num = (int) byRawData[index + 3] + 6;
-            if (num >= 0 && num <= 261)
+            int nFrameLength = (int) byRawData[index + 3] + 6;
+            if (nFrameLength >= 0 && nFrameLength <= 261)
             {
               // A frame cut off by the end of the buffer stops the search, so the caller can wait
               // for more data and keep the partial frame.
-              if (index + num > nRawDataLength)
+              if (index + nFrameLength > nRawDataLength)
                 break;
               // Checking ETX first avoids computing the checksum for most false STX bytes in the
               // data.
               if ((int) byRawData[index + 4 + (int) byRawData[index + 3] + 1] == 3 && (int) byRawData[index + 4 + (int) byRawData[index + 3]] == (int) this.ComputeCMRChecksum(byRawData, index))
               {
-                nMsgLength = num;
+                nMsgLength = nFrameLength;
                 nMsgStartIndex = index;
                 return true;
               }
@@ -329,13 +329,13 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private bool IsValidRTCMWord(uint ulWord)
     {
-      ushort unSum1 = 0;
-      ushort unW1 = (ushort) (ulWord & (uint) ushort.MaxValue);
-      this.CrunchBits(ref unW1, ref unSum1, (ushort) 10, (ushort) 37583);
-      this.CrunchBits(ref unW1, ref unSum1, (ushort) 6, (ushort) 32784);
-      unW1 = (ushort) (ulWord >> 16);
-      this.CrunchBits(ref unW1, ref unSum1, (ushort) 16, (ushort) 36308);
-      return ((int) unSum1 & 32799) == 0;
+      ushort unSum = 0;
+      ushort unW = (ushort) (ulWord & (uint) ushort.MaxValue);
+      this.CrunchBits(ref unW, ref unSum, (ushort) 10, (ushort) 37583);
+      this.CrunchBits(ref unW, ref unSum, (ushort) 6, (ushort) 32784);
+      unW = (ushort) (ulWord >> 16);
+      this.CrunchBits(ref unW, ref unSum, (ushort) 16, (ushort) 36308);
+      return ((int) unSum & 32799) == 0;
     }
 
     /// <summary>
@@ -349,117 +349,117 @@ namespace ALRINOR.Zeno.GNSS.Devices
       byMsgID = (byte) 0;
       nMsgLength = 0;
       nMsgStartIndex = -1;
-      bool flag = false;
-      uint num1 = 0;
-      uint num2 = 0;
-      ushort num3 = 0;
-      ushort num4 = 0;
-      ushort num5 = 2;
+      bool bInFrame = false;
+      uint ulWordCopy = 0;
+      uint ulWord = 0;
+      ushort unBitCount = 0;
+      ushort unFrameWordCount = 0;
+      ushort unFrameWords = 2;
       try
       {
-        for (int nRawDataIndex1 = nRawDataIndex; nRawDataIndex1 < nRawDataLength; ++nRawDataIndex1)
+        for (int nByteIndex = nRawDataIndex; nByteIndex < nRawDataLength; ++nByteIndex)
         {
-          byte num6 = this.m_byNumOfBits;
-          byte num7 = byRawData[nRawDataIndex1];
+          byte byBitsLeft = this.m_byNumOfBits;
+          byte byData = byRawData[nByteIndex];
           // CR is always skipped. LF is skipped only when m_bCR is set.
-          if (this.m_bCR && (int) num7 == 10 || (int) num7 == 13)
+          if (this.m_bCR && (int) byData == 10 || (int) byData == 13)
             continue;
           // A byte without the 01 marker in its top two bits breaks word alignment, so any frame
           // in progress is dropped.
-          if ((int) num6 == 6 && ((int) num7 & 192) != 64)
+          if ((int) byBitsLeft == 6 && ((int) byData & 192) != 64)
           {
-            flag = false;
+            bInFrame = false;
             continue;
           }
-          while (num6-- > (byte) 0)
+          while (byBitsLeft-- > (byte) 0)
           {
-            num2 <<= 1;
-            if (((int) num7 & 1) != 0)
-              num2 |= 1U;
-            ++num3;
-            num7 >>= 1;
-            if ((int) num3 >= 30)
+            ulWord <<= 1;
+            if (((int) byData & 1) != 0)
+              ulWord |= 1U;
+            ++unBitCount;
+            byData >>= 1;
+            if ((int) unBitCount >= 30)
             {
               // More than 30 bits without a word boundary means alignment was lost. The count
               // stays at 30 so that the search slides one bit at a time.
-              if ((int) num3 > 30)
+              if ((int) unBitCount > 30)
               {
-                flag = false;
-                num3 = (ushort) 30;
+                bInFrame = false;
+                unBitCount = (ushort) 30;
               }
-              if (!flag)
+              if (!bInFrame)
               {
-                byte num8 = (byte) (num2 >> 22 & (uint) byte.MaxValue);
+                byte byPreamble = (byte) (ulWord >> 22 & (uint) byte.MaxValue);
                 // 153 is 102 with every bit inverted. An inverted preamble appears when the
                 // previous word's last data bit inverts the data bits.
-                if ((int) num8 == 102 || (int) num8 == 153)
+                if ((int) byPreamble == 102 || (int) byPreamble == 153)
                 {
                   // The loop adds 1 << 30 to step the two bits above the 30-bit word through all
                   // four values. It ends when they return to where they started, so each possible
                   // pair of parity bits carried from the previous word is tried once.
-                  num1 = num2;
+                  ulWordCopy = ulWord;
                   do
                   {
-                    if (this.IsValidRTCMWord(num2))
+                    if (this.IsValidRTCMWord(ulWord))
                     {
-                      num8 = (byte) (num2 >> 22 & (uint) byte.MaxValue);
+                      byPreamble = (byte) (ulWord >> 22 & (uint) byte.MaxValue);
                       // Bit 30 set means the data bits of this word are sent inverted. They are
                       // flipped back before the preamble and message ID are read.
-                      if (((int) num2 & 1073741824) != 0)
-                        num8 ^= byte.MaxValue;
-                      if ((int) num8 == 102)
+                      if (((int) ulWord & 1073741824) != 0)
+                        byPreamble ^= byte.MaxValue;
+                      if ((int) byPreamble == 102)
                       {
-                        flag = true;
-                        num4 = (ushort) 0;
-                        num5 = (ushort) 2;
+                        bInFrame = true;
+                        unFrameWordCount = (ushort) 0;
+                        unFrameWords = (ushort) 2;
                         // The word has just ended at this byte. With 6 bits per byte a 30-bit word
                         // spans 5 bytes, so the frame starts 4 bytes earlier.
-                        nMsgStartIndex = this.m_byNumOfBits != (byte) 6 ? nRawDataIndex1 - 3 : nRawDataIndex1 - 4;
-                        uint num10 = num2;
-                        if (((int) num10 & 1073741824) != 0)
-                          num10 ^= uint.MaxValue;
+                        nMsgStartIndex = this.m_byNumOfBits != (byte) 6 ? nByteIndex - 3 : nByteIndex - 4;
+                        uint ulHeaderWord = ulWord;
+                        if (((int) ulHeaderWord & 1073741824) != 0)
+                          ulHeaderWord ^= uint.MaxValue;
                         // Six-bit message ID taken from the first header word, after inversion is
                         // undone.
-                        byMsgID = (byte) (num10 >> 16 & 63U);
+                        byMsgID = (byte) (ulHeaderWord >> 16 & 63U);
                         break;
                       }
                     }
-                    num2 += 1073741824U;
+                    ulWord += 1073741824U;
                   }
-                  while ((int) num2 != (int) num1);
+                  while ((int) ulWord != (int) ulWordCopy);
                 }
               }
-              if (flag)
+              if (bInFrame)
               {
                 // After the first header word, any word that fails parity ends the frame.
-                if ((int) num4 > 0 && !this.IsValidRTCMWord(num2))
+                if ((int) unFrameWordCount > 0 && !this.IsValidRTCMWord(ulWord))
                 {
-                  flag = false;
+                  bInFrame = false;
                 }
                 else
                 {
-                  num1 = num2;
-                  if (((int) num1 & 1073741824) != 0)
-                    num1 ^= uint.MaxValue;
-                  ++num4;
+                  ulWordCopy = ulWord;
+                  if (((int) ulWordCopy & 1073741824) != 0)
+                    ulWordCopy ^= uint.MaxValue;
+                  ++unFrameWordCount;
                   // The second header word holds the frame length in words. It sits in bits 3 to 7
                   // of the byte left after dropping the 6 parity bits. Adding 2 counts both header
                   // words, so a field of 31 gives 33 words, which is the largest frame allowed.
-                  if ((int) num4 == 2)
+                  if ((int) unFrameWordCount == 2)
                   {
-                    num1 >>= 6;
-                    num5 = (ushort) ((int) (byte) ((int) (num1 & (uint) byte.MaxValue) >> 3) + 2);
-                    if ((int) num5 <= 33 && nMsgStartIndex >= 0)
+                    ulWordCopy >>= 6;
+                    unFrameWords = (ushort) ((int) (byte) ((int) (ulWordCopy & (uint) byte.MaxValue) >> 3) + 2);
+                    if ((int) unFrameWords <= 33 && nMsgStartIndex >= 0)
                     {
                       // Length in bytes: 5 bytes per word with 6 bits per byte, and 4 otherwise.
                       // With 6 bits per byte a 10-word frame is 50 bytes.
-                      nMsgLength = this.m_byNumOfBits != (byte) 6 ? (int) num5 * 4 : (int) num5 * 5;
+                      nMsgLength = this.m_byNumOfBits != (byte) 6 ? (int) unFrameWords * 4 : (int) unFrameWords * 5;
                       return true;
                     }
-                    flag = false;
-                    num4 = (ushort) 0;
+                    bInFrame = false;
+                    unFrameWordCount = (ushort) 0;
                   }
-                  num3 = (ushort) 0;
+                  unBitCount = (ushort) 0;
                 }
               }
             }
@@ -488,37 +488,37 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private uint ComputeRTCM3Checksum(byte[] byMsg, int nIndex)
     {
-      uint num1 = 0;
-      ushort num2 = (ushort) (this.GetRTCM3MessageLength(byMsg[nIndex + 1], byMsg[nIndex + 2]) - 3);
-      for (int index1 = 0; index1 < (int) num2; ++index1)
+      uint ulCrc = 0;
+      ushort unLength = (ushort) (this.GetRTCM3MessageLength(byMsg[nIndex + 1], byMsg[nIndex + 2]) - 3);
+      for (int nByte = 0; nByte < (int) unLength; ++nByte)
       {
-        byte by = byMsg[nIndex + index1];
-        for (int index2 = 0; index2 < 8; ++index2)
+        byte by = byMsg[nIndex + nByte];
+        for (int nBit = 0; nBit < 8; ++nBit)
         {
-          uint num3 = 0;
+          uint ulFeedback = 0;
           if (((int) by & 128) == 128)
-            num3 = 1U;
-          if (((int) num1 & 8388608) == 8388608)
-            num3 ^= 8801531U;
-          uint num4 = num1 << 1;
-          uint num5 = num4 ^ num3;
+            ulFeedback = 1U;
+          if (((int) ulCrc & 8388608) == 8388608)
+            ulFeedback ^= 8801531U;
+          uint ulShifted = ulCrc << 1;
+          uint ulNext = ulShifted ^ ulFeedback;
           by <<= 1;
-          num1 = num5;
+          ulCrc = ulNext;
         }
       }
       // Shifts 24 zero bits through the register so that the result can be compared directly with
       // the three CRC bytes sent with the message.
-      for (int index = 0; index < 24; ++index)
+      for (int nBit = 0; nBit < 24; ++nBit)
       {
-        if (((int) num1 & 8388608) == 8388608)
+        if (((int) ulCrc & 8388608) == 8388608)
         {
-          num1 <<= 1;
-          num1 ^= 8801531U;
+          ulCrc <<= 1;
+          ulCrc ^= 8801531U;
         }
         else
-          num1 <<= 1;
+          ulCrc <<= 1;
       }
-      return num1 & 16777215U;
+      return ulCrc & 16777215U;
     }
 
     private bool ContainsRtcmV3(byte[] byRawData, int nRawDataLength, int nRawDataIndex, out int nMsgStartIndex, out int nMsgLength)
@@ -527,41 +527,41 @@ namespace ALRINOR.Zeno.GNSS.Devices
       nMsgStartIndex = -1;
       try
       {
-        for (int nRawDataIndex1 = nRawDataIndex; nRawDataIndex1 < nRawDataLength; ++nRawDataIndex1)
+        for (int nByteIndex = nRawDataIndex; nByteIndex < nRawDataLength; ++nByteIndex)
         {
-          if ((int) byRawData[nRawDataIndex1] == 211)
+          if ((int) byRawData[nByteIndex] == 211)
           {
-            int num1 = nRawDataLength - nRawDataIndex1;
+            int nBytesLeft = nRawDataLength - nByteIndex;
             // The length bytes at +1 and +2 must be in the buffer before they are read.
-            if (num1 >= 2)
+            if (nBytesLeft >= 2)
             {
-              int ms = this.GetRTCM3MessageLength(byRawData[nRawDataIndex1 + 1], byRawData[nRawDataIndex1 + 2]);
-              if (ms >= 0 && ms <= 1600)
+              int nFrameLength = this.GetRTCM3MessageLength(byRawData[nByteIndex + 1], byRawData[nByteIndex + 2]);
+              if (nFrameLength >= 0 && nFrameLength <= 1600)
               {
                 // A frame longer than the bytes left stops the search, so the partial frame is
                 // kept for the next call.
-                if (ms <= num1)
+                if (nFrameLength <= nBytesLeft)
                 {
                   // The last 3 bytes of the frame hold the big-endian CRC.
-                  uint num = (uint) ((int) byRawData[nRawDataIndex1 + ms - 3] << 16 | (int) byRawData[nRawDataIndex1 + ms - 2] << 8 | (int) byRawData[nRawDataIndex1 + ms - 1]);
-                  bool bCrcValid = (int) num == (int) this.ComputeRTCM3Checksum(byRawData, nRawDataIndex1);
+                  uint ulSentCrc = (uint) ((int) byRawData[nByteIndex + nFrameLength - 3] << 16 | (int) byRawData[nByteIndex + nFrameLength - 2] << 8 | (int) byRawData[nByteIndex + nFrameLength - 1]);
+                  bool bCrcValid = (int) ulSentCrc == (int) this.ComputeRTCM3Checksum(byRawData, nByteIndex);
                   // Happens at most once: the flag is set after the first antenna message whether
                   // or not an antenna is found. Only a frame whose CRC matches is read here.
                   if (this.m_ReferenceAntenna == null && !this.m_bReferenceAntennaInitialized && bCrcValid)
                   {
-                    byte[] ba = new byte[2];
-                    Array.Copy((Array) byRawData, nRawDataIndex1 + 3, (Array) ba, 0, 2);
+                    byte[] byMsgNumber = new byte[2];
+                    Array.Copy((Array) byRawData, nByteIndex + 3, (Array) byMsgNumber, 0, 2);
                     // The message number is the first 12 bits after the 3-byte header.
-                    ushort num2 = (ushort) ((int) ba[0] << 4 | (int) ba[1] >> 4);
-                    if ((int) num2 == 1007 || (int) num2 == 1008)
+                    ushort unMsgNumber = (ushort) ((int) byMsgNumber[0] << 4 | (int) byMsgNumber[1] >> 4);
+                    if ((int) unMsgNumber == 1007 || (int) unMsgNumber == 1008)
                     {
                       try
                       {
                         // In 1007 and 1008 messages the 12-bit message number and 12-bit station
                         // ID fill bytes 3 to 5. Byte 6 holds the descriptor length, and the
                         // descriptor text starts at byte 7.
-                        string str = Encoding.ASCII.GetString(byRawData, nRawDataIndex1 + 7, (int) byRawData[nRawDataIndex1 + 6]);
-                        bool flag = false;
+                        string str = Encoding.ASCII.GetString(byRawData, nByteIndex + 7, (int) byRawData[nByteIndex + 6]);
+                        bool bAntennaFound = false;
                         if (!string.IsNullOrEmpty(str))
                         {
                           // A short name is padded to 20 characters. The first 16 are kept as the
@@ -575,7 +575,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                           IGNSSAntenna ant;
                           if (AntennaFile.SearchAntennaByIGSName(str, out ant))
                           {
-                            flag = true;
+                            bAntennaFound = true;
                             this.ReferenceAntenna = ant;
                           }
                           else
@@ -583,7 +583,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         }
                         // When there is no usable name, or the name is not found, the base antenna
                         // falls back to a null antenna so that later code still has one.
-                        if (!flag)
+                        if (!bAntennaFound)
                         {
                           this.ReferenceAntenna = (IGNSSAntenna) new GNSSAntenna("GPPNULLANTENNA");
                           GNSSNovatelDevice.log.Info((object) "Base antenna set to GPPNULLANTENNA.");
@@ -597,8 +597,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                   }
                   if (bCrcValid)
                   {
-                    nMsgLength = ms;
-                    nMsgStartIndex = nRawDataIndex1;
+                    nMsgLength = nFrameLength;
+                    nMsgStartIndex = nByteIndex;
                     return true;
                   }
                 }
@@ -623,17 +623,17 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private bool IsPortOpen()
     {
-      bool flag = false;
+      bool bOpen = false;
       try
       {
         if (this.m_ComPort1 != null)
-          flag = this.m_ComPort1.IsOpen;
+          bOpen = this.m_ComPort1.IsOpen;
       }
       catch (Exception ex)
       {
         GNSSNovatelDevice.log.Debug((object) ("IsPortOpen Exception: " + ex.Message));
       }
-      return flag;
+      return bOpen;
     }
 
     /// <summary>
@@ -650,10 +650,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
       // Reads up to the first ']'. The prompt is taken from the last '[' before it, and the ']'
       // that ReadTo drops is added back.
       string str = this.m_ComPort1.ReadTo("]");
-      int num = str.LastIndexOf('[');
-      if (num < 0)
+      int nPromptStart = str.LastIndexOf('[');
+      if (nPromptStart < 0)
         throw new Exception();
-      this.m_strNovatelPrompt = str.Substring(num) + "]";
+      this.m_strNovatelPrompt = str.Substring(nPromptStart) + "]";
     }
   }
 }
