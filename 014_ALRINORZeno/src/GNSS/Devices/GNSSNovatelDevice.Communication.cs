@@ -170,12 +170,12 @@ namespace ALRINOR.Zeno.GNSS.Devices
 			// No bounds check is made against m_byNovatelRTKMsg. The frame buffer must hold 28 +
 			// nLength + 4 bytes for the largest message SearchRTKMessage can return.
 			for (int i = 0; i < nLength; i++)
-				m_byNovatelRTKMsg[28 + i] = byRawData[i + Index];
+				m_byNovatelRTKMsg[MSG_HEADER_SIZE + i] = byRawData[i + Index];
 
 			byte[] byCRCValue = new byte[4];
 			// i_ is the offset just past the payload. It is the number of bytes the CRC covers and
 			// also where the 4 CRC bytes go.
-			int i_ = 28 + nLength;
+			int i_ = MSG_HEADER_SIZE + nLength;
 			fixed (byte* pChar = &byCRCValue[0])
 			{
 				*((UInt32*)pChar) = (uint)CRC32.ComputeCRCValue(m_byNovatelRTKMsg, i_);

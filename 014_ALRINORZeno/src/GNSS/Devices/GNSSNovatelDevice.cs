@@ -142,10 +142,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_strNovatelRealtimePort = "com2";
       this.m_SerialDataReceivedSyncEvent = new ManualResetEvent(true);
       this.m_strDirSep = Path.DirectorySeparatorChar.ToString();
-      this.m_byBuffer1 = new byte[8192];
-      this.m_byBuffer2 = new byte[8192];
-      this.m_byRTKMsgBuffer = new byte[4096];
-      this.m_byNovatelRTKMsg = new byte[4096];
+      this.m_byBuffer1 = new byte[MSG_BUFFER_SIZE];
+      this.m_byBuffer2 = new byte[MSG_BUFFER_SIZE];
+      this.m_byRTKMsgBuffer = new byte[RTK_BUFFER_SIZE];
+      this.m_byNovatelRTKMsg = new byte[RTK_BUFFER_SIZE];
       this.m_eNetworkType = RTKNetworkType.Auto;
       this.m_eRealtimeDataFormat = RTKDataFormat.None;
       this.m_eOperationMode = GNSSDeviceOperationMode.Rover;
@@ -176,10 +176,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_strNovatelRealtimePort = "com2";
       this.m_SerialDataReceivedSyncEvent = new ManualResetEvent(true);
       this.m_strDirSep = Path.DirectorySeparatorChar.ToString();
-      this.m_byBuffer1 = new byte[8192];
-      this.m_byBuffer2 = new byte[8192];
-      this.m_byRTKMsgBuffer = new byte[4096];
-      this.m_byNovatelRTKMsg = new byte[4096];
+      this.m_byBuffer1 = new byte[MSG_BUFFER_SIZE];
+      this.m_byBuffer2 = new byte[MSG_BUFFER_SIZE];
+      this.m_byRTKMsgBuffer = new byte[RTK_BUFFER_SIZE];
+      this.m_byNovatelRTKMsg = new byte[RTK_BUFFER_SIZE];
       this.m_eNetworkType = RTKNetworkType.Auto;
       this.m_eRealtimeDataFormat = RTKDataFormat.None;
       this.m_eOperationMode = GNSSDeviceOperationMode.Rover;
@@ -210,10 +210,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_strNovatelRealtimePort = "com2";
       this.m_SerialDataReceivedSyncEvent = new ManualResetEvent(true);
       this.m_strDirSep = Path.DirectorySeparatorChar.ToString();
-      this.m_byBuffer1 = new byte[8192];
-      this.m_byBuffer2 = new byte[8192];
-      this.m_byRTKMsgBuffer = new byte[4096];
-      this.m_byNovatelRTKMsg = new byte[4096];
+      this.m_byBuffer1 = new byte[MSG_BUFFER_SIZE];
+      this.m_byBuffer2 = new byte[MSG_BUFFER_SIZE];
+      this.m_byRTKMsgBuffer = new byte[RTK_BUFFER_SIZE];
+      this.m_byNovatelRTKMsg = new byte[RTK_BUFFER_SIZE];
       this.m_eNetworkType = RTKNetworkType.Auto;
       this.m_eRealtimeDataFormat = RTKDataFormat.None;
       this.m_eOperationMode = GNSSDeviceOperationMode.Rover;
@@ -253,8 +253,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
       byte bySum = (byte) 0;
       // Byte 3 of the frame holds the data length N, and the data starts at byte 4, so the sum
       // stops just before byte 4 + N.
-      int nChecksumIndex = 4 + (int) byMsg[nIndex + 3];
-      for (int nByte = 1; nByte < nChecksumIndex; ++nByte)
+      int nChecksumIndex = CMR_DATA_INDEX + (int) byMsg[nIndex + CMR_LEN_INDEX];
+      for (int nByte = CMR_STATUS_INDEX; nByte < nChecksumIndex; ++nByte)
         bySum += byMsg[nIndex + nByte];
       return bySum;
     }
@@ -273,15 +273,15 @@ namespace ALRINOR.Zeno.GNSS.Devices
       {
         for (int index = nRawDataIndex; index < nRawDataLength; ++index)
         {
-          if ((int) byRawData[index] == 2)
+          if ((int) byRawData[index] == STX_BYTE)
           {
             // The length byte at +3 must be inside the buffer before it can be read.
-            if (index + 3 >= nRawDataLength)
+            if (index + CMR_LEN_INDEX >= nRawDataLength)
               break;
             // Whole frame length. For N = 10 the frame is 16 bytes, with the checksum at +14 and
             // ETX at +15. A length byte can hold at most 255, so this never goes above 261.
-            int nFrameLength = (int) byRawData[index + 3] + 6;
-            if (nFrameLength >= 0 && nFrameLength <= 261)
+            int nFrameLength = (int) byRawData[index + CMR_LEN_INDEX] + MIN_CMR_IN_MSG;
+            if (nFrameLength >= 0 && nFrameLength <= MAX_CMR_IN_MSG)
             {
               // A frame cut off by the end of the buffer stops the search, so the caller can wait
               // for more data and keep the partial frame.
@@ -289,7 +289,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 break;
               // Checking ETX first avoids computing the checksum for most false STX bytes in the
               // data.
-              if ((int) byRawData[index + 4 + (int) byRawData[index + 3] + 1] == 3 && (int) byRawData[index + 4 + (int) byRawData[index + 3]] == (int) this.ComputeCMRChecksum(byRawData, index))
+              if ((int) byRawData[index + CMR_DATA_INDEX + (int) byRawData[index + CMR_LEN_INDEX] + 1] == ETX_BYTE && (int) byRawData[index + CMR_DATA_INDEX + (int) byRawData[index + CMR_LEN_INDEX]] == (int) this.ComputeCMRChecksum(byRawData, index))
               {
                 nMsgLength = nFrameLength;
                 nMsgStartIndex = index;
@@ -331,10 +331,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
     {
       ushort unSum = 0;
       ushort unW = (ushort) (ulWord & (uint) ushort.MaxValue);
-      this.CrunchBits(ref unW, ref unSum, (ushort) 10, (ushort) 37583);
-      this.CrunchBits(ref unW, ref unSum, (ushort) 6, (ushort) 32784);
+      this.CrunchBits(ref unW, ref unSum, (ushort) 10, M15To24);
+      this.CrunchBits(ref unW, ref unSum, (ushort) 6, M25To30);
       unW = (ushort) (ulWord >> 16);
-      this.CrunchBits(ref unW, ref unSum, (ushort) 16, (ushort) 36308);
+      this.CrunchBits(ref unW, ref unSum, (ushort) 16, M1To14);
       return ((int) unSum & 32799) == 0;
     }
 
@@ -354,7 +354,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       uint ulWord = 0;
       ushort unBitCount = 0;
       ushort unFrameWordCount = 0;
-      ushort unFrameWords = 2;
+      ushort unFrameWords = MIN_RTCM2_WORD_LEN;
       try
       {
         for (int nByteIndex = nRawDataIndex; nByteIndex < nRawDataLength; ++nByteIndex)
@@ -378,21 +378,21 @@ namespace ALRINOR.Zeno.GNSS.Devices
               ulWord |= 1U;
             ++unBitCount;
             byData >>= 1;
-            if ((int) unBitCount >= 30)
+            if ((int) unBitCount >= BITS_PER_RTCM2_WORD)
             {
               // More than 30 bits without a word boundary means alignment was lost. The count
               // stays at 30 so that the search slides one bit at a time.
-              if ((int) unBitCount > 30)
+              if ((int) unBitCount > BITS_PER_RTCM2_WORD)
               {
                 bInFrame = false;
-                unBitCount = (ushort) 30;
+                unBitCount = (ushort) BITS_PER_RTCM2_WORD;
               }
               if (!bInFrame)
               {
                 byte byPreamble = (byte) (ulWord >> 22 & (uint) byte.MaxValue);
                 // 153 is 102 with every bit inverted. An inverted preamble appears when the
                 // previous word's last data bit inverts the data bits.
-                if ((int) byPreamble == 102 || (int) byPreamble == 153)
+                if ((int) byPreamble == CIO_RTCM2_PREAMBLE || (int) byPreamble == 153)
                 {
                   // The loop adds 1 << 30 to step the two bits above the 30-bit word through all
                   // four values. It ends when they return to where they started, so each possible
@@ -407,11 +407,11 @@ namespace ALRINOR.Zeno.GNSS.Devices
                       // flipped back before the preamble and message ID are read.
                       if (((int) ulWord & 1073741824) != 0)
                         byPreamble ^= byte.MaxValue;
-                      if ((int) byPreamble == 102)
+                      if ((int) byPreamble == CIO_RTCM2_PREAMBLE)
                       {
                         bInFrame = true;
                         unFrameWordCount = (ushort) 0;
-                        unFrameWords = (ushort) 2;
+                        unFrameWords = (ushort) MIN_RTCM2_WORD_LEN;
                         // The word has just ended at this byte. With 6 bits per byte a 30-bit word
                         // spans 5 bytes, so the frame starts 4 bytes earlier.
                         nMsgStartIndex = this.m_byNumOfBits != (byte) 6 ? nByteIndex - 3 : nByteIndex - 4;
@@ -448,8 +448,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
                   if ((int) unFrameWordCount == 2)
                   {
                     ulWordCopy >>= 6;
-                    unFrameWords = (ushort) ((int) (byte) ((int) (ulWordCopy & (uint) byte.MaxValue) >> 3) + 2);
-                    if ((int) unFrameWords <= 33 && nMsgStartIndex >= 0)
+                    unFrameWords = (ushort) ((int) (byte) ((int) (ulWordCopy & (uint) byte.MaxValue) >> 3) + MIN_RTCM2_WORD_LEN);
+                    if ((int) unFrameWords <= MAX_RTCM2_WORD_LEN && nMsgStartIndex >= 0)
                     {
                       // Length in bytes: 5 bytes per word with 6 bits per byte, and 4 otherwise.
                       // With 6 bits per byte a 10-word frame is 50 bytes.
@@ -529,14 +529,14 @@ namespace ALRINOR.Zeno.GNSS.Devices
       {
         for (int nByteIndex = nRawDataIndex; nByteIndex < nRawDataLength; ++nByteIndex)
         {
-          if ((int) byRawData[nByteIndex] == 211)
+          if ((int) byRawData[nByteIndex] == RTCM3_PREAMBLE)
           {
             int nBytesLeft = nRawDataLength - nByteIndex;
             // The length bytes at +1 and +2 must be in the buffer before they are read.
             if (nBytesLeft >= 2)
             {
               int nFrameLength = this.GetRTCM3MessageLength(byRawData[nByteIndex + 1], byRawData[nByteIndex + 2]);
-              if (nFrameLength >= 0 && nFrameLength <= 1600)
+              if (nFrameLength >= 0 && nFrameLength <= MAX_RTCM3_IN_MSG)
               {
                 // A frame longer than the bytes left stops the search, so the partial frame is
                 // kept for the next call.
@@ -646,7 +646,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_ComPort1.DiscardInBuffer();
       this.m_ComPort1.WriteLine("unlogall");
       GNSSNovatelDevice.log.Debug((object) "SendCommand: unlogall");
-      this.m_ComPort1.ReadTimeout = 2000;
+      this.m_ComPort1.ReadTimeout = COMMAND_RESPONSE_TIMEOUT;
       // Reads up to the first ']'. The prompt is taken from the last '[' before it, and the ']'
       // that ReadTo drops is added back.
       string str = this.m_ComPort1.ReadTo("]");
