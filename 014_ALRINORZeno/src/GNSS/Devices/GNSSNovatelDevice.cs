@@ -250,10 +250,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private byte ComputeCMRChecksum(byte[] byMsg, int nIndex)
     {
-      byte bySum = (byte) 0;
+      byte bySum = 0;
       // Byte 3 of the frame holds the data length N, and the data starts at byte 4, so the sum
       // stops just before byte 4 + N.
-      int nChecksumIndex = CMR_DATA_INDEX + (int) byMsg[nIndex + CMR_LEN_INDEX];
+      int nChecksumIndex = CMR_DATA_INDEX + byMsg[nIndex + CMR_LEN_INDEX];
       for (int nByte = CMR_STATUS_INDEX; nByte < nChecksumIndex; ++nByte)
         bySum += byMsg[nIndex + nByte];
       return bySum;
@@ -273,14 +273,14 @@ namespace ALRINOR.Zeno.GNSS.Devices
       {
         for (int index = nRawDataIndex; index < nRawDataLength; ++index)
         {
-          if ((int) byRawData[index] == STX_BYTE)
+          if (byRawData[index] == STX_BYTE)
           {
             // The length byte at +3 must be inside the buffer before it can be read.
             if (index + CMR_LEN_INDEX >= nRawDataLength)
               break;
             // Whole frame length. For N = 10 the frame is 16 bytes, with the checksum at +14 and
             // ETX at +15. A length byte can hold at most 255, so this never goes above 261.
-            int nFrameLength = (int) byRawData[index + CMR_LEN_INDEX] + MIN_CMR_IN_MSG;
+            int nFrameLength = byRawData[index + CMR_LEN_INDEX] + MIN_CMR_IN_MSG;
             if (nFrameLength >= 0 && nFrameLength <= MAX_CMR_IN_MSG)
             {
               // A frame cut off by the end of the buffer stops the search, so the caller can wait
@@ -289,7 +289,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 break;
               // Checking ETX first avoids computing the checksum for most false STX bytes in the
               // data.
-              if ((int) byRawData[index + CMR_DATA_INDEX + (int) byRawData[index + CMR_LEN_INDEX] + 1] == ETX_BYTE && (int) byRawData[index + CMR_DATA_INDEX + (int) byRawData[index + CMR_LEN_INDEX]] == (int) this.ComputeCMRChecksum(byRawData, index))
+              if (byRawData[index + CMR_DATA_INDEX + byRawData[index + CMR_LEN_INDEX] + 1] == ETX_BYTE && byRawData[index + CMR_DATA_INDEX + byRawData[index + CMR_LEN_INDEX]] == this.ComputeCMRChecksum(byRawData, index))
               {
                 nMsgLength = nFrameLength;
                 nMsgStartIndex = index;
@@ -330,12 +330,12 @@ namespace ALRINOR.Zeno.GNSS.Devices
     private bool IsValidRTCMWord(uint ulWord)
     {
       ushort unSum = 0;
-      ushort unW = (ushort) (ulWord & (uint) ushort.MaxValue);
-      this.CrunchBits(ref unW, ref unSum, (ushort) 10, M15To24);
-      this.CrunchBits(ref unW, ref unSum, (ushort) 6, M25To30);
+      ushort unW = (ushort) (ulWord & ushort.MaxValue);
+      this.CrunchBits(ref unW, ref unSum, 10, M15To24);
+      this.CrunchBits(ref unW, ref unSum, 6, M25To30);
       unW = (ushort) (ulWord >> 16);
-      this.CrunchBits(ref unW, ref unSum, (ushort) 16, M1To14);
-      return ((int) unSum & 32799) == 0;
+      this.CrunchBits(ref unW, ref unSum, 16, M1To14);
+      return (unSum & 32799) == 0;
     }
 
     /// <summary>
@@ -362,37 +362,37 @@ namespace ALRINOR.Zeno.GNSS.Devices
           byte byBitsLeft = this.m_byNumOfBits;
           byte byData = byRawData[nByteIndex];
           // CR is always skipped. LF is skipped only when m_bCR is set.
-          if (this.m_bCR && (int) byData == 10 || (int) byData == 13)
+          if (this.m_bCR && byData == 10 || byData == 13)
             continue;
           // A byte without the 01 marker in its top two bits breaks word alignment, so any frame
           // in progress is dropped.
-          if ((int) byBitsLeft == 6 && ((int) byData & 192) != 64)
+          if (byBitsLeft == 6 && (byData & 192) != 64)
           {
             bInFrame = false;
             continue;
           }
-          while (byBitsLeft-- > (byte) 0)
+          while (byBitsLeft-- > 0)
           {
             ulWord <<= 1;
-            if (((int) byData & 1) != 0)
+            if ((byData & 1) != 0)
               ulWord |= 1U;
             ++unBitCount;
             byData >>= 1;
-            if ((int) unBitCount >= BITS_PER_RTCM2_WORD)
+            if (unBitCount >= BITS_PER_RTCM2_WORD)
             {
               // More than 30 bits without a word boundary means alignment was lost. The count
               // stays at 30 so that the search slides one bit at a time.
-              if ((int) unBitCount > BITS_PER_RTCM2_WORD)
+              if (unBitCount > BITS_PER_RTCM2_WORD)
               {
                 bInFrame = false;
-                unBitCount = (ushort) BITS_PER_RTCM2_WORD;
+                unBitCount = BITS_PER_RTCM2_WORD;
               }
               if (!bInFrame)
               {
-                byte byPreamble = (byte) (ulWord >> 22 & (uint) byte.MaxValue);
+                byte byPreamble = (byte) (ulWord >> 22 & byte.MaxValue);
                 // 153 is 102 with every bit inverted. An inverted preamble appears when the
                 // previous word's last data bit inverts the data bits.
-                if ((int) byPreamble == CIO_RTCM2_PREAMBLE || (int) byPreamble == 153)
+                if (byPreamble == CIO_RTCM2_PREAMBLE || byPreamble == 153)
                 {
                   // The loop adds 1 << 30 to step the two bits above the 30-bit word through all
                   // four values. It ends when they return to where they started, so each possible
@@ -402,19 +402,19 @@ namespace ALRINOR.Zeno.GNSS.Devices
                   {
                     if (this.IsValidRTCMWord(ulWord))
                     {
-                      byPreamble = (byte) (ulWord >> 22 & (uint) byte.MaxValue);
+                      byPreamble = (byte) (ulWord >> 22 & byte.MaxValue);
                       // Bit 30 set means the data bits of this word are sent inverted. They are
                       // flipped back before the preamble and message ID are read.
                       if (((int) ulWord & 1073741824) != 0)
                         byPreamble ^= byte.MaxValue;
-                      if ((int) byPreamble == CIO_RTCM2_PREAMBLE)
+                      if (byPreamble == CIO_RTCM2_PREAMBLE)
                       {
                         bInFrame = true;
-                        unFrameWordCount = (ushort) 0;
-                        unFrameWords = (ushort) MIN_RTCM2_WORD_LEN;
+                        unFrameWordCount = 0;
+                        unFrameWords = MIN_RTCM2_WORD_LEN;
                         // The word has just ended at this byte. With 6 bits per byte a 30-bit word
                         // spans 5 bytes, so the frame starts 4 bytes earlier.
-                        nMsgStartIndex = this.m_byNumOfBits != (byte) 6 ? nByteIndex - 3 : nByteIndex - 4;
+                        nMsgStartIndex = this.m_byNumOfBits != 6 ? nByteIndex - 3 : nByteIndex - 4;
                         uint ulHeaderWord = ulWord;
                         if (((int) ulHeaderWord & 1073741824) != 0)
                           ulHeaderWord ^= uint.MaxValue;
@@ -426,13 +426,13 @@ namespace ALRINOR.Zeno.GNSS.Devices
                     }
                     ulWord += 1073741824U;
                   }
-                  while ((int) ulWord != (int) ulWordCopy);
+                  while (ulWord != ulWordCopy);
                 }
               }
               if (bInFrame)
               {
                 // After the first header word, any word that fails parity ends the frame.
-                if ((int) unFrameWordCount > 0 && !this.IsValidRTCMWord(ulWord))
+                if (unFrameWordCount > 0 && !this.IsValidRTCMWord(ulWord))
                 {
                   bInFrame = false;
                 }
@@ -445,21 +445,21 @@ namespace ALRINOR.Zeno.GNSS.Devices
                   // The second header word holds the frame length in words. It sits in bits 3 to 7
                   // of the byte left after dropping the 6 parity bits. Adding 2 counts both header
                   // words, so a field of 31 gives 33 words, which is the largest frame allowed.
-                  if ((int) unFrameWordCount == 2)
+                  if (unFrameWordCount == 2)
                   {
                     ulWordCopy >>= 6;
-                    unFrameWords = (ushort) ((int) (byte) ((int) (ulWordCopy & (uint) byte.MaxValue) >> 3) + MIN_RTCM2_WORD_LEN);
-                    if ((int) unFrameWords <= MAX_RTCM2_WORD_LEN && nMsgStartIndex >= 0)
+                    unFrameWords = (ushort) ((byte) ((ulWordCopy & byte.MaxValue) >> 3) + MIN_RTCM2_WORD_LEN);
+                    if (unFrameWords <= MAX_RTCM2_WORD_LEN && nMsgStartIndex >= 0)
                     {
                       // Length in bytes: 5 bytes per word with 6 bits per byte, and 4 otherwise.
                       // With 6 bits per byte a 10-word frame is 50 bytes.
-                      nMsgLength = this.m_byNumOfBits != (byte) 6 ? (int) unFrameWords * 4 : (int) unFrameWords * 5;
+                      nMsgLength = this.m_byNumOfBits != 6 ? unFrameWords * 4 : unFrameWords * 5;
                       return true;
                     }
                     bInFrame = false;
-                    unFrameWordCount = (ushort) 0;
+                    unFrameWordCount = 0;
                   }
-                  unBitCount = (ushort) 0;
+                  unBitCount = 0;
                 }
               }
             }
@@ -490,27 +490,25 @@ namespace ALRINOR.Zeno.GNSS.Devices
     {
       uint ulCrc = 0;
       ushort unLength = (ushort) (this.GetRTCM3MessageLength(byMsg[nIndex + 1], byMsg[nIndex + 2]) - 3);
-      for (int nByte = 0; nByte < (int) unLength; ++nByte)
+      for (int nByte = 0; nByte < unLength; ++nByte)
       {
         byte by = byMsg[nIndex + nByte];
         for (int nBit = 0; nBit < 8; ++nBit)
         {
           uint ulFeedback = 0;
-          if (((int) by & 128) == 128)
+          if ((by & 128) == 128)
             ulFeedback = 1U;
-          if (((int) ulCrc & 8388608) == 8388608)
+          if ((ulCrc & 8388608) == 8388608)
             ulFeedback ^= 8801531U;
-          uint ulShifted = ulCrc << 1;
-          uint ulNext = ulShifted ^ ulFeedback;
           by <<= 1;
-          ulCrc = ulNext;
+          ulCrc = ulCrc << 1 ^ ulFeedback;
         }
       }
       // Shifts 24 zero bits through the register so that the result can be compared directly with
       // the three CRC bytes sent with the message.
       for (int nBit = 0; nBit < 24; ++nBit)
       {
-        if (((int) ulCrc & 8388608) == 8388608)
+        if ((ulCrc & 8388608) == 8388608)
         {
           ulCrc <<= 1;
           ulCrc ^= 8801531U;
@@ -529,7 +527,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       {
         for (int nByteIndex = nRawDataIndex; nByteIndex < nRawDataLength; ++nByteIndex)
         {
-          if ((int) byRawData[nByteIndex] == RTCM3_PREAMBLE)
+          if (byRawData[nByteIndex] == RTCM3_PREAMBLE)
           {
             int nBytesLeft = nRawDataLength - nByteIndex;
             // The length bytes at +1 and +2 must be in the buffer before they are read.
@@ -543,17 +541,17 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 if (nFrameLength <= nBytesLeft)
                 {
                   // The last 3 bytes of the frame hold the big-endian CRC.
-                  uint ulSentCrc = (uint) ((int) byRawData[nByteIndex + nFrameLength - 3] << 16 | (int) byRawData[nByteIndex + nFrameLength - 2] << 8 | (int) byRawData[nByteIndex + nFrameLength - 1]);
-                  bool bCrcValid = (int) ulSentCrc == (int) this.ComputeRTCM3Checksum(byRawData, nByteIndex);
+                  uint ulSentCrc = (uint) (byRawData[nByteIndex + nFrameLength - 3] << 16 | byRawData[nByteIndex + nFrameLength - 2] << 8 | byRawData[nByteIndex + nFrameLength - 1]);
+                  bool bCrcValid = ulSentCrc == this.ComputeRTCM3Checksum(byRawData, nByteIndex);
                   // Happens at most once: the flag is set after the first antenna message whether
                   // or not an antenna is found. Only a frame whose CRC matches is read here.
                   if (this.m_ReferenceAntenna == null && !this.m_bReferenceAntennaInitialized && bCrcValid)
                   {
                     byte[] byMsgNumber = new byte[2];
-                    Array.Copy((Array) byRawData, nByteIndex + 3, (Array) byMsgNumber, 0, 2);
+                    Array.Copy(byRawData, nByteIndex + 3, byMsgNumber, 0, 2);
                     // The message number is the first 12 bits after the 3-byte header.
-                    ushort unMsgNumber = (ushort) ((int) byMsgNumber[0] << 4 | (int) byMsgNumber[1] >> 4);
-                    if ((int) unMsgNumber == 1007 || (int) unMsgNumber == 1008)
+                    ushort unMsgNumber = (ushort) (byMsgNumber[0] << 4 | byMsgNumber[1] >> 4);
+                    if (unMsgNumber == 1007 || unMsgNumber == 1008)
                     {
                       try
                       {
@@ -569,7 +567,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                           // form used to look up IGS names.
                           if (str.Length < 20)
                           {
-                            str = string.Format("{0,-20}", (object) str);
+                            str = string.Format("{0,-20}", str);
                             str = str.Substring(0, 16) + "NONE";
                           }
                           IGNSSAntenna ant;
@@ -579,13 +577,13 @@ namespace ALRINOR.Zeno.GNSS.Devices
                             this.ReferenceAntenna = ant;
                           }
                           else
-                            GNSSNovatelDevice.log.Info((object) string.Format("Antenna: \"{0}\" not found in antenna file", (object) str));
+                            GNSSNovatelDevice.log.Info((object) string.Format("Antenna: \"{0}\" not found in antenna file", str));
                         }
                         // When there is no usable name, or the name is not found, the base antenna
                         // falls back to a null antenna so that later code still has one.
                         if (!bAntennaFound)
                         {
-                          this.ReferenceAntenna = (IGNSSAntenna) new GNSSAntenna("GPPNULLANTENNA");
+                          this.ReferenceAntenna = new GNSSAntenna("GPPNULLANTENNA");
                           GNSSNovatelDevice.log.Info((object) "Base antenna set to GPPNULLANTENNA.");
                         }
                         this.m_bReferenceAntennaInitialized = true;
