@@ -173,18 +173,18 @@ namespace ALRINOR.Zeno.GNSS.Devices
 				m_byNovatelRTKMsg[MSG_HEADER_SIZE + i] = byRawData[i + Index];
 
 			byte[] byCRCValue = new byte[4];
-			// i_ is the offset just past the payload. It is the number of bytes the CRC covers and
+			// nCrcOffset is the offset just past the payload. It is the number of bytes the CRC covers and
 			// also where the 4 CRC bytes go.
-			int i_ = MSG_HEADER_SIZE + nLength;
+			int nCrcOffset = MSG_HEADER_SIZE + nLength;
 			fixed (byte* pChar = &byCRCValue[0])
 			{
-				*((UInt32*)pChar) = (uint)CRC32.ComputeCRCValue(m_byNovatelRTKMsg, i_);
+				*((UInt32*)pChar) = (uint)CRC32.ComputeCRCValue(m_byNovatelRTKMsg, nCrcOffset);
 				for (int i = 0; i < 4; i++)
-					m_byNovatelRTKMsg[i_ + i] = pChar[i];
+					m_byNovatelRTKMsg[nCrcOffset + i] = pChar[i];
 			}
 
 			// The whole frame is written in one call: header, payload and CRC.
-			m_ComPort1.WriteBytes(m_byNovatelRTKMsg, 0, i_ + 4);
+			m_ComPort1.WriteBytes(m_byNovatelRTKMsg, 0, nCrcOffset + 4);
 		}
 
 		
@@ -299,8 +299,8 @@ namespace ALRINOR.Zeno.GNSS.Devices
 								// byBuffer is the same array as m_byRTKMsgBuffer, the source index
 								// is always at or ahead of the destination, so copying forward is
 								// correct.
-								for (int i1 = 0; i1 < m_nBytesInRTKMsgBuffer; i1++)
-									m_byRTKMsgBuffer[i1] = byBuffer[i1 + nMsgEndIndex];
+								for (int nByte = 0; nByte < m_nBytesInRTKMsgBuffer; nByte++)
+									m_byRTKMsgBuffer[nByte] = byBuffer[nByte + nMsgEndIndex];
 
 								break;
 							}
@@ -403,17 +403,17 @@ namespace ALRINOR.Zeno.GNSS.Devices
         /// </summary>
         private bool Supports5Hz()
         {
-            List<char> list = new List<char>();
-            list.Add('5');
-            list.Add('X');
-            list.Add('T');
-            list.Add('F');
-            list.Add('C');
+            List<char> lst5HzModelChars = new List<char>();
+            lst5HzModelChars.Add('5');
+            lst5HzModelChars.Add('X');
+            lst5HzModelChars.Add('T');
+            lst5HzModelChars.Add('F');
+            lst5HzModelChars.Add('C');
             try
             {
                 return (m_eSensorType == GNSSSensorType.GS0506
-                    || (m_Version != null && list.IndexOf(m_Version.strModel[6]) >= 0
-                    && list.IndexOf(m_Version.strModel[7]) >= 0));
+                    || (m_Version != null && lst5HzModelChars.IndexOf(m_Version.strModel[6]) >= 0
+                    && lst5HzModelChars.IndexOf(m_Version.strModel[7]) >= 0));
             }
             catch { }
             return false;
