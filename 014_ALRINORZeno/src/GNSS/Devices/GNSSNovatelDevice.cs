@@ -150,7 +150,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_eRealtimeDataFormat = RTKDataFormat.None;
       this.m_eOperationMode = GNSSDeviceOperationMode.Rover;
       this.m_eSkyViewObs = SkyViewObstruction.Medium;
-      this.m_byNumOfBits = (byte) 6;
+      this.m_byNumOfBits = 6;
       this.m_nmeaLoggingPorts = (IList<INMEALoggingPort>) new List<INMEALoggingPort>();
       this.m_dObsLoggingRate = 1.0;
       this.m_arrNumTrackedSats = new int[6]
@@ -168,7 +168,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_bCheckSystemTime = true;
       this.m_bSetApproximateTime = true;
       this.m_lstCoordinates = new List<GNSSNovatelDevice.GEOCOORD>();
-      this.Init(eSensorToBeConnected, (string) null);
+      this.Init(eSensorToBeConnected, null);
     }
 
     public GNSSNovatelDevice(GNSSSensorType eSensorToBeConnected, string strLogFile)
@@ -184,7 +184,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_eRealtimeDataFormat = RTKDataFormat.None;
       this.m_eOperationMode = GNSSDeviceOperationMode.Rover;
       this.m_eSkyViewObs = SkyViewObstruction.Medium;
-      this.m_byNumOfBits = (byte) 6;
+      this.m_byNumOfBits = 6;
       this.m_nmeaLoggingPorts = (IList<INMEALoggingPort>) new List<INMEALoggingPort>();
       this.m_dObsLoggingRate = 1.0;
       this.m_arrNumTrackedSats = new int[6]
@@ -218,7 +218,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_eRealtimeDataFormat = RTKDataFormat.None;
       this.m_eOperationMode = GNSSDeviceOperationMode.Rover;
       this.m_eSkyViewObs = SkyViewObstruction.Medium;
-      this.m_byNumOfBits = (byte) 6;
+      this.m_byNumOfBits = 6;
       this.m_nmeaLoggingPorts = (IList<INMEALoggingPort>) new List<INMEALoggingPort>();
       this.m_dObsLoggingRate = 1.0;
       this.m_arrNumTrackedSats = new int[6]
@@ -236,7 +236,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       this.m_bCheckSystemTime = true;
       this.m_bSetApproximateTime = true;
       this.m_lstCoordinates = new List<GNSSNovatelDevice.GEOCOORD>();
-      this.Init(GNSSSensorType.Unknown, (string) null);
+      this.Init(GNSSSensorType.Unknown, null);
     }
 
     ~GNSSNovatelDevice()
@@ -314,10 +314,10 @@ namespace ALRINOR.Zeno.GNSS.Devices
     {
       for (ushort index = 0; index < unBits; ++index)
       {
-        if (((int) unW & 32768) != 0)
+        if ((unW & 32768) != 0)
           unSum ^= unTM;
         unTM >>= 1;
-        unTM |= (ushort) 32768;
+        unTM |= 32768;
         unW <<= 1;
       }
     }
@@ -346,7 +346,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private bool ContainsRtcmV2(byte[] byRawData, int nRawDataLength, int nRawDataIndex, out int nMsgStartIndex, out int nMsgLength, out byte byMsgID)
     {
-      byMsgID = (byte) 0;
+      byMsgID = 0;
       nMsgLength = 0;
       nMsgStartIndex = -1;
       bool bInFrame = false;
@@ -405,7 +405,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                       byPreamble = (byte) (ulWord >> 22 & byte.MaxValue);
                       // Bit 30 set means the data bits of this word are sent inverted. They are
                       // flipped back before the preamble and message ID are read.
-                      if (((int) ulWord & 1073741824) != 0)
+                      if ((ulWord & 1073741824) != 0)
                         byPreamble ^= byte.MaxValue;
                       if (byPreamble == CIO_RTCM2_PREAMBLE)
                       {
@@ -416,7 +416,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         // spans 5 bytes, so the frame starts 4 bytes earlier.
                         nMsgStartIndex = this.m_byNumOfBits != 6 ? nByteIndex - 3 : nByteIndex - 4;
                         uint ulHeaderWord = ulWord;
-                        if (((int) ulHeaderWord & 1073741824) != 0)
+                        if ((ulHeaderWord & 1073741824) != 0)
                           ulHeaderWord ^= uint.MaxValue;
                         // Six-bit message ID taken from the first header word, after inversion is
                         // undone.
@@ -439,7 +439,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 else
                 {
                   ulWordCopy = ulWord;
-                  if (((int) ulWordCopy & 1073741824) != 0)
+                  if ((ulWordCopy & 1073741824) != 0)
                     ulWordCopy ^= uint.MaxValue;
                   ++unFrameWordCount;
                   // The second header word holds the frame length in words. It sits in bits 3 to 7
@@ -479,7 +479,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
     /// </summary>
     private int GetRTCM3MessageLength(byte by1, byte by2)
     {
-      return (((int) by1 << 8) + (int) by2 & 1023) + 6;
+      return ((by1 << 8) + by2 & 1023) + 6;
     }
 
     /// <summary>
@@ -558,7 +558,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         // In 1007 and 1008 messages the 12-bit message number and 12-bit station
                         // ID fill bytes 3 to 5. Byte 6 holds the descriptor length, and the
                         // descriptor text starts at byte 7.
-                        string str = Encoding.ASCII.GetString(byRawData, nByteIndex + 7, (int) byRawData[nByteIndex + 6]);
+                        string str = Encoding.ASCII.GetString(byRawData, nByteIndex + 7, byRawData[nByteIndex + 6]);
                         bool bAntennaFound = false;
                         if (!string.IsNullOrEmpty(str))
                         {
@@ -577,14 +577,14 @@ namespace ALRINOR.Zeno.GNSS.Devices
                             this.ReferenceAntenna = ant;
                           }
                           else
-                            GNSSNovatelDevice.log.Info((object) string.Format("Antenna: \"{0}\" not found in antenna file", str));
+                            GNSSNovatelDevice.log.Info(string.Format("Antenna: \"{0}\" not found in antenna file", str));
                         }
                         // When there is no usable name, or the name is not found, the base antenna
                         // falls back to a null antenna so that later code still has one.
                         if (!bAntennaFound)
                         {
                           this.ReferenceAntenna = new GNSSAntenna("GPPNULLANTENNA");
-                          GNSSNovatelDevice.log.Info((object) "Base antenna set to GPPNULLANTENNA.");
+                          GNSSNovatelDevice.log.Info("Base antenna set to GPPNULLANTENNA.");
                         }
                         this.m_bReferenceAntennaInitialized = true;
                       }
@@ -611,7 +611,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       }
       catch (Exception ex)
       {
-        GNSSNovatelDevice.log.Info((object) string.Format("Exception: {0}", (object) ex.Message));
+        GNSSNovatelDevice.log.Info(string.Format("Exception: {0}", ex.Message));
       }
       return false;
     }
@@ -629,7 +629,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       }
       catch (Exception ex)
       {
-        GNSSNovatelDevice.log.Debug((object) ("IsPortOpen Exception: " + ex.Message));
+        GNSSNovatelDevice.log.Debug("IsPortOpen Exception: " + ex.Message);
       }
       return bOpen;
     }
@@ -643,7 +643,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
       // Old input is discarded so that the reply read next belongs to this command.
       this.m_ComPort1.DiscardInBuffer();
       this.m_ComPort1.WriteLine("unlogall");
-      GNSSNovatelDevice.log.Debug((object) "SendCommand: unlogall");
+      GNSSNovatelDevice.log.Debug("SendCommand: unlogall");
       this.m_ComPort1.ReadTimeout = COMMAND_RESPONSE_TIMEOUT;
       // Reads up to the first ']'. The prompt is taken from the last '[' before it, and the ']'
       // that ReadTo drops is added back.
