@@ -277,7 +277,7 @@ namespace ALRINOR.Zeno.GNSS
                 this.Write(this.byGNSSContentFlag);     // GNSS specific data flag
                 if ((this.byGNSSContentFlag & PNT_GNSS_GPS) == PNT_GNSS_GPS)
                 {
-                    this.Write((byte)1);                // GNSS type
+                    this.Write((byte)PNT_GNSS_GPS);     // GNSS type
                     this.Write(this.byNumAvailableGPSSats);      // GPS available satellites
                     this.Write(this.byNumUsedGPSSats);           // GPS used  satellites
                 }

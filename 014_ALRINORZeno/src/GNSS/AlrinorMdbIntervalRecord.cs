@@ -27,13 +27,13 @@ namespace ALRINOR.Zeno.GNSS
             Write(
             byIntervalFlag);
 
-            if ((byIntervalFlag & 4) == 4)
+            if ((byIntervalFlag & IntervalFlag.OBS_TIME_AVAILABLE) == IntervalFlag.OBS_TIME_AVAILABLE)
             {
                 Write(ObsStartOrEndTime.unGPSweek);
                 Write(ObsStartOrEndTime.ulGPSMilliSeconds);
             }
 
-            if ((byIntervalFlag & 8) == 8)
+            if ((byIntervalFlag & IntervalFlag.GNSSINFO_AVAILABLE) == IntervalFlag.GNSSINFO_AVAILABLE)
             {
                 Write(
                 byGnssFlag);

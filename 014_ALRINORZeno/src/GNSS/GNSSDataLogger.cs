@@ -583,12 +583,12 @@ namespace ALRINOR.Zeno.GNSS
 					else
 					{
 						// Flag bit 2 marks an interval end, and bit 1 marks a static interval.
-						rec.byIntervalFlag |= 2;
+						rec.byIntervalFlag |= IntervalFlag.INTERVAL_ENDS;
 					}
 
 					if (this.m_eLoggingState == GNSSObservationLoggingState.Static)
 					{
-						rec.byIntervalFlag |= 1;
+						rec.byIntervalFlag |= IntervalFlag.STATIC;
 					}
 					rec.ObsStartOrEndTime = ObsTime;
 
