@@ -227,7 +227,7 @@ namespace ALRINOR.Zeno.GNSS
             }
             if ((this.unPointContentFlag & ANTENNA_INFO_AV) == ANTENNA_INFO_AV)
             {
-                this.Write((float)this.fAntennaHeight);                                                   // antenna height
+                this.Write(this.fAntennaHeight);                                                          // antenna height
                 this.Write((byte)0);                                                                      // antenna key
             }
             if ((this.unPointContentFlag & COORD_AV) == COORD_AV)
@@ -246,8 +246,7 @@ namespace ALRINOR.Zeno.GNSS
                 this.Write(this.fM0);                   // m0 value
                 foreach (float f in this.arrQ)          // Q matrix
                 {
-                    float v = (float)f;
-                    this.Write(v);
+                    this.Write(f);
                 }
             }
             // This block varies from 1 to 7 bytes depending on how many DOP bits are set.
