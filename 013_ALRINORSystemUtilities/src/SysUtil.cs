@@ -52,15 +52,15 @@ namespace ALRINOR.SystemUtilities
 			FieldInfo[] fields = enumType.GetFields(
 				BindingFlags.Static | BindingFlags.Public);
 
-			Enum[] mbknArray = new Enum[fields.Length];
-			for (int i = 0; i <= mbknArray.GetUpperBound(0); i++)
+			Enum[] arrValues = new Enum[fields.Length];
+			for (int i = 0; i <= arrValues.GetUpperBound(0); i++)
 			{
                 // Static public fields of an enum type are exactly its named members, so the array
                 // gets one entry per member in declaration order; an enum with no members yields
                 // an empty array.
-                mbknArray[i] = (Enum)fields[i].GetValue(enumeration);
+                arrValues[i] = (Enum)fields[i].GetValue(enumeration);
 			}
-			return mbknArray;
+			return arrValues;
 		}
 
 		/// <summary>
