@@ -144,8 +144,8 @@ namespace ALRINOR.Zeno.GNSS
             int pMonth = (int)((pDate2 - pYearDays) / 30.6001);
             int pDay = pDate2 - pYearDays - (int)(pMonth * 30.6001);
 
-            int ph = pMonth - 1 - 12 * (int)(pMonth / 14.0);
-            int pp = pYear - 4715 - (int)((7 + ph) / 10);
+            int pCalMonth = pMonth - 1 - 12 * (int)(pMonth / 14.0);
+            int pCalYear = pYear - 4715 - (int)((7 + pCalMonth) / 10);
 
             // Hours, minutes and seconds come only from the fractional day, so sub-second parts
             // are dropped and the result has whole-second precision.
@@ -154,7 +154,7 @@ namespace ALRINOR.Zeno.GNSS
             int pMin = (int)(frac_s / 60);
             frac_s -= pMin * 60;
 
-            dtDateTime = new System.DateTime(pp, ph, pDay, pHour, pMin, (int)frac_s);
+            dtDateTime = new System.DateTime(pCalYear, pCalMonth, pDay, pHour, pMin, (int)frac_s);
         }
 
         public static void Convert(double dMjd, out ushort unGPSweek, out uint ulGPSMilliSeconds)
