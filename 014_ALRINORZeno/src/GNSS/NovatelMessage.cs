@@ -106,9 +106,9 @@ namespace ALRINOR.Zeno.GNSS
 
                 // Message 50 is the GPS cut-off angle and 735 the GLONASS one; any other ID yields
                 // Unknown.
-                if (MsgHdr.unMsgID == 50)
+                if (MsgHdr.unMsgID == (ushort)MessageType.CutOffAngleGPS)
                     eType = MessageType.CutOffAngleGPS;
-                else if (735 == MsgHdr.unMsgID)
+                else if ((ushort)MessageType.CutOffAngleGlonass == MsgHdr.unMsgID)
                     eType = MessageType.CutOffAngleGlonass;
 
                 return eType;

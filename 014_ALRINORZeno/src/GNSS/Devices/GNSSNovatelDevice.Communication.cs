@@ -358,7 +358,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                     byte[] byLog;
                     // Waits for binary log 1147 (the atxtypeb reply) after the text prompt. A
                     // timeout throws and ends up as Unknown.
-                    ReceiveBinaryMessage(m_ComPort1, 1147,
+                    ReceiveBinaryMessage(m_ComPort1, (ushort)MessageType.AntennaType,
                         COMMAND_RESPONSE_TIMEOUT, out byLog);
 
                     NovatelMessage sMessage;
@@ -447,8 +447,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         return null;
 
                     byte[] byLog;
-                    // 37 is the binary message ID this method waits for as the version log.
-                    ReceiveBinaryMessage(m_ComPort1, 37,
+                    ReceiveBinaryMessage(m_ComPort1, (ushort)MessageType.Version,
                         COMMAND_RESPONSE_TIMEOUT, out byLog);
 
                     NovatelMessage sMessage;
@@ -1080,7 +1079,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 int nTimeOut = COMMAND_RESPONSE_TIMEOUT;
                 if (nTimeOutSaved != nTimeOut)
                     Port.ReadTimeout = nTimeOut;
-                ReceiveBinaryMessage(Port, 37,
+                ReceiveBinaryMessage(Port, (ushort)MessageType.Version,
                     nTimeOut, out byLog);
 
                 NovatelMessage sMessage;

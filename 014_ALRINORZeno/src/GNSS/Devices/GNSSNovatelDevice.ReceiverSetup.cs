@@ -455,8 +455,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         return null;
 
                     byte[] vBuffer;
-                    // 93 is the byte count passed for the binary rxstatus message.
-                    ReceiveBinaryMessage(m_ComPort1, 93, COMMAND_RESPONSE_TIMEOUT, out vBuffer);
+                    ReceiveBinaryMessage(m_ComPort1, (ushort)MessageType.ReceiverStatus, COMMAND_RESPONSE_TIMEOUT, out vBuffer);
                     NovatelMessage msg;
                     NovatelBinaryMsgFormat.Read(vBuffer, out msg);
                     // This cast throws if the parser returns another message type. The exception
@@ -895,8 +894,7 @@ namespace ALRINOR.Zeno.GNSS.Devices
                         return eChannelCfg;
 
                     byte[] vBuffer;
-                    // 1148 is the buffer length passed for the chanconfiglist binary message.
-                    ReceiveBinaryMessage(m_ComPort1, 1148, COMMAND_RESPONSE_TIMEOUT, out vBuffer);
+                    ReceiveBinaryMessage(m_ComPort1, (ushort)MessageType.ChannelConfiguration, COMMAND_RESPONSE_TIMEOUT, out vBuffer);
                     NovatelMessage msg;
                     NovatelBinaryMsgFormat.Read(vBuffer, out msg);
                     // Only the configuration-type byte is mapped to the enum, and the rest of the
