@@ -79,8 +79,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
                 m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 				if (this.InvokeRequired)
 				{
-					DlgUpdateRTKCorrectionsReceivedStatus smd = new DlgUpdateRTKCorrectionsReceivedStatus(UpdateRTKCorrectionsStatusIndicator);
-					this.Invoke(smd, new object[] {m_bReceivingCorrections});
+					DlgUpdateRTKCorrectionsReceivedStatus dlgRtkCorr = new DlgUpdateRTKCorrectionsReceivedStatus(UpdateRTKCorrectionsStatusIndicator);
+					this.Invoke(dlgRtkCorr, new object[] {m_bReceivingCorrections});
 				}
 				else
 					this.UpdateRTKCorrectionsStatusIndicator(m_bReceivingCorrections);
@@ -261,17 +261,17 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 		{
 			if (this.InvokeRequired)
 			{
-				DlgUpdateRTKDeviceConnectionStatus garralia = new DlgUpdateRTKDeviceConnectionStatus(this.UpdateRTKDeviceConnectionStatusIndicator);
-				this.Invoke(garralia, new object[] {bSuccess});
+				DlgUpdateRTKDeviceConnectionStatus dlgDeviceConn = new DlgUpdateRTKDeviceConnectionStatus(this.UpdateRTKDeviceConnectionStatusIndicator);
+				this.Invoke(dlgDeviceConn, new object[] {bSuccess});
 
-				DlgUpdateDialUpConnectionStatus garralia1 = new DlgUpdateDialUpConnectionStatus( this.UpdateRTKConnectionStatusIndicator ) ;
-				this.Invoke( garralia1, new object[] {bSuccess} );
+				DlgUpdateDialUpConnectionStatus dlgDialUpConn = new DlgUpdateDialUpConnectionStatus( this.UpdateRTKConnectionStatusIndicator ) ;
+				this.Invoke( dlgDialUpConn, new object[] {bSuccess} );
 
-				DlgUpdateGNSSMessageReceivedStatus garralia3 = new DlgUpdateGNSSMessageReceivedStatus(this.UpdateGNSSPositionIndicator);
-				this.Invoke(garralia3);
+				DlgUpdateGNSSMessageReceivedStatus dlgGNSSMsg = new DlgUpdateGNSSMessageReceivedStatus(this.UpdateGNSSPositionIndicator);
+				this.Invoke(dlgGNSSMsg);
 
-				DlgUpdateRTKCorrectionsReceivedStatus garralia4 = new DlgUpdateRTKCorrectionsReceivedStatus(this.UpdateRTKCorrectionsStatusIndicator);
-                this.Invoke(garralia4, new object[] { bSuccess });
+				DlgUpdateRTKCorrectionsReceivedStatus dlgRtkCorr = new DlgUpdateRTKCorrectionsReceivedStatus(this.UpdateRTKCorrectionsStatusIndicator);
+                this.Invoke(dlgRtkCorr, new object[] { bSuccess });
 			}
 			else
 			{
@@ -350,8 +350,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
                         m_timer.Change(-1, -1);
                         if (this.InvokeRequired)
                         {
-                            DlgUpdateRTKCorrectionsReceivedStatus smd = new DlgUpdateRTKCorrectionsReceivedStatus(UpdateRTKCorrectionsStatusIndicator);
-                            this.Invoke(smd, new object[] { m_bReceivingCorrections });
+                            DlgUpdateRTKCorrectionsReceivedStatus dlgRtkCorr = new DlgUpdateRTKCorrectionsReceivedStatus(UpdateRTKCorrectionsStatusIndicator);
+                            this.Invoke(dlgRtkCorr, new object[] { m_bReceivingCorrections });
                         }
                         else
                         {
@@ -375,8 +375,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 		{
 			if ( this.InvokeRequired )
 			{
-				DlgUpdateRTKDeviceConnectionStatus garralia = new DlgUpdateRTKDeviceConnectionStatus( this.UpdateRTKDeviceConnectionStatusIndicator ) ;
-				this.Invoke( garralia, new object[] {Success} );
+				DlgUpdateRTKDeviceConnectionStatus dlgDeviceConn = new DlgUpdateRTKDeviceConnectionStatus( this.UpdateRTKDeviceConnectionStatusIndicator ) ;
+				this.Invoke( dlgDeviceConn, new object[] {Success} );
 			}
 			else this.UpdateRTKDeviceConnectionStatusIndicator( Success ) ;
 
@@ -388,14 +388,14 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 		{
 			if (this.InvokeRequired)
 			{
-				DlgUpdateDialUpConnectionStatus garralia1 = new DlgUpdateDialUpConnectionStatus( this.UpdateRTKConnectionStatusIndicator ) ;
-                this.Invoke(garralia1, new object[] { Success });
+				DlgUpdateDialUpConnectionStatus dlgDialUpConn = new DlgUpdateDialUpConnectionStatus( this.UpdateRTKConnectionStatusIndicator ) ;
+                this.Invoke(dlgDialUpConn, new object[] { Success });
 
                 // to allow correction to appear by the time other statuses are updated.
                 Thread.Sleep(500);
 
-				DlgUpdateGNSSMessageReceivedStatus garralia3 = new DlgUpdateGNSSMessageReceivedStatus(this.UpdateGNSSPositionIndicator);
-				this.Invoke(garralia3);
+				DlgUpdateGNSSMessageReceivedStatus dlgGNSSMsg = new DlgUpdateGNSSMessageReceivedStatus(this.UpdateGNSSPositionIndicator);
+				this.Invoke(dlgGNSSMsg);
 			}
 			else
 			{
@@ -416,8 +416,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
 
                 if (this.InvokeRequired)
 				{
-					DlgUpdateRTKCorrectionsReceivedStatus garralia = new DlgUpdateRTKCorrectionsReceivedStatus( this.UpdateRTKCorrectionsStatusIndicator ) ;
-					this.Invoke(garralia, new object[] {false});
+					DlgUpdateRTKCorrectionsReceivedStatus dlgRtkCorr = new DlgUpdateRTKCorrectionsReceivedStatus( this.UpdateRTKCorrectionsStatusIndicator ) ;
+					this.Invoke(dlgRtkCorr, new object[] {false});
 				}
 				else
 				{
