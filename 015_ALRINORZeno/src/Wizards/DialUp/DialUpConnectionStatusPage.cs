@@ -346,8 +346,8 @@ namespace ALRINOR.Zeno.Wizards.DialUp
                     if (m_bReceivingCorrections)
                     {
                         ((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
-                        // -1 is the same as Timeout.Infinite here; it cancels the pending timeout.
-                        m_timer.Change(-1, -1);
+                        // This cancels the pending timeout.
+                        m_timer.Change(Timeout.Infinite, Timeout.Infinite);
                         if (this.InvokeRequired)
                         {
                             DlgUpdateRTKCorrectionsReceivedStatus dlgRtkCorr = new DlgUpdateRTKCorrectionsReceivedStatus(UpdateRTKCorrectionsStatusIndicator);

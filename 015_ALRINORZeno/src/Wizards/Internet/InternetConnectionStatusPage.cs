@@ -116,7 +116,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 			TimerCallback callback = new TimerCallback(TimerTick);
 			// Created disabled (due time and period both -1). ConnectToRTKSource arms it as a
 			// one-shot.
-			m_timer = new System.Threading.Timer(callback, null, -1, -1);
+			m_timer = new System.Threading.Timer(callback, null, Timeout.Infinite, Timeout.Infinite);
 
 			m_evhOnConnectedToRtkSource = new MobilePhone.OnConnectedToRTKSourceEventHandler(m_mobilePhone_OnConnectedToRTKSource);
 			m_evhOnCorrectionReceived = new RealtimeDeviceEvents.OnCorrectionDataReceivedEventHandler(Device_OnCorrectionDataReceived);
@@ -408,7 +408,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 			try
 			{
 				// Stop timer
-				m_timer.Change(-1, -1);
+				m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 
 				// The timer callback runs on a thread-pool thread, so the update is marshalled to
 				// the UI thread.
@@ -694,7 +694,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 					m_nTimerInterval = 100000;
 				}
 
-				m_timer.Change(m_nTimerInterval, -1);
+				m_timer.Change(m_nTimerInterval, Timeout.Infinite);
 				m_bOverallSuccess = true;
 				m_bProcessSuccess = true;
 				m_bReceivingCorrections = false;
@@ -732,7 +732,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				try
 				{
 					m_bOverallSuccess = false;
-					m_timer.Change(-1, -1);
+					m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 
 					// Stops the wait and reports failure at once, so the wizard is not left
 					// waiting for the timer.
@@ -768,7 +768,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 					((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
 
 					// stop timer
-					m_timer.Change(-1, -1);
+					m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 
 					if (InvokeRequired)
 					{
@@ -868,7 +868,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
 				((IRealtimeDeviceEvents)m_rtProfile.Device).OnCorrectionDataReceived -= m_evhOnCorrectionReceived;
 
 				// stop timer
-				m_timer.Change(-1, -1);
+				m_timer.Change(Timeout.Infinite, Timeout.Infinite);
 
 				if (InvokeRequired)
 				{

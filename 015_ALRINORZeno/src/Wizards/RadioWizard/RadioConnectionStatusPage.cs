@@ -303,7 +303,7 @@ namespace ALRINOR.Zeno.Wizards.RadioWizard
                 ((IRealtimeDeviceEvents)m_rtDevice).OnCorrectionDataReceived += m_evhOnCorrectionReceived;
                 
                 // start timer
-                m_timer.Change(c_nTimerInterval,-1);
+                m_timer.Change(c_nTimerInterval,Timeout.Infinite);
 
                 // Flags are reset here because earlier attempts on this page may have changed
                 // them.
