@@ -665,7 +665,7 @@ namespace ALRINOR.Zeno.GNSS
                 {
                     coordSystemDevice.SpatialReference = Settings.CoordinateSystem.SpatialReference;
                     coordSystemDevice.DatumTransformation = Settings.CoordinateSystem.DatumTransformation;
-                    coordSystemDevice.UseSensorGeoidModel = (bool) Settings.CoordinateSystem.UseSensorGeoidModel;
+                    coordSystemDevice.UseSensorGeoidModel = Settings.CoordinateSystem.UseSensorGeoidModel;
                 }
             }
             catch (System.Exception ex)

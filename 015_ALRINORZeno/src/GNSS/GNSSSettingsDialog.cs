@@ -1724,7 +1724,7 @@ namespace ALRINOR.Zeno.GNSS
                             {
                                 ListViewItem lviSearch = lsvProfiles.Items[i];
 
-                                if (lviSearch.Text == (string)rtProfile.Name)
+                                if (lviSearch.Text == rtProfile.Name)
                                 {
                                     nIndexOfItemToRemoveFromLsv = i;
                                     break;

@@ -182,8 +182,7 @@ namespace ALRINOR.Zeno.SurveyDeviceDrivers
             // A temporary device used only to query the port. It is separate from the cached
             // device.
             GNSSNovatelDevice gnssNov = new GNSSNovatelDevice(GNSSSensorType.GG03Antenna);
-            // Compared as integers, so the match depends only on the numeric enum values.
-            if ((int)GNSSAntennaCode.GG03Antenna == (int)gnssNov.QueryConnectedAntenna(vtPort))
+            if (GNSSAntennaCode.GG03Antenna == gnssNov.QueryConnectedAntenna(vtPort))
             {
                 strAntennaName = "GG03";
             }

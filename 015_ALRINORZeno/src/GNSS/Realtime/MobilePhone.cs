@@ -230,7 +230,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                             (m_gnssPosSystem.PositionType != GNSSSolutionType.NONE))
                         {
                             buffer = Encoding.ASCII.GetBytes(
-                                ((INMEAMessage)GNSSPosition.ToGGAMessage(m_gnssPosSystem.Position)).Message);
+                                GNSSPosition.ToGGAMessage(m_gnssPosSystem.Position).Message);
                             m_socket.Send(buffer);
                             m_bSendGGAMsg = false;
                         }

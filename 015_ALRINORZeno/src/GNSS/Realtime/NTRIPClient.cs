@@ -245,7 +245,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     if (!bNtripAckWait && null != gnssPositioningSystem
                         && gnssPositioningSystem.PositionType != ALRINOR.Zeno.GNSS.GNSSSolutionType.NoPosition && this.m_bSendGGAMsg)
                     {
-                        string strReadableStr = ((ALRINOR.Zeno.GNSS.NMEA.INMEAMessage)ALRINOR.Zeno.GNSS.GNSSPosition.ToGGAMessage(gnssPositioningSystem.Position)).Message;
+                        string strReadableStr = ALRINOR.Zeno.GNSS.GNSSPosition.ToGGAMessage(gnssPositioningSystem.Position).Message;
 
                         byteHttp = Encoding.ASCII.GetBytes(strReadableStr + "\r\n");
                         int nSentGGAMsgBytes = this.m_socket.Send(byteHttp);

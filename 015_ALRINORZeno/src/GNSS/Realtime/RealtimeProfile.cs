@@ -349,7 +349,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                 clonedProfile.Name = this.Name;
             }
             catch { }
-            return (object)clonedProfile;
+            return clonedProfile;
         }
         #endregion
     }

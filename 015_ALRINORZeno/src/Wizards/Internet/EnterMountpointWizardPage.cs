@@ -115,7 +115,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
                     // The cast goes through object so it compiles whatever SourceConnection is
                     // declared as; it throws at run time if the connection is not an
                     // InternetConnection.
-                    m_internetConnection = (InternetConnection)(object)device.SourceConnection;
+                    m_internetConnection = (InternetConnection)device.SourceConnection;
                 }
             }
         }

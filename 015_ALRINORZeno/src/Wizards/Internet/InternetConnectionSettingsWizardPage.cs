@@ -134,7 +134,7 @@ namespace ALRINOR.Zeno.Wizards.Internet
                 {
                     profile = (IRealtimeProfile)obj;
                     device = profile.Device;
-                    m_InternetConnection = (InternetConnection)(object)device.SourceConnection;
+                    m_InternetConnection = (InternetConnection)device.SourceConnection;
                     SetUIProperties();
                 }
             }

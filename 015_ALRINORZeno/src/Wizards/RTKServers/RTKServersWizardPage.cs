@@ -186,7 +186,7 @@ namespace ALRINOR.Zeno.Wizards.RTKServers
                 if (obj is IRealtimeProfile)
                 {
                     device = ((IRealtimeProfile)obj).Device;
-                    m_InternetConnection = (InternetConnection)(object)device.SourceConnection;
+                    m_InternetConnection = (InternetConnection)device.SourceConnection;
                 }
             }
         }
