@@ -166,13 +166,13 @@ namespace ALRINOR.Zeno.UIControls
 				// Images go in strictly in SystemFileType order, so ImageIndex = (int)type picks
 				// the matching icon. A new enum member needs its image inserted at the same
 				// position.
-				imgList.Insert((int)SystemFileType.Directory, (Image)Resource.Folder);
-				imgList.Insert((int)SystemFileType.StorageCard, (Image)Resource.StorageCard);
-				imgList.Insert((int)SystemFileType.UnknownFile, (Image)Resource.UnknownFile);
-				imgList.Insert((int)SystemFileType.TextFile, (Image)Resource.TextFile);
-				imgList.Insert((int)SystemFileType.XMLFile, (Image)Resource.XMLFile);
-				imgList.Insert((int)SystemFileType.CABFile, (Image)Resource.CABFile);
-				imgList.Insert((int)SystemFileType.ExecutableFile, (Image)Resource.ExeFile);
+				imgList.Insert((int)SystemFileType.Directory, Resource.Folder);
+				imgList.Insert((int)SystemFileType.StorageCard, Resource.StorageCard);
+				imgList.Insert((int)SystemFileType.UnknownFile, Resource.UnknownFile);
+				imgList.Insert((int)SystemFileType.TextFile, Resource.TextFile);
+				imgList.Insert((int)SystemFileType.XMLFile, Resource.XMLFile);
+				imgList.Insert((int)SystemFileType.CABFile, Resource.CABFile);
+				imgList.Insert((int)SystemFileType.ExecutableFile, Resource.ExeFile);
 				
 				// All icons are scaled to 32x32 when added to the image list.
 				m_imgList.ImageSize = new Size(32,32);
