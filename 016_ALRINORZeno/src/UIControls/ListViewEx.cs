@@ -39,13 +39,13 @@ namespace  ALRINOR.Zeno.UIControls
       private const uint LVM_GETORIGIN = (LVM_FIRST + 41);
       // Coredll is the file which contains the API Set for Windows CE.
       // User32.dll is the file which contains the API Set for standard Windows.
-      private const string c_strCoredll = "user32.dll";
+      private const string c_strUser32dll = "user32.dll";
       
       // Imports the SendMessage function from Windows.
       // This will be used to determine the offset of the context menu from 
       // the ListViews window.
       // Create a prototype of the dll call.
-      [DllImport(c_strCoredll, EntryPoint = "SendMessage")]
+      [DllImport(c_strUser32dll, EntryPoint = "SendMessage")]
       private static extern bool SendMessage(IntPtr windowHandle,
          uint message, int index, out Point position);
        #endregion
