@@ -74,10 +74,9 @@ namespace ALRINOR.Zeno.Connections.Forms
 					this.cmbServer.Items.Add(ALRINOR.Zeno.GNSS.GNSSMeasurementEngine.RealtimeDataServerManager[i]);
 				}
 				ALRINOR.Zeno.GNSS.EnumListItem[] rTKDataFormatListItems = ALRINOR.Zeno.GNSS.AppUtilities.GetRTKDataFormatListItems();
-				ALRINOR.Zeno.GNSS.EnumListItem[] array = rTKDataFormatListItems;
-				for (int j = 0; j < array.Length; j++)
+				for (int i = 0; i < rTKDataFormatListItems.Length; i++)
 				{
-					ALRINOR.Zeno.GNSS.EnumListItem enumItem = array[j];
+					ALRINOR.Zeno.GNSS.EnumListItem enumItem = rTKDataFormatListItems[i];
 					this.cmbRtkDataFormat.Items.Add(enumItem);
 				}
 				// This instance is kept so the NtripV2 switch can add and remove the same
@@ -88,10 +87,9 @@ namespace ALRINOR.Zeno.Connections.Forms
 					this.cmbNetworkType.Items.Add(this.m_enItemNetTypeAuto);
 				}
 				ALRINOR.Zeno.GNSS.EnumListItem[] rTKNetworkTypeListItems = ALRINOR.Zeno.GNSS.AppUtilities.GetRTKNetworkTypeListItems();
-				ALRINOR.Zeno.GNSS.EnumListItem[] array2 = rTKNetworkTypeListItems;
-				for (int k = 0; k < array2.Length; k++)
+				for (int i = 0; i < rTKNetworkTypeListItems.Length; i++)
 				{
-					ALRINOR.Zeno.GNSS.EnumListItem enumItem2 = array2[k];
+					ALRINOR.Zeno.GNSS.EnumListItem enumItem2 = rTKNetworkTypeListItems[i];
 					this.cmbNetworkType.Items.Add(enumItem2);
 				}
 				// The Automatic entry has a null Value. The same instance is later added and
@@ -103,10 +101,9 @@ namespace ALRINOR.Zeno.Connections.Forms
 					this.cmbRefAntenna.Items.Add(this.m_lstItemAutomatic);
 				}
 				ALRINOR.Zeno.GNSS.ListItem[] referenceAntennaList = ALRINOR.Zeno.GNSS.AppUtilities.GetReferenceAntennaList();
-				ALRINOR.Zeno.GNSS.ListItem[] array3 = referenceAntennaList;
-				for (int l = 0; l < array3.Length; l++)
+				for (int i = 0; i < referenceAntennaList.Length; i++)
 				{
-					ALRINOR.Zeno.GNSS.ListItem item = array3[l];
+					ALRINOR.Zeno.GNSS.ListItem item = referenceAntennaList[i];
 					this.cmbRefAntenna.Items.Add(item);
 				}
 				this.tpxDevice.Image = ALRINOR.Zeno.SurveyEngines.Resource.Properties;
@@ -615,10 +612,9 @@ namespace ALRINOR.Zeno.Connections.Forms
 			try
 			{
 				this.m_arrObjects = arrObject;
-				object[] array = this.m_arrObjects;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < this.m_arrObjects.Length; i++)
 				{
-					object obj = array[i];
+					object obj = this.m_arrObjects[i];
 					if (obj is ALRINOR.Zeno.GNSS.Realtime.IRealtimeProfile)
 					{
 						this.m_rtProfile = (ALRINOR.Zeno.GNSS.Realtime.IRealtimeProfile)obj;
