@@ -287,18 +287,18 @@ namespace ALRINOR.Zeno
                 // boxed GNSSSolutionType, while the four numeric gates hold boxed doubles. The
                 // casts in CheckQualityGates depend on this.
                 eType = QualityGateTypes.SolutionType;
-                GNSSSolutionType eType1 = m_Settings.General.QualityGates.GNSS.SolutionType;
+                GNSSSolutionType eSolutionType = m_Settings.General.QualityGates.GNSS.SolutionType;
                 if (m_dicQualityGates.ContainsKey(eType))
                 {
-                    if (eType1 == GNSSSolutionType.NoPosition || eType1 == GNSSSolutionType.Autonomous)
+                    if (eSolutionType == GNSSSolutionType.NoPosition || eSolutionType == GNSSSolutionType.Autonomous)
                         m_dicQualityGates.Remove(eType);
                     else
-                        m_dicQualityGates[eType] = eType1;
+                        m_dicQualityGates[eType] = eSolutionType;
                 }
                 else
                 {
-                    if (eType1 != GNSSSolutionType.NoPosition && eType1 != GNSSSolutionType.Autonomous)
-                        m_dicQualityGates.Add(eType, eType1);
+                    if (eSolutionType != GNSSSolutionType.NoPosition && eSolutionType != GNSSSolutionType.Autonomous)
+                        m_dicQualityGates.Add(eType, eSolutionType);
                 }
             }
         }
@@ -346,11 +346,11 @@ namespace ALRINOR.Zeno
                         try
                         {
                             // check all active warnings
-                            foreach (GNSSSettings.GeneralSettings.Warnings.Types eType1 in m_dicWarnings.Keys)
+                            foreach (GNSSSettings.GeneralSettings.Warnings.Types eWarningType in m_dicWarnings.Keys)
                             {
                                 bool bSound = false;
                                 bool bCheckTime = false;
-                                switch (eType1)
+                                switch (eWarningType)
                                 {
                                     case GNSSSettings.GeneralSettings.Warnings.Types.NoPosition:
                                         bCheckTime = true;
@@ -375,7 +375,7 @@ namespace ALRINOR.Zeno
                                 // the position is still missing.
                                 if (bCheckTime && bSound)
                                     // check delay time
-                                    bSound = DateTime.Now.Subtract(m_dicWarnings[eType1].TimeOfWarning) >= m_WarningDelay;
+                                    bSound = DateTime.Now.Subtract(m_dicWarnings[eWarningType].TimeOfWarning) >= m_WarningDelay;
                                 // The definitions are read again because they can change after
                                 // m_dicWarnings was built. A warning whose definition is gone or
                                 // inactive stays silent and keeps its old time stamp.
@@ -385,11 +385,11 @@ namespace ALRINOR.Zeno
                                     Dictionary<GNSSSettings.GeneralSettings.Warnings.Types, GNSSSettings.SoundDefinition>
                                     dicSoundDef = m_Settings.General.SoundDefinitions.GNSSSoundDefinitions;
                                     // if soundfile still exists and warning still active
-                                    if (dicSoundDef.ContainsKey(eType1) && dicSoundDef[eType1].Active)
+                                    if (dicSoundDef.ContainsKey(eWarningType) && dicSoundDef[eWarningType].Active)
                                     {
                                         // start thread to play sound
-                                        m_dicWarnings[eType1].TimeOfWarning = DateTime.Now;
-                                        m_strSoundFile = dicSoundDef[eType1].File;
+                                        m_dicWarnings[eWarningType].TimeOfWarning = DateTime.Now;
+                                        m_strSoundFile = dicSoundDef[eWarningType].File;
                                         m_threadPlaySound = new Thread(new ThreadStart(PlaySoundThread));
                                         // A sound still playing does not keep the process alive at
                                         // exit.

@@ -72,10 +72,10 @@ namespace ALRINOR.Zeno.GNSS
                 return false;
             }
 
-            EnumListItem item2 = (EnumListItem)obj;
+            EnumListItem otherItem = (EnumListItem)obj;
             // Both value and name must match. The string comparison is ordinal and case-sensitive,
             // and two null names count as equal.
-            if ((this.BaseValue == item2.BaseValue) && (this.Name == item2.Name))
+            if ((this.BaseValue == otherItem.BaseValue) && (this.Name == otherItem.Name))
             {
                 return true;
             }

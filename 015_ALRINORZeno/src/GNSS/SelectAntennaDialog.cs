@@ -442,9 +442,9 @@ namespace ALRINOR.Zeno.GNSS
                         MessageBox.Show(this, strMsg, Resource.MsgActivationFailed, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                     }
                 }
-                catch (Exception exe2)
+                catch (Exception exe)
                 {
-                    AppUtilities.LogError(SelectAntennaDialog.log, exe2);
+                    AppUtilities.LogError(SelectAntennaDialog.log, exe);
                 }
             }
         }

@@ -147,8 +147,8 @@ namespace ALRINOR.Zeno.Connections.Forms
                 EnumListItem[] rTKNetworkTypeListItems = AppUtilities.GetRTKNetworkTypeListItems();
                 for (int i = 0; i < rTKNetworkTypeListItems.Length; i++)
                 {
-                    EnumListItem item2 = rTKNetworkTypeListItems[i];
-                    this.cmbNetworkType.Items.Add(item2);
+                    EnumListItem networkTypeItem = rTKNetworkTypeListItems[i];
+                    this.cmbNetworkType.Items.Add(networkTypeItem);
                 }
                 // The Automatic entry is a ListItem with a null value. The antenna handler relies
                 // on that to store no antenna name.
@@ -160,8 +160,8 @@ namespace ALRINOR.Zeno.Connections.Forms
                 ListItem[] referenceAntennaList = AppUtilities.GetReferenceAntennaList();
                 for (int i = 0; i < referenceAntennaList.Length; i++)
                 {
-                    ListItem item3 = referenceAntennaList[i];
-                    this.cmbRefAntenna.Items.Add(item3);
+                    ListItem antennaItem = referenceAntennaList[i];
+                    this.cmbRefAntenna.Items.Add(antennaItem);
                 }
                 this.tpxDevice.Image = Resource.Properties;
                 this.tpxDevice.DisabledImage = Resource.DisabledProperties;
@@ -277,25 +277,25 @@ namespace ALRINOR.Zeno.Connections.Forms
                 DialUpStation dialUpStation = (DialUpStation)this.cmbStations.SelectedItem;
                 // The dialog edits a clone, so cancelling leaves the listed station and the
                 // manager untouched. Changes are committed only on OK.
-                DialUpStation dialUpStation2 = (DialUpStation)dialUpStation.Clone();
+                DialUpStation editedStation = (DialUpStation)dialUpStation.Clone();
                 DialUpStationDetailsWizardPage dialUpStationDetailsWizardPage = new DialUpStationDetailsWizardPage(PageOpenMode.Edit);
-                dialUpStationDetailsWizardPage.Station = dialUpStation2;
+                dialUpStationDetailsWizardPage.Station = editedStation;
                 dialUpStationDetailsWizardPage.DeviceConnectionType = this.m_rtProfile.Device.DeviceConnection.Type;
                 EditPropertiesWizardDialog editPropertiesWizardDialog = new EditPropertiesWizardDialog(dialUpStationDetailsWizardPage);
                 editPropertiesWizardDialog.Text = Resource.DialupStationProperties;
                 if (DialogResult.OK == editPropertiesWizardDialog.Run())
                 {
-                    this.m_dialUpConnection.ReferenceStation = dialUpStation2;
+                    this.m_dialUpConnection.ReferenceStation = editedStation;
                     // The edited clone replaces the old item at the same index, which keeps the
                     // list order. Selecting it fires cmbStations_SelectedIndexChanged, which
                     // reassigns the same clone as ReferenceStation.
                     int selectedIndex = this.cmbStations.SelectedIndex;
                     this.cmbStations.Items.RemoveAt(selectedIndex);
-                    this.cmbStations.Items.Insert(selectedIndex, dialUpStation2);
-                    this.cmbStations.SelectedItem = dialUpStation2;
+                    this.cmbStations.Items.Insert(selectedIndex, editedStation);
+                    this.cmbStations.SelectedItem = editedStation;
                     // The manager is updated under the original station's ID, so the entry is
                     // replaced rather than added.
-                    this.m_dialUpStationManager.UpdateStation(dialUpStation.ID, dialUpStation2);
+                    this.m_dialUpStationManager.UpdateStation(dialUpStation.ID, editedStation);
                 }
             }
             catch (Exception ex)

@@ -89,8 +89,8 @@ namespace ALRINOR.Zeno.Connections.Forms
 				ALRINOR.Zeno.GNSS.EnumListItem[] rTKNetworkTypeListItems = ALRINOR.Zeno.GNSS.AppUtilities.GetRTKNetworkTypeListItems();
 				for (int i = 0; i < rTKNetworkTypeListItems.Length; i++)
 				{
-					ALRINOR.Zeno.GNSS.EnumListItem enumItem2 = rTKNetworkTypeListItems[i];
-					this.cmbNetworkType.Items.Add(enumItem2);
+					ALRINOR.Zeno.GNSS.EnumListItem networkTypeItem = rTKNetworkTypeListItems[i];
+					this.cmbNetworkType.Items.Add(networkTypeItem);
 				}
 				// The Automatic entry has a null Value. The same instance is later added and
 				// removed by cmbRtkDataFormat_SelectedIndexChanged, so Contains and Remove find
@@ -351,13 +351,13 @@ namespace ALRINOR.Zeno.Connections.Forms
 				editPropertiesWizardDialog.Text = ALRINOR.Zeno.SurveyEngines.Resource.ConnectionProperties;
 				if (editPropertiesWizardDialog.Run() == System.Windows.Forms.DialogResult.OK)
 				{
-					ALRINOR.Zeno.GNSS.Realtime.InternetConnection sourceConnection2 = internetConnectionPropertiesWizardPage.SourceConnection;
+					ALRINOR.Zeno.GNSS.Realtime.InternetConnection editedConnection = internetConnectionPropertiesWizardPage.SourceConnection;
 					// Server and data format are copied from the old connection onto the edited
 					// one, so replacing the connection keeps the current server and format
 					// choices.
-					sourceConnection2.Server = internetConnection.Server;
-					sourceConnection2.RealtimeCorrectionSettings.DataFormat = internetConnection.RealtimeCorrectionSettings.DataFormat;
-					device.SourceConnection = sourceConnection2;
+					editedConnection.Server = internetConnection.Server;
+					editedConnection.RealtimeCorrectionSettings.DataFormat = internetConnection.RealtimeCorrectionSettings.DataFormat;
+					device.SourceConnection = editedConnection;
 					if (device.SourceConnection is ALRINOR.Zeno.GNSS.Realtime.InternetConnectionDialUp)
 					{
 						this.cmbInternetConn.SelectedItem = this.GetInternetConnectionTypeListItem(ALRINOR.Zeno.Devices.InternetConnectionType.DialUp);

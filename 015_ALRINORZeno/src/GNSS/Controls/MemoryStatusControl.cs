@@ -49,16 +49,16 @@ namespace ALRINOR.Zeno.GNSS.Controls
         {
             try
             {
-                long l1, l2, l3;
+                long lFreeBytesAvailable, lTotalBytes, lTotalFreeBytes;
 
-                if (NativeMethods.GetDiskFreeSpaceEx("", out l1, out l2, out l3) == true)
+                if (NativeMethods.GetDiskFreeSpaceEx("", out lFreeBytesAvailable, out lTotalBytes, out lTotalFreeBytes) == true)
                 {
                     double dblTemp = 0.0;
 
-                    // l1 / l2 is used as the free fraction. For example, 30 / 100 = 0.3 selects
-                    // state 2. If l2 is 0, the result is NaN or infinity: NaN matches no band and
+                    // lFreeBytesAvailable / lTotalBytes is used as the free fraction. For example, 30 / 100 = 0.3 selects
+                    // state 2. If lTotalBytes is 0, the result is NaN or infinity: NaN matches no band and
                     // keeps the old image, while infinity selects state 0.
-                    dblTemp = (double)l1 / (double)l2;
+                    dblTemp = (double)lFreeBytesAvailable / (double)lTotalBytes;
                     if (dblTemp < 0.25)
                     {
                         this.pbxMemoryStatus.Image = m_bmpMemState3;

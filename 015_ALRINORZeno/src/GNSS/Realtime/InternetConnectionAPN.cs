@@ -321,7 +321,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 				if(m_rasConnection.IsConnected() == false)
 				{
 					// Dial
-					ThreadStart thrdStart2 = new ThreadStart(Dial);
+					ThreadStart thrdStart = new ThreadStart(Dial);
 					// Create a timer call back function for the time interval specified
 					TimerCallback callback = new TimerCallback(OnTimerTick);
 					// Create a new timer object for the connection attepmt
@@ -329,7 +329,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 					// Set a flag that the ras connection has not been returned.
 					m_bRasDialReturned = false;
 					// Dial in a seperate thread
-					m_thrdWorkerThread = new System.Threading.Thread(thrdStart2);
+					m_thrdWorkerThread = new System.Threading.Thread(thrdStart);
 					m_thrdWorkerThread.Start();
 					// Wait for the worker thread to join back within the given time out
 					m_thrdWorkerThread.Join(m_nDialTimeout);

@@ -400,15 +400,15 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                 while (true)
                 {
                     nMntStrPos = strMountPts.IndexOf(c_strMountPtHeader);
-                    string str2 = strMountPts.Remove(nMntStrPos, c_strMountPtHeader.Length);
-                    int nEndPos = str2.IndexOf(c_strMountPtHeader);
+                    string strWithoutHeader = strMountPts.Remove(nMntStrPos, c_strMountPtHeader.Length);
+                    int nEndPos = strWithoutHeader.IndexOf(c_strMountPtHeader);
                     if (nEndPos < 0)
                     {
-                        lst.Add(str2);
+                        lst.Add(strWithoutHeader);
                         break;
                     }
-                    strMntPt = str2.Substring(0, nEndPos);
-                    strMountPts = str2.Remove(0, strMntPt.Length);
+                    strMntPt = strWithoutHeader.Substring(0, nEndPos);
+                    strMountPts = strWithoutHeader.Remove(0, strMntPt.Length);
                     lst.Add(strMntPt.Trim());
                 }
             }

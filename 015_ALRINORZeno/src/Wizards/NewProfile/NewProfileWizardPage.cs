@@ -388,11 +388,11 @@ internal class NewProfileWizardPage : Form, IWizardPage
 
             }
         }
-        catch (Exception e2)
+        catch (Exception ex)
         {
             // A failure here is only logged and the page still returns true, so navigation goes
             // on.
-            ALRINOR.Zeno.GNSS.AppUtilities.LogError(log, e2);
+            ALRINOR.Zeno.GNSS.AppUtilities.LogError(log, ex);
         }
         finally
         {
