@@ -1800,9 +1800,7 @@ namespace ALRINOR.Zeno.GNSS
 
             set
             {
-                ISurveyDevice surveyDevice = value;
-
-                ISurveyDeviceDriver surveyDeviceDriver = GetSurveyDeviceDriver(surveyDevice);
+                ISurveyDeviceDriver surveyDeviceDriver = GetSurveyDeviceDriver(value);
                 if (surveyDeviceDriver == null)
                 {
                     throw new Exception("No survey device driver registered for this survey device!");
@@ -1810,7 +1808,7 @@ namespace ALRINOR.Zeno.GNSS
                 Settings.Devices.GNSSSettings.SetSurveyDeviceDriver(surveyDeviceDriver);
                 Settings.Save();
 
-                SetDevice(surveyDevice);
+                SetDevice(value);
             }
         }
 

@@ -81,15 +81,13 @@ namespace ALRINOR.Zeno.GNSS.Realtime
             }
             set
             {
-                string strValue = value;
-
                 // An empty string is rejected with ArgumentNullException as well as null.
-                if(string.IsNullOrEmpty(strValue))
+                if(string.IsNullOrEmpty(value))
                 {
                     throw new ArgumentNullException();
                 }
 
-                m_strSettingsPath = strValue;
+                m_strSettingsPath = value;
             }
         }
         #endregion

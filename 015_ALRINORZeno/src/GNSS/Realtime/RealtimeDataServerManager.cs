@@ -68,12 +68,11 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 
             set
             {
-                String strPath = value;
                 // Both null and empty paths are rejected, so FilePath always has a directory part
                 // once this has been set.
-                if (string.IsNullOrEmpty(strPath))
+                if (string.IsNullOrEmpty(value))
                     throw new ArgumentNullException();
-                m_strSettingsPath = strPath;
+                m_strSettingsPath = value;
             }
         }
 

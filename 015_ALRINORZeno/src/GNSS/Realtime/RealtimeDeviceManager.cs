@@ -38,13 +38,12 @@ namespace ALRINOR.Zeno.GNSS.Realtime
         {
             set
             {
-                string strPath = value;
                 // Both empty and null are rejected; Load and Save build the file path from this
                 // value.
-                if (String.IsNullOrEmpty(strPath))
+                if (String.IsNullOrEmpty(value))
                     throw new ArgumentNullException();
                 else
-                    m_strSettingsPath = strPath;
+                    m_strSettingsPath = value;
             }
 
             get
