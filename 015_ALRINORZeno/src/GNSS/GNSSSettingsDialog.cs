@@ -465,11 +465,11 @@ namespace ALRINOR.Zeno.GNSS
                 {
                     imgList.Images.Add(driverGG02.Image);
                     string strDes = driverGG02.Description;
-                    ListViewItem lvi2 = new ListViewItem(driverGG02.Name + (string.IsNullOrEmpty(strDes) ? "" : " - " + strDes));
+                    ListViewItem lviGG02 = new ListViewItem(driverGG02.Name + (string.IsNullOrEmpty(strDes) ? "" : " - " + strDes));
 
-                    lvi2.ImageIndex = nImageIndex++;
-                    lvi2.Tag = driverGG02; // This serves as a reference to the driver we wish to connect to
-                    lsvGnssAntennas.Items.Add(lvi2);
+                    lviGG02.ImageIndex = nImageIndex++;
+                    lviGG02.Tag = driverGG02; // This serves as a reference to the driver we wish to connect to
+                    lsvGnssAntennas.Items.Add(lviGG02);
                 }
                 
                 // Hooked here rather than in the designer, so that the column fills the list, 4
@@ -1748,7 +1748,7 @@ namespace ALRINOR.Zeno.GNSS
                         RealtimeDataServerManager svrMgr = GNSSMeasurementEngine.RealtimeDataServerManager;
                         DialUpStationManager stationMgr = GNSSMeasurementEngine.DialUpStationManager;
 
-                        DialUpStation dns = null;
+                        DialUpStation dialUpStation = null;
                         RealtimeDataServer rtds = null;
 
                         // Only Internet and dial-up profiles bring a data server or a dial-up
@@ -1763,12 +1763,12 @@ namespace ALRINOR.Zeno.GNSS
 
                             if (inetConnection is InternetConnectionDialUp)
                             {
-                                dns = ((InternetConnectionDialUp)inetConnection).AccessPoint;
+                                dialUpStation = ((InternetConnectionDialUp)inetConnection).AccessPoint;
                             }
                         }
                         else if (rtProfile.Type == RealtimeProfileType.DialUp)
                         {
-                            dns = ((DialUpConnection)(rtDevice.SourceConnection)).ReferenceStation;
+                            dialUpStation = ((DialUpConnection)(rtDevice.SourceConnection)).ReferenceStation;
                         }
 
                         // On overwrite, existing entries with the same IDs are removed before they
@@ -1778,8 +1778,8 @@ namespace ALRINOR.Zeno.GNSS
                             if (rtds != null && svrMgr.QueryServer(rtds.ID) != null)
                                 svrMgr.RemoveServer(rtds.ID);
 
-                            if (dns != null && stationMgr.QueryStation(dns.ID) != null)
-                                stationMgr.RemoveStation(dns.ID);
+                            if (dialUpStation != null && stationMgr.QueryStation(dialUpStation.ID) != null)
+                                stationMgr.RemoveStation(dialUpStation.ID);
                         }
 
                         if (rtds != null)
@@ -1788,9 +1788,9 @@ namespace ALRINOR.Zeno.GNSS
                             svrMgr.Save();
                         }
 
-                        if (dns != null)
+                        if (dialUpStation != null)
                         {
-                            stationMgr.AddStation(dns);
+                            stationMgr.AddStation(dialUpStation);
                             stationMgr.Save();
                         }
                     }

@@ -168,13 +168,13 @@ namespace ALRINOR.Zeno.GNSS.Realtime
         private void ConnectWithGPUID()
         {
             bool bSucceed = true;
-            Socket m_socket = null;
+            Socket socket = null;
             try
             {
 
                 try
                 {
-                    m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream,
+                    socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream,
                        ProtocolType.Tcp);
 
                     IPAddress ip = null;
@@ -186,7 +186,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                         IPHostEntry hostEntry = Dns.GetHostEntry(m_rtServer.Address);
                         ip = hostEntry.AddressList[0];
                     }
-                    m_socket.Connect(new IPEndPoint(ip, m_rtServer.PortNumber));
+                    socket.Connect(new IPEndPoint(ip, m_rtServer.PortNumber));
                 }
                 catch
                 {
@@ -207,7 +207,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                 // "$GPUID,abc,x\r\n". Both fields are empty strings when no server is set.
                 string strData = "$GPUID," + strUserID + "," + strPassword + "\r\n";
                 byte[] buffer = Encoding.ASCII.GetBytes(strData);
-                m_socket.Send(buffer);
+                socket.Send(buffer);
 
                 Thread.Sleep(3000);
                 TimerCallback timerCallback = new
@@ -231,7 +231,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                         {
                             buffer = Encoding.ASCII.GetBytes(
                                 GNSSPosition.ToGGAMessage(m_gnssPosSystem.Position).Message);
-                            m_socket.Send(buffer);
+                            socket.Send(buffer);
                             m_bSendGGAMsg = false;
                         }
                     }
@@ -239,7 +239,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     int nAvailableBytes, nTryCount = 0;
                     // Polls Available at most 1000 times with 10 ms sleeps, so about 10 s of
                     // silence ends the session.
-                    while ((0 >= (nAvailableBytes = m_socket.Available)) && (nTryCount++ < 1000))
+                    while ((0 >= (nAvailableBytes = socket.Available)) && (nTryCount++ < 1000))
                         Thread.Sleep(10);
 
                     // Zero bytes after the wait is treated as a dead link and the loop exits.
@@ -248,9 +248,9 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 
                     // The buffer is sized to what was available. Receive may return fewer bytes,
                     // so nDataLength, not the array length, is passed on.
-                    byte[] Buffer2 = new byte[nAvailableBytes];
-                    int nDataLength = m_socket.Receive(Buffer2, nAvailableBytes, SocketFlags.None);
-                    FireOnCorrectionDataReceivedEvent(Buffer2, nDataLength);
+                    byte[] receiveBuffer = new byte[nAvailableBytes];
+                    int nDataLength = socket.Receive(receiveBuffer, nAvailableBytes, SocketFlags.None);
+                    FireOnCorrectionDataReceivedEvent(receiveBuffer, nDataLength);
                 }
             }
             catch (Exception e)
@@ -266,18 +266,18 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 
                 m_thrdTimer = null;
 
-                if (m_socket != null)
+                if (socket != null)
                 {
                     try
                     {
                         //shutdown 
-                        try { m_socket.Shutdown(SocketShutdown.Both); }
+                        try { socket.Shutdown(SocketShutdown.Both); }
                         catch { }
                     }
                     finally
                     {
                         //then close socket
-                        m_socket.Close();
+                        socket.Close();
                     }
                 }
             }
