@@ -1285,7 +1285,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                 Win32.SECURITY_ATTRIBUTES secAttributes = new Win32.SECURITY_ATTRIBUTES();
                 // OPEN_EXISTING is also passed where the share mode goes, and its value 3 means
                 // read and write sharing there.
-                hPIOHandle = (IntPtr)Win32.CreateFile("PIO1:", GENERIC_READ | GENERIC_WRITE, OPEN_EXISTING,
+                hPIOHandle = Win32.CreateFile("PIO1:", GENERIC_READ | GENERIC_WRITE, OPEN_EXISTING,
                     ref secAttributes, OPEN_EXISTING, FILE_FLAG_OVERLAPPED, IntPtr.Zero);
 
                 int nIOCtl = bOn ? IOCTL_PIO_GSM_MDM_ON_SEQUENCE : IOCTL_PIO_GSM_MDM_OFF_SEQUENCE;
