@@ -53,25 +53,25 @@ namespace ALRINOR.Zeno.GNSS.Controls
 
                 if (NativeMethods.GetDiskFreeSpaceEx("", out lFreeBytesAvailable, out lTotalBytes, out lTotalFreeBytes) == true)
                 {
-                    double dblTemp = 0.0;
+                    double dblFreeFraction = 0.0;
 
                     // lFreeBytesAvailable / lTotalBytes is used as the free fraction. For example, 30 / 100 = 0.3 selects
                     // state 2. If lTotalBytes is 0, the result is NaN or infinity: NaN matches no band and
                     // keeps the old image, while infinity selects state 0.
-                    dblTemp = (double)lFreeBytesAvailable / (double)lTotalBytes;
-                    if (dblTemp < 0.25)
+                    dblFreeFraction = (double)lFreeBytesAvailable / (double)lTotalBytes;
+                    if (dblFreeFraction < 0.25)
                     {
                         this.pbxMemoryStatus.Image = m_bmpMemState3;
                     }
-                    else if (dblTemp >= 0.25 && dblTemp < 0.5)
+                    else if (dblFreeFraction >= 0.25 && dblFreeFraction < 0.5)
                     {
                         this.pbxMemoryStatus.Image = m_bmpMemState2;
                     }
-                    else if (dblTemp >= 0.5 && dblTemp < 0.75)
+                    else if (dblFreeFraction >= 0.5 && dblFreeFraction < 0.75)
                     {
                         this.pbxMemoryStatus.Image = m_bmpMemState1;
                     }
-                    else if (dblTemp >= 0.75)
+                    else if (dblFreeFraction >= 0.75)
                     {
                         this.pbxMemoryStatus.Image = m_bmpMemState0;
                     }

@@ -122,8 +122,8 @@ namespace ALRINOR.Zeno.Wizards.Internet
                             // a name set earlier through AccessPointName wins.
                             if (string.IsNullOrEmpty(m_strApn))
                             {
-                                InternalGSMConnection connTemp = rtDevice.DeviceConnection as InternalGSMConnection;
-                                m_strApn = connTemp.GetAPN();
+                                InternalGSMConnection gsmConnection = rtDevice.DeviceConnection as InternalGSMConnection;
+                                m_strApn = gsmConnection.GetAPN();
                             }
                         }
 
