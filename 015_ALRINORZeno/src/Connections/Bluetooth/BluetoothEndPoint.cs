@@ -115,7 +115,6 @@ namespace ALRINOR.Zeno.Connections.Bluetooth
                 guid[i] = socketAddress[c_GuidOffset + i];
             }
 
-            byte[] addr = address;
             Guid service = new Guid(guid);
             byte[] channelBytes = new byte[4];
             for (int i = 0; i < 4; i++)
@@ -125,7 +124,7 @@ namespace ALRINOR.Zeno.Connections.Bluetooth
             // BitConverter uses the machine's byte order. On a little-endian machine, bytes 32–35
             // of 05 00 00 00 give port 5.
             int port = BitConverter.ToInt32(channelBytes, 0);
-            return new BluetoothEndPoint(new BluetoothAddress(addr), service, port);
+            return new BluetoothEndPoint(new BluetoothAddress(address), service, port);
         }
 
 		//--------------------------------------------------------------------------
