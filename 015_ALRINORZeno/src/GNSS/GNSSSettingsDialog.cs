@@ -1962,11 +1962,10 @@ namespace ALRINOR.Zeno.GNSS
                 if (page == null)
                     return;
 
-                IWizardPage oWizPage = page;
                 object[] args = new object[1];
                 args[0] = rtProfile;
 
-                oWizPage.SetObjects(args);
+                page.SetObjects(args);
 
                 EditPropertiesWizardDialog dlg = new EditPropertiesWizardDialog(page);
 

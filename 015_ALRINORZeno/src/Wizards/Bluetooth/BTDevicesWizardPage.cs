@@ -560,9 +560,8 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                 {
                     BTResultWizardPage page = new BTResultWizardPage();
                     page.ConnectionSuccess = false;
-                    IWizardPage nextPage = page;
 
-                    arrPages = new IWizardPage[] { nextPage };
+                    arrPages = new IWizardPage[] { page };
                     arrObjects = m_arrObjects;
                 }
                 else
@@ -583,8 +582,7 @@ namespace ALRINOR.Zeno.Wizards.Bluetooth
                         // Show the BT OK page
                         BTResultWizardPage page = new BTResultWizardPage();
                         page.ConnectionSuccess = true;
-                        IWizardPage nextPage = page;
-                        arrPages = new IWizardPage[] { nextPage };
+                        arrPages = new IWizardPage[] { page };
                     }
                     else
                     {
