@@ -163,7 +163,7 @@ namespace ALRINOR.Zeno.GNSS
                     // get one decimal. For example 0.2 shows as "0.2s", 2 shows as "2s", and 2.5
                     // would also show as "2s".
                     strInterval = m_dValue >= 1 ? ((int)m_dValue).ToString() : string.Format("{0:0.0}", m_dValue);
-                    strInterval += "s";
+                    strInterval += c_strSeconds;
                 }
 
                 return strInterval;
@@ -237,7 +237,7 @@ namespace ALRINOR.Zeno.GNSS
         /// </summary>
         private const string c_strCOM1 = "COM1";
         /// <summary>
-        /// Unit suffix for interval strings. ToString above appends its own literal "s".
+        /// Unit suffix for interval strings.
         /// </summary>
         private const string c_strSeconds = "s";
 

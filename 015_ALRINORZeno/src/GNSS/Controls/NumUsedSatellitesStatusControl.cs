@@ -32,7 +32,7 @@ namespace ALRINOR.Zeno.GNSS.Controls
         private int m_nNrTotalSatellites = 0;                       // Total number of satellites
         private GNSSSystem m_eCurrentGnssSys;
         private SolidBrush m_sbrTextBrush = new SolidBrush(Color.White);
-        private Font m_fntTextFont = new Font("Arial", 4, FontStyle.Bold);
+        private Font m_fntTextFont = new Font(c_strFontName, 4, FontStyle.Bold);
         private System.Threading.Timer m_timer;
         private bool m_bIsMoreSatSysSupported;
         

@@ -331,7 +331,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
 
                     //Check if the port that we want to listen or send to is currently opened by another
                     //device
-                    if (serialPortSettings.PortName == "COM1")
+                    if (serialPortSettings.PortName == c_strCOM1)
                     {
                         log.Debug("Trying to close COM1");
                         INMEALoggingPort nmeaCom1 = GNSSMeasurementEngine.NMEAOutputPortManager.QueryPort(c_strCOM1);
@@ -472,7 +472,7 @@ namespace ALRINOR.Zeno.GNSS.Realtime
                     if (m_rtDeviceConnection is ComPortConnection && m_bCOM1Active == true)
                     {
                         ISerialPort serialPortSettings = m_rtDeviceConnection as ISerialPort;
-                        if (serialPortSettings.PortName == "COM1")
+                        if (serialPortSettings.PortName == c_strCOM1)
                         {
                             INMEALoggingPort nmeaCom1 = GNSSMeasurementEngine.NMEAOutputPortManager.QueryPort(c_strCOM1);
                             if (nmeaCom1 != null)
