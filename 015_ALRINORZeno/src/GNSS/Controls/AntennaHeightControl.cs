@@ -109,7 +109,7 @@ namespace ALRINOR.Zeno.GNSS.Controls
             try
             {
                 pbxAntennaHt.Image =
-                    (Image)ALRINOR.Zeno.SurveyEngines.Resource.AntennaHeight;
+                    ALRINOR.Zeno.SurveyEngines.Resource.AntennaHeight;
             }
             catch (System.Exception ex)
             {
