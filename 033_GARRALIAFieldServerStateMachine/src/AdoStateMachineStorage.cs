@@ -129,14 +129,14 @@ namespace GARRALIA.FieldServer.StateMachine
             {
                 using (AdoStateMachineStorageContainer database = GetDatabase())
                 {
-                    int num = database.Current_Temp_Features.Count();
-                    int num2 = database.Current_Features.Count();
+                    int tempFeatureCount = database.Current_Temp_Features.Count();
+                    int currentFeatureCount = database.Current_Features.Count();
                     // A mismatch between the two tables is only logged; it never stops startup,
                     // and any exception while counting is logged as well.
-                    if (num != num2)
+                    if (tempFeatureCount != currentFeatureCount)
                     {
                         Logger.LogWarning(
-                            $"CP_CURRENT_FEATURES Count: {num2}, CP_TEMP_CURRENT_FEATURES Count: {num}");
+                            $"CP_CURRENT_FEATURES Count: {currentFeatureCount}, CP_TEMP_CURRENT_FEATURES Count: {tempFeatureCount}");
                     }
                 }
             }
