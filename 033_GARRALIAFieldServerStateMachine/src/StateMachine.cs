@@ -58,11 +58,10 @@ namespace GARRALIA.FieldServer.StateMachine
             get
             {
                 var lockWasTaken = false;
-                string temp;
-                var obj = temp = _currentOperation;
+                var temp = _currentOperation;
                 try
                 {
-                    Monitor.Enter(obj, ref lockWasTaken);
+                    Monitor.Enter(temp, ref lockWasTaken);
                     return string.Copy(_currentOperation);
                 }
                 finally
