@@ -2466,7 +2466,7 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
                             Process process = new Process { EnableRaisingEvents = true, StartInfo = startInfo };
 
                             ManualResetEvent postProcessingExited = new ManualResetEvent(false);
-                            process.Exited += (param0, param1) => postProcessingExited.Set();
+                            process.Exited += (sender, e) => postProcessingExited.Set();
 
                             try
                             {
