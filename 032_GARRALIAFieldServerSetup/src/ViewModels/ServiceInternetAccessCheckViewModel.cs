@@ -36,19 +36,19 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
 				List<StringKeyValuePair> result = service.CheckInternetAccess(token);
 	
 				TaskStatus = "";
-				bool success = false;
+				bool anyFailed = false;
 				foreach (var res in result)
 				{
 					TaskStatus += String.Format("{0}...{1}\r\n", res.Key, res.Value);
-					// Despite its name, this flag is set when any target reports something other
+					// Set when any target reports something other
 					// than "success", so one failure fails the whole check.
 					if (res.Value != "success")
 					{
-						success = true;
+						anyFailed = true;
 					}
 				}
 				// An empty result list counts as success.
-				TaskComplete = !success;
+				TaskComplete = !anyFailed;
 			}
 			catch (Exception e)
 			{
