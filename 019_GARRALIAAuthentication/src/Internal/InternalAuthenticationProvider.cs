@@ -616,16 +616,16 @@ namespace GARRALIA.Authentication.Internal
                 return null;
 
             var sha1 = new SHA1CryptoServiceProvider();
-            byte[] array = value.ToUnsecureByteArray();
+            byte[] valueBytes = value.ToUnsecureByteArray();
 
             try
             {
-                return Convert.ToBase64String(sha1.ComputeHash(array));
+                return Convert.ToBase64String(sha1.ComputeHash(valueBytes));
             }
             finally
             {
                 //This will clear the byte array
-                array.Clear();
+                valueBytes.Clear();
             }
         }
 
