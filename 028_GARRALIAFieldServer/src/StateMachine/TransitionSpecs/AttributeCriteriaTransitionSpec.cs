@@ -134,8 +134,7 @@ namespace GARRALIA.FieldServer.StateMachine.TransitionSpecs
             string str = string.Empty;
             if (list == null || list.Count() == 0) return str;
 
-            List<string> list2 = list.ToList<string>();
-            list2.ForEach((s) => {
+            list.ToList<string>().ForEach((s) => {
                 str += s + ",";
             });
 
