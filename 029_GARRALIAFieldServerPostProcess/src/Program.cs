@@ -188,11 +188,11 @@ namespace GARRALIA.FieldServer.PostProcess
                     // rather than failing.
                     settings = new PostProcessingSettings();
                 }
-                PostProcessingArgs args2 = PostProcessingArgs.Create(project, true, sBaseProvider);
+                PostProcessingArgs postProcessingArgs = PostProcessingArgs.Create(project, true, sBaseProvider);
                 // Settings are copied onto the arguments after Create, so they override what
                 // Create set for the same fields.
-                settings.CopyTo(args2);
-                PostProcessingResult result = post.PostProcessProject.Invoke(args2);
+                settings.CopyTo(postProcessingArgs);
+                PostProcessingResult result = post.PostProcessProject.Invoke(postProcessingArgs);
                 Logger.LogEvent(
                     "PostProcessProject()\n" +
                     "Original Logger EventID: " + loggerID + "\n" +
