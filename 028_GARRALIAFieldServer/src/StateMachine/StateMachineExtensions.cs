@@ -118,9 +118,9 @@ namespace GARRALIA.FieldServer.StateMachine
                         // Keys come from the service's OID column; two rows with the same OID
                         // value throw ArgumentException from ToDictionary.
                         Dictionary<string, DataObject> dos = data.ToDictionary(
-                            data2 =>
+                            dataObject =>
                             {
-                                var oidProp = data2.Properties.PropertyArray.FirstOrDefault(prop => prop.Key == oidName);
+                                var oidProp = dataObject.Properties.PropertyArray.FirstOrDefault(prop => prop.Key == oidName);
 
                                 if (oidProp == null)
                                 {
@@ -131,7 +131,7 @@ namespace GARRALIA.FieldServer.StateMachine
 
                                 return oid;
                             },
-                            data2 => data2);
+                            dataObject => dataObject);
 
                         return dos;
 
