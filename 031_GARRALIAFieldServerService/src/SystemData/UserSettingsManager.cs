@@ -56,20 +56,20 @@ namespace GARRALIA.FieldServer.Service.SystemData
 		{
 			using (var db = GetDatabase())
 			{
-				var user1 = converter(settings);
+				var settingsRow = converter(settings);
 				// User names match case-insensitively, so "Alice" and "alice" update the same row
 				// rather than adding a second one.
 				var existing = db.UserSettings.FirstOrDefault(it => it.UserName.ToLower() == user.ToLower());
 				if (existing == null)
 				{
-					db.UserSettings.Add(user1);
+					db.UserSettings.Add(settingsRow);
 				}
 				else
 				{
 					// SetValues copies every scalar value from the converted object onto the
 					// tracked row, keeping the stored spelling of the user name, which is the key.
-					user1.UserName = existing.UserName;
-					db.Entry(existing).CurrentValues.SetValues(user1);
+					settingsRow.UserName = existing.UserName;
+					db.Entry(existing).CurrentValues.SetValues(settingsRow);
 				}
 				db.SaveChanges();
 			}
