@@ -447,8 +447,8 @@ namespace GARRALIA.FieldServer.Setup.ViewModels
                     site.Applications.Add(TargetVirtualDirectory, IisUtils.FieldServerWebPhysicalPath);
                 }
 
-                var app1 = site.Applications[TargetVirtualDirectory];
-                app1.ApplicationPoolName = ApplicationPool;
+                var targetApplication = site.Applications[TargetVirtualDirectory];
+                targetApplication.ApplicationPoolName = ApplicationPool;
 
                 var config = srvMgr.GetApplicationHostConfiguration();
                 var sectionWindows = config.GetSection(@"system.webServer/security/authentication/windowsAuthentication", TargetWebsite + TargetVirtualDirectory);
