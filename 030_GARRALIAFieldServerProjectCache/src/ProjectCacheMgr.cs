@@ -95,10 +95,8 @@ namespace GARRALIA.FieldServer.ProjectCache
                         // saved stay committed if a later batch throws.
                         foreach (var project in chunkable.TakeNext(numToTake))
                         {
-                            var filterProject = project;
-
                             // Get the corresponding database formatted object.
-                            var dbProject = ProjectModelLite.ConvertToDbFormat(filterProject);
+                            var dbProject = ProjectModelLite.ConvertToDbFormat(project);
 
                             // Records whose ID is already in the table are skipped, not updated.
                             // Only new records count toward NumberLoaded.
