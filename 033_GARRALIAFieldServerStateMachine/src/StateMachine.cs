@@ -1764,10 +1764,9 @@ namespace GARRALIA.FieldServer.StateMachine
                 throw new AuthorizationException();
             }
 
-            var featureServiceld = featureService;
             var storage = this.Storage;
 
-            var workflow = storage.GetWorkflowForFeatureService(featureServiceld);
+            var workflow = storage.GetWorkflowForFeatureService(featureService);
 
             if (includeBundledFeatures) {
                 // change the state of each bundled feature first, then change the state
@@ -1776,7 +1775,7 @@ namespace GARRALIA.FieldServer.StateMachine
                 // to not have the one bundled child record state marked as the
                 // most recent state. Yes, It's a hack.
                 try {
-                    var featureServiceProxy = fieldServer.GetFeatureService(featureServiceld);
+                    var featureServiceProxy = fieldServer.GetFeatureService(featureService);
                     var currentFeatureState = this.GetFeatureState(featureServiceProxy.StaticKey, oid);
                     var bundledStates = this.GetBundledFeatureStates(currentFeatureState);
                     bundledStates = bundledStates.Where(it => 
@@ -1805,9 +1804,9 @@ namespace GARRALIA.FieldServer.StateMachine
 
 
             var retValue = (FeatureState)null;
-            lock (this.GetLockingObject(featureServiceld, oid))
+            lock (this.GetLockingObject(featureService, oid))
             {
-                var fs = storage.GetFeatureState(featureServiceld, oid);
+                var fs = storage.GetFeatureState(featureService, oid);
                 if (fs == null)
                 {
                     throw new FieldServerException("State tracking does not exist for this object. Please initialize the project and try again.");
@@ -1822,7 +1821,7 @@ namespace GARRALIA.FieldServer.StateMachine
                 }
                 
                 var user = security.GetTokenUsername(token);
-                var transitions = this.GetAllowedTransitions(token, fs, featureServiceld, oid);
+                var transitions = this.GetAllowedTransitions(token, fs, featureService, oid);
                 var allowedTransition = (security.TokenUserHasPermission(token, Globals.CAM_SET_ANY_STATE_NAME)
                     ? true
                     : transitions.Any(tSpec => tSpec.ToState.Name == toState.Name))
@@ -1835,7 +1834,7 @@ namespace GARRALIA.FieldServer.StateMachine
                 {
                     // set the state here first -- it helps make the db state as expected
                     // before choosing what the new outcome is.
-                    var updatedState = storage.SetFeatureState(featureServiceld, oid, toState, security.GetTokenUsername(token), stateChangeInfo, fs.ProjectId, fs.Owner, fs.BundleId);
+                    var updatedState = storage.SetFeatureState(featureService, oid, toState, security.GetTokenUsername(token), stateChangeInfo, fs.ProjectId, fs.Owner, fs.BundleId);
                     // now auto process the state
                     retValue = this.ProcessAutomaticTransitions(updatedState);
                 }
