@@ -960,15 +960,13 @@ namespace GARRALIA.FieldServer.Web.Areas.DataProcessing.Controllers
                 }
 
 
-                var resultsEnumer = data;
-
                 IEnumerable<String> emails =
-                    resultsEnumer.Features.Select(the => new []{the.User,the.Owner})
+                    data.Features.Select(the => new []{the.User,the.Owner})
                     .SelectMany(it => it)
                     .Distinct();
                 Dictionary<String, String> userEmails = emails.ToDictionary(str => str, str => umProxy.GetUserEmail(token, str, false));
                 HashSet<string> pNoteEnabledFeatures = (from it in mapConfig.FeatureServices where !String.IsNullOrEmpty(it.StaticKey) && it.EnableProcessingNotes select it.StaticKey).toHashSet();
-                var rows = resultsEnumer.Features.Select(it =>
+                var rows = data.Features.Select(it =>
                    {
                        var results = new List<String>();
                        bool hasNote = pNoteEnabledFeatures.Contains(it.FeatureServiceIdentifier);

@@ -163,8 +163,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Rest_v1.Controllers
             var stateMachineClient = ClientFactory.GetStateMachineClient();
             try
             {
-                var midaLiaToken = token;
-                var canView = stateMachineClient.CanViewFeature(midaLiaToken, staticKey, oid);
+                var canView = stateMachineClient.CanViewFeature(token, staticKey, oid);
                 return Json(new CanViewResponse<bool>(canView), JsonRequestBehavior.AllowGet);
             }
             finally
