@@ -178,14 +178,14 @@ namespace GARRALIA.FieldServer.Service
                 throw new InvalidRequestException("Authentication provider name is required.");
             }
 
-            var dictionary = new Dictionary<string, string>();
+            var parameters = new Dictionary<string, string>();
             foreach(var item in configurationParameters)
             {
-                dictionary.Add(item.Key, item.Value);
+                parameters.Add(item.Key, item.Value);
             }
 
             var authProvider = NamedTypeFactory.GetOrCreate<IAuthenticationProvider>(authenticationProviderName);
-            var errors = authProvider.GetConfigurationErrors(dictionary);
+            var errors = authProvider.GetConfigurationErrors(parameters);
 
             return errors.Select(err => (StringKeyValuePair)err)
                          .ToList();
