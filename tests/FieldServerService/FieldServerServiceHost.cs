@@ -119,7 +119,12 @@ namespace GARRALIA.Tests.FieldServerService
                 _process.WaitForExit();
             }
             File.Delete(_lockFile);
-            Directory.Delete(CacheDirectory, true);
+            // A post-processing run that the service started may still be writing its last files.
+            for (int attempt = 0; ; attempt++)
+            {
+                try { Directory.Delete(CacheDirectory, true); break; }
+                catch (IOException) when (attempt < 20) { Thread.Sleep(500); }
+            }
         }
     }
 }
