@@ -1123,13 +1123,13 @@ namespace GARRALIA.DataInterchange.Base
 
 				result.AddToLog("Found: " + modifiedQuery.NumResults + " modified records and " + matches.Count + " matching attributes.");
 
-				int i2;
-				for (i2 = 0; i2 < modifiedQuery.NumResults; i2++)
+				int resultIndex;
+				for (resultIndex = 0; resultIndex < modifiedQuery.NumResults; resultIndex++)
 				{
 					RecordMergeResult row_result = null;
 					try
 					{
-						int record = modifiedQuery.EntryNum(i2);
+						int record = modifiedQuery.EntryNum(resultIndex);
 
 						// Construct value list
 						TransferDefRow row = new TransferDefRow();
@@ -1180,9 +1180,9 @@ namespace GARRALIA.DataInterchange.Base
 									IAttribute fileExtAttribute = this.Attributes[AttachmentConfig.FileExtensionAttribute];
 									Object extValue = row.GetMidaLiaValue(fileExtAttribute);
 
-									for (int num = 0; num < Int32.MaxValue; num++)
+									for (int copyNumber = 0; copyNumber < Int32.MaxValue; copyNumber++)
 									{
-										string newFilename = filenameBase + ((num == 0) ? "" : "_" + num) + extValue;
+										string newFilename = filenameBase + ((copyNumber == 0) ? "" : "_" + copyNumber) + extValue;
 										string filePath = Path.Combine(AttachmentConfig.RootFileSystemFolder, Path.GetFileName(newFilename));
 										if (File.Exists(filePath)) continue;  // If the file exists, set up the next filename, and try again.
 										if (!String.IsNullOrEmpty(AttachmentConfig.FilePathAttribute))

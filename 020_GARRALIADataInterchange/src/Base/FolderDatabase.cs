@@ -404,10 +404,10 @@ namespace GARRALIA.DataInterchange.Base
 
 							// The rotation terms are written as zero. The Y scale is the negated
 							// resolution because rows run downward.
-							var tmp = String.Format(CultureInfo.InvariantCulture, "{0}\r\n0.00000000000000\r\n0.00000000000000\r\n-{0}\r\n{1}\r\n{2}\r\n", this.MetersPerPixel, dLeft, dTop);
+							var worldFileText = String.Format(CultureInfo.InvariantCulture, "{0}\r\n0.00000000000000\r\n0.00000000000000\r\n-{0}\r\n{1}\r\n{2}\r\n", this.MetersPerPixel, dLeft, dTop);
 
 
-							System.IO.File.WriteAllText(sWorldFile, tmp);
+							System.IO.File.WriteAllText(sWorldFile, worldFileText);
 							lRet.Add(new ExportedFileInfo(outFileName, iWidth * this.MetersPerPixel, iHeight * this.MetersPerPixel, iWidth, iHeight, zone));
 						}
 					}

@@ -193,7 +193,7 @@ namespace GARRALIA.DataInterchange.Base
             // This throwaway instance supplies the defaults. Its _readOnlyData comes from the
             // table's IsAlwaysReadOnly flag, so ReadOnlyData is written only when it differs from
             // that flag.
-            var temp = new TableRole(_table, _parentRole);
+            var defaults = new TableRole(_table, _parentRole);
             var tableElem = document.CreateElement(XML_ELEMENT_NAME);
             // Save compares every setting with a freshly constructed instance and writes only the
             // ones that differ, so the element holds just the non-default settings. Load applies
@@ -201,46 +201,46 @@ namespace GARRALIA.DataInterchange.Base
             // changes what an older saved element means.
             tableElem.SetAttribute("Name", _table.Name.ToUpper());
 
-            if (_friendlyName != temp._friendlyName)
+            if (_friendlyName != defaults._friendlyName)
                 tableElem.SetAttribute("FriendlyName", _friendlyName);
 
-            if (_readOnlySchema != temp._readOnlySchema)
+            if (_readOnlySchema != defaults._readOnlySchema)
                 tableElem.SetAttribute("ReadOnlySchema", ReadOnlySchema.ToString());
 
-            if (_readOnlyData != temp._readOnlyData)
+            if (_readOnlyData != defaults._readOnlyData)
                 tableElem.SetAttribute("ReadOnlyData", ReadOnlyData.ToString());
 
-            if (_spatialReadOnlyData != temp._spatialReadOnlyData)
+            if (_spatialReadOnlyData != defaults._spatialReadOnlyData)
                 tableElem.SetAttribute("SpatialReadOnlyData", SpatialReadOnlyData.ToString());
 
-            if (_isVisible != temp.IsVisible)
+            if (_isVisible != defaults.IsVisible)
                 tableElem.SetAttribute("IsVisible", IsVisible.ToString());
 
-            if (_showLabel != temp._showLabel)
+            if (_showLabel != defaults._showLabel)
                 tableElem.SetAttribute("ShowLabel", _showLabel.ToString());
 
-            if (_lineStyle != temp._lineStyle)
+            if (_lineStyle != defaults._lineStyle)
                 tableElem.SetAttribute("LineStyle", LineStyleString);
 
-            if (_displayWidth != temp._displayWidth)
+            if (_displayWidth != defaults._displayWidth)
                 tableElem.SetAttribute("DisplayWidth", DisplayWidth.ToString());
 
-            if (_displayColor != temp._displayColor)
+            if (_displayColor != defaults._displayColor)
                 tableElem.SetAttribute("DisplayColor", ColorTranslator.ToHtml(DisplayColor));
 
-            if (_filled != temp._filled)
+            if (_filled != defaults._filled)
                 tableElem.SetAttribute("Filled", Filled.ToString());
 
-            if (_fillColor != temp._fillColor)
+            if (_fillColor != defaults._fillColor)
                 tableElem.SetAttribute("FillColor", ColorTranslator.ToHtml(FillColor));
 
-            if (_displayThreshold != temp._displayThreshold)
+            if (_displayThreshold != defaults._displayThreshold)
                 tableElem.SetAttribute("DisplayThreshold", DisplayThreshold.ToString());
 
-            if (_displayLowerThreshold != temp._displayLowerThreshold)
+            if (_displayLowerThreshold != defaults._displayLowerThreshold)
                 tableElem.SetAttribute("DisplayLowerThreshold", DisplayLowerThreshold.ToString());
 
-            if (_labelThreshold != temp._labelThreshold)
+            if (_labelThreshold != defaults._labelThreshold)
                 tableElem.SetAttribute("LabelThreshold", LabelThreshold.ToString());
 
             //we use .name to look up the object, in case the object in the
@@ -249,7 +249,7 @@ namespace GARRALIA.DataInterchange.Base
             if (LabelAttribute != null)
                 tableElem.SetAttribute("LabelAttribute", LabelAttribute.Name.ToString());
 
-            if (_summaryOnlyCreate != temp._summaryOnlyCreate)
+            if (_summaryOnlyCreate != defaults._summaryOnlyCreate)
                 tableElem.SetAttribute("SummaryOnlyCreate", _summaryOnlyCreate.ToString());
 
             string summaryString = "";
@@ -288,72 +288,72 @@ namespace GARRALIA.DataInterchange.Base
             if (sumWidthsString.Length > GeoDbConstants.MAX_SUMMARY_ATTRIBUTES)
                 tableElem.SetAttribute("SummaryAttributeWidths", sumWidthsString.TrimEnd(new[] { ';' }));
 
-            if (_caseSensitiveFiltering != temp._caseSensitiveFiltering)
+            if (_caseSensitiveFiltering != defaults._caseSensitiveFiltering)
                 tableElem.SetAttribute("CaseSensitiveFiltering", _caseSensitiveFiltering.ToString());
 
-            if (_summaryFilter != temp._summaryFilter)
+            if (_summaryFilter != defaults._summaryFilter)
                 tableElem.SetAttribute("SummaryFilter", _summaryFilter);
 
-            if (_summaryFilterMax != temp._summaryFilterMax)
+            if (_summaryFilterMax != defaults._summaryFilterMax)
                 tableElem.SetAttribute("SummaryFilterMax", _summaryFilterMax);
 
-            if (_summaryFilterType != temp._summaryFilterType)
+            if (_summaryFilterType != defaults._summaryFilterType)
                 tableElem.SetAttribute("SummaryFilterType", _summaryFilterType.ToString());
 
-            if (_sortColumnIndex != temp._sortColumnIndex)
+            if (_sortColumnIndex != defaults._sortColumnIndex)
                 tableElem.SetAttribute("SortColumnIndex", _sortColumnIndex.ToString());
 
-            if (_sortMode != temp._sortMode)
+            if (_sortMode != defaults._sortMode)
                 tableElem.SetAttribute("SortMode", _sortMode.ToString());
 
-            if (_proximityDistanceUnits != temp._proximityDistanceUnits)
+            if (_proximityDistanceUnits != defaults._proximityDistanceUnits)
                 tableElem.SetAttribute("ProximityDistanceUnits", _proximityDistanceUnits.ToString());
 
-            if (_proximityDistance != temp._proximityDistance)
+            if (_proximityDistance != defaults._proximityDistance)
                 tableElem.SetAttribute("ProximityDistance", _proximityDistance.ToString());
 
-            if (_showFilterTab != temp._showFilterTab)
+            if (_showFilterTab != defaults._showFilterTab)
                 tableElem.SetAttribute("ShowFilterTab", _showFilterTab.ToString());
 
-            if (_showColumnsTab != temp._showColumnsTab)
+            if (_showColumnsTab != defaults._showColumnsTab)
                 tableElem.SetAttribute("ShowColumnsTab", _showColumnsTab.ToString());
 
-            if (_defaultSummaryForm != temp._defaultSummaryForm)
+            if (_defaultSummaryForm != defaults._defaultSummaryForm)
                 tableElem.SetAttribute("DefaultSummaryForm", _defaultSummaryForm.ToString());
 
-            if (_multiSelectable != temp._multiSelectable)
+            if (_multiSelectable != defaults._multiSelectable)
                 tableElem.SetAttribute("MultiSelectable", _multiSelectable.ToString());
 
-            if (_multiSelectableByProximity != temp._multiSelectableByProximity)
+            if (_multiSelectableByProximity != defaults._multiSelectableByProximity)
                 tableElem.SetAttribute("MultiSelectableByProximity", _multiSelectableByProximity.ToString());
 
             
-            if (_undergroundAsset != temp._undergroundAsset)
+            if (_undergroundAsset != defaults._undergroundAsset)
                 tableElem.SetAttribute("UndergroundAsset", _undergroundAsset.ToString());
 
             //measure related
-            if (_autoCalcMeasure != temp._autoCalcMeasure)
+            if (_autoCalcMeasure != defaults._autoCalcMeasure)
                 tableElem.SetAttribute("AutoCalcMeasure", _autoCalcMeasure.ToString());
-            if (_measure3d != temp._measure3d)
+            if (_measure3d != defaults._measure3d)
                 tableElem.SetAttribute("Measure3D", _measure3d.ToString());
-            if (_displayMeasure != temp._displayMeasure)
+            if (_displayMeasure != defaults._displayMeasure)
                 tableElem.SetAttribute("DisplayMeasure", _displayMeasure.ToString());
-            if (_measureIsStation != temp._measureIsStation)
+            if (_measureIsStation != defaults._measureIsStation)
                 tableElem.SetAttribute("MeasureIsStation", _measureIsStation.ToString());
-            if (_measureIsDepth != temp._measureIsDepth)
+            if (_measureIsDepth != defaults._measureIsDepth)
                 tableElem.SetAttribute("MeasureIsDepth", _measureIsDepth.ToString());
-            if (_measureStartsAtZero != temp._measureStartsAtZero)
+            if (_measureStartsAtZero != defaults._measureStartsAtZero)
                 tableElem.SetAttribute("MeasureStartsAtZero", _measureStartsAtZero.ToString());
-            if (_measureUnits != temp._measureUnits)
+            if (_measureUnits != defaults._measureUnits)
                 tableElem.SetAttribute("MeasureUnits", _measureUnits.ToString());
             
-            if (_disableFeatureDelete != temp._disableFeatureDelete)
+            if (_disableFeatureDelete != defaults._disableFeatureDelete)
                 tableElem.SetAttribute("DisableFeatureDelete", _disableFeatureDelete.ToString());
 
-            if (_disableFeatureMove != temp._disableFeatureMove)
+            if (_disableFeatureMove != defaults._disableFeatureMove)
                 tableElem.SetAttribute("DisableFeatureMove", _disableFeatureMove.ToString());
 
-            if (_disableFeatureRotate != temp._disableFeatureRotate)
+            if (_disableFeatureRotate != defaults._disableFeatureRotate)
                 tableElem.SetAttribute("DisableFeatureRotate", _disableFeatureRotate.ToString());
 
             tableElem.AppendChild(Forms.Save(document));

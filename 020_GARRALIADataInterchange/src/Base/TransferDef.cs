@@ -490,13 +490,13 @@ namespace GARRALIA.DataInterchange.Base
 			// this handler forwards only this call's progress and ignores other callers. The
 			// handler is never removed, so each export adds one more.
 			Guid instanceID = Guid.NewGuid();
-			BuildTransferSet.ProgressChanged += args0 =>
+			BuildTransferSet.ProgressChanged += progress =>
 			{
-				if( !args0.UserState.Equals( instanceID ) )
+				if( !progress.UserState.Equals( instanceID ) )
 				{
 					return;
 				}
-                h.FireUpdate(args0.Message, args0.ProgressPercentage);
+                h.FireUpdate(progress.Message, progress.ProgressPercentage);
 			};
 			h.Cancelled += () =>
 			{
@@ -1295,11 +1295,11 @@ namespace GARRALIA.DataInterchange.Base
 			XmlElement dbElement = null;
 			if( dbSettings != null )
 			{
-				foreach( XmlNode db2 in dbSettings )
+				foreach( XmlNode dbNode in dbSettings )
 				{
-					if( db2 is XmlElement && ((XmlElement)db2).GetAttribute( "Name" ) == db.Name )
+					if( dbNode is XmlElement && ((XmlElement)dbNode).GetAttribute( "Name" ) == db.Name )
 					{
-						dbElement = (XmlElement)db2;
+						dbElement = (XmlElement)dbNode;
 					}
 				}
 			}
@@ -2145,16 +2145,16 @@ namespace GARRALIA.DataInterchange.Base
 							}
 						}
 						var dbs = ExportDatabases.Find( db.CPName);
-						foreach( Database db2 in dbs)
+						foreach( Database otherDb in dbs)
 						{
-							if( db2 != db )
+							if( otherDb != db )
 							{
-								foreach( ITable table in db2.ExportTables )
+								foreach( ITable table in otherDb.ExportTables )
 								{
 									if( exportedTables.ContainsKey( table.CPName ) )
 									{
 										result.AddFailedMessage( "Duplicate table name: '" + table.CPName
-											+ "' in database '" + db2.Name + "'. Change the "
+											+ "' in database '" + otherDb.Name + "'. Change the "
 											+ Configuration.OEM.ShortName + "Name of table: '" + table.Name
 											+ "' to something different."
 											, PropertyStrings.MIDALIA_NAME, table );
@@ -2168,7 +2168,7 @@ namespace GARRALIA.DataInterchange.Base
 											if( exportedAtts.ContainsKey( att.CPName ) )
 											{
 												result.AddFailedMessage( "Duplicate attribute name: '" + att.CPName
-													+ "' in table '" + db2.Name
+													+ "' in table '" + otherDb.Name
 													+ "." + table.Name + "'. Change the " + Configuration.OEM.ShortName
 													+ "Name of attribute: '" + att.Name + "' to something different."
 													, PropertyStrings.MIDALIA_NAME, att );
