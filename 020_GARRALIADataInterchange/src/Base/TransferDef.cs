@@ -171,7 +171,7 @@ namespace GARRALIA.DataInterchange.Base
 		/// </summary>
 		public void RemoveDatabase( Database database )
 		{
-            // #3665: Code changed to calculate list of XmlNodes to remove prior to removing them due to an error when removing nodes inside a foreach loop.
+            // The list of XmlNodes to remove is calculated before removing them, as removing nodes inside a foreach loop fails.
 
 			if( database.TransferDef != this || !Databases.Contains( database ) )
 			{
