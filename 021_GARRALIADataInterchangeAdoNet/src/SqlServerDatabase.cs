@@ -28,25 +28,25 @@ namespace GARRALIA.DataInterchange.AdoNet
         {
             get
             {
-                ConnectionProperty property1 = new ConnectionProperty("Initial Catalog");
-                property1.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
-                ConnectionProperty property7 = new ConnectionProperty("Database");
-                property7.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
-                ConnectionProperty property4 = new ConnectionProperty("Trusted_Connection");
-                property4.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
-                ConnectionProperty property5 = new ConnectionProperty("Integrated Security");
-                property5.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
-                ConnectionProperty property11 = new ConnectionProperty("MultipleActiveResultSets", "true");
-                property11.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
+                ConnectionProperty initialCatalog = new ConnectionProperty("Initial Catalog");
+                initialCatalog.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
+                ConnectionProperty database = new ConnectionProperty("Database");
+                database.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
+                ConnectionProperty trustedConnection = new ConnectionProperty("Trusted_Connection");
+                trustedConnection.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
+                ConnectionProperty integratedSecurity = new ConnectionProperty("Integrated Security");
+                integratedSecurity.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
+                ConnectionProperty multipleActiveResultSets = new ConnectionProperty("MultipleActiveResultSets", "true");
+                multipleActiveResultSets.EnumerableValuesRequested += new ConnectionProperty.GetEnumerableValuesEventHandler(property_EnumerableValuesRequested);
                 ConnectionProperty[] properties = new ConnectionProperty[]{
                     new ConnectionProperty("Data Source"),
                     new ConnectionProperty("User Id"),
                     new ConnectionProperty("Password", false, true),
-                    property4,
-                    property5,
-                    property1,
-                    property7,
-                    property11,
+                    trustedConnection,
+                    integratedSecurity,
+                    initialCatalog,
+                    database,
+                    multipleActiveResultSets,
                     new ConnectionProperty("Packet Size"),
                     new ConnectionProperty("Application Name"),
                     new ConnectionProperty("AttachDBFileName"),
