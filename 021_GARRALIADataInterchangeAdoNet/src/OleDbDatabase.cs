@@ -181,7 +181,7 @@ namespace GARRALIA.DataInterchange.AdoNet
                 }
 
 
-                // We also have to specifically check here for whether the guid in questions exists or not - report #39879
+                // We also have to specifically check here for whether the guid in questions exists or not
                 if (_database.Type == AdoNetDbType.Access && dataTable.Columns.Contains("s_guid"))
                 {
                     string newCommandText = "SELECT ";
