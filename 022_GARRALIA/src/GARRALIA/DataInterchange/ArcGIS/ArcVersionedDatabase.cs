@@ -79,13 +79,13 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 {
                     if (table is RelationshipClassTable)
                     {
-                        RelationshipClassTable table2 = (RelationshipClassTable)table;
+                        RelationshipClassTable relationshipClassTable = (RelationshipClassTable)table;
                         // Relationship classes are reopened before the generic related-table case,
                         // because they must keep their relationship-class handle as well as the
                         // dataset and table.
-                        table2._relationshipClass = featureWorkspace.OpenRelationshipClass(table2._dataset.Name);
-                        table2._dataset = (IDataset)table2._relationshipClass;
-                        table2._esriTable = (ITable)table2._relationshipClass;
+                        relationshipClassTable._relationshipClass = featureWorkspace.OpenRelationshipClass(relationshipClassTable._dataset.Name);
+                        relationshipClassTable._dataset = (IDataset)relationshipClassTable._relationshipClass;
+                        relationshipClassTable._esriTable = (ITable)relationshipClassTable._relationshipClass;
                     }
                     else if (table is RelatedTable)
                     {
