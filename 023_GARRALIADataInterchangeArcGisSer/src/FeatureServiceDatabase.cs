@@ -1163,8 +1163,8 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                     }
                     else
                     {
-                        var tmp = transferDefRow.GetNativeValue(this.KeyAttribute);
-                        int searchId = tmp == null ? -1 : (int)tmp;
+                        var keyValue = transferDefRow.GetNativeValue(this.KeyAttribute);
+                        int searchId = keyValue == null ? -1 : (int)keyValue;
                         if (searchId >= 0)
                         {
                             result.PrimaryKeyValue = searchId.ToString();
