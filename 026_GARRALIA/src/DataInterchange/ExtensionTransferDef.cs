@@ -337,14 +337,14 @@ namespace GARRALIA.DataInterchange
 
                 // The OLE colour is the RGB value, so a null colour still produces a colour. The
                 // Filled flag is what records whether a fill is shown.
-                symbolProperties.FillColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.FillColor = ColorTranslator.FromOle(color.RGB);
 
                 symbolProperties.Filled = simpleFillSymbol.Style == esriSimpleFillStyle.esriSFSSolid && !color.NullColor;
 
                 var lineSymbol = simpleFillSymbol.Outline;
                 color = lineSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
                 symbolProperties.DisplayWidth = (short) lineSymbol.Width;
             }
             else if (symbol is SimpleLineSymbol)
@@ -353,7 +353,7 @@ namespace GARRALIA.DataInterchange
 
                 var color = simpleLineSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
                 // Widths are halved and then incremented, then truncated to short. For example,
                 // width 3 gives 3/2+1 = 2.5, which becomes 2.
                 symbolProperties.DisplayWidth = (short) (simpleLineSymbol.Width/2 + 1);
@@ -364,7 +364,7 @@ namespace GARRALIA.DataInterchange
 
                 var color = simpleMarkerSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
 
                 symbolProperties.DisplayWidth = (short) (simpleMarkerSymbol.Size/2 + 1);
             }
@@ -374,13 +374,13 @@ namespace GARRALIA.DataInterchange
 
                 var color = multiFillSymbol.Color;
 
-                symbolProperties.FillColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.FillColor = ColorTranslator.FromOle(color.RGB);
                 symbolProperties.Filled = !color.NullColor;
 
                 var lineSymbol = multiFillSymbol.Outline;
                 color = lineSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
                 symbolProperties.DisplayWidth = (short) lineSymbol.Width;
             }
             else if (symbol is MultiLayerLineSymbol)
@@ -389,7 +389,7 @@ namespace GARRALIA.DataInterchange
 
                 var color = multiLineSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
                 symbolProperties.DisplayWidth = (short) (multiLineSymbol.Width/2 + 1);
             }
             else if (symbol is MultiLayerMarkerSymbol)
@@ -413,7 +413,7 @@ namespace GARRALIA.DataInterchange
 
                 var color = multiMarkerSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
 
                 // Size 10 gives 10/4+1 = 3.5, which becomes 3.
                 symbolProperties.DisplayWidth = (short) (multiMarkerSymbol.Size/4 + 1);
@@ -424,7 +424,7 @@ namespace GARRALIA.DataInterchange
 
                 var color = cmSymbol.Color;
 
-                symbolProperties.DisplayColor = ColorTranslator.FromOle((int) color.RGB);
+                symbolProperties.DisplayColor = ColorTranslator.FromOle(color.RGB);
 
                 symbolProperties.FontSize = cmSymbol.Size;
                 symbolProperties.CharacterIndex = cmSymbol.CharacterIndex;
