@@ -10,7 +10,7 @@ namespace GARRALIA.DataInterchange
 	/// This class will be executed when an assembly is installed or uninstalled using InstallUtil.exe
 	/// </summary>
 	[RunInstaller(true)]
-	public class Installer1 : System.Configuration.Install.Installer
+	public class GacInstaller : System.Configuration.Install.Installer
 	{
 		/// <summary>
 		/// Required designer variable.
@@ -22,7 +22,7 @@ namespace GARRALIA.DataInterchange
 		/// </summary>
 		private Assembly asm = Assembly.GetExecutingAssembly();
 
-		public Installer1()
+		public GacInstaller()
 		{
 			// This call is required by the Designer.
 			InitializeComponent();
