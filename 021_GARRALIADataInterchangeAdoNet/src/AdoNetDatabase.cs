@@ -1179,7 +1179,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
                             List<object> block = new List<object>();
                             foreach (object key in (object[])_transferList.KeysToTransfer) {
                                 block.Add(key);
-                                if (block.Count >= 500) {
+                                if (block.Count >= BLOCK_SIZE) {
                                     _transferBlocks.Add(block.ToArray());
                                     block.Clear();
                                 }
