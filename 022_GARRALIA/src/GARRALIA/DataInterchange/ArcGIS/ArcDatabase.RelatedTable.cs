@@ -1696,7 +1696,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                         foreach (int pri in oidTransferList)
                         {
                             priBuff.Add(pri);
-                            if (priBuff.Count >= 500)
+                            if (priBuff.Count >= BLOCK_SIZE)
                             {
                                 _transferBlocks.Add(priBuff.ToArray());
                                 priBuff.Clear();
