@@ -2049,7 +2049,7 @@ namespace GARRALIA.DataInterchange.Base
                         {
                             if (commonResolution == -1)
                                 commonResolution = layer.MetersPerPixel;
-                            else if ((layer.MetersPerPixel - commonResolution) / commonResolution > 0.1)
+                            else if ((layer.MetersPerPixel - commonResolution) / commonResolution > Database.RasterLayer.RASTER_PIXEL_RESOLUTION_TOLERANCE_PERCENT)
                             {
                                 result.AddFailedMessage(string.Format("Mismatched raster pixel resolution.  Layers exported with CPName '{0}' have differing pixel resolutions.", layer.CPName), PropertyStrings.MIDALIA_NAME, layer);
                             }
