@@ -197,8 +197,7 @@ namespace GARRALIA.DataInterchange
                 // skips this call.
                 dir.Dispose();
 
-                bool ret = !Xml.IsSame(transferDef, (XmlElement)current.SelectSingleNode("TransferDefinition"));
-                return ret;
+                return !Xml.IsSame(transferDef, (XmlElement)current.SelectSingleNode("TransferDefinition"));
             }
         }
 
