@@ -1516,7 +1516,7 @@ namespace GARRALIA.DataInterchange.Base
 			{
                 if (!(Table.Database is IDatabaseRelationships))
                     return new List<RelationshipInfo>();
-                return ((IDatabaseRelationships)Table.Database).GetRelationships((IAttribute)this);
+                return ((IDatabaseRelationships)Table.Database).GetRelationships(this);
 			}
 		}
 		#endregion

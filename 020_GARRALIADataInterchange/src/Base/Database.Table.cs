@@ -1769,7 +1769,7 @@ namespace GARRALIA.DataInterchange.Base
 			public void AddRow(TransferDefRow row)
 			{
 				foreach (IAttribute a in row)
-					if (!((ICollection<IAttribute>)_attributes).Contains(a))
+					if (!_attributes.Contains(a))
 						throw new ArgumentException("Attribute not found in table: " + a.Name);
 				_rows.Add(row);
 			}

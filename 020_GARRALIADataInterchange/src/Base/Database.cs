@@ -191,7 +191,7 @@ namespace GARRALIA.DataInterchange.Base
 		{
 			get
 			{
-				ITableCollectionInternal exportTables = new TableCollection() as ITableCollectionInternal;
+				ITableCollectionInternal exportTables = new TableCollection();
 				foreach (ITable t in _tables)
 				{
 					if (t.Export)
@@ -205,7 +205,7 @@ namespace GARRALIA.DataInterchange.Base
 		{
 			get
 			{
-				ITableCollectionInternal mergeTables = new TableCollection() as ITableCollectionInternal;
+				ITableCollectionInternal mergeTables = new TableCollection();
 				foreach (ITable t in _tables)
 				{
 					if (t.Merge)
@@ -252,7 +252,7 @@ namespace GARRALIA.DataInterchange.Base
 				RasterLayerCollection exRasterLayers = new RasterLayerCollection();
 				foreach (IRasterLayer rl in _rasterLayers)
 				{
-					if (((ITransferMergeItem)rl).Export)
+					if (rl.Export)
 						exRasterLayers.Add(rl);
 				}
 				return exRasterLayers;
@@ -751,7 +751,7 @@ namespace GARRALIA.DataInterchange.Base
 						return true;
 
 				foreach (IRasterLayer layer in _rasterLayers)
-					if (((ITransferMergeItem)layer).IsChangedFromAutoScan)
+					if (layer.IsChangedFromAutoScan)
 						return true;
 
 				return false;

@@ -43,7 +43,7 @@ namespace GARRALIA.DataInterchange.Base
         {
             get
             {
-                return (Database)_internalList[index];
+                return _internalList[index];
             }
         }
 
@@ -124,7 +124,7 @@ namespace GARRALIA.DataInterchange.Base
         }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)_internalList.GetEnumerator();
+            return _internalList.GetEnumerator();
         }
 
         #endregion

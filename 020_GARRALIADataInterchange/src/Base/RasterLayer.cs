@@ -29,7 +29,7 @@ namespace GARRALIA.DataInterchange.Base
 			#region Fields (9) 
 
 			protected bool _isDisposed;
-			protected long _quality = (long)80;
+			protected long _quality = 80;
 			protected internal const int TILE_SIZE = 1200;
 
 			public class ExportedFileInfo

@@ -289,7 +289,7 @@ namespace GARRALIA.DataInterchange.Base
             ValidationResult validationResult = new ValidationResult();
             if (SymbolAttribute != null)
             {
-                if (!((ICollection<IAttribute>)_table.Attributes).Contains(SymbolAttribute))
+                if (!_table.Attributes.Contains(SymbolAttribute))
                 {
                     validationResult.AddFailedMessage("Unexpected: symbol attribute '" + SymbolAttribute + "' not found in table.", "Symbol Attribute", this);
                 }

@@ -673,7 +673,7 @@ namespace GARRALIA.DataInterchange.Base
 											tableProperties.SetFormsMask( 5, formMask[5] );
 											tableProperties.SetFormsMask( 6, formMask[6] );
 											tableProperties.SetFormsMask( 7, formMask[7] );
-											tableProperties.DefaultInputForm = (int)tableRole.Forms.DefaultFormIndex;
+											tableProperties.DefaultInputForm = tableRole.Forms.DefaultFormIndex;
 										}
 										// Flags are rebuilt from scratch for each role so no flag
 										// is left over from an earlier setting.
@@ -685,7 +685,7 @@ namespace GARRALIA.DataInterchange.Base
 										if( tableRole.ShowLabel && tableRole.LabelAttribute != null )
 											tableProperties.Flags |= TableFlags.ShowLabel;
 										tableProperties.DisplayColor	   = tableRole.DisplayColor;
-										tableProperties.DisplayWidth	   = (int)tableRole.DisplayWidth;
+										tableProperties.DisplayWidth	   = tableRole.DisplayWidth;
 										tableProperties.FillPolygons       = tableRole.Filled;
 										tableProperties.LineStyle		   = (GeoDbLineStyle)tableRole.LineStyle;
 										tableProperties.PolygonFillColor   = tableRole.FillColor;

@@ -417,7 +417,7 @@ namespace GARRALIA.GeoDb
 
                             // Every record carries flag bit 28. Line and area records whose M data
                             // is descending also get bit 24, for example 0x10000000 + 0x01000000.
-                            int flags = (int)(0x10000000);
+                            int flags = 0x10000000;
                             switch (_table.Type)
                             {
                                 case GeoDbTableType.Line:
@@ -429,7 +429,7 @@ namespace GARRALIA.GeoDb
                                     if (feature.IsNull) continue;
                                     if (feature.MDataIsDescending)
                                     {
-                                        flags += (int)(1 << 24);
+                                        flags += 1 << 24;
                                     }
                                     break;
                             }
@@ -484,7 +484,7 @@ namespace GARRALIA.GeoDb
                             shcRecordHeader.numVertexIDs = 0;
                             bytes = StructureToByteArray(shcRecordHeader);
                             WriteBytesToFile(shcHandle, bytes);
-                            feat.WriteToFile((IntPtr)shcHandle);
+                            feat.WriteToFile(shcHandle);
                         }
 
                         // update num records
