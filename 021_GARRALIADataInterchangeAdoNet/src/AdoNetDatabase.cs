@@ -661,7 +661,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
                                 string sql = "SELECT " + BuildSqlSyntax(SpatialFunction.AggregateGeometry, cropTable.ShapeAttribute.QueryName) + " FROM " + cropTable.QueryName;
                                 sql += " WHERE " + cropTable.KeyAttribute.QueryName + " IN (";
-                                foreach (object key in (object[]) transferSet[cropTable].KeysToTransfer) {
+                                foreach (object key in transferSet[cropTable].KeysToTransfer) {
                                     sql += ObjectToQueryValueString(cropTable.KeyAttribute, key) + ",";
                                     cnt++;
                                 }
@@ -1177,7 +1177,7 @@ namespace GARRALIA.DataInterchange.AdoNet {
 
                         if (_transferList != null) {
                             List<object> block = new List<object>();
-                            foreach (object key in (object[])_transferList.KeysToTransfer) {
+                            foreach (object key in _transferList.KeysToTransfer) {
                                 block.Add(key);
                                 if (block.Count >= BLOCK_SIZE) {
                                     _transferBlocks.Add(block.ToArray());

@@ -599,9 +599,9 @@ namespace GARRALIA.DataInterchange.AdoNet
                     // An exception becomes an Error result rather than being rethrown, so one bad
                     // row does not stop the rest of the transfer.
                     return new Project.RecordMergeResult(
-                        ((TransferMergeItem)_database).QueryName,
+                        _database.QueryName,
                         QueryName,
-                        ((ITransferMergeItem)KeyAttribute).QueryName,
+                        KeyAttribute.QueryName,
                         "Unknown",
                         null,
                         Project.RecordMergeType.Error, ex.ToString());
