@@ -49,7 +49,7 @@ namespace GARRALIA.DataInterchange
         public static ISpatialReference GetUtmSpatialReference(double latitude, double longitude)
         {
             // A negative latitude selects the southern-hemisphere zone.
-            return GetUtmSpatialReference((int)(GARRALIA.GeoDb.Util.CalculateZone(longitude)), (latitude < 0.0));
+            return GetUtmSpatialReference(GARRALIA.GeoDb.Util.CalculateZone(longitude), (latitude < 0.0));
         }
 
         public static ISpatialReference GetUtmSpatialReference(int Zone, bool IsSouth)

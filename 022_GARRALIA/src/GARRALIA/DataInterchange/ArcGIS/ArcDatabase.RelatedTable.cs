@@ -848,7 +848,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
 
                 if (ttl != null && ttl.KeyAttribute.Name == _esriTable.OIDFieldName)
                 {
-                    foreach (object oid in (object[])ttl.KeysToTransfer)
+                    foreach (object oid in ttl.KeysToTransfer)
                     {
                         oids.Add((int)oid);
                     }
@@ -1120,7 +1120,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 IFeature feature = null;
                 
                 // No key value means the row is a new record.
-                if (!transferDefRow.Contains(KeyAttribute) || ((object)transferDefRow.GetNativeValue(KeyAttribute)) == null)
+                if (!transferDefRow.Contains(KeyAttribute) || transferDefRow.GetNativeValue(KeyAttribute) == null)
                 {
                     mergeResult.MergeType = RecordMergeType.Insert;
                 }

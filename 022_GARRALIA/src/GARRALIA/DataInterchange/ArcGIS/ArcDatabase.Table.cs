@@ -177,7 +177,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                             if (h.IsCancelled) { return; }
 
                             List<int> cropOidList = new List<int>();
-                            foreach (object oid in (object[])transferSet[cropTable].KeysToTransfer)
+                            foreach (object oid in transferSet[cropTable].KeysToTransfer)
                             {
                                 // The crop layer's keys must be integer OIDs, so the cast throws
                                 // for any other key type.
@@ -274,7 +274,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                             if(transferSet[this].Count != 0)
                             {
                                 OidList = new List<int>();
-                                foreach (int oid in (object[])transferSet[this].KeysToTransfer)
+                                foreach (int oid in transferSet[this].KeysToTransfer)
                                 {
                                     OidList.Add(oid);
                                 }

@@ -1360,7 +1360,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
                                 whereClause = transferList.Table.KeyAttribute.QueryName + " IN (";
                             }
 
-                            foreach (object transferOid in (object[])transferList.KeysToTransfer)
+                            foreach (object transferOid in transferList.KeysToTransfer)
                             {
                                 if (transferOid == null)
                                 {
@@ -1499,7 +1499,7 @@ namespace GARRALIA.DataInterchange.ArcGIS
             {
                 if (table.Database == this && table is Table)
                 {
-                    ((Table)table).AddToTransferSet(h, args, ((TransferSet)transferSet));
+                    ((Table)table).AddToTransferSet(h, args, transferSet);
                 }
             }
         }
