@@ -189,8 +189,8 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 				{
 					// Download needs something to export: at least one export table or one export
 					// raster layer.
-					if (((TransferDef)extensionManager.TransferDef).NumExportTables > 0
-						|| ((TransferDef)extensionManager.TransferDef).NumExportRasterLayers > 0)
+					if (extensionManager.TransferDef.NumExportTables > 0
+						|| extensionManager.TransferDef.NumExportRasterLayers > 0)
 					{
 						// Transfers are blocked while an edit session is open.
 						if (!extensionManager.TransferDef.EditSessionInProgress)
@@ -253,7 +253,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 
 				// Validation runs before the licence check. With invalid settings the user never
 				// reaches the licence dialog.
-				if (((TransferDef)ExtensionManager.Instance.TransferDef).Validate().ValidationFailed)
+				if (ExtensionManager.Instance.TransferDef.Validate().ValidationFailed)
 				{
 					MessageBox.Show(new WindowWrapper(_application.hWnd), "Validation of transfer setting failed.  Cannot download.", Configuration.OEM.ShortName);
 					return;
@@ -283,7 +283,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 				{
                     // The form receives the current feature selection and the area of interest in
                     // WGS84 latitude/longitude, as held by the extension manager.
-                    DownloadForm downloadForm = new DownloadForm((TransferDef)ExtensionManager.Instance.TransferDef, ExtensionManager.Instance.CurrentFeatureSelection,  ExtensionManager.Instance.CurrentLlWgs84Aoi, false);
+                    DownloadForm downloadForm = new DownloadForm(ExtensionManager.Instance.TransferDef, ExtensionManager.Instance.CurrentFeatureSelection,  ExtensionManager.Instance.CurrentLlWgs84Aoi, false);
                     // Passing the ArcMap window handle makes the dialog modal to the main
                     // application window.
                     downloadForm.ShowDialog(new WindowWrapper(_application.hWnd));
@@ -473,7 +473,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
                 if (!_isAvaliable) return false;
                 // Upload needs at least one merge table, no open edit session and the extension's
                 // global enable flag. A null TransferDef disables it.
-                return (ExtensionManager.Instance.TransferDef != null && ((TransferDef)ExtensionManager.Instance.TransferDef).NumMergeTables > 0 && !ExtensionManager.Instance.TransferDef.EditSessionInProgress && ExtensionManager.Instance.ButtonsEnabled);
+                return (ExtensionManager.Instance.TransferDef != null && ExtensionManager.Instance.TransferDef.NumMergeTables > 0 && !ExtensionManager.Instance.TransferDef.EditSessionInProgress && ExtensionManager.Instance.ButtonsEnabled);
             }
         }
 
@@ -522,7 +522,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
                 ExtensionManager.Instance.CheckAndUpdateProjectName();
                 // As in DownloadButton, the project name is updated before validation. A failed
                 // validation returns without showing the upload form.
-                if (((TransferDef)ExtensionManager.Instance.TransferDef).Validate().ValidationFailed)
+                if (ExtensionManager.Instance.TransferDef.Validate().ValidationFailed)
                 {
                     MessageBox.Show("Validation of transfer setting failed.  Cannot upload.", Configuration.OEM.ShortName);
                     return;
@@ -533,7 +533,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
                 spatialFilter.SpatialRel = esriSpatialRelEnum.esriSpatialRelIntersects;
                 try
                 {
-                    UploadProjectForm uploadForm = new UploadProjectForm((TransferDef)ExtensionManager.Instance.TransferDef);
+                    UploadProjectForm uploadForm = new UploadProjectForm(ExtensionManager.Instance.TransferDef);
                     // The dialog is modal, so the refresh below runs only after it closes and
                     // redraws the map with any merged edits.
                     uploadForm.ShowDialog(new WindowWrapper(_application.hWnd));
@@ -751,7 +751,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
                     // This sits inside the inner try so that COM errors raised while updating the
                     // project name get the same handling as errors from the status form.
                     ExtensionManager.Instance.CheckAndUpdateProjectName();
-                    DeviceProjectStatusForm deviceProjectStatusForm = new DeviceProjectStatusForm((TransferDef)ExtensionManager.Instance.TransferDef);
+                    DeviceProjectStatusForm deviceProjectStatusForm = new DeviceProjectStatusForm(ExtensionManager.Instance.TransferDef);
                     deviceProjectStatusForm.ShowDialog(new WindowWrapper(_application.hWnd));
 
                     ((IMxDocument)(_application.Document)).ActiveView.Refresh();

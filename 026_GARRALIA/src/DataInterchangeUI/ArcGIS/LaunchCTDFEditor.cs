@@ -198,7 +198,7 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 			if (forRolesSelectionList.ShowDialog(new WindowWrapper((IntPtr)_application.hWnd)) != DialogResult.OK)
 				return;
 			System.Collections.Generic.List<Role> rolesList = new System.Collections.Generic.List<Role>();
-			foreach (object obj in forRolesSelectionList.SelectedItems as object[])
+			foreach (object obj in forRolesSelectionList.SelectedItems)
 				rolesList.Add(obj as Role);
 
 			(tdef as ExtensionTransferDef).CaptureSymbologyAndZOrder(rolesList.ToArray());
