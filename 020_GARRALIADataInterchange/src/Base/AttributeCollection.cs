@@ -152,15 +152,15 @@ namespace GARRALIA.DataInterchange.Base
         {
             // The collection is already sorted by Index, so this re-sort gives the same order as
             // enumeration.
-            SortedList<int, IAttribute> temp = new SortedList<int, IAttribute>();
+            SortedList<int, IAttribute> byIndex = new SortedList<int, IAttribute>();
             foreach (IAttribute item in this)
             {
-                temp.Add(item.Index, item);
+                byIndex.Add(item.Index, item);
             }
             string[] retVal = new string[Count];
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < byIndex.Count; i++)
             {
-                retVal[i] = temp.Values[i].Name;
+                retVal[i] = byIndex.Values[i].Name;
             }
             return retVal;
         }
