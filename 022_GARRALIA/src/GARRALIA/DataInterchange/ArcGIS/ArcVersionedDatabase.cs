@@ -166,19 +166,19 @@ namespace GARRALIA.DataInterchange.ArcGIS
                 }
                 else
                 {
-                    List<string> temp = new List<string>();
+                    List<string> versionNames = new List<string>();
                     // The enumerator is a COM object and is released in the finally block, so no
                     // RCW reference outlives the call.
                     IEnumVersionInfo versionInfo = ((IVersionedWorkspace)_workspace).Versions;
                     versionInfo.Reset();
                     try
                     {
-                        IVersionInfo versionInfo2;
-                        while ((versionInfo2 = versionInfo.Next()) != null)
+                        IVersionInfo version;
+                        while ((version = versionInfo.Next()) != null)
                         {
-                            temp.Add(versionInfo2.VersionName);
+                            versionNames.Add(version.VersionName);
                         }
-                        returnValue = temp.ToArray();
+                        returnValue = versionNames.ToArray();
                     }
                     finally
                     {
@@ -201,12 +201,12 @@ namespace GARRALIA.DataInterchange.ArcGIS
             versionInfo.Reset();
             try
             {
-                IVersionInfo versionInfo2;
-                while ((versionInfo2 = versionInfo.Next()) != null)
+                IVersionInfo version;
+                while ((version = versionInfo.Next()) != null)
                 {
                     // The comparison is culture-aware and case-insensitive, matching the checks in
                     // SwitchVersion and DeleteVersion.
-                    if (versionInfo2.VersionName.Equals(name, StringComparison.CurrentCultureIgnoreCase))
+                    if (version.VersionName.Equals(name, StringComparison.CurrentCultureIgnoreCase))
                     {
                         return true;
                     }
