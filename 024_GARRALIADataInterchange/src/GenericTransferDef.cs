@@ -293,21 +293,21 @@ namespace GARRALIA.DataInterchange
 				case DatabaseClass.DotNetProvider:
 					// The provider string must match an AdoNetDbType name exactly, or Enum.Parse
 					// throws.
-					AdoNetDatabase newDb1 = AdoNetDatabase.Create(this, (AdoNetDbType)Enum.Parse(typeof(AdoNetDbType), provider), name, connectionString, false);
-					base.AddDatabase(newDb1);
-					return newDb1;
+					AdoNetDatabase newAdoNetDb = AdoNetDatabase.Create(this, (AdoNetDbType)Enum.Parse(typeof(AdoNetDbType), provider), name, connectionString, false);
+					base.AddDatabase(newAdoNetDb);
+					return newAdoNetDb;
 				case DatabaseClass.ArcGIS:
-					ArcDatabase newDb2 = ArcDatabase.Create(name, this, (EsriDbType)Enum.Parse(typeof(EsriDbType), provider), connectionString);
-					base.AddDatabase(newDb2);
-					return newDb2;
+					ArcDatabase newArcDb = ArcDatabase.Create(name, this, (EsriDbType)Enum.Parse(typeof(EsriDbType), provider), connectionString);
+					base.AddDatabase(newArcDb);
+					return newArcDb;
 				case DatabaseClass.XML:
-					FolderDatabase newDb3 = new FolderDatabase(this, name, connectionString);
-					base.AddDatabase(newDb3);
-					return newDb3;
+					FolderDatabase newXmlDb = new FolderDatabase(this, name, connectionString);
+					base.AddDatabase(newXmlDb);
+					return newXmlDb;
 				case DatabaseClass.RestEndpoint:
-					FeatureServiceDatabase newDb4 = new FeatureServiceDatabase(name, this, connectionString);
-					base.AddDatabase(newDb4);
-					return newDb4;
+					FeatureServiceDatabase newRestDb = new FeatureServiceDatabase(name, this, connectionString);
+					base.AddDatabase(newRestDb);
+					return newRestDb;
 				case DatabaseClass.Unknown:
 				default: throw new ArgumentException("Unknown database class.");
 			}
