@@ -94,16 +94,16 @@ namespace GARRALIA.DataInterchange.Base
             }
             foreach (KeyValuePair<string, Symbol> symbolLink in SymbolLinks)
             {
-                XmlElement xmlElement2 = document.CreateElement("SymbolLink");
-                xmlElement2.SetAttribute("AttributeValue", symbolLink.Key);
-                xmlElement2.SetAttribute("Code", symbolLink.Value.wCode.ToString());
-                xmlElement2.SetAttribute("CustomColor", symbolLink.Value.bCustomColor.ToString());
+                XmlElement linkElement = document.CreateElement("SymbolLink");
+                linkElement.SetAttribute("AttributeValue", symbolLink.Key);
+                linkElement.SetAttribute("Code", symbolLink.Value.wCode.ToString());
+                linkElement.SetAttribute("CustomColor", symbolLink.Value.bCustomColor.ToString());
                 // Colour is stored in HTML form so that ColorTranslator.FromHtml can read it back
                 // in Load.
-                xmlElement2.SetAttribute("Color", ColorTranslator.ToHtml(symbolLink.Value.color));
-                xmlElement2.SetAttribute("CustomSize", symbolLink.Value.bCustomSize.ToString());
-                xmlElement2.SetAttribute("Size", symbolLink.Value.wSize.ToString());
-                xmlElement.AppendChild(xmlElement2);
+                linkElement.SetAttribute("Color", ColorTranslator.ToHtml(symbolLink.Value.color));
+                linkElement.SetAttribute("CustomSize", symbolLink.Value.bCustomSize.ToString());
+                linkElement.SetAttribute("Size", symbolLink.Value.wSize.ToString());
+                xmlElement.AppendChild(linkElement);
             }
             return xmlElement;
         }
