@@ -282,9 +282,9 @@ namespace GARRALIA.DataInterchange.ArcGisServer
             }
             ServiceUrl = desiredService.Url;
 
-            var servicProxy2 = CreateCredentialedServiceProxy();
+            var serviceProxy = CreateCredentialedServiceProxy();
 
-            TableInfos = servicProxy2.GetTables(new ServerSymbolOutputOptions(), false);
+            TableInfos = serviceProxy.GetTables(new ServerSymbolOutputOptions(), false);
 
             EsriMapSubTypeAndDomainInfo = CreateCredentialedMapServiceProxy().GetMapTableSubtypeInfos(GetDataFrameRootName(), null).ToList();
         }
@@ -1412,7 +1412,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
 
                             if (h.IsCancelled) { return; }
 
-                            QueryFilter queryFilter2 = new QueryFilter()
+                            QueryFilter cropFilter = new QueryFilter()
                             {
                                 FIDSet = new FIDSet()
                                 {
@@ -1433,7 +1433,7 @@ namespace GARRALIA.DataInterchange.ArcGisServer
                             };
 
                             var serviceData = fdtTable._database.CreateCredentialedServiceProxy()
-                                .Query(fdtTable._layerId, "", queryFilter2, options, "", 0);
+                                .Query(fdtTable._layerId, "", cropFilter, options, "", 0);
                             var dataObjects = ((DataObjects)serviceData.Object).DataObjectArray;
 
                             foreach (DataObject dataObject in dataObjects)
