@@ -635,10 +635,10 @@ namespace GARRALIA.DataInterchangeUI.ArcGIS
 		/// </summary>
 		public static int RunEsriRegAsm(bool install)
 		{
-			string registerableName0 = "\"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\ArcGIS\\bin\\ESRIRegAsm.exe\"";
-			string registerableName1= "\"" + Assembly.GetExecutingAssembly().Location + "\" /p:Desktop" + (install ? "" : " /u") + " /s";
+			string regAsmPath = "\"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\ArcGIS\\bin\\ESRIRegAsm.exe\"";
+			string regAsmArguments= "\"" + Assembly.GetExecutingAssembly().Location + "\" /p:Desktop" + (install ? "" : " /u") + " /s";
 
-			ProcessStartInfo sinfo = new ProcessStartInfo(registerableName0, registerableName1);
+			ProcessStartInfo sinfo = new ProcessStartInfo(regAsmPath, regAsmArguments);
 			sinfo.CreateNoWindow = true;
 			sinfo.UseShellExecute = false;
 			
