@@ -36,7 +36,7 @@ namespace GARRALIA.Tests.FieldServerWeb
             _site = site;
             // The site's settings file: its cache folder is the service's, so that
             // Project.asmx reads the service's project cache.
-            _settings = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "034_GARRALIAFieldServerWeb", "src", "MidaLia.FieldServer.Web.config"));
+            _settings = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "GARRALIA.FieldServer.Web", "src", "MidaLia.FieldServer.Web.config"));
             _savedSettings = File.ReadAllText(_settings);
             File.WriteAllText(_settings, "<WebConfigurationModel><WebCacheFolder>" + host.CacheDirectory + "</WebCacheFolder>" +
                 "<TokenExpirationMinutes>120</TokenExpirationMinutes></WebConfigurationModel>");

@@ -184,7 +184,7 @@ namespace GARRALIA.Tests.FieldServerWeb
 
             // A mobile project as BuildMobileProject leaves it once the service has built it (behind its licence check).
             // The mobile data cache as the site's settings file (in the web root) places it.
-            var settings = XDocument.Load(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "034_GARRALIAFieldServerWeb", "src", "MidaLia.FieldServer.Web.config"));
+            var settings = XDocument.Load(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..", "GARRALIA.FieldServer.Web", "src", "MidaLia.FieldServer.Web.config"));
             string cache = Path.Combine(settings.Root.Element("WebCacheFolder").Value, "MobileDataCache");
             var metadata = new FileMetadata { Username = "fielder", CreatedDate = DateTime.Now, FileType = FileType.Download, FileSize = 10 };
             metadata.Save(cache);

@@ -27,7 +27,7 @@ namespace GARRALIA.Tests.FieldServerWeb
         public WebSite()
         {
             var repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", ".."));
-            var root = Path.Combine(repo, "034_GARRALIAFieldServerWeb", "src");
+            var root = Path.Combine(repo, "GARRALIA.FieldServer.Web", "src");
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
