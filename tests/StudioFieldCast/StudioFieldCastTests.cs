@@ -170,6 +170,9 @@ namespace GARRALIA.Tests.StudioFieldCast
             ProjectModel sent = SendTo(handheld);
             ProjectModel onPc = SendTo(PCDevice.Instance, "Field" + Guid.NewGuid().ToString("N").Substring(0, 6));
             Assert.True(PCDevice.Instance.HasProjectDirectory(onPc.CPName));
+            // As on Studio's UI thread, the copy's completion is posted to the message loop of the progress
+            // dialog that waits for it (xunit's context would run it on a pool thread, maybe before the dialog shows).
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 
             using (var form = new UploadProjectForm(_editor.TransferDef))
             {
