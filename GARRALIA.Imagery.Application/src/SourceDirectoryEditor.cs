@@ -90,7 +90,7 @@ namespace GARRALIA.Imagery.Application {
                 {
                     mgw.ImageType = ImageType.Unknown;
                     MessageBox.Show("An unsupported image type has been selected.\n\nSelection canceled.", "Invalid Image Type", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    return null;
+                    return value;
                 }
 
                 // derive the world file name
@@ -167,7 +167,7 @@ namespace GARRALIA.Imagery.Application {
                 catch (Exception x)
                 {
                     MessageBox.Show(x.Message, "World File Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    return null;
+                    return value;
                 }
 
                 mgw.PixelSizeX = mgw.WorldFile().PixelSizeX;
@@ -250,7 +250,7 @@ namespace GARRALIA.Imagery.Application {
                 return strDirectoryName;
             }
 
-            return null;
+            return value;
         }
 
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
