@@ -35,5 +35,21 @@ namespace GARRALIA.Tests.Gnss
             Assert.Equal(NMEAPosSolutionType.RTKFixedSolution, parsed.PositionSolution);
             Assert.Null(NMEAMessage.CreateObject(gga.Message.Substring(0, gga.Message.Length - 2) + "00"));
         }
+
+        /// <summary>
+        /// An RMC sentence of NMEA before 2.3 ends with the magnetic variation: without a mode
+        /// field, the status tells whether the fix is valid.
+        /// </summary>
+        [Fact]
+        public void RmcWithoutModeFieldTakesTheFixFromItsStatus()
+        {
+            RMCMessage rmc = (RMCMessage)NMEAMessage.CreateObject(WithChecksum("$GPRMC,123519.00,A,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W"));
+            Assert.Equal(NMEAPosSolutionType.GPSFix, rmc.PositionSolution);
+            Assert.Equal(48.1173, rmc.Latitude, 4);
+            rmc = (RMCMessage)NMEAMessage.CreateObject(WithChecksum("$GPRMC,123519.00,V,,,,,,,230394,,"));
+            Assert.Equal(NMEAPosSolutionType.NoFix, rmc.PositionSolution);
+            rmc = (RMCMessage)NMEAMessage.CreateObject(WithChecksum("$GPRMC,123519.00,A,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W,D"));
+            Assert.Equal(NMEAPosSolutionType.DifferentialGPSFix, rmc.PositionSolution);
+        }
     }
 }

@@ -98,9 +98,10 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         // An empty time falls back to the current UTC time. Only the time of day is parsed; the
         // date field 9 is never read, so the date part is today's date from the parse.
         m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[1], "HHmmss.ff", null);
-        // Field 12 is the mode indicator. A sentence with fewer fields throws here and is reported
-        // invalid; any unknown letter maps to NoFix.
-        switch (strTelegram[12])
+        // Field 12 is the mode indicator, added in NMEA 2.3; an older sentence ends with the
+        // checksum there, so its status field 2 stands in ('A' a fix, 'V' none). A sentence with
+        // fewer fields throws here and is reported invalid; any unknown letter maps to NoFix.
+        switch (strTelegram.Length == 13 ? strTelegram[2] : strTelegram[12])
         {
           case "D":
             m_ePositionSolution = NMEAPosSolutionType.DifferentialGPSFix;
