@@ -144,13 +144,14 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         {
           m_outputPortSettings = value;
           log.Debug("Set serial port settings");
-          // Reading OutputPort creates the SerialPort if it does not exist yet. An already created
-          // port keeps its old settings until it is recreated.
-          if (OutputPort.IsOpen)
-          {
-            Close();
+          // The SerialPort is closed and dropped, reading OutputPort waiting for the background
+          // close, so that it is created anew with the new settings; an open port is reopened.
+          bool bWasOpen = OutputPort.IsOpen;
+          Close();
+          OutputPort.Dispose();
+          m_spOutputPort = null;
+          if (bWasOpen)
             Open();
-          }
         }
         catch (Exception) { }
       }
