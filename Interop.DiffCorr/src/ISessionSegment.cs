@@ -5,8 +5,8 @@ namespace DiffCorr
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Base segment interface; its single method occupies the first vtable slot, which
-    /// ISessionSegment2 redeclares with new.
+    /// Base segment interface; its single method occupies the first vtable slot. ISessionSegment2
+    /// redeclares it with new in a later slot of its own vtable.
     /// </summary>
     [ComImport, TypeLibType(TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FOleAutomation), Guid("E7B6FE75-5EB0-40D8-9986-106DD784952C"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface ISessionSegment

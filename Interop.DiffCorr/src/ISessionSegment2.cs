@@ -6,7 +6,8 @@ namespace DiffCorr
 
     /// <summary>
     /// Extends ISessionSegment; since COM interfaces don't inherit vtables in .NET, the base method
-    /// is redeclared in its slot.
+    /// is redeclared. In the type library this interface stands on IUnknown alone (its ids are
+    /// 0x6001xxxx), so that method keeps its own slot after Clone.
     /// </summary>
     [ComImport, Guid("E08AF011-FD18-4858-9FE2-F79097575FF8"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeLibType(TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FOleAutomation)]
     public interface ISessionSegment2 : ISessionSegment
@@ -56,7 +57,7 @@ namespace DiffCorr
         SessionSegment Clone { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 
         /// <summary>
-        /// Redeclared with new so the inherited slot comes first in this interface's vtable.
+        /// Redeclared with new in its own slot, after Clone.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         [return: MarshalAs(UnmanagedType.Interface)]
