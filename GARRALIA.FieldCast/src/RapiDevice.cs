@@ -1487,13 +1487,17 @@ namespace GARRALIA.FieldCast
 
                 int retryCount = 0;
                 FileList fileList = null;
-                // Only ExecutionEngineException is retried, up to 5 times. Other exceptions
-                // propagate.
+                // A null listing and ExecutionEngineException are retried, up to 5 tries in all.
+                // Other exceptions propagate.
                 while (fileList == null && retryCount < 5)
                 {
                     try
                     {
                         fileList = RapiHook.Rapi.EnumFiles(remoteFolderPath + "\\*.*");
+                        if (fileList == null)
+                        {
+                            ++retryCount;
+                        }
                     }
                     catch (ExecutionEngineException)
                     {
