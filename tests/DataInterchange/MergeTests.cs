@@ -32,6 +32,22 @@ namespace GARRALIA.Tests.DataInterchange
         }
 
         /// <summary>
+        /// A result made without a project has no error data: a failed row is still counted, and
+        /// adding it does not throw.
+        /// </summary>
+        [Fact]
+        public void MergeResult_WithoutAProject_CountsAFailedRow()
+        {
+            Database.StaticTable valves = (Database.StaticTable)Field.NewSolution("Field").Databases["Water"].Tables["Valves"];
+            var result = new TransferDefMergeResult();
+
+            result.AddRecordMergeResult(new RecordMergeResult("Water", "Valves", "ID", "V2", valves.Rows[1], RecordMergeType.Error, "Duplicate key"));
+
+            Assert.Equal(1, result.NumRecords);
+            Assert.Null(result.ErrorDataXml);
+        }
+
+        /// <summary>
         /// Field data as XML is imported into a new project's Return folder and merged from there. Every
         /// database type that merges rows needs a server these machines lack (a static table never merges),
         /// so this goes up to the merge step: the imported project is found, opened and saved, no row merged.

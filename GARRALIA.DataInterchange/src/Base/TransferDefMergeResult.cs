@@ -24,12 +24,12 @@ namespace GARRALIA.DataInterchange.Base
         { }
 
         /// <summary>
-        /// Only failures whose row is a TransferDefRow are copied into the error data. Every result
-        /// still goes to the base class.
+        /// Only failures whose row is a TransferDefRow are copied into the error data, when there is
+        /// error data. Every result still goes to the base class.
         /// </summary>
         public override void AddRecordMergeResult(RecordMergeResult item)
         {
-            if (item.MergeType == RecordMergeType.Error && item.TransferDefRow is TransferDefRow)
+            if (_errorData != null && item.MergeType == RecordMergeType.Error && item.TransferDefRow is TransferDefRow)
             {
                 AddFailedRecord((TransferDefRow)item.TransferDefRow, item.Message);
             }
