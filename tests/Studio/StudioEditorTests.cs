@@ -8,6 +8,7 @@ using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
 using GARRALIA.DataInterchangeUI.Editor;
 using GARRALIA.DataInterchangeUI.Editor.Forms;
+using GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors;
 using GARRALIA.DataInterchangeUI.Editor.PropertyWrappers;
 using GARRALIA.Tests.Imagery;
 using GARRALIA.Util;
@@ -235,6 +236,35 @@ namespace GARRALIA.Tests.Studio
                 Assert.True(preview.Visible);
                 Assert.Same(format.FormFormatWrapper.CustomForm, preview.CurrentForm);
                 Assert.Equal(new[] { "Trees" }, editor.TransferDef.FormsLibraries.Single().FormNames);
+            }
+        }
+
+        [Fact]
+        public void SymbolProperties_SymbolListDropsDownAndPaints()
+        {
+            StaticTransferDef td = GARRALIA.Tests.DataInterchange.Field.NewSolution("Water");
+            ITable valves = td.Databases["Water"].Tables["Valves"];
+            List<string> errors = new List<string>();
+            System.Threading.ThreadExceptionEventHandler caught = (s, e) => errors.Add(e.Exception.Message);
+            // The symbol dialog as the symbology editor opens it for a point layer with a symbol font.
+            using (frmSymbolProperties form = new frmSymbolProperties())
+            {
+                form._tablerole = td.GetRole(GARRALIA.DataInterchange.Role.DEFAULT_NAME)[valves];
+                form._symbol = new TableSymbolProperties.Symbol { wCode = 'A', wSize = 10 };
+                form._font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
+                form._geodbtabletype = GARRALIA.GeoDb.GeoDbTableType.Point;
+                Application.ThreadException += caught;
+                try
+                {
+                    form.Show();
+                    ((ComboBox)Find(form, "comboBoxSymbol")).DroppedDown = true;
+                    ImageryTestKit.Pump(() => false, 1);
+                }
+                finally
+                {
+                    Application.ThreadException -= caught;
+                }
+                Assert.Empty(errors);
             }
         }
 

@@ -278,7 +278,8 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
         }
 
         /// <summary>
-        /// Disposes the Graphics it is given, which is the one from the DrawItem event args.
+        /// Draws on the Graphics it is given, which is the one from the DrawItem event args; the
+        /// event owns it, so it is not disposed here.
         /// </summary>
         private void DrawCustomSymbol(Graphics graphics, SymbologyEditor.ComboBoxCharacterWrapper comboboxcharacterwrapper, System.Drawing.Rectangle rect)
         {
@@ -448,7 +449,6 @@ namespace GARRALIA.DataInterchangeUI.Editor.PropertyUIEditors
             {
                 brush.Dispose();
             }
-            graphics.Dispose();
         }
 
         /// <summary>
