@@ -573,6 +573,11 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     {
                         string formName = _summaryControl.Forms[i];
                         FormWrapper form = Container.Form.FormsLibraryWrapper.Forms.Where(f => f.FormName == formName).FirstOrDefault();
+                        if (form == null)
+                        {
+                            result.AddFailedMessage("Referenced form not found: " + formName, FORMS, this);
+                            continue;
+                        }
                         if (form == FormFormat.Form)
                             continue;
                         ValidationResult formResult = form.Validate(assignedTables);
