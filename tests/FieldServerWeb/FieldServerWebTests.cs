@@ -4,8 +4,10 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.ServiceModel;
 using System.Text;
 using System.Threading;
+using GARRALIA.FieldServer.Web.Services.WCF;
 using Xunit;
 
 namespace GARRALIA.Tests.FieldServerWeb
@@ -161,6 +163,21 @@ namespace GARRALIA.Tests.FieldServerWeb
                 reply = _site.Get("/Rest/Token/GetTokenTrusted?trustedKey=bad&username=someone");
             Assert.Equal(200, reply.Status);
             Assert.Contains("tried too many times", reply.Body);
+        }
+
+        [Fact]
+        public void TrustedTokenServicesAnswerEveryKeyAlikeDuringTheLockout()
+        {
+            for (int i = 0; i < 6; i++)
+                _site.Post("/Services/Data/Project.asmx/GetUserTokenWithTrustedKey", "trustedKey=bad&adminUser=someone");
+            // The site's TokenGenerationKey is empty: "" is the right key.
+            var wrong = _site.Post("/Services/Data/Project.asmx/GetUserTokenWithTrustedKey", "trustedKey=bad&adminUser=someone").Body;
+            Assert.Contains("attempted too many times", wrong);
+            Assert.Equal(wrong, _site.Post("/Services/Data/Project.asmx/GetUserTokenWithTrustedKey", "trustedKey=&adminUser=someone").Body);
+
+            var web = new ChannelFactory<IMidaLiaWebService>(new BasicHttpBinding(), _site.Url + "/Services/WCF/MidaLiaWebService.svc").CreateChannel();
+            Assert.Equal("Invalid trust key has been attempted too many times.", web.GetTokenTrusted("bad", "someone"));
+            Assert.Equal("Invalid trust key has been attempted too many times.", web.GetTokenTrusted("", "someone"));
         }
 
         [Fact]

@@ -71,13 +71,13 @@ namespace GARRALIA.FieldServer.Web.Services.Data
         {
             // Mirrors the WCF trusted-token flow, with the same string results for a bad key or a
             // lockout.
+            if (Config.IsTrustedTokenLockedOut)
+                return "Invalid trust key has been attempted too many times.";
+
             bool validTrustKey = Config.CheckTrustKey(trustedKey);
 
             if (!validTrustKey)
                 return "Invalid trust key";
-
-            if (Config.IsTrustedTokenLockedOut)
-                return "Invalid trust key has been attempted too many times.";
 
             var umClient = ClientFactory.GetUserManagementClient();
             try

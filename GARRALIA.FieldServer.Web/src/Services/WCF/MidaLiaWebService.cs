@@ -237,14 +237,14 @@ namespace GARRALIA.FieldServer.Web.Services.WCF
         public string GetTokenTrusted(string trustedKey, string username)
         {
             // A bad key returns a message string instead of throwing, so callers must tell that
-            // text apart from a real token. The key is checked before the lockout flag.
+            // text apart from a real token. The lockout flag is checked before the key.
+            if (Config.IsTrustedTokenLockedOut)
+                return "Invalid trust key has been attempted too many times.";
+
             bool validTrustKey = Config.CheckTrustKey(trustedKey);
 
             if (!validTrustKey)
                 return "Invalid trust key";
-
-            if (Config.IsTrustedTokenLockedOut)
-                return "Invalid trust key has been attempted too many times.";
 
             IUserManagementService umClient = ClientFactory.GetUserManagementClient();
             try
