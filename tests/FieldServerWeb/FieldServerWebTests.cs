@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.ServiceModel;
 using System.Text;
 using System.Threading;
+using GARRALIA.FieldServer.Web.Classes;
 using GARRALIA.FieldServer.Web.Services.WCF;
 using Xunit;
 
@@ -178,6 +179,21 @@ namespace GARRALIA.Tests.FieldServerWeb
             var web = new ChannelFactory<IMidaLiaWebService>(new BasicHttpBinding(), _site.Url + "/Services/WCF/MidaLiaWebService.svc").CreateChannel();
             Assert.Equal("Invalid trust key has been attempted too many times.", web.GetTokenTrusted("bad", "someone"));
             Assert.Equal("Invalid trust key has been attempted too many times.", web.GetTokenTrusted("", "someone"));
+        }
+
+        [Fact]
+        public void WebFetchGivesUpOnASilentServerAfterItsTimeout()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var watch = Stopwatch.StartNew();
+                Assert.ThrowsAny<WebException>(() => WebFetch.GetWebRequest("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/", 1));
+                // Without the timer the request waits out HttpWebRequest's own 100 s.
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), watch.Elapsed.ToString());
+            }
+            finally { listener.Stop(); }
         }
 
         [Fact]

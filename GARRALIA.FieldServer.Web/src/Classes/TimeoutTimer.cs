@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Timers;
 
 namespace GARRALIA.FieldServer.Web.Classes
@@ -10,16 +11,18 @@ namespace GARRALIA.FieldServer.Web.Classes
     public class TimeoutTimer : IDisposable
     {
         private readonly Timer _timer;
+        private readonly WebRequest _request;
 
-        public TimeoutTimer(Double interval)
+        public TimeoutTimer(Double interval, WebRequest request)
         {
+            _request = request;
             _timer = new Timer(interval);
             _timer.Elapsed += Timer_Elapsed;
             _timer.Start();
         }
 
-        public TimeoutTimer(TimeSpan interval)
-            : this(interval.TotalMilliseconds)
+        public TimeoutTimer(TimeSpan interval, WebRequest request)
+            : this(interval.TotalMilliseconds, request)
         {
         }
 
@@ -29,11 +32,12 @@ namespace GARRALIA.FieldServer.Web.Classes
         }
 
         /// <summary>
-        /// Runs on a timer thread when the interval passes.
+        /// Runs on a timer thread when the interval passes: aborts the guarded request, so that
+        /// the blocked call throws a WebException.
         /// </summary>
-        private static void Timer_Elapsed(Object sender, ElapsedEventArgs e)
+        private void Timer_Elapsed(Object sender, ElapsedEventArgs e)
         {
-            throw new TimeoutException();
+            _request.Abort();
         }
     }
 }

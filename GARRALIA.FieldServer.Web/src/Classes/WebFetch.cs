@@ -25,7 +25,7 @@ namespace GARRALIA.FieldServer.Web.Classes
             if (timeOutSeconds > 0)
             {
                 // The timer covers only getting the response, not reading the body.
-                using (new TimeoutTimer(TimeSpan.FromSeconds(timeOutSeconds)))
+                using (new TimeoutTimer(TimeSpan.FromSeconds(timeOutSeconds), req))
                 {
                     resp = (HttpWebResponse)req.GetResponse();
                 }
