@@ -52,10 +52,11 @@ namespace GARRALIA.Tests.FieldServerWeb
             return Regex.Match(page, "name=\"(" + list + "\\[\\d+\\])\\.Key\" value=\"" + key + "\"").Groups[1].Value + ".Value";
         }
 
-        // Posts the form of a page already fetched (its text and hidden inputs) to action, with the given values set.
+        // Posts the form of a page already fetched (its text and hidden inputs, whatever the order of their
+        // attributes, as MVC writes the anti-forgery token's name first) to action, with the given values set.
         private WebSite.Reply Resubmit(string html, string action, IDictionary<string, string> values)
         {
-            var fields = Regex.Matches(html, "<input type=\"(?:text|hidden)\"[^>]*name=\"([^\"]+)\"(?: value=\"([^\"]*)\")?").Cast<Match>()
+            var fields = Regex.Matches(html, "<input (?=[^>]*type=\"(?:text|hidden)\")(?=[^>]*name=\"([^\"]+)\")(?:(?=[^>]*value=\"([^\"]*)\"))?").Cast<Match>()
                 .Where(m => !values.ContainsKey(m.Groups[1].Value))
                 .Select(m => m.Groups[1].Value + "=" + WebUtility.UrlEncode(WebUtility.HtmlDecode(m.Groups[2].Value)))
                 .Concat(values.Select(v => v.Key + "=" + WebUtility.UrlEncode(v.Value)));
@@ -97,6 +98,32 @@ namespace GARRALIA.Tests.FieldServerWeb
             var list = _site.Get("/Administration/Permission").Body;
             Assert.Matches("<td title=\"GrantedToRoles\">(surveyors, crew|crew, surveyors)</td>", list);
             Assert.Matches("<td title=\"GrantedToUsers\">erin</td>", list);
+        }
+
+        [Fact]
+        public void Administration_RemovesRoleAndUserFromTheirDetailsPagesOnly()
+        {
+            MakeUser("removeadmin", UserManagerPermissions.ADMINISTRATOR);
+            var um = ClientFactory.GetUserManagementClient();
+            um.CreateUser(Key, "olga", "Secret#123", null);
+            um.CreateRole(Key, "retired", AuthenticationType.Internal);
+            um.AddUserToRole(Key, "olga", "retired");
+            LogOn(_site, "removeadmin");
+
+            // A link to the remove actions removes nothing.
+            _site.Get("/Administration/Role/Remove/retired");
+            _site.Get("/Administration/User/Remove/olga");
+            Assert.Contains("retired", um.GetRoles(Key));
+            Assert.Contains("olga", um.GetUsers(Key));
+
+            // The details pages' Remove buttons do.
+            foreach (var details in new[] { "/Administration/Role/Details?roleName=retired", "/Administration/User/Details?username=olga" })
+            {
+                var page = _site.Get(details).Body;
+                Assert.Equal(302, Resubmit(page, Regex.Match(page, "<form action=\"([^\"]+/Remove/[^\"]+)\"").Groups[1].Value, new Dictionary<string, string>()).Status);
+            }
+            Assert.DoesNotContain("retired", um.GetRoles(Key));
+            Assert.DoesNotContain("olga", um.GetUsers(Key));
         }
 
         [Fact]

@@ -171,6 +171,8 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
         }
 
         [FieldServerAuthorize(Permissions = "administrator")]
+        [HttpDelete]
+        [ValidateAntiForgeryToken]
         public ActionResult Remove(string id)
         {
             var service = ClientFactory.GetUserManagementClient();
@@ -194,6 +196,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
 
         [FieldServerAuthorize(Permissions = "administrator")]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Remove(RoleViewModel roleModel)
         {
             var service = ClientFactory.GetUserManagementClient();

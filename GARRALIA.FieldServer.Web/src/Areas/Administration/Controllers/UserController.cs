@@ -263,6 +263,8 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
         }
 
         [FieldServerAuthorize(Permissions = "administrator")]
+        [HttpDelete]
+        [ValidateAntiForgeryToken]
         public ActionResult Remove(string id)
         {
             var service = ClientFactory.GetUserManagementClient();
@@ -309,6 +311,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [FieldServerAuthorize(Permissions = "administrator")]
         public ActionResult Remove(UserViewModel user)
         {
