@@ -92,6 +92,9 @@ namespace GARRALIA.Tests.FieldServerWeb
             Assert.Contains("<option>crew</option>", page);
             page = Resubmit(page, Edit, new Dictionary<string, string> { { "userToAdd", "erin" }, { "action", "add user" } }).Body;
             page = Resubmit(page, Edit, new Dictionary<string, string> { { "userToAdd", "" }, { "roleToAdd", "crew" }, { "action", "add role" } }).Body;
+            // The same save posted without the form's anti-forgery token changes no grant.
+            _site.Post(Edit, "PermissionName.Key=project_cache&GrantedToUsers[0]=erin&action=save");
+            Assert.Equal(new[] { "surveyors" }, um.GetRolesWithPermission(Key, "project_cache"));
             Assert.Equal(302, Resubmit(page, Edit, new Dictionary<string, string> { { "action", "save" } }).Status);
             Assert.Equal(new[] { "crew", "surveyors" }, um.GetRolesWithPermission(Key, "project_cache").OrderBy(r => r));
             Assert.Equal(new[] { "erin" }, um.GetUsersWithPermission(Key, "project_cache"));

@@ -162,6 +162,7 @@ namespace GARRALIA.FieldServer.Web.Areas.Administration.Controllers
 
         [FieldServerAuthorize(Permissions = "administrator")]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Edit(PermissionViewModel model)
         {
             // The submit button's value picks the operation; the form must post an "action" field
