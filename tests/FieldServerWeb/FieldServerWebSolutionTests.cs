@@ -247,6 +247,10 @@ namespace GARRALIA.Tests.FieldServerWeb
 
             var update = _site.Get("/Rest/UserManagement/UpdateUser?adminToken=" + token + "&username=restadmin");
             Assert.Contains("\"success\":true", update.Body);
+            // An update with user info stores it.
+            update = _site.Get("/Rest/UserManagement/UpdateUser?adminToken=" + token + "&username=restadmin&additionalUserInfo[0].Key=Email&additionalUserInfo[0].Value=rest%40example.org");
+            Assert.Contains("\"success\":true", update.Body);
+            Assert.Contains(new StringKeyValuePair("Email", "rest@example.org"), um.GetUserInfo(Key, "restadmin"));
             Assert.Contains("\"success\":false", _site.Get("/Rest/UserManagement/GetUsers?adminToken=bad").Body);
         }
     }
