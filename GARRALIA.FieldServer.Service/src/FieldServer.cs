@@ -2574,6 +2574,13 @@ DateTime? minDateTime, DateTime? maxDateTime,int? fromResult, int? numResults, b
             {
                 throw new AuthorizationException();
             }
+            // A query of the caller's own needs the right the site's lookup pages ask for; any
+            // other user runs only a lookup stored in the map viewer configuration.
+            if (!um.TokenUserHasPermission(token, "advanced_configuration")
+                && GetMapViewerConfiguration().ExternalLookups?.Any(it => it.QueryText == lookupConfig.QueryText && it.ConnectionStringName == lookupConfig.ConnectionStringName) != true)
+            {
+                throw new AuthorizationException();
+            }
             return GetLookupResults(lookupConfig);
         }
 

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using GARRALIA.FieldServer;
+using GARRALIA.FieldServer.MapViewer;
 using GARRALIA.FieldServer.StateMachine;
 using GARRALIA.FieldServer.StateMachine.TransitionSpecs;
 using Xunit;
@@ -14,6 +16,13 @@ namespace GARRALIA.Tests.FieldServerService
     public class FieldServerAndStateMachineServiceTests : IClassFixture<FieldServerServiceHost>
     {
         private const string Admin = FieldServerServiceHost.TrustKey;
+
+        private static string UserToken(string user)
+        {
+            var um = ClientFactory.GetUserManagementClient();
+            um.CreateUser(Admin, user, "Secret#123", null);
+            return um.GetToken(new Credential(user, "Secret#123"), 30);
+        }
 
         [Fact]
         public void ServerInfoAndLicenceStatus_WithoutAKey()
@@ -52,6 +61,22 @@ namespace GARRALIA.Tests.FieldServerService
             sm.RemoveWorkflow(Admin, workflow.Id.Value);
             Assert.DoesNotContain(sm.GetWorkflows(), w => w.Id == workflow.Id);
             Assert.ThrowsAny<FaultException>(() => sm.AddState("not-a-token", "Other", false));
+        }
+
+        [Fact]
+        public void Lookups_AUserRunsTheStoredOnes_OnlyAdvancedConfigurationRunsItsOwn()
+        {
+            var fs = ClientFactory.GetFieldServerClient();
+            var stored = new LookupConfiguration { StaticKey = "POLE_TYPES", QueryText = "SELECT 'P' AS \"CODE\", 'Pole' AS \"DESCRIPTION\"" };
+            var config = fs.GetMapViewerConfiguration(Admin);
+            config.ExternalLookups = new List<LookupConfiguration> { stored };
+            fs.SetMapViewerConfiguration(Admin, config);
+            string token = UserToken("carol");
+            var own = new LookupConfiguration { StaticKey = "POLE_TYPES", QueryText = "SELECT 'W' AS \"CODE\", 'Wire' AS \"DESCRIPTION\"" };
+
+            Assert.Equal("Pole", fs.GetLookupResults(token, stored).Single().Value);
+            Assert.Equal("Wire", fs.GetLookupResults(Admin, own).Single().Value);
+            Assert.ThrowsAny<FaultException>(() => fs.GetLookupResults(token, own));
         }
     }
 }
