@@ -2424,10 +2424,15 @@ namespace GARRALIA.FieldServer.StateMachine
                 throw new AuthorizationException();
             }
             var user = security.GetTokenUsername(token);
+            // the rights are judged on the note as stored on the named feature, not as the caller sent it
+            var stored = Storage.GetAllProcessingNotes(note.FeatureServiceId, note.OID).FirstOrDefault(it => it.Id == note.Id);
+            if (stored == null) {
+                throw new UnexpectedException("Processing Note not found!");
+            }
             // you can delete the note if you're an admin, if you can edit, or if you're the owner of the note
             if (!security.TokenUserHasPermission(token, Globals.CAM_ADMINISTRATOR_PERMISSION_NAME)
-                && !CanEditFeature(token, note.FeatureServiceId, note.OID)
-                && note.CreatedBy != user) {
+                && !CanEditFeature(token, stored.FeatureServiceId, stored.OID)
+                && stored.CreatedBy != user) {
                 throw new AuthorizationException("User " + user + " cannot delete this note.");
             }
             DeleteProcessingNote(note);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
@@ -16,6 +17,12 @@ namespace GARRALIA.Tests.FieldServerService
     public class FieldServerAndStateMachineServiceTests : IClassFixture<FieldServerServiceHost>
     {
         private const string Admin = FieldServerServiceHost.TrustKey;
+        private readonly FieldServerServiceHost _host;
+
+        public FieldServerAndStateMachineServiceTests(FieldServerServiceHost host)
+        {
+            _host = host;
+        }
 
         private static string UserToken(string user)
         {
@@ -77,6 +84,36 @@ namespace GARRALIA.Tests.FieldServerService
             Assert.Equal("Pole", fs.GetLookupResults(token, stored).Single().Value);
             Assert.Equal("Wire", fs.GetLookupResults(Admin, own).Single().Value);
             Assert.ThrowsAny<FaultException>(() => fs.GetLookupResults(token, own));
+        }
+
+        [Fact]
+        public void ProcessingNote_OnlyItsCreatorDeletesIt()
+        {
+            // A tracked feature "poles" 17 with a note by dave; the map viewer configuration
+            // gives nobody edit rights on it.
+            Guid spec = Guid.NewGuid(), feature = Guid.NewGuid(), noteId = Guid.NewGuid();
+            using (var conn = new Npgsql.NpgsqlConnection(_host.ConnectionString))
+            using (var cmd = new Npgsql.NpgsqlCommand("INSERT INTO cp_featurespec (id, name) VALUES (@spec, 'poles');" +
+                "INSERT INTO cp_feature (id, featurespec_id, pk_id) VALUES (@feature, @spec, '17');" +
+                "INSERT INTO cp_processingnote (id, feature_id, created_by, created_date, note) VALUES (@note, @feature, 'dave', now(), 'leaning')", conn))
+            {
+                cmd.Parameters.AddWithValue("spec", spec);
+                cmd.Parameters.AddWithValue("feature", feature);
+                cmd.Parameters.AddWithValue("note", noteId);
+                conn.Open();
+                cmd.ExecuteNonQuery();
+            }
+            string dave = UserToken("dave"), erin = UserToken("erin");
+            var sm = ClientFactory.GetStateMachineClient();
+            ProcessingNote note = sm.GetProcessingNotes(erin, "poles", "17").Single();
+            Assert.Equal("dave", note.CreatedBy);
+
+            note.CreatedBy = "erin";
+            Assert.ThrowsAny<FaultException>(() => sm.DeleteProcessingNote(erin, note));
+            Assert.Single(sm.GetProcessingNotes(erin, "poles", "17"));
+
+            sm.DeleteProcessingNote(dave, sm.GetProcessingNotes(dave, "poles", "17").Single());
+            Assert.Empty(sm.GetProcessingNotes(dave, "poles", "17"));
         }
     }
 }
