@@ -76,14 +76,23 @@ namespace GARRALIA.Tests.FieldServerService
             var fs = ClientFactory.GetFieldServerClient();
             var stored = new LookupConfiguration { StaticKey = "POLE_TYPES", QueryText = "SELECT 'P' AS \"CODE\", 'Pole' AS \"DESCRIPTION\"" };
             var config = fs.GetMapViewerConfiguration(Admin);
+            var lookups = config.ExternalLookups;
             config.ExternalLookups = new List<LookupConfiguration> { stored };
             fs.SetMapViewerConfiguration(Admin, config);
             string token = UserToken("carol");
             var own = new LookupConfiguration { StaticKey = "POLE_TYPES", QueryText = "SELECT 'W' AS \"CODE\", 'Wire' AS \"DESCRIPTION\"" };
-
-            Assert.Equal("Pole", fs.GetLookupResults(token, stored).Single().Value);
-            Assert.Equal("Wire", fs.GetLookupResults(Admin, own).Single().Value);
-            Assert.ThrowsAny<FaultException>(() => fs.GetLookupResults(token, own));
+            try
+            {
+                Assert.Equal("Pole", fs.GetLookupResults(token, stored).Single().Value);
+                Assert.Equal("Wire", fs.GetLookupResults(Admin, own).Single().Value);
+                Assert.ThrowsAny<FaultException>(() => fs.GetLookupResults(token, own));
+            }
+            finally
+            {
+                // The map viewer configuration file outlives this service; the web tests read it.
+                config.ExternalLookups = lookups;
+                fs.SetMapViewerConfiguration(Admin, config);
+            }
         }
 
         [Fact]
@@ -92,7 +101,7 @@ namespace GARRALIA.Tests.FieldServerService
             // A tracked feature "poles" 17 with a note by dave; the map viewer configuration
             // gives nobody edit rights on it.
             Guid spec = Guid.NewGuid(), feature = Guid.NewGuid(), noteId = Guid.NewGuid();
-            using (var conn = new Npgsql.NpgsqlConnection(_host.ConnectionString))
+            using (var conn = new Npgsql.NpgsqlConnection(_host.ConnectionString + ";Pooling=false"))
             using (var cmd = new Npgsql.NpgsqlCommand("INSERT INTO cp_featurespec (id, name) VALUES (@spec, 'poles');" +
                 "INSERT INTO cp_feature (id, featurespec_id, pk_id) VALUES (@feature, @spec, '17');" +
                 "INSERT INTO cp_processingnote (id, feature_id, created_by, created_date, note) VALUES (@note, @feature, 'dave', now(), 'leaning')", conn))
