@@ -171,7 +171,11 @@ namespace GARRALIA.Tests.StudioFieldCast
             ProjectModel onPc = SendTo(PCDevice.Instance, "Field" + Guid.NewGuid().ToString("N").Substring(0, 6));
             Assert.True(PCDevice.Instance.HasProjectDirectory(onPc.CPName));
             // As on Studio's UI thread, the copy's completion is posted to the message loop of the progress
-            // dialog that waits for it (xunit's context would run it on a pool thread, maybe before the dialog shows).
+            // dialog that waits for it. Mono's WinForms context posts to one control, made on the thread of the
+            // process's first control (maybe another test's thread, ended since): it is made on this one, as in Studio.
+            var marshal = new Control();
+            marshal.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, marshal);
             System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 
             using (var form = new UploadProjectForm(_editor.TransferDef))
