@@ -288,6 +288,9 @@ namespace GARRALIA.Tests.Studio
                 });
                 List<string> errors = new List<string>();
                 ImageryTestKit.Answer("MessageBoxForm", f => { errors.Add((string)ImageryTestKit.Get(f, "msgbox_text")); f.DialogResult = DialogResult.OK; });
+                // Mono's dialog opens in the last folder kept in ~/.mono/mwf_config, and hangs if that folder is gone.
+                typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .Invoke(null, new object[] { "FileDialog", "LastFolder", _dir });
                 TreeNode databases = AllNodes(explorer._treeView.Nodes).First(n => n.Text == "Databases");
                 databases.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Add").DropDownItems
                     .OfType<ToolStripMenuItem>().Single(i => i.Text == "Personal GeoDatabase").PerformClick();
