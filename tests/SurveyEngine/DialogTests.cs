@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ALRINOR.Zeno;
 using ALRINOR.Zeno.Connections.Forms;
 using ALRINOR.Zeno.Forms;
 using ALRINOR.Zeno.GNSS;
+using ALRINOR.Zeno.GNSS.Controls;
 using ALRINOR.Zeno.GNSS.Realtime;
 using ALRINOR.Zeno.Wizards.Internet;
 using ALRINOR.Zeno.Wizards.NewProfile;
@@ -124,6 +126,28 @@ namespace GARRALIA.Tests.SurveyEngine
             finally
             {
                 bar.Close();
+            }
+        }
+
+        /// <summary>
+        /// A status bar control that is disposed, as with its closed bar, takes its handlers off
+        /// the device and the settings, which outlive it.
+        /// </summary>
+        [Fact]
+        public void DisposedStatusBarControlsLeaveDeviceAndSettings()
+        {
+            ISurveyDevice device = new SurveyDeviceDriverFactory().GetDriverByID(AlrinorSurveyDeviceDriverIDs.GNSS.GG03).Device;
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            FieldInfo fiConnected = device.GetType().GetField("OnConnected", flags);
+            FieldInfo fiLogging = typeof(GNSSSettings.GeneralSettings).GetField("OnActivateRawDataLogging", flags);
+            Func<Control, bool> subscribed = ctrl => new[] { (Delegate)fiConnected.GetValue(device), (Delegate)fiLogging.GetValue(GNSSMeasurementEngine.Settings.General) }
+                .Where(d => d != null).SelectMany(d => d.GetInvocationList()).Any(d => d.Target == ctrl);
+            foreach (Control ctrl in new Control[] { new ExternalAntennaStatusControl(), new SolutionTypeControl(), new NumUsedSatellitesStatusControl(), new RawDataLoggingStatusControl() })
+            {
+                ((ISurveyStatusbarControl)ctrl).Device = device;
+                Assert.True(subscribed(ctrl), ctrl.GetType().Name);
+                ctrl.Dispose();
+                Assert.False(subscribed(ctrl), ctrl.GetType().Name);
             }
         }
     }

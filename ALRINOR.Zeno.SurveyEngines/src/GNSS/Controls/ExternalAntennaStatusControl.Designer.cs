@@ -13,6 +13,10 @@ namespace ALRINOR.Zeno.GNSS.Controls
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DetachDeviceEvents();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -25,6 +25,11 @@ namespace ALRINOR.Zeno.GNSS.Controls
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                m_GeneralSettings.OnActivateRawDataLogging -= new GNSSSettings.GeneralSettings.OnActivateRawDataLoggingEventHandler(OnActivateRawDataLogging);
+                m_GeneralSettings.OnDeactivateRawDataLogging -= new GNSSSettings.GeneralSettings.OnDeactivateRawDataLoggingEventHandler(OnDeactivateRawDataLogging);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
