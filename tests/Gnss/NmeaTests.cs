@@ -51,5 +51,20 @@ namespace GARRALIA.Tests.Gnss
             rmc = (RMCMessage)NMEAMessage.CreateObject(WithChecksum("$GPRMC,123519.00,A,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W,D"));
             Assert.Equal(NMEAPosSolutionType.DifferentialGPSFix, rmc.PositionSolution);
         }
+
+        /// <summary>
+        /// A GLL sentence of NMEA before 2.3 ends with its status: without a mode field, the
+        /// status tells whether the fix is valid.
+        /// </summary>
+        [Fact]
+        public void GllWithoutModeFieldTakesTheFixFromItsStatus()
+        {
+            GLLMessage gll = (GLLMessage)NMEAMessage.CreateObject(WithChecksum("$GPGLL,4916.45,N,12311.12,W,225444.00,A"));
+            Assert.Equal(NMEAPosSolutionType.GPSFix, gll.PositionSolution);
+            gll = (GLLMessage)NMEAMessage.CreateObject(WithChecksum("$GPGLL,4916.45,N,12311.12,W,225444.00,V"));
+            Assert.Equal(NMEAPosSolutionType.NoFix, gll.PositionSolution);
+            gll = (GLLMessage)NMEAMessage.CreateObject(WithChecksum("$GPGLL,4916.45,N,12311.12,W,225444.00,A,D"));
+            Assert.Equal(NMEAPosSolutionType.DifferentialGPSFix, gll.PositionSolution);
+        }
     }
 }

@@ -24,7 +24,8 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 
 		/// <summary>
 		/// Fields are latitude, N/S, longitude, E/W, time, status, then mode indicator at index 7;
-		/// the status at index 6 is not read.
+		/// a sentence without the mode field (before NMEA 2.3) takes its fix from the status at
+		/// index 6.
 		/// </summary>
 		public override bool IsValid(string strMsg)
 		{
@@ -51,7 +52,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 				// GLL has no date, so only the time of day is meaningful here; a missing time
 				// falls back to the current UTC time.
 				m_dtPositionTime = (arrRaw[5] == "")?System.DateTime.UtcNow:DateTime.ParseExact(arrRaw[5],"HHmmss.ff",null);
-				switch( arrRaw[7])
+				switch( arrRaw.Length == 8 ? arrRaw[6] : arrRaw[7])
 				{
 					case "D":
 						m_ePositionSolution = NMEAPosSolutionType.DifferentialGPSFix;
@@ -68,8 +69,8 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 					case "M":
 						m_ePositionSolution = NMEAPosSolutionType.ManualInput;
 						break;
-					// An unknown or missing mode letter counts as no fix instead of rejecting the
-					// sentence.
+					// An unknown or empty mode letter, or the status 'V', counts as no fix instead of
+					// rejecting the sentence.
 					default:
 						m_ePositionSolution = NMEAPosSolutionType.NoFix;
 						break;
