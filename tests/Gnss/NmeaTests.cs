@@ -66,5 +66,19 @@ namespace GARRALIA.Tests.Gnss
             gll = (GLLMessage)NMEAMessage.CreateObject(WithChecksum("$GPGLL,4916.45,N,12311.12,W,225444.00,A,D"));
             Assert.Equal(NMEAPosSolutionType.DifferentialGPSFix, gll.PositionSolution);
         }
+
+        /// <summary>
+        /// An RMC sentence's position time carries the date of its date field (ddmmyy), which is
+        /// written back out.
+        /// </summary>
+        [Fact]
+        public void RmcTakesItsDateFromTheDateField()
+        {
+            RMCMessage rmc = (RMCMessage)NMEAMessage.CreateObject(WithChecksum("$GPRMC,235959.50,A,4807.038,N,01131.000,E,022.4,084.4,230394,003.1,W,A"));
+            Assert.Equal(new DateTime(1994, 3, 23, 23, 59, 59, 500), rmc.PositionTime);
+            RMCMessage copy = new RMCMessage();
+            copy.PositionTime = rmc.PositionTime;
+            Assert.Contains(",230394,", copy.Message);
+        }
     }
 }

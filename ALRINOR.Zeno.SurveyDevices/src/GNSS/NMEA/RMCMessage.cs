@@ -95,9 +95,10 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         if (strTelegram[1].Length > 9)
           strTelegram[1] = strTelegram[1].Remove(9, strTelegram[1].Length - 9);
 
-        // An empty time falls back to the current UTC time. Only the time of day is parsed; the
-        // date field 9 is never read, so the date part is today's date from the parse.
+        // An empty time falls back to the current UTC time; the date comes from field 9 (ddMMyy,
+        // as CreateMessage writes it), and an empty date falls back to the current UTC date.
         m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[1], "HHmmss.ff", null);
+        m_dtPositionTime = (strTelegram[9] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[9], "ddMMyy", null)).Date + m_dtPositionTime.TimeOfDay;
         // Field 12 is the mode indicator, added in NMEA 2.3; an older sentence ends with the
         // checksum there, so its status field 2 stands in ('A' a fix, 'V' none). A sentence with
         // fewer fields throws here and is reported invalid; any unknown letter maps to NoFix.
