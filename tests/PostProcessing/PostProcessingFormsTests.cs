@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using GARRALIA.PostProcessing;
 using TalraFen;
 using Xunit;
@@ -60,6 +63,38 @@ namespace GARRALIA.Tests.PostProcessing
                 Assert.Equal(2148007941u, (uint)refused.ErrorCode);
                 // Init has made the base station list the dialog edits.
                 Assert.NotNull(postProcessing.BaseStationSettings);
+            }
+        }
+
+        [Fact]
+        public void PostProcessFromTheContextMenu_StartsOneRunOverTheSelectedRows()
+        {
+            PostProcessingSettingsTests.NewAppSettings();
+            using (var form = new frmPostProcess { m_correctionfiles = new CorrectionFiles() })
+            using (var postProcessing = new SSFPostProcessing())
+            {
+                int runs = 0, filesStarted = 0;
+                postProcessing.ProjectProgress += (step, project, numProjects, name, file) =>
+                {
+                    if (step == PROGRESS_STEP.INIT) Interlocked.Increment(ref filesStarted);
+                };
+                postProcessing.Complete += delegate { Interlocked.Increment(ref runs); };
+                // Without a licence seat Load makes no engine; the test gives the form one with only its own handlers.
+                typeof(frmPostProcess).GetField("m_ssfpostprocessing", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, postProcessing);
+                var list = (ListView)form.Controls.Find("listViewConfig", true).Single();
+                // Mono's list view selects rows only once its handle is made.
+                Assert.NotEqual(IntPtr.Zero, list.Handle);
+                for (int i = 0; i < 3; i++)
+                {
+                    list.Items.Add(new ListViewItem("Survey" + i) { Tag = new CorrectionFile() }).Selected = true;
+                }
+
+                typeof(frmPostProcess).GetMethod("postProcessToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+
+                Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref runs) >= 1, 10000));
+                Assert.Equal(1, Volatile.Read(ref runs));
+                Assert.Equal(3, Volatile.Read(ref filesStarted));
             }
         }
     }

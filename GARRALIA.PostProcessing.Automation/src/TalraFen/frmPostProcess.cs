@@ -761,14 +761,14 @@ namespace TalraFen
 					}
 
 					m_correctionfilesTemp.AddCorrectionFileReference(correctionfile);
-					// Takes the base data folder and export setup from the current settings at the
-					// time of the click.
-					m_correctionfilesTemp.BaseDataDirectory = m_strBaseDataLocalFolder;
-					PFOExportConfig pfoexportconfig = new PFOExportConfig();
-					string strExportConfigIdentifier = pfoexportconfig.ExportSetupName(m_altitude_measured_from, m_strGeoidName);
-					m_ssfpostprocessing.Start(m_correctionfilesTemp, m_iNumBaseStationsInHStarGroup, m_bUseMultipleHStarProviders, m_iNumSingleBaseStationRetries, m_dblMaxBaseStationDistance, 
-												m_dblMinIntegrityIndex, m_bAcceptUnknownIntegrities, strExportConfigIdentifier);
 				}
+				// One run over all the selected rows; it takes the base data folder and export
+				// setup from the current settings at the time of the click.
+				m_correctionfilesTemp.BaseDataDirectory = m_strBaseDataLocalFolder;
+				PFOExportConfig pfoexportconfig = new PFOExportConfig();
+				string strExportConfigIdentifier = pfoexportconfig.ExportSetupName(m_altitude_measured_from, m_strGeoidName);
+				m_ssfpostprocessing.Start(m_correctionfilesTemp, m_iNumBaseStationsInHStarGroup, m_bUseMultipleHStarProviders, m_iNumSingleBaseStationRetries, m_dblMaxBaseStationDistance, 
+											m_dblMinIntegrityIndex, m_bAcceptUnknownIntegrities, strExportConfigIdentifier);
 			}
 			catch (Exception ex)
 			{
