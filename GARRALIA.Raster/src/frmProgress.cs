@@ -45,10 +45,15 @@ namespace GARRALIA.Raster
             this.progressBar1.Visible = true;
             this.Refresh();
         }
+        /// <summary>
+        /// Also handles the messages waiting on the caller's thread, so a Cancel click made while
+        /// the work runs sets Cancel before the caller polls it.
+        /// </summary>
         public void StepProgressBar()
         {
             this.progressBar1.PerformStep();
             this.Refresh();
+            System.Windows.Forms.Application.DoEvents();
         }
         /// <summary>
         /// Once the cancel handler has run this stays true for the life of the form; Init does not
@@ -87,6 +92,7 @@ namespace GARRALIA.Raster
         private System.Windows.Forms.Label labelMain;
         private System.Windows.Forms.Label labelProgress;
         private System.Windows.Forms.PictureBox pictureBox1;
+        private System.Windows.Forms.Button buttonCancel;
         private bool m_bCancel;
 
         #endregion
@@ -113,6 +119,7 @@ namespace GARRALIA.Raster
             this.labelMain = new System.Windows.Forms.Label();
             this.labelProgress = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
+            this.buttonCancel = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
             // 
@@ -157,12 +164,24 @@ namespace GARRALIA.Raster
             this.pictureBox1.TabIndex = 4;
             this.pictureBox1.TabStop = false;
             // 
+            // buttonCancel
+            // 
+            this.buttonCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonCancel.Location = new System.Drawing.Point(205, 76);
+            this.buttonCancel.Name = "buttonCancel";
+            this.buttonCancel.Size = new System.Drawing.Size(75, 23);
+            this.buttonCancel.TabIndex = 5;
+            this.buttonCancel.Text = "Cancel";
+            this.buttonCancel.UseVisualStyleBackColor = true;
+            this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
+            // 
             // frmProgress
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(292, 79);
+            this.ClientSize = new System.Drawing.Size(292, 108);
             this.ControlBox = false;
+            this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.pictureBox1);
             this.Controls.Add(this.labelProgress);
             this.Controls.Add(this.labelMain);

@@ -262,5 +262,21 @@ namespace GARRALIA.Tests.Imagery
             Assert.Equal("17", mapset.SelectSingleNode("Zone/@Value").Value);
             Assert.Equal(500100, double.Parse(mapset.SelectSingleNode("Extent/Right/@Value").Value), 3);
         }
+
+        [Fact]
+        public void RasterImportProgress_CancelClickedWhileTheWorkRuns_IsSeenAtTheNextStep()
+        {
+            using (var progress = new GARRALIA.Raster.frmProgress())
+            {
+                progress.Init();
+                progress.Show();
+                progress.InitProgressBar(3);
+                Button cancel = (Button)progress.Controls.Find("buttonCancel", true).Single();
+                // The click waits in the thread's queue, as the import keeps the thread busy.
+                cancel.BeginInvoke(new Action(cancel.PerformClick));
+                progress.StepProgressBar();
+                Assert.True(progress.Cancel);
+            }
+        }
     }
 }
