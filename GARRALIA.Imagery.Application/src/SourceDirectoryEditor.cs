@@ -70,32 +70,34 @@ namespace GARRALIA.Imagery.Application {
                 string strExt = strFileName.Substring(strFileName.LastIndexOf("."));
                 strExt = strExt.ToUpper();
 
+                // The group's image type is set only once the world file has been read.
+                ImageType imageType;
                 if (strExt == ".JPG")
                 {
-                    mgw.ImageType = ImageType.JPEG;
+                    imageType = ImageType.JPEG;
                 }
                 else if (strExt == ".JP2")
                 {
-                    mgw.ImageType = ImageType.JPEG2000;
+                    imageType = ImageType.JPEG2000;
                 }
                 else if (strExt == ".TIF")
                 {
-                    mgw.ImageType = ImageType.TIFF;
+                    imageType = ImageType.TIFF;
                 }
                 else if (strExt == ".SID")
                 {
-                    mgw.ImageType = ImageType.MrSid;
+                    imageType = ImageType.MrSid;
                 }
                 else
                 {
-                    mgw.ImageType = ImageType.Unknown;
+                    imageType = ImageType.Unknown;
                     MessageBox.Show("An unsupported image type has been selected.\n\nSelection canceled.", "Invalid Image Type", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return value;
                 }
 
                 // derive the world file name
                 string strWorldFile = strFileName.Substring(0, strFileName.LastIndexOf("."));
-                switch (mgw.ImageType)
+                switch (imageType)
                 {
                     case ImageType.JPEG:
                         // JPEG accepts either .jpw or .jgw, preferring .jpw; when neither exists
@@ -126,7 +128,7 @@ namespace GARRALIA.Imagery.Application {
                         break;
                 }
 
-                if (mgw.ImageType == ImageType.TIFF)
+                if (imageType == ImageType.TIFF)
                 {
                     // check to see whether the world file exists
                     if (!File.Exists(strWorldFile))
@@ -161,7 +163,7 @@ namespace GARRALIA.Imagery.Application {
                 try
                 {
                     // A missing or unreadable world file cancels the selection, leaving the
-                    // property unchanged.
+                    // property and the image type unchanged.
                     mgw.WorldFile().Read(strWorldFile);
                 }
                 catch (Exception x)
@@ -169,6 +171,7 @@ namespace GARRALIA.Imagery.Application {
                     MessageBox.Show(x.Message, "World File Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return value;
                 }
+                mgw.ImageType = imageType;
 
                 mgw.PixelSizeX = mgw.WorldFile().PixelSizeX;
                 mgw.PixelSizeY = mgw.WorldFile().PixelSizeY;

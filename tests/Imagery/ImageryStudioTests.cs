@@ -313,5 +313,45 @@ namespace GARRALIA.Tests.Imagery
                 typeof(frmMain).Assembly.EntryPoint.Invoke(null, null);
             AppDomain.CurrentDomain.SetData("shown", shown);
         }
+
+        /// <summary>The property grid's context for an editor of the given object's property.</summary>
+        class EditorContext : System.ComponentModel.ITypeDescriptorContext
+        {
+            public EditorContext(object instance) { Instance = instance; }
+            public object Instance { get; }
+            public System.ComponentModel.IContainer Container { get { return null; } }
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        [Fact]
+        public void SourceDirectoryPick_OfAnUnsupportedTypeOrWithoutAWorldFile_KeepsTheGroupsImageType()
+        {
+            Directory.CreateDirectory(_dir);
+            var mgw = new MapsetGroupWrapper { SourceDirectory = _dir, ImageType = ImageType.TIFF };
+            foreach (string pick in new[] { "map.png", "map.jpg" })
+            {
+                File.WriteAllBytes(Path.Combine(_dir, pick), new byte[0]);
+                Answer("DialogForm", f =>
+                {
+                    object dialog = Get(f, "owner");
+                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                    ((ComboBox)field("fileNameComboBox")).Text = Path.Combine(_dir, pick);
+                    ((Button)field("openSaveButton")).PerformClick();
+                });
+                string shown = null;
+                Answer("MessageBoxForm", f => { shown = f.Text; f.DialogResult = DialogResult.OK; });
+                // Mono's dialog opens in the last folder kept in ~/.mono/mwf_config, and hangs if that folder is gone.
+                typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .Invoke(null, new object[] { "FileDialog", "LastFolder", _dir });
+
+                Assert.Equal(_dir, new SourceDirectoryEditor().EditValue(new EditorContext(mgw), null, _dir));
+                StopAnswers();
+                Assert.Equal(pick == "map.png" ? "Invalid Image Type" : "World File Error", shown);
+                Assert.Equal(ImageType.TIFF, mgw.ImageType);
+            }
+        }
     }
 }
