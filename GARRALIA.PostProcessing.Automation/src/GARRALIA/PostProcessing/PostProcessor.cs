@@ -169,6 +169,7 @@ public class PostProcessor
                 "Pathfinder Office License Error: \nCould not get license: " + license_status.ToString());
         }
         SSFPostProcessing post_processor = new SSFPostProcessing();
+        GeoDb.Project db = null;
         try {
             AutoResetEvent post_process_finished = new AutoResetEvent(false);
             bool postProcessingSuccess = false;
@@ -178,7 +179,7 @@ public class PostProcessor
             bool bHStarDataReturn = false;
             string progress_log = "";
 
-            GeoDb.Project db = new GeoDb.Project();
+            db = new GeoDb.Project();
             db.Open(project.GetDirectory(GeoDbProjectDirectory.PostProcess), args.Project.CPName, "");
             h.FireUpdate("Initializing post-processing engine.", 0);
             // The vertex tracker is bound to the open project database, so the database must be
@@ -214,7 +215,7 @@ public class PostProcessor
                 }
                 catch (Exception ex) {
                     // A selection failure ends the run with a cancel result. The finally blocks
-                    // still dispose the engine and release the license.
+                    // still close the database, dispose the engine and release the license.
                     Logger.LogError("Error auto-selecting base data sources",ex);
                     return PostProcessingResult.CancelResult(
                         "Exception selecting base data sources.  See log for exception details.",
@@ -477,6 +478,15 @@ public class PostProcessor
             }
         }
         finally {
+            // Closes the database when base station selection or engine setup ends the run
+            // before the inner try; errors are swallowed as there.
+            if (db != null && db.IsOpen) {
+                try {
+                    db.Close();
+                }
+                catch {
+                }
+            }
             if (post_processor != null) {
                 post_processor.Dispose();
                 post_processor = null;
