@@ -239,6 +239,51 @@ namespace GARRALIA.Tests.Studio
             }
         }
 
+        /// <summary>
+        /// A form control that the forms library's stand-in does not make (it makes text controls): each
+        /// property keeps what is set, and reads "", 0 or a control part of the same kind before.
+        /// </summary>
+        class ControlStandIn : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+            public ControlStandIn(Type type) : base(type) { }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)message;
+                var method = (System.Reflection.MethodInfo)call.MethodBase;
+                object value = null;
+                if (method.Name.StartsWith("set_"))
+                    _values[method.Name.Substring(4)] = call.Args[0];
+                else if (!_values.TryGetValue(method.Name.Substring(4), out value) && method.ReturnType != typeof(void))
+                    _values[method.Name.Substring(4)] = value = method.ReturnType == typeof(string) ? "" : method.ReturnType.IsInterface
+                        ? new ControlStandIn(method.ReturnType).GetTransparentProxy() : method.ReturnType.IsValueType ? Activator.CreateInstance(method.ReturnType) : null;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void RelationshipControl_AddButtonLogic_ItsOwnQueryIsValidated()
+        {
+            using (ProjectEditor editor = new ProjectEditor(NewSolution("Water")))
+            {
+                FormsExplorer explorer = FormsExplorerWithALibrary(editor);
+                explorer._treeView.Nodes.OfType<FormsLibraryNode>().Single().FormsLibraryWrapper.AddForm("Trees");
+                explorer.RefreshContents();
+                FormFormatNode format = (FormFormatNode)AllNodes(explorer._treeView.Nodes).Single(n => n is FormFormatNode);
+                // A relationship control whose 'Add' button is enabled by a query; the control's own logic is off.
+                var control = (FenraVio.ISummaryControl)new ControlStandIn(typeof(FenraVio.ISummaryControl)).GetTransparentProxy();
+                control.Label = "Relationship1";
+                control.AllowCreate = true;
+                control.AddLogicalControlType = FenraVio.LOGICAL_CONTROL_TYPE.LOGICAL_ENABLE_DISABLE;
+                control.AddLogicalQuery = "[Water.Valves].Status = 'Open'";
+                var wrapper = new ISummaryControlWrapper(format.FormFormatWrapper, control);
+                var messages = wrapper.Validate(new ITable[0]).ValidationStepResults.Select(r => r.Message).ToList();
+                Assert.Contains("Add Logical query error: Required: attribute.", messages);
+            }
+        }
+
         [Fact]
         public void SymbolProperties_SymbolListDropsDownAndPaints()
         {

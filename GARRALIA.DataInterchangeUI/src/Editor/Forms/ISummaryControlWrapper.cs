@@ -610,9 +610,9 @@ namespace GARRALIA.DataInterchangeUI.Editor.Forms
                     }
                     else
                     {
-                        if (!QueryHelper.IsValidQuery(_control.LogicalQuery, assignedTables, GARRALIA.DataInterchange.QueryClass.Logical))
+                        if (!QueryHelper.IsValidQuery(_summaryControl.AddLogicalQuery, assignedTables, GARRALIA.DataInterchange.QueryClass.Logical))
                         {
-                            foreach (QueryHelper.QueryError error in QueryHelper.ValidateQuery(_control.LogicalQuery, assignedTables, QueryClass.Logical))
+                            foreach (QueryHelper.QueryError error in QueryHelper.ValidateQuery(_summaryControl.AddLogicalQuery, assignedTables, QueryClass.Logical))
                                 result.AddFailedMessage("Add Logical query error: " + error.Error, ADD_LOGICAL_QUERY, this);
                         }
                     }
