@@ -194,6 +194,28 @@ namespace GARRALIA.Tests.StudioFieldCast
         }
 
         [Fact]
+        public void UploadFromDevice_NoSolutionOpen_AProjectToMergeIsRefusedAndKeptOnTheHandheld()
+        {
+            var handheld = RapiDevice.GetAttached(d => { d.Name = "Handheld"; return true; });
+            ProjectModel sent = SendTo(handheld);
+            var marshal = new Control();
+            marshal.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, marshal);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+
+            // Studio with no solution open: Tools › Upload From Device lists all the handheld's projects.
+            using (var form = new UploadProjectForm(null))
+            {
+                form.Show();
+                Assert.True(Get<RadioButton>(form, "_activeSyncDeviceRadioButton").Checked);
+                Get<ListView>(form, "_projectListView").Items.Cast<ListViewItem>().Single(i => i.Text == sent.ID.ToString()).Selected = true;
+                ImageryTestKit.Click(form, "_uploadButton_Click");
+            }
+            Assert.StartsWith("No solution is open to merge the project into.", Assert.Single(_messages));
+            Assert.Equal(sent.ID, handheld.GetProjects(DeviceProjectListType.All).Single().ID);
+        }
+
+        [Fact]
         public void DeviceStatusAndClean_ListTheDevicesAndProject_ThenCleanTheHandheld()
         {
             var handheld = RapiDevice.GetAttached(d => { d.Name = "Handheld"; return true; });

@@ -437,6 +437,15 @@ namespace GARRALIA.DataInterchangeUI.FieldCast
 						return;
 					}
 
+					// A project that is not remote is merged into the transfer definition, so without
+					// one it is left on the device.
+					if (_transferDef == null && !project.IsRemote)
+					{
+						MessageBox.Show(this, "No solution is open to merge the project into. Please open the solution of "
+							+ project.DisplayName + " before uploading it.", MESSAGE_BOX_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						return;
+					}
+
 					if (_transferDef != null && project.Name != _transferDef.ProjectName)
 					{
 						if (MessageBox.Show(this, "Warning, selected project (" + project.DisplayName
