@@ -254,6 +254,20 @@ namespace LorlaLor
                         if (licenseInfoForm.ShowDialog() == DialogResult.Cancel)
                             throw new Exception("MidaLia license is not valid!");
                     }
+                    // With /export the solution is written to the XML file instead of opening the window.
+                    if (outputFileName != null)
+                    {
+                        if (!showedConsole) showedConsole = AllocConsole();
+                        if (File.Exists(outputFileName) && !overwrite)
+                        {
+                            Console.WriteLine("File already exists (use /overwrite to replace it): " + outputFileName);
+                            return 1;
+                        }
+                        XMLWriter writer = new XMLWriter(editor.TransferDef);
+                        if (logging) writer.WriteStatusUpdated += delegate(Status status) { Console.WriteLine(status.Message); };
+                        writer.Write(null, null, TransferDefExportType.Standard, outputFileName, forceDiscrete);
+                    }
+                    else
                     Application.Run( editor );
 
             }
