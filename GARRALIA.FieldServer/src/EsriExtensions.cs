@@ -284,8 +284,8 @@ namespace GARRALIA.FieldServer
         }
 
         /// <summary>
-        /// Maps each feature service StaticKey to the OIDs the search found in its layer; a result
-        /// from a layer that has no feature service in MapLayers makes the lookup below throw.
+        /// Maps each feature service StaticKey to the OIDs the search found in its layer; results
+        /// from a layer that has no feature service in MapLayers are skipped.
         /// </summary>
         public static Dictionary<string, int[]> GetOrganizedMapResults(this DynamicMap mapService, MapServerFindResult[] findResults)
         {
@@ -299,7 +299,7 @@ namespace GARRALIA.FieldServer
                 });
 
                 //group results by the layer from esri
-                var resultsbyLayer = findResults.GroupBy(the => the.LayerID);
+                var resultsbyLayer = findResults.GroupBy(the => the.LayerID).Where(the => featureServiceInfoLookups.ContainsKey(the.Key));
 
                 //For each layer of results...
                 var organizedResults = resultsbyLayer.ToDictionary(the =>
