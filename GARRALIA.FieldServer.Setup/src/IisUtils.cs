@@ -247,9 +247,10 @@ namespace GARRALIA.FieldServer.Setup
                                 return new SecurityIdentifier(WellKnownSidType.LocalServiceSid, null).Translate(typeof(NTAccount)).Value;
                             case ProcessModelIdentityType.LocalSystem:
                                 return new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null).Translate(typeof(NTAccount)).Value;
+                            case ProcessModelIdentityType.ApplicationPoolIdentity:
+                                return "IIS APPPOOL\\" + pool.Name;
                             case ProcessModelIdentityType.SpecificUser:
-                            // Every other identity type, ApplicationPoolIdentity included, returns
-                            // the configured UserName.
+                            // Every other identity type returns the configured UserName.
                             default:
                                 return pool.ProcessModel.UserName;
                         }

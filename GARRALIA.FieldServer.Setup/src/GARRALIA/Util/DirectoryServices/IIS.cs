@@ -146,6 +146,8 @@ namespace GARRALIA.Util.DirectoryServices
 						return new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.LocalServiceSid, null).Translate(typeof(System.Security.Principal.NTAccount)).Value;
 					case 2: // 2 == NetworkService service account
 						return new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.NetworkServiceSid, null).Translate(typeof(System.Security.Principal.NTAccount)).Value;
+					case 4: // 4 == ApplicationPoolIdentity, the pool's own virtual account
+						return "IIS APPPOOL\\" + appPoolName;
 					case 3: // 3 == Configurable user account
 					// Any unknown identity type also falls back to the configured user name.
 					default:
