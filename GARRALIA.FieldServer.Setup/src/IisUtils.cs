@@ -202,6 +202,7 @@ namespace GARRALIA.FieldServer.Setup
             switch (IisVersion.Major)
             {
                 case 6:
+                    return IIS.Local.GetVDirAppPool(IIS.Local.GetSiteID(website), path);
                 case 7:
                 case 8:
                     {
@@ -231,6 +232,7 @@ namespace GARRALIA.FieldServer.Setup
             switch (IisVersion.Major)
             {
                 case 6:
+                    return IIS.Local.GetAppPoolIdentity(appPoolName);
                 case 7:
                 case 8:
                     using (var mgr = new ServerManager())
