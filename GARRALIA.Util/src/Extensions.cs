@@ -117,9 +117,9 @@ namespace GARRALIA.Util
         /// <returns>A list of matching proeprties</returns>
         public static List<PropertyMatch> GetMatchingProperties(Type source, Type target)
         {
-            // The key uses the short type names only, so two types with the same name in different
-            // namespaces share one cache entry.
-            var sTypeName = source.Name + "-" + target.Name;
+            // The key uses the assembly-qualified type names, so types that share a short name in
+            // different namespaces or assemblies get their own cache entries.
+            var sTypeName = source.AssemblyQualifiedName + "-" + target.AssemblyQualifiedName;
             var sourceProperties = source.GetProperties();
             var targetProperties = target.GetProperties();
 

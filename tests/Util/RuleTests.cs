@@ -41,5 +41,18 @@ namespace GARRALIA.Tests.Util
             Assert.True(result.ValidationFailed);
             Assert.Contains("Error No values | Object: AOI template | Property: Dropdown Values", result.ToString());
         }
+
+        public class Crew { public class Member { public string Name { get; set; } } }
+        public class Survey { public class Member { public int Count { get; set; } } }
+
+        [Fact]
+        public void CopyPropertiesTo_KeepsTypesOfTheSameShortNameApart()
+        {
+            var crew = (Crew.Member)new Crew.Member { Name = "Ann" }.CopyPropertiesTo(new Crew.Member());
+            var survey = (Survey.Member)new Survey.Member { Count = 3 }.CopyPropertiesTo(new Survey.Member());
+
+            Assert.Equal("Ann", crew.Name);
+            Assert.Equal(3, survey.Count);
+        }
     }
 }
