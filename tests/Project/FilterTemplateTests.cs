@@ -11,7 +11,7 @@ namespace GARRALIA.Tests.Projects
         [Fact]
         public void Templates_SavedToXml_LoadBack()
         {
-            var aoi = new AoiFilterTemplate { FilterPlaceholderName = "AREA" };
+            var aoi = new AoiFilterTemplate { FilterPlaceholderName = "AREA", InitialAoi = new Envelope { XMin = -105.5, XMax = -105.25, YMin = 40.25, YMax = 40.75 } };
             aoi.DisplayStoreDropDownValues.Add(new StringKeyValuePair("Lake", new Envelope { XMin = 1, XMax = 2, YMin = 3, YMax = 4 }.ToString()));
             var crew = new StaticDropdownFilterTemplate { FilterPlaceholderName = "CREW", Prompt = "Crew:" };
             crew.DisplayStoreDropDownValues.Add(new StringKeyValuePair("North crew", "N"));
@@ -34,6 +34,7 @@ namespace GARRALIA.Tests.Projects
             var loadedAoi = Assert.IsType<AoiFilterTemplate>(loaded[0]);
             Assert.Equal(new[] { "Fort Collins", "Lake" }, loadedAoi.AoiList.Select(a => a.Key));
             Assert.Equal(4, loadedAoi.AoiList[1].Value.YMax);
+            Assert.True(aoi.InitialAoi.Equals(loadedAoi.InitialAoi));
             Assert.Equal("yyyy-MM-dd", Assert.IsType<DateTimeFilterTemplate>(loaded[1]).DateTimeFormatString);
             var regex = Assert.IsType<RegExFilterTemplate>(loaded[2]);
             Assert.Equal(@"^\d{5}$", regex.RegEx);

@@ -125,8 +125,9 @@ namespace GARRALIA.Project.Selection
     #region Public Methods
     public override void Load(XmlElement savedData)
     {
-      // A non-null envelope is set before base.Load, so a loaded template always counts as preset.
-      InitialAoi = new Envelope();
+      // The saved extent is set before base.Load; a template saved without one loads without one,
+      // as a user AOI.
+      InitialAoi = savedData.HasAttribute("InitialAoi") ? Envelope.FromString(savedData.GetAttribute("InitialAoi")) : null;
 
       base.Load(savedData);
 
@@ -159,6 +160,8 @@ namespace GARRALIA.Project.Selection
     public override XmlElement Save(XmlDocument document)
     {
       XmlElement baseClassElement = base.Save(document);
+      if (InitialAoi != null)
+        baseClassElement.SetAttribute("InitialAoi", InitialAoi.ToString());
 
       foreach (StringKeyValuePair aoi in DisplayStoreDropDownValues)
       {
