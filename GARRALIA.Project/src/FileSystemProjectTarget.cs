@@ -174,7 +174,11 @@ namespace GARRALIA.Project
             {
                 var projects = new List<ProjectModel>();
                 // Only subfolders that contain project.xml are loaded. If ProjectsPath does not
-                // exist, GetDirectories throws.
+                // exist yet, the list is empty.
+                if (!Directory.Exists(this.ProjectsPath))
+                {
+                    return projects;
+                }
                 foreach (var dir in Directory.GetDirectories(this.ProjectsPath))
                 {
                     if (File.Exists(Path.Combine(dir, "project.xml")))

@@ -99,5 +99,11 @@ namespace GARRALIA.Tests.Projects
 
             Assert.Equal(new[] { model.ID }, ProjectModel.LoadCacheDeferred(cache).Select(p => p.ID));
         }
+
+        [Fact]
+        public void NewFileSystemTarget_ListsNoProjects()
+        {
+            Assert.Empty(new FileSystemProjectTarget(NewCache()).Projects);
+        }
     }
 }
