@@ -164,7 +164,8 @@ namespace GARRALIA.Tests.GeoDb
                 line.AddVertex(0, new Point(-117, 45, 10, 0));
                 line.AddVertex(0, new Point(-116.5, 45.5, 20, 0));
                 line.AddPart(new Point(-116, 46, 30, 0));
-                line.AddVertex(1, new Point(-115, 47, 40, 0));
+                line.AddVertex(1, new Point(-115, 47, 40, 4));
+                Assert.Equal(4, line.GetM(1, 1));
                 foreach (BinaryFeatureFormat format in new[] { BinaryFeatureFormat.OGC_WKB, BinaryFeatureFormat.OGC_WKT, BinaryFeatureFormat.XYZM })
                 {
                     using (Feature copy = new Feature(GeoDbTableType.PolylineZ))
