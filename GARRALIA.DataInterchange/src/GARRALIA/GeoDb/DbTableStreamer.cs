@@ -407,8 +407,8 @@ namespace GARRALIA.GeoDb
                             recordNum++;
                             if ((recordNum % 50) == 0)
                             {
-                                // Progress is reported every 50 records. The count includes
-                                // records that are later skipped.
+                                // Progress is reported every 50 records. The count leaves out
+                                // records skipped before this one.
                                 h.FireUpdate("Exporting table: " + _table.QualifiedCPName, recordNum);
                             }
                             // On cancel the method returns 0 without fixing the record count in
@@ -423,10 +423,10 @@ namespace GARRALIA.GeoDb
                                 case GeoDbTableType.Line:
                                 case GeoDbTableType.Area:
                                     Feature feature = reader.Row.Feature;
-                                    // Line and area rows with a null feature are skipped, but
-                                    // recordNum has already been increased. Their number is then
-                                    // not used, and the final count covers them as well.
-                                    if (feature.IsNull) continue;
+                                    // Line and area rows with a null feature are skipped. Their
+                                    // number is given back, so the next row takes it and the final
+                                    // count covers only the rows written.
+                                    if (feature.IsNull) { recordNum--; continue; }
                                     if (feature.MDataIsDescending)
                                     {
                                         flags += 1 << 24;
