@@ -438,6 +438,9 @@ namespace GARRALIA.DataInterchange.AdoNet
                     nd.ParentNode.RemoveChild(nd);
                 }
 
+                // The attributes read before are dropped, so the reload does not add them twice;
+                // Load below binds the saved settings to the new ones by name.
+                _attributes.Clear();
                 AddAttributes();
 
                 this.Load(elmTable);
