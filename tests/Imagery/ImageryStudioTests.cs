@@ -334,18 +334,9 @@ namespace GARRALIA.Tests.Imagery
             foreach (string pick in new[] { "map.png", "map.jpg" })
             {
                 File.WriteAllBytes(Path.Combine(_dir, pick), new byte[0]);
-                Answer("DialogForm", f =>
-                {
-                    object dialog = Get(f, "owner");
-                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
-                    ((ComboBox)field("fileNameComboBox")).Text = Path.Combine(_dir, pick);
-                    ((Button)field("openSaveButton")).PerformClick();
-                });
+                AnswerFileDialog(Path.Combine(_dir, pick));
                 string shown = null;
                 Answer("MessageBoxForm", f => { shown = f.Text; f.DialogResult = DialogResult.OK; });
-                // Mono's dialog opens in the last folder kept in ~/.mono/mwf_config, and hangs if that folder is gone.
-                typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                    .Invoke(null, new object[] { "FileDialog", "LastFolder", _dir });
 
                 Assert.Equal(_dir, new SourceDirectoryEditor().EditValue(new EditorContext(mgw), null, _dir));
                 StopAnswers();

@@ -78,6 +78,21 @@ namespace GARRALIA.Tests.Imagery
             timer.Start();
         }
 
+        /// <summary>Answers the next open-file dialog with path, which Mono's dialog opens in path's folder.</summary>
+        public static void AnswerFileDialog(string path)
+        {
+            // Mono's dialog opens in the last folder kept in ~/.mono/mwf_config, and hangs if that folder is gone.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { "FileDialog", "LastFolder", System.IO.Path.GetDirectoryName(path) });
+            Answer("DialogForm", f =>
+            {
+                object dialog = Get(f, "owner");
+                Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                ((ComboBox)field("fileNameComboBox")).Text = path;
+                ((Button)field("openSaveButton")).PerformClick();
+            });
+        }
+
         /// <summary>Stops the answers whose dialog never came, so that they answer no later test's dialog.</summary>
         public static void StopAnswers()
         {

@@ -324,18 +324,9 @@ namespace GARRALIA.Tests.Studio
                 editor.Show();
                 DatabaseExplorer explorer = (DatabaseExplorer)ImageryTestKit.Get(editor, "_databaseExplorer");
                 // Databases › Add › Personal GeoDatabase: the .mdb typed into the open-file dialog.
-                ImageryTestKit.Answer("DialogForm", f =>
-                {
-                    object dialog = ImageryTestKit.Get(f, "owner");
-                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
-                    ((ComboBox)field("fileNameComboBox")).Text = mdb;
-                    ((Button)field("openSaveButton")).PerformClick();
-                });
+                ImageryTestKit.AnswerFileDialog(mdb);
                 List<string> errors = new List<string>();
                 ImageryTestKit.Answer("MessageBoxForm", f => { errors.Add((string)ImageryTestKit.Get(f, "msgbox_text")); f.DialogResult = DialogResult.OK; });
-                // Mono's dialog opens in the last folder kept in ~/.mono/mwf_config, and hangs if that folder is gone.
-                typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                    .Invoke(null, new object[] { "FileDialog", "LastFolder", _dir });
                 TreeNode databases = AllNodes(explorer._treeView.Nodes).First(n => n.Text == "Databases");
                 databases.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Add").DropDownItems
                     .OfType<ToolStripMenuItem>().Single(i => i.Text == "Personal GeoDatabase").PerformClick();

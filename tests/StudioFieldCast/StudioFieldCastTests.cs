@@ -163,6 +163,19 @@ namespace GARRALIA.Tests.StudioFieldCast
             PCDevice.Instance.RemoveProject.Invoke(PCDevice.Instance.Projects.Single(p => p.CPName == onPc));
         }
 
+        /// <summary>
+        /// As on Studio's UI thread, the copy's completion is posted to the message loop of the progress
+        /// dialog that waits for it. Mono's WinForms context posts to one control, made on the thread of the
+        /// process's first control (maybe another test's thread, ended since): it is made on this one, as in Studio.
+        /// </summary>
+        static void PostToThisThread()
+        {
+            var marshal = new Control();
+            marshal.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, marshal);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+        }
+
         [Fact]
         public void UploadFromDevice_TheHandheldsProjectIsMergedAndRemovedFromIt()
         {
@@ -170,13 +183,7 @@ namespace GARRALIA.Tests.StudioFieldCast
             ProjectModel sent = SendTo(handheld);
             ProjectModel onPc = SendTo(PCDevice.Instance, "Field" + Guid.NewGuid().ToString("N").Substring(0, 6));
             Assert.True(PCDevice.Instance.HasProjectDirectory(onPc.CPName));
-            // As on Studio's UI thread, the copy's completion is posted to the message loop of the progress
-            // dialog that waits for it. Mono's WinForms context posts to one control, made on the thread of the
-            // process's first control (maybe another test's thread, ended since): it is made on this one, as in Studio.
-            var marshal = new Control();
-            marshal.CreateControl();
-            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, marshal);
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            PostToThisThread();
 
             using (var form = new UploadProjectForm(_editor.TransferDef))
             {
@@ -198,10 +205,7 @@ namespace GARRALIA.Tests.StudioFieldCast
         {
             var handheld = RapiDevice.GetAttached(d => { d.Name = "Handheld"; return true; });
             ProjectModel sent = SendTo(handheld);
-            var marshal = new Control();
-            marshal.CreateControl();
-            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, marshal);
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            PostToThisThread();
 
             // Studio with no solution open: Tools › Upload From Device lists all the handheld's projects.
             using (var form = new UploadProjectForm(null))
