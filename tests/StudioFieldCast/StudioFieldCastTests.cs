@@ -83,13 +83,14 @@ namespace GARRALIA.Tests.StudioFieldCast
         {
             _answer.Dispose();
             _editor.Dispose();
+            // The old root first: a thread of another test that logs meanwhile would make its folder again in _dir.
+            CacheOverride.SetValue(Configuration.Instance, _oldCache);
+            RootOverride.SetValue(Configuration.Instance, _oldRoot);
             Directory.Delete(_dir, true);
             // Unplugged, so that the next test's handheld is seen as another device.
             if (RapiHook.IsInitialized)
                 Assert.False(RapiHook.Rapi.DevicePresent);
             Environment.SetEnvironmentVariable("RAPI_DEVICE_FOLDER", _oldDevice);
-            CacheOverride.SetValue(Configuration.Instance, _oldCache);
-            RootOverride.SetValue(Configuration.Instance, _oldRoot);
         }
 
         void Answer()
