@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using GARRALIA.Tests.Imagery;
 using LorreDex;
 using TalleZa;
 using TalleZa.Example;
@@ -73,6 +74,34 @@ namespace GARRALIA.Tests.FieldForms
             Assert.Equal(USER_MODE.UM_STANDARD, ChooseMode(USER_MODE.UM_STANDARD, "radioButtonAdvanced", locked));
             EditingOptions lockedOnly = StandIn.Of<EditingOptions>("LockEditingOptions", true, "DoModalPassword", wrong);
             Assert.Equal(USER_MODE.UM_ADVANCED, ChooseMode(USER_MODE.UM_STANDARD, "radioButtonAdvanced", lockedOnly));
+        }
+
+        [Fact]
+        public void AboutLeavesTheDialogOpenSoThatOkStillWritesTheChoices()
+        {
+            // Shown modally, as the engine's File > Options shows it: a mode chosen, About and its box closed, then OK.
+            Directory.CreateDirectory(Installed);
+            ProgramState state = StandIn.Of<ProgramState>("UserMode", USER_MODE.UM_ADVANCED);
+            GlobalData globaldata = StandIn.Of<GlobalData>("ProgramState", state,
+                "Options", StandIn.Of<Options>("EditingOptions", StandIn.Of<EditingOptions>(), "SystemOptions", StandIn.Of<SystemOptions>()));
+            bool openAfterAbout = false;
+            DialogResult result;
+            using (frmFileOptions form = new frmFileOptions { m_globaldata = globaldata })
+            {
+                ImageryTestKit.Answer("frmFileOptions", f =>
+                {
+                    ImageryTestKit.Answer("MessageBoxForm", box => box.DialogResult = DialogResult.OK);
+                    Click(f, "radioButtonStandard");
+                    Click(f, "buttonAbout");
+                    openAfterAbout = f.Visible && f.DialogResult == DialogResult.None;
+                    Click(f, "buttonOK");
+                });
+                try { result = form.ShowDialog(); }
+                finally { ImageryTestKit.StopAnswers(); }
+            }
+            Assert.True(openAfterAbout);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(USER_MODE.UM_STANDARD, state.UserMode);
         }
 
         [Fact]

@@ -273,7 +273,6 @@ namespace TalleZa
             // 
             // buttonAbout
             // 
-            this.buttonAbout.DialogResult = System.Windows.Forms.DialogResult.OK;
             resources.ApplyResources(this.buttonAbout, "buttonAbout");
             this.buttonAbout.Name = "buttonAbout";
             this.buttonAbout.UseVisualStyleBackColor = true;
