@@ -65,9 +65,9 @@ namespace GARRALIA.Imagery.Application {
                 string strDirectoryName = open.FileName;
                 string strFileName = open.FileName;
 
-                // Type comes from the last dot, so "a.b.tif" is TIFF; a name with no dot makes
-                // Substring throw.
-                string strExt = strFileName.Substring(strFileName.LastIndexOf("."));
+                // Type comes from the last dot, so "a.b.tif" is TIFF; a name with no dot has no
+                // type and is refused below.
+                string strExt = Path.GetExtension(strFileName);
                 strExt = strExt.ToUpper();
 
                 // The group's image type is set only once the world file has been read.

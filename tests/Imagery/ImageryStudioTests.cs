@@ -331,7 +331,7 @@ namespace GARRALIA.Tests.Imagery
         {
             Directory.CreateDirectory(_dir);
             var mgw = new MapsetGroupWrapper { SourceDirectory = _dir, ImageType = ImageType.TIFF };
-            foreach (string pick in new[] { "map.png", "map.jpg" })
+            foreach (string pick in new[] { "map.png", "map", "map.jpg" })
             {
                 File.WriteAllBytes(Path.Combine(_dir, pick), new byte[0]);
                 AnswerFileDialog(Path.Combine(_dir, pick));
@@ -340,7 +340,7 @@ namespace GARRALIA.Tests.Imagery
 
                 Assert.Equal(_dir, new SourceDirectoryEditor().EditValue(new EditorContext(mgw), null, _dir));
                 StopAnswers();
-                Assert.Equal(pick == "map.png" ? "Invalid Image Type" : "World File Error", shown);
+                Assert.Equal(pick == "map.jpg" ? "World File Error" : "Invalid Image Type", shown);
                 Assert.Equal(ImageType.TIFF, mgw.ImageType);
             }
         }
