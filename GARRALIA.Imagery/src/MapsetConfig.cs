@@ -646,9 +646,9 @@ namespace GARRALIA.Imagery
                 m_strMapsetName = m_strMapsetName.Substring(m_strMapsetName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 // Inside the file, the mapset is identified by its name with ".set" added, for
-                // example Name='area1.set'. The name is placed in the XPath unescaped, so a name
-                // containing an apostrophe breaks the query.
-                string strSubnodePath = "Mapset[@Name='" + m_strMapsetName + ".set" + "']";
+                // example Name='area1.set'. The name is quoted with double quotes in the XPath, so
+                // a name containing an apostrophe still matches.
+                string strSubnodePath = "Mapset[@Name=\"" + m_strMapsetName + ".set" + "\"]";
                 XmlNodeList mapsets = root.SelectNodes(strSubnodePath);
 
                 // Exactly one matching mapset is required. Zero matches and more than one match
@@ -1422,7 +1422,7 @@ namespace GARRALIA.Imagery
                 }
 
 
-                string strSubnodePath = "Mapset[@Name='" + strName + "']";
+                string strSubnodePath = "Mapset[@Name=\"" + strName + "\"]";
                 XmlNodeList mapsets = root.SelectNodes(strSubnodePath);
 
                 // All existing entries with this name are removed first, so the save leaves
@@ -1435,7 +1435,7 @@ namespace GARRALIA.Imagery
                 XmlDocumentFragment docFrag = mapsetDoc.CreateDocumentFragment();
                 StringBuilder sb = new StringBuilder();
 
-                sb.AppendFormat("<Mapset Name='{0}'><Zone Value='{1}'/>", strName, m_iZone);
+                sb.AppendFormat("<Mapset Name='{0}'><Zone Value='{1}'/>", System.Security.SecurityElement.Escape(strName), m_iZone);
 
                 // Zero values and Unknown values are written as empty attributes, which Read turns
                 // back into 0 or Unknown.
@@ -1512,7 +1512,7 @@ namespace GARRALIA.Imagery
                 }
                 else
                 {
-                    sb.AppendFormat("<Name Value='{0}'/>", m_strGroup);
+                    sb.AppendFormat("<Name Value='{0}'/>", System.Security.SecurityElement.Escape(m_strGroup));
                 }
 
                 if (m_uiNumLayers <= 0.0)
@@ -1531,7 +1531,7 @@ namespace GARRALIA.Imagery
 
                 if (m_strCopyrightNotice.Length > 0)
                 {
-                    sb.AppendFormat("<Copyright Value ='{0}'/>", m_strCopyrightNotice);
+                    sb.AppendFormat("<Copyright Value ='{0}'/>", System.Security.SecurityElement.Escape(m_strCopyrightNotice));
                 }
                 
                 if (m_groupsegmentation == MapsetGroupSegmentation.Unknown)
@@ -1589,9 +1589,9 @@ namespace GARRALIA.Imagery
                     sb.AppendFormat("<ImageType Value='{0}'/>", m_imagetype.ToString());
                 }
 
-                sb.AppendFormat("<Directory Value='{0}'/>", m_strSourceDirectory);
+                sb.AppendFormat("<Directory Value='{0}'/>", System.Security.SecurityElement.Escape(m_strSourceDirectory));
 
-                sb.AppendFormat("<SystemID Value='{0}'/>", m_strSystemID);
+                sb.AppendFormat("<SystemID Value='{0}'/>", System.Security.SecurityElement.Escape(m_strSystemID));
 
                 // The default DateTime means "no completion time" and is written as empty. Read
                 // turns an empty value back into the default.
@@ -1656,7 +1656,7 @@ namespace GARRALIA.Imagery
             // to an empty document.
             string xmlString = "<?xml version='1.0' encoding='utf-8' standalone='yes'?>";
             xmlString += "<Mapsets>";
-            xmlString += ("<Mapset Name='" + strName + "'>");
+            xmlString += ("<Mapset Name='" + System.Security.SecurityElement.Escape(strName) + "'>");
           
               
               

@@ -125,6 +125,21 @@ namespace GARRALIA.Tests.Imagery
         }
 
         [Fact]
+        public void MapsetConfigWrite_WithAnApostropheOrAmpersandInItsText_LoadsBackTheSameText()
+        {
+            string path = Path.Combine(_dir, "O'Neil & Sons_NE_2.xml");
+            var config = new MapsetConfig { Group = "O'Neil & Sons", CopyrightNotice = "(c) O'Neil & Sons", SourceDirectory = Path.Combine(_dir, "Smith's & Co") };
+            config.Write("O'Neil & Sons_NE_2", path);
+
+            var read = new MapsetConfig();
+            Assert.True(read.Read(path));
+            Assert.Equal("O'Neil & Sons_NE_2", read.MapsetName);
+            Assert.Equal("O'Neil & Sons", read.Group);
+            Assert.Equal("(c) O'Neil & Sons", read.CopyrightNotice);
+            Assert.Equal(Path.Combine(_dir, "Smith's & Co"), read.SourceDirectory);
+        }
+
+        [Fact]
         public void Analyse_WithoutZone_IsRefused()
         {
             var analysis = new MapsetAnalysis { ImagerySourceDirectory = _dir, ImageType = ImageType.TIFF, DesiredUpperThreshold = 500, Datum = SourceDatum.WGS_84 };
