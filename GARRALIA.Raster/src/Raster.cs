@@ -403,8 +403,9 @@ namespace GARRALIA.Raster
                                 // save the image file and add to the mapset
                                 try
                                 {
-                                    // A failed save is reported, but the loop goes on and the tile
-                                    // is still appended to the catalog.
+                                    // A failed save is reported and ends the run with an error
+                                    // before the tile is appended. Tiles already saved and
+                                    // appended stay in place.
                                     destImage.Save(strOutputImagePath, jpegEncoder, eps);
                                 }
                                 catch (Exception ex)
@@ -415,6 +416,10 @@ namespace GARRALIA.Raster
                                         ufrProgress.ErrorMessage(msg, "File Save Error");
                                     else
                                         Progress(msg, 0, 0);
+                                    g.Dispose();
+                                    u_MapSetGen.Dispose();
+                                    bitmapIn.Dispose();
+                                    return(RASTER_HRESULTS.E_PATH_NOT_FOUND);
                                 }
                                 g.Dispose();
                                 destImage.Dispose();

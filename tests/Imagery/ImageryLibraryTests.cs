@@ -279,6 +279,22 @@ namespace GARRALIA.Tests.Imagery
         }
 
         [Fact]
+        public void ChopAndAppendImageToMapSet_IntoAMissingOutputDirectory_FailsAndCataloguesNoTile()
+        {
+            string image = Path.Combine(MakeSourceFolder(Path.Combine(_dir, "source"), 1), "img0.tif");
+            string set = Path.Combine(_dir, "chop.set");
+            int wgs84 = (int)GARRALIA.GeoDb.GeoDbDatum.WGS_84;
+            var raster = new GARRALIA.Raster.Raster();
+            var progress = new System.Collections.Generic.List<string>();
+            raster.Progress += (step, i, n) => progress.Add(step);
+
+            Assert.Equal(GARRALIA.Raster.RASTER_HRESULTS.E_PATH_NOT_FOUND, raster.ChopAndAppendImageToMapSet(image, Path.Combine(_dir, "missing"), set,
+                (int)GARRALIA.GeoDb.GeoDbProjection.UPF_Lcc, wgs84, wgs84, 17, 0, 0, 80, 128, 128, 1, false));
+            Assert.Contains(progress, p => p.StartsWith("Unable to save tile file"));
+            Assert.False(File.Exists(set));
+        }
+
+        [Fact]
         public void RasterImportProgress_CancelClickedWhileTheWorkRuns_IsSeenAtTheNextStep()
         {
             using (var progress = new GARRALIA.Raster.frmProgress())
