@@ -680,10 +680,11 @@ namespace ALRINOR.Zeno.GNSS.Devices
                 if (msgNMEA == null)
                     return;
                 // When the quality limits are exceeded, every sentence's position is invalidated
-                // before it is forwarded.
+                // before it is forwarded, and the sentence is forwarded as rebuilt.
                 if (m_bLimitsExceeded)
                 {
                     ((NMEAMessage)msgNMEA).InvalidatePosition();
+                    strMsg = msgNMEA.Message;
                 }
                 LLQMessage msgLLQ = null;
                 double dOrigOrthoHgt = double.NaN;

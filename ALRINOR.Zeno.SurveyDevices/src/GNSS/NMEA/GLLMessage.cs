@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using ALRINOR.Zeno.Utilities;
 using ALRINOR.Zeno.SpatialReferences;
 
@@ -51,7 +52,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 				}		
 				// GLL has no date, so only the time of day is meaningful here; a missing time
 				// falls back to the current UTC time.
-				m_dtPositionTime = (arrRaw[5] == "")?System.DateTime.UtcNow:DateTime.ParseExact(arrRaw[5],"HHmmss.ff",null);
+				m_dtPositionTime = (arrRaw[5] == "")?System.DateTime.UtcNow:DateTime.ParseExact(arrRaw[5],new string[] {"HHmmss","HHmmss.f","HHmmss.ff"},CultureInfo.InvariantCulture,DateTimeStyles.None);
 				switch( arrRaw.Length == 8 ? arrRaw[6] : arrRaw[7])
 				{
 					case "D":
@@ -97,7 +98,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double Longitude
 		{
 			get{return m_dLongitude;}
-			set{ m_dLongitude = value;} 
+			set{ m_dLongitude = value;m_strNMEAMessage = null;} 
 		}
 		
 		/// <summary>
@@ -106,7 +107,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double Latitude
 		{
 			get{return m_dLatitude;}
-			set{ m_dLatitude = value;} 
+			set{ m_dLatitude = value;m_strNMEAMessage = null;} 
 		}
 
 		/// <summary>
@@ -115,7 +116,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public DateTime PositionTime
 		{
 			get{return m_dtPositionTime;}
-			set{ m_dtPositionTime = value;}
+			set{ m_dtPositionTime = value;m_strNMEAMessage = null;}
 		}
 
 		/// <summary>
@@ -124,7 +125,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public NMEAPosSolutionType PositionSolution
 		{
 			get{return m_ePositionSolution;}
-			set{ m_ePositionSolution = value;}
+			set{ m_ePositionSolution = value;m_strNMEAMessage = null;}
 		}
 
 
@@ -142,12 +143,12 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		}
 
 		/// <summary>
-		/// Only the solution is reset and the cached sentence is kept, so Message may still return
-		/// the earlier text.
+		/// Only the solution is reset; the sentence is built anew from the fields.
 		/// </summary>
 		public override void InvalidatePosition()
 		{
 			m_ePositionSolution = NMEAPosSolutionType.NoFix;
+			m_strNMEAMessage = null;
 		}
 
 		/// <summary>

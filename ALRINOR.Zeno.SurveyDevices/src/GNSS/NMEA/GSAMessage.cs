@@ -122,7 +122,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double PDOP
 		{
 			get{return m_dPDOP;}
-			set{ m_dPDOP = value;} 
+			set{ m_strNMEAMessage = null; m_dPDOP = value;} 
 		}
 
 		/// <summary>
@@ -131,7 +131,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double HDOP
 		{
 			get{return m_dHDOP;}
-			set{ m_dHDOP = value;} 
+			set{ m_strNMEAMessage = null; m_dHDOP = value;} 
 		}
 
 		/// <summary>
@@ -140,7 +140,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public double VDOP
 		{
 			get{return m_dVDOP;}
-			set{ m_dVDOP = value;} 
+			set{ m_strNMEAMessage = null; m_dVDOP = value;} 
 		}
 
 		/// <summary>
@@ -154,7 +154,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 		public NMEAPosFixMode PosFixMode
 		{
 			get{return m_PositionFixMode;}
-			set{ m_PositionFixMode = value;}		
+			set{ m_strNMEAMessage = null; m_PositionFixMode = value;}		
 		}
 
 		/// <summary>
@@ -174,7 +174,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 			get{return m_lstUsedSatellites;}
 			// Throws InvalidCastException unless the value is actually a List<int>; the list is
 			// stored, not copied.
-			set{ m_lstUsedSatellites = (List<int>)value;}
+			set{ m_strNMEAMessage = null; m_lstUsedSatellites = (List<int>)value;}
 		}
 		
 		/// <summary>

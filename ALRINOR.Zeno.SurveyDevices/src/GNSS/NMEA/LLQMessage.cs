@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using ALRINOR.Zeno.Utilities;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
@@ -97,7 +98,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 
 				// An empty time or date falls back to the current UTC clock instead of rejecting
 				// the sentence.
-				DateTime dtPositionTime = (arrRaw[1] == "")?System.DateTime.UtcNow : DateTime.ParseExact(arrRaw[1],"HHmmss.ff",null);
+				DateTime dtPositionTime = (arrRaw[1] == "")?System.DateTime.UtcNow : DateTime.ParseExact(arrRaw[1],new string[] {"HHmmss","HHmmss.f","HHmmss.ff"},CultureInfo.InvariantCulture,DateTimeStyles.None);
 				DateTime dtDate = (arrRaw[2] == "")?System.DateTime.UtcNow:DateTime.ParseExact(arrRaw[2],"MMddyy",null);
 				// Fractions of a second are dropped here, although CreateMessage writes
 				// hundredths.

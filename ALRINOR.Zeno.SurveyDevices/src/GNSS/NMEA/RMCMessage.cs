@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
 {
@@ -90,14 +91,14 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         if (!Double.IsNaN(m_dMagneticVariation))
           m_dMagneticVariation *= strTelegram[11] == "E" ? 1.0 : -1.0;
 
-        // The time is cut to nine characters so that ParseExact with "HHmmss.ff" accepts longer
-        // fractions, e.g. "123519.123" becomes "123519.12".
+        // The time is cut to nine characters so that ParseExact, which takes no, one or two
+        // fraction digits, accepts longer fractions, e.g. "123519.123" becomes "123519.12".
         if (strTelegram[1].Length > 9)
           strTelegram[1] = strTelegram[1].Remove(9, strTelegram[1].Length - 9);
 
         // An empty time falls back to the current UTC time; the date comes from field 9 (ddMMyy,
         // as CreateMessage writes it), and an empty date falls back to the current UTC date.
-        m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[1], "HHmmss.ff", null);
+        m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[1], new String[] { "HHmmss", "HHmmss.f", "HHmmss.ff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
         m_dtPositionTime = (strTelegram[9] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[9], "ddMMyy", null)).Date + m_dtPositionTime.TimeOfDay;
         // Field 12 is the mode indicator, added in NMEA 2.3; an older sentence ends with the
         // checksum there, so its status field 2 stands in ('A' a fix, 'V' none). A sentence with
@@ -148,7 +149,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double Longitude
     {
       get { return m_dLongitude; }
-      set { m_dLongitude = value; }
+      set { m_dLongitude = value; m_strNMEAMessage = null; }
     }
     /// <summary>
     /// Latitude.
@@ -156,7 +157,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double Latitude
     {
       get { return m_dLatitude; }
-      set { m_dLatitude = value; }
+      set { m_dLatitude = value; m_strNMEAMessage = null; }
     }
     /// <summary>
     /// Time portion of the position fix.
@@ -164,7 +165,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public DateTime PositionTime
     {
       get { return m_dtPositionTime; }
-      set { m_dtPositionTime = value; }
+      set { m_dtPositionTime = value; m_strNMEAMessage = null; }
     }
     /// <summary>
     /// Course over ground
@@ -172,7 +173,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double CourseOverGround
     {
       get { return m_dCourseOverGround; }
-      set { m_dCourseOverGround = value; }
+      set { m_dCourseOverGround = value; m_strNMEAMessage = null; }
     }
     /// <summary>
     /// Speed over ground.
@@ -180,7 +181,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double SpeedOverGround
     {
       get { return m_dSpeedOverGround; }
-      set { m_dSpeedOverGround = value; }
+      set { m_dSpeedOverGround = value; m_strNMEAMessage = null; }
     }
     /// <summary>
     /// Magnetic variation.
@@ -188,7 +189,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double MagneticVariation
     {
       get { return m_dMagneticVariation; }
-      set { m_dMagneticVariation = value; }
+      set { m_dMagneticVariation = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -197,7 +198,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public NMEAPosSolutionType PositionSolution
     {
       get { return m_ePositionSolution; }
-      set { m_ePositionSolution = value; }
+      set { m_ePositionSolution = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -207,7 +208,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     {
       get
       {
-        // Built once and cached; the property setters do not clear the cache.
+        // Built once and cached until a property setter or InvalidatePosition clears it.
         if (m_strNMEAMessage == null)
         {
           m_strNMEAMessage = CreateMessage();
@@ -223,8 +224,9 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     /// </summary>
     public override void InvalidatePosition()
     {
-      // Only the solution type is reset; coordinates and the cached sentence text stay unchanged.
+      // Only the solution type is reset; coordinates stay, and the sentence is built anew.
       m_ePositionSolution = NMEAPosSolutionType.NoFix;
+      m_strNMEAMessage = null;
     }
 
     #endregion

@@ -112,7 +112,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double MagneticDeviation
     {
       get { return m_dMagneticDeviation; }
-      set { m_dMagneticDeviation = value; }
+      set { m_dMagneticDeviation = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double SpeedOverGround
     {
       get { return m_dSpeedOverGround; }
-      set { m_dSpeedOverGround = value; }
+      set { m_dSpeedOverGround = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -130,7 +130,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public Double CourseOverGround
     {
       get { return m_dCourseOverGround; }
-      set { m_dCourseOverGround = value; }
+      set { m_dCourseOverGround = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
     public NMEAPosSolutionType PositionSolution
     {
       get { return m_ePositionSolution; }
-      set { m_ePositionSolution = value; }
+      set { m_ePositionSolution = value; m_strNMEAMessage = null; }
     }
 
     /// <summary>
@@ -151,7 +151,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
       {
         if (m_strNMEAMessage == null)
         {
-          // Cached after the first build; the setters do not clear the cache.
+          // Cached after the first build until a setter clears it.
           m_strNMEAMessage = CreateMessage();
         }
 
