@@ -88,10 +88,12 @@ namespace GARRALIA.Util
             }
 
             // Public fields are copied as they are, so reference-typed fields end up shared
-            // between both objects rather than duplicated.
+            // between both objects rather than duplicated. Constant fields cannot be written, like
+            // read-only properties, so they are skipped.
             foreach (FieldInfo fi in typeof(T).GetFields())
             {
-                fi.SetValue(target, fi.GetValue(ths));
+                if (!fi.IsLiteral)
+                    fi.SetValue(target, fi.GetValue(ths));
             }
         }
 

@@ -45,11 +45,16 @@ namespace GARRALIA.Util
                 // characters that are not valid in a name still make XName.Get throw.
                 var xValue = new XElement(XName.Get(value.Key.Replace(" ", "")));
 
-                // JSON arrays come back as object[], so they end up as the ToString text of the
-                // array rather than as child elements.
+                // JSON arrays come back as object[]; each item becomes an Item child element,
+                // filled like a value of its own (objects as child elements, plain values as text).
                 if (value.Value is IDictionary<string, object>)
                 {
                     AddToElement(xValue, (IDictionary<string, object>)value.Value);
+                }
+                else if (value.Value is object[])
+                {
+                    foreach (var arrayItem in (object[])value.Value)
+                        AddToElement(xValue, new Dictionary<string, object> { { "Item", arrayItem } });
                 }
                 else if (value.Value is XElement)
                     element.Add((XElement)value.Value);

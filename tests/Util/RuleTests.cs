@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GARRALIA.Util;
 using GARRALIA.Util.Validation;
 using Xunit;
@@ -53,6 +54,31 @@ namespace GARRALIA.Tests.Util
 
             Assert.Equal("Ann", crew.Name);
             Assert.Equal(3, survey.Count);
+        }
+
+        public class Station
+        {
+            public const string Kind = "Station";
+            public string Name;
+        }
+
+        [Fact]
+        public void MemberwiseCopy_CopiesFields_OfATypeWithAConstField()
+        {
+            var target = new Station();
+            new Station { Name = "North" }.MemberwiseCopy(target);
+
+            Assert.Equal("North", target.Name);
+        }
+
+        [Fact]
+        public void JsonToXml_ArrayItemsBecomeItemElements()
+        {
+            var xml = JsonToXmlConverter.ConvertToXmlElement("{\"name\":\"A\",\"tags\":[\"x\",\"y\"],\"site\":{\"points\":[{\"id\":1},{\"id\":2}]}}");
+
+            Assert.Equal("A", (string)xml.Element("name"));
+            Assert.Equal(new[] { "x", "y" }, xml.Element("tags").Elements("Item").Select(e => e.Value));
+            Assert.Equal(new[] { "1", "2" }, xml.Element("site").Element("points").Elements("Item").Select(e => (string)e.Element("id")));
         }
     }
 }
