@@ -1930,7 +1930,7 @@ namespace GARRALIA.FieldCast
                 WrapInRapi(() =>
                 {
                     CERegistryKey key = CERegistry.LocalMachine.CreateSubKey(@"\Software\GARRALIA\OEM");
-                    iOEMType = (int)key.GetValue("Version", null);
+                    iOEMType = (int)key.GetValue("Version", 0);
                     switch (iOEMType)
                     {
                         case (int)OEMType.GARRALIA:
@@ -1967,7 +1967,9 @@ namespace GARRALIA.FieldCast
                 UInt32 autoReload = 0;
                 WrapInRapi(() =>
                 {
-                    autoReload = (UInt32)CERegistry.CurrentUser.GetValue(@"\Software\GARRALIA\Persistence\Auto Reload", null);
+                    CERegistryKey key = CERegistry.CurrentUser.CreateSubKey(@"\Software\GARRALIA\Persistence");
+                    autoReload = (UInt32)key.GetValue("Auto Reload", (UInt32)0);
+                    key.Close();
                 });
 
                 // Any non-zero value counts as on.

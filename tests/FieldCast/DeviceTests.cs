@@ -103,6 +103,7 @@ namespace GARRALIA.Tests.FieldCast
             Assert.True(File.Exists(DeviceFile("GARRALIAData", model.CPName, "Project.xml")));
             Assert.True(File.Exists(DeviceFile("Application Data", "GARRALIA", "DatasetsV2", "Projects", model.CPName + ".txt")));
             Assert.Equal(model.CPName, device.LastProjectName);
+            Assert.True(device.AutoReload);
             Assert.Throws<ProjectOnDeviceException>(() => device.CopyProjectFromCache.Invoke(model));
 
             // The device list is saved on this machine and read back, the PC first.
@@ -126,6 +127,19 @@ namespace GARRALIA.Tests.FieldCast
             var retrieved = new ProjectController(back, _cache).GetDirectory(GeoDbProjectDirectory.Retrieve);
             Assert.Equal("edited in the field", File.ReadAllText(Path.Combine(retrieved, "Survey.gdb")));
             Assert.True(ProjectModel.Open(model.ID, _cache).IsRetrieved);
+        }
+
+        /// <summary>
+        /// A handheld that never had a brand or a download set reads the first brand and no auto reload.
+        /// </summary>
+        [Fact]
+        public void RapiDevice_FreshDevice_ReadsTheFirstBrandAndNoAutoReload()
+        {
+            Directory.CreateDirectory(_device);
+            var device = RapiDevice.GetAttached(d => true);
+
+            Assert.Equal(OEMType.MidaLia, device.OEMVersion);
+            Assert.False(device.AutoReload);
         }
 
         [Fact]
