@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using GARRALIA.DataInterchange;
 using GARRALIA.DataInterchange.Base;
@@ -73,6 +74,65 @@ namespace GARRALIA.Tests.DataInterchange
                 Directory.Delete(root, true);
                 File.Delete(xml);
             }
+        }
+
+        /// <summary>
+        /// A database that fails as a whole (here its server refuses the transaction) fails the merge:
+        /// the error reaches the caller, which shows it, and the project is not marked merged.
+        /// </summary>
+        [Fact]
+        public void MergeProject_ADatabaseThatFails_FailsTheMerge()
+        {
+            StaticTransferDef td = Field.NewSolution("Field");
+            var pipes = new RefusingDatabase(td, "Pipes");
+            td.AddDatabase(pipes);
+            var mains = new MergedTable("Mains", pipes);
+            mains.AddAttribute("ID", typeof(string), 8, 0, GARRALIA.GeoDb.GeoDbKeyType.PrimaryKey);
+            pipes.Add(mains);
+            td.GetRole(GARRALIA.DataInterchange.Role.DEFAULT_NAME).Add(mains);
+            string xml = Path.GetTempFileName();
+            using (var writer = new StreamWriter(xml))
+                new XMLWriter(td).Write(null, writer, null, null, TransferDefExportType.Standard, true);
+            var project = new ProjectModel("Unknown");
+            new GARRALIA.GeoDb.Project().Import(xml, new ProjectController(project).GetDirectory(GeoDbProjectDirectory.Retrieve));
+
+            string root = Path.Combine(Configuration.Instance.ProjectCacheDirectory, project.ID.ToString());
+            try
+            {
+                var e = Assert.Throws<InvalidOperationException>(() => td.MergeProject.Invoke(new TransferDefMergeArguments { Project = project }));
+                Assert.Equal("The server refused the transaction.", e.Message);
+                Assert.False(project.IsMerged);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+                File.Delete(xml);
+            }
+        }
+
+        /// <summary>A database on a server that refuses the merge's transaction.</summary>
+        class RefusingDatabase : StaticDatabase, IDatabaseTransactions
+        {
+            public RefusingDatabase(StaticTransferDef transferDef, string name) : base(transferDef, name) { }
+
+            public void Add(ITable table) { AddTable(table); }
+
+            public void StartTransaction(IsolationLevel isolationLevel)
+            {
+                throw new InvalidOperationException("The server refused the transaction.");
+            }
+
+            public void RevertTransaction() { }
+
+            public void CommitTransaction() { }
+        }
+
+        /// <summary>A table of it that is exported and merged, as a server's table is.</summary>
+        class MergedTable : Database.StaticTable
+        {
+            public MergedTable(string name, Database database) : base(name, database) { TransferConfiguration = TransferFlags.ExportAndMerge; }
+
+            public override TransferFlags TransferConfiguration { get; set; }
         }
     }
 }

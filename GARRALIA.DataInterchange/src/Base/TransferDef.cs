@@ -924,8 +924,9 @@ namespace GARRALIA.DataInterchange.Base
 
 		/// <summary>
 		/// Merges a returned field project into the merge databases. Each database runs in its own
-		/// transaction when it supports them. A failure rolls back only the current database, is
-		/// logged, and does not throw. The result message and project state are still written.
+		/// transaction when it supports them. A failure rolls back only the current database (earlier
+		/// ones stay committed), is logged and thrown on, so the caller shows it; the result message
+		/// and project state are then not written.
 		/// </summary>
 		protected virtual TransferDefMergeResult MergeProjectImp( AsyncMethodWrapperHandle<TransferDefMergeResult, TransferDefMergeArguments> h, TransferDefMergeArguments args )
 		{
@@ -1042,7 +1043,7 @@ namespace GARRALIA.DataInterchange.Base
                 }
 				
                 // Skipped when a database fails, since the catch is outside the loop. The
-                // remaining databases are then not merged.
+                // remaining databases are then not merged, and the catch throws the failure on.
                 t_geoDbProject.Save();
 				}
 				catch(Exception e)
@@ -1053,6 +1054,7 @@ namespace GARRALIA.DataInterchange.Base
                         transaction.RevertTransaction();
                         transaction = null;
                     }
+					throw;
 				}
 			}
 			finally
@@ -1060,7 +1062,7 @@ namespace GARRALIA.DataInterchange.Base
 				try{t_geoDbProject.Close();} catch{}
 			}
 
-                // Stored procedures run after the merge even if it failed partway.
+                // Stored procedures run after a merge that did not throw, also when rows failed.
                 foreach (Database database in MergeDatabases)
                 {
                     database.RunStoredProcedures(database.AfterMergeStoredProcedures);
