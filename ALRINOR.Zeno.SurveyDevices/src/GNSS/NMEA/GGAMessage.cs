@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
 {
@@ -49,7 +48,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
                     return false;
                 if (arrRaw[1].Length > 9)
                     arrRaw[1] = arrRaw[1].Remove(9, arrRaw[1].Length - 9);
-                m_dtPositionTime = (arrRaw[1] == "") ? DateTime.UtcNow : DateTime.ParseExact(arrRaw[1], new string[] { "HHmmss", "HHmmss.f", "HHmmss.ff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                m_dtPositionTime = (arrRaw[1] == "") ? DateTime.UtcNow : ParseTime(arrRaw[1]);
                 m_dLatitude = ExtractGeographicPosition(arrRaw[2], arrRaw[3]);
                 m_dLongitude = ExtractGeographicPosition(arrRaw[4], arrRaw[5]);
                 m_ePositionSolution = (arrRaw[6] == "") ? NMEAPosSolutionType.NoFix : (NMEAPosSolutionType)(int.Parse(arrRaw[6], m_nfi) + 1);

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
 {
@@ -52,7 +51,7 @@ namespace ALRINOR.Zeno.GNSS.NMEA
                     return false;
                 if (arrRaw[1].Length > 9)
                     arrRaw[1] = arrRaw[1].Remove(9, arrRaw[1].Length - 9);
-                DateTime dtTime = (arrRaw[1] == "") ? DateTime.UtcNow : DateTime.ParseExact(arrRaw[1], new string[] { "HHmmss", "HHmmss.f", "HHmmss.ff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                DateTime dtTime = (arrRaw[1] == "") ? DateTime.UtcNow : ParseTime(arrRaw[1]);
                 DateTime dtDate = (arrRaw[2] == "") ? DateTime.UtcNow : DateTime.ParseExact(arrRaw[2], "MMddyy", null);
                 m_dtPositionTime = new DateTime(dtDate.Year, dtDate.Month, dtDate.Day, dtTime.Hour, dtTime.Minute, dtTime.Second, dtTime.Millisecond);
                 m_dLatitude = ExtractGeographicPosition(arrRaw[3], arrRaw[4]);

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using ALRINOR.Zeno.Utilities;
 using ALRINOR.Zeno.SpatialReferences;
 
@@ -46,13 +45,13 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 				// remove everything after seconds and hundredth's of a second.
 				if(arrRaw[5].Length > 9)
 				{
-					// Shortens the time to "HHmmss.ff" so ParseExact accepts receivers that send
+					// Shortens the time to "HHmmss.ff" so ParseTime accepts receivers that send
 					// more decimals.
 					arrRaw[5] = arrRaw[5].Remove(9, arrRaw[5].Length-9);
 				}		
 				// GLL has no date, so only the time of day is meaningful here; a missing time
 				// falls back to the current UTC time.
-				m_dtPositionTime = (arrRaw[5] == "")?System.DateTime.UtcNow:DateTime.ParseExact(arrRaw[5],new string[] {"HHmmss","HHmmss.f","HHmmss.ff"},CultureInfo.InvariantCulture,DateTimeStyles.None);
+				m_dtPositionTime = (arrRaw[5] == "")?System.DateTime.UtcNow:ParseTime(arrRaw[5]);
 				switch( arrRaw.Length == 8 ? arrRaw[6] : arrRaw[7])
 				{
 					case "D":

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
 {
@@ -79,11 +78,11 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         if (CheckMessageIdentifier(strTelegram[0], GSTMessage.MessageIdentifier) == false || CheckChecksum(strMsg, strTelegram[strTelegram.Length - 1]) == false)
           return false;
 
-        // An empty time falls back to the current UTC time. ParseExact takes no, one or two
+        // An empty time falls back to the current UTC time. ParseTime takes no, one or two
         // fraction digits, so the time is cut to nine characters first, as in RMC.
         if (strTelegram[1].Length > 9)
           strTelegram[1] = strTelegram[1].Remove(9, strTelegram[1].Length - 9);
-        m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[1], new String[] { "HHmmss", "HHmmss.f", "HHmmss.ff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : ParseTime(strTelegram[1]);
         // Fields run RMS, semi-major, semi-minor, orientation, then latitude, longitude and height
         // deviation; empty fields become NaN, and CreateMessage writes NaN back as empty.
         m_dStdDevRangeInputs = strTelegram[2] == "" ? Double.NaN : Double.Parse(strTelegram[2], m_nfi);

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using ALRINOR.Zeno.Utilities;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
@@ -92,13 +91,13 @@ namespace ALRINOR.Zeno.GNSS.NMEA
 				if(arrRaw[1].Length > 9)
 				{
 					// Keeps "HHmmss.ff", for example "123456.789" becomes "123456.78", so
-					// ParseExact does not fail on extra digits.
+					// ParseTime does not fail on extra digits.
 					arrRaw[1] = arrRaw[1].Remove(9, arrRaw[1].Length-9);
 				}
 
 				// An empty time or date falls back to the current UTC clock instead of rejecting
 				// the sentence.
-				DateTime dtPositionTime = (arrRaw[1] == "")?System.DateTime.UtcNow : DateTime.ParseExact(arrRaw[1],new string[] {"HHmmss","HHmmss.f","HHmmss.ff"},CultureInfo.InvariantCulture,DateTimeStyles.None);
+				DateTime dtPositionTime = (arrRaw[1] == "")?System.DateTime.UtcNow : ParseTime(arrRaw[1]);
 				DateTime dtDate = (arrRaw[2] == "")?System.DateTime.UtcNow:DateTime.ParseExact(arrRaw[2],"MMddyy",null);
 				// Fractions of a second are dropped here, although CreateMessage writes
 				// hundredths.

@@ -39,6 +39,12 @@ namespace ALRINOR.Zeno.GNSS.NMEA
             }
         }
 
+        /// <summary>A sentence's time of day, hhmmss with no, one or two fraction digits.</summary>
+        protected static DateTime ParseTime(string strTime)
+        {
+            return DateTime.ParseExact(strTime, new string[] { "HHmmss", "HHmmss.f", "HHmmss.ff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        }
+
         /// <summary>Marks the position of this message as not available.</summary>
         public virtual void InvalidatePosition()
         {

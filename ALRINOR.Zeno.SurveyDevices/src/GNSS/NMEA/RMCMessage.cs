@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 
 namespace ALRINOR.Zeno.GNSS.NMEA
 {
@@ -91,14 +90,14 @@ namespace ALRINOR.Zeno.GNSS.NMEA
         if (!Double.IsNaN(m_dMagneticVariation))
           m_dMagneticVariation *= strTelegram[11] == "E" ? 1.0 : -1.0;
 
-        // The time is cut to nine characters so that ParseExact, which takes no, one or two
+        // The time is cut to nine characters so that ParseTime, which takes no, one or two
         // fraction digits, accepts longer fractions, e.g. "123519.123" becomes "123519.12".
         if (strTelegram[1].Length > 9)
           strTelegram[1] = strTelegram[1].Remove(9, strTelegram[1].Length - 9);
 
         // An empty time falls back to the current UTC time; the date comes from field 9 (ddMMyy,
         // as CreateMessage writes it), and an empty date falls back to the current UTC date.
-        m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[1], new String[] { "HHmmss", "HHmmss.f", "HHmmss.ff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+        m_dtPositionTime = strTelegram[1] == "" ? DateTime.UtcNow : ParseTime(strTelegram[1]);
         m_dtPositionTime = (strTelegram[9] == "" ? DateTime.UtcNow : DateTime.ParseExact(strTelegram[9], "ddMMyy", null)).Date + m_dtPositionTime.TimeOfDay;
         // Field 12 is the mode indicator, added in NMEA 2.3; an older sentence ends with the
         // checksum there, so its status field 2 stands in ('A' a fix, 'V' none). A sentence with
